@@ -1,0 +1,9 @@
+/// <summary>
+/// Invalid is the default value, 0.
+/// </summary>
+public enum GuessResult
+{
+    Invalid,
+    Win,
+    Lose
+}

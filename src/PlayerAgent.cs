@@ -1,0 +1,7 @@
+/// <summary>
+/// Agent with no behaviour of its own beyond EntityAgent.
+/// </summary>
+public class PlayerAgent : EntityAgent
+{
+    public PlayerAgent() { }
+}

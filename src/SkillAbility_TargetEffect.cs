@@ -1,0 +1,7 @@
+using GameData;
+using libLockstep;
+using DeepCopy;
+using GFramework;
+namespace BattleLogic
+{
+}

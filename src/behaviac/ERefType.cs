@@ -1,0 +1,11 @@
+namespace behaviac
+{
+    public enum ERefType
+    {
+        /// <summary>
+        /// ERT_Undefined is 0, the value of an unset field.
+        /// </summary>
+        ERT_Undefined,
+        ERT_ValueType,
+    }
+}

@@ -1,0 +1,10 @@
+namespace behaviac
+{
+    public interface ICustomizedProperty : IProperty
+    {
+        /// <summary>
+        /// Adds creating a per-instance variable to IProperty.
+        /// </summary>
+        IInstantiatedVariable Instantiate();
+    }
+}
