@@ -1,7 +1,7 @@
 using DeepCopy;
 using GameData;
-using GameData.XplActTemplate.StructActTemplate.FrameData;
-using GameData.XplActTemplate.StructActTemplate.FrameData.Event;
+using static GameData.XplActTemplate.StructActTemplate.FrameData;
+using static GameData.XplActTemplate.StructActTemplate.FrameData.Event;
 using UnityEngine;
 
 namespace BattleLogic

@@ -1,7 +1,7 @@
 using LockstepServer;
 namespace BattleLogic
 {
-    using GameData.XplActTemplate;
+    using static GameData.XplActTemplate;
     using DeepCopy;
     using GameData;
     /// <summary>

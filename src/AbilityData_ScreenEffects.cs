@@ -2,7 +2,7 @@ using LockstepServer;
 namespace BattleLogic
 {
 	using GameData;
-    using GameData.XplCommon;
+    using static GameData.XplCommon;
 	using DeepCopy;
 	/// <summary>
 	/// Screen-darkening ability state; Reset leaves the wait and dark flags unchanged.

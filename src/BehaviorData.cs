@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using GFramework;
 using GameData;
 using System;
-using GameData.GallalinCommon;
-using GameData.GallalinActTemplate.StructActTemplate.FrameData.Event;
-using GameData.GallalinActTemplate.StructActTemplate.FrameData;
+using static GameData.XplCommon;
+using static GameData.XplActTemplate.StructActTemplate.FrameData.Event;
+using static GameData.XplActTemplate.StructActTemplate.FrameData;
 
 namespace BattleLogic
 {

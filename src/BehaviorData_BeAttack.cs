@@ -1,7 +1,7 @@
 using GFramework;
 using GameData;
 using NetProtocol;
-using GameData.XplCommon.AttackPhysEffect;
+using static GameData.XplCommon.AttackPhysEffect;
 
 namespace BattleLogic
 {

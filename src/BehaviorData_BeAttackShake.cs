@@ -1,6 +1,6 @@
 using GFramework;
 using GameData;
-using GameData.XplCommon.AttackPhysEffect;
+using static GameData.XplCommon.AttackPhysEffect;
 
 namespace BattleLogic
 {

@@ -61,7 +61,7 @@ namespace BattleLogic
                 var data = other as BehaviorSystemManager;
                 if (data.BehaviorSystemList == null) { BehaviorSystemList = null; }
                 else { if (BehaviorSystemList == null) BehaviorSystemList = new List<BehaviorSystemBase>(); BehaviorSystemList.Overwrite(data.BehaviorSystemList); }
-                parent = parent.Overwrite_LSEntity(data.parent);
+                parent = SnapshotHelper.Overwrite_LSEntity(parent, data.parent);
             }
             base.Overwrite(other);
             Overwrite_Custom(other);

@@ -1,5 +1,5 @@
 using GameData;
-using GameData.XplActTemplate.StructActTemplate.FrameData;
+using static GameData.XplActTemplate.StructActTemplate.FrameData;
 using libLockstep;
 using System;
 using System.Collections.Generic;

@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using BattleLogic;
 using GameData;
-using GameData.XplActTemplate.StructActTemplate.FrameData;
-using GameData.XplCommon;
+using static GameData.XplActTemplate.StructActTemplate.FrameData;
+using static GameData.XplCommon;
 using UnityEngine;
 
 /// <summary>

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using GameData;
-using GameData.GallalinCommon;
+using static GameData.XplCommon;
 using GFramework;
 
 namespace BattleLogic

@@ -36,6 +36,8 @@ namespace BattleLogic
             if (other.context == null) {this.context = null;} else {if (this.context == null) this.context = new LSHitContext(); this.context.Overwrite(other.context);}
             Overwrite_Custom(other);
         }
+
+        partial void Overwrite_Custom(DelayPhysicalEffect other);
         #endregion
     }
 }

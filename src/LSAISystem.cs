@@ -1228,7 +1228,7 @@ namespace BattleLogic
             bFirstGetTarget = true;
         }
 
-        private LSAIState CreatIntention()
+        protected LSAIState CreatIntention()
         {
             // Kinds 3 and 4 use the pit intention state and record the pit action kind.
             if (Parent.Kind == 3 || Parent.Kind == 4)

@@ -48,6 +48,11 @@ public class LSBase : IMsgPipe
         return false;
     }
 
+    public bool HasOverwrite()
+    {
+        return HasOverwrite(this);
+    }
+
     /// <summary>
     /// Every listener and broadcast call below needs game to be set, through the LSGame constructor
     /// or afterwards; with no game the call is skipped and only an error is logged, so a handler

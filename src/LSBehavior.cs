@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using DataMsg;
 using GameData;
-using GameData.XplActTemplate;
-using GameData.XplCommon;
+using static GameData.XplActTemplate;
+using static GameData.XplCommon;
 using Global;
 using libLockstep;
 using Sdk;
@@ -1262,7 +1262,7 @@ namespace BattleLogic
 
                     string strHitAct = effect.m_strHitAct;
                     eBeHitType hitType = eBeHitType.land;
-                    BeHitData hitData = null;
+                    XplCommon.BeHitData hitData = null;
 
                     //如果我在抓取状态就修改转化为抓取浮空
                     if (Parent.IsBeCatching)

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using GameData;
-using GameData.XplCommon;
+using static GameData.XplCommon;
 
 namespace BattleLogic
 {

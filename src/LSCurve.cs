@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using GameData;
-using GameData.XplCommon;
+using static GameData.XplCommon;
 using GFramework;
 
 

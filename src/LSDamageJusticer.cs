@@ -9,11 +9,13 @@ using Framework;
 
 namespace BattleLogic
 {
+#if DUPLICATE_DelayPhysicalEffect // DelayPhysicalEffect.cs holds the fuller copy of this class
     public class DelayPhysicalEffect
     {
         public int delayTime;
         public LSHitContext context;
     }
+#endif
 
     /// <summary>
     /// Resolves one hit at a time for an entity world. It decides whether the attack may land,

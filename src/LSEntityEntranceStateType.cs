@@ -46,5 +46,12 @@ namespace BattleLogic
         TiaoChuan               = 24,    //跳船上场
         Vehicle                 = 25,   //乘骑入场
         JumpDown                = 26,   //跳下
+        Ready                   = 27,   //英雄出场后就绪
+        WaitActiveMonLeave      = 28,   //被激活的怪物离场
+
+        /// <summary>
+        /// The commander's active state is the one it waits in.
+        /// </summary>
+        CommanderActive         = CommanderWaitActive,
     }
 }

@@ -83,7 +83,7 @@ namespace BattleLogic
         /// Builds a player hero from seed data. A null seed gives a bare monster-kind entity that
         /// is not taken from the pool and gets no PostInit.
         /// </summary>
-        public static LSEntity CreatePlayerEntity(LSEntityWorld entityWorld, LSHeroSeedData heroSeedData, bool isLocalPlayer, bool isSameCamp)
+        public static LSEntity CreatePlayerEntity(LSEntityWorld entityWorld, LSHeroSeedData heroSeedData = null, bool isLocalPlayer = false, bool isSameCamp = false)
         {
             //玩家进入战斗
             string REMark = "";
@@ -155,9 +155,9 @@ namespace BattleLogic
 
             entity.AddComponent<LSUseItemComp>(null);
 
-            entity.AddComponent<LSTalen>(heroSeedData.talenIDList);
+            entity.AddComponent<LSTalen>(init ? heroSeedData.talenIDList : null);
 
-            entity.LsSkill = entity.AddComponent<LSSkill>(heroSeedData.lstSkills);
+            entity.LsSkill = entity.AddComponent<LSSkill>(init ? heroSeedData.lstSkills : null);
 
             entity.CommandHandler = entity.AddComponent<LSCommandHandler>(null);
 
@@ -223,7 +223,7 @@ namespace BattleLogic
             entity.AddComponent<LSBlackDataComp>(null);
             entity.AddComponent<LSChangeSkill>(null);
             entity.AddComponent<LSPredictHandler>(null);
-            var passiveskillid = heroSeedData._passiveSkillID;
+            var passiveskillid = init ? heroSeedData._passiveSkillID : 0;
             // The passive skill component always receives a one-element array, even when the
             // seed's passive id is zero.
             entity.PassiveSkillComp = entity.AddComponent<LSPassiveSkillComp>(new int[] { passiveskillid });
@@ -243,7 +243,7 @@ namespace BattleLogic
         /// </summary>
         /// <returns> The monster.</returns>
         /// <param name="objInfo">Object info.</param>
-        public static LSEntity CreateMonster(LSEntityWorld entityWorld, ObjInfo objInfo, PredictCreateOption CreateOption, int addBuddyID = 0)
+        public static LSEntity CreateMonster(LSEntityWorld entityWorld, ObjInfo objInfo = null, PredictCreateOption CreateOption = PredictCreateOption.NoCreate, int addBuddyID = 0)
         {
             // Builds a monster from ObjInfo. A null ObjInfo gives an unpooled bare entity with
             // default components and no PostInit.
@@ -530,7 +530,7 @@ namespace BattleLogic
         /// </summary>
         /// <returns> The broken item.</returns>
         /// <param name="objInfo">Object info.</param>
-        public static LSEntity CreateBrokenItem(LSEntityWorld entityWorld, ObjInfo objInfo, PredictCreateOption CreateOption)
+        public static LSEntity CreateBrokenItem(LSEntityWorld entityWorld, ObjInfo objInfo = null, PredictCreateOption CreateOption = PredictCreateOption.NoCreate)
         {
             // Builds a breakable object. Its template is read after the transform is set and is
             // cast to BrokenTplData.
@@ -645,7 +645,7 @@ namespace BattleLogic
         /// <returns> The jump point.</returns>
         /// <param name="objInfo">Object info.</param>
         /// <param name="sceneID">Scene I.</param>
-        public static LSEntity CreateJumpPoint(LSEntityWorld entityWorld, ObjInfo objInfo, int sceneID, PredictCreateOption CreateOption)
+        public static LSEntity CreateJumpPoint(LSEntityWorld entityWorld, ObjInfo objInfo, int sceneID, PredictCreateOption CreateOption = PredictCreateOption.Default)
         {
             bool bInit = objInfo != null;
 
@@ -730,7 +730,7 @@ namespace BattleLogic
         /// <summary>
         /// 载具准备了
         /// </summary>
-        public static LSEntity CreateVehicle(LSEntityWorld entityWorld, ObjInfo objInfo, PredictCreateOption CreateOption)
+        public static LSEntity CreateVehicle(LSEntityWorld entityWorld, ObjInfo objInfo = null, PredictCreateOption CreateOption = PredictCreateOption.NoCreate)
         {
             // Builds a vehicle. It gets no PID, camp or buddy id from ObjInfo.
             bool isAvailable = objInfo != null;
@@ -971,7 +971,7 @@ namespace BattleLogic
         /// <summary>
         /// Builds an NPC. Its HUD is hidden after PostInit, while pits hide theirs before.
         /// </summary>
-        public static LSEntity CreateNpc(LSEntityWorld entityWorld, ObjInfo objInfo, PredictCreateOption CreateOption)
+        public static LSEntity CreateNpc(LSEntityWorld entityWorld, ObjInfo objInfo = null, PredictCreateOption CreateOption = PredictCreateOption.NoCreate)
         {
             bool init = objInfo != null;
             LSEntity entity = null;
@@ -1062,7 +1062,7 @@ namespace BattleLogic
         /// <summary>
         /// Builds a drop. It never calls PostInit, unlike the other kinds.
         /// </summary>
-        public static LSEntity CreateDropItemEntity(LSEntityWorld entityWorld, ObjInfo objInfo, PredictCreateOption CreateOption)
+        public static LSEntity CreateDropItemEntity(LSEntityWorld entityWorld, ObjInfo objInfo = null, PredictCreateOption CreateOption = PredictCreateOption.NoCreate)
         {
             bool init = objInfo != null;
 
@@ -1124,7 +1124,7 @@ namespace BattleLogic
         /// Builds an aura from its parameters by wrapping the aura id and position in a fresh
         /// ObjInfo. Camp and player GUID keep that ObjInfo's defaults.
         /// </summary>
-        public static LSEntity CreateAura(LSEntityWorld entityWorld, SAuraParam param, PredictCreateOption CreateOption)
+        public static LSEntity CreateAura(LSEntityWorld entityWorld, SAuraParam param = null, PredictCreateOption CreateOption = PredictCreateOption.NoCreate)
         {
             bool init = param != null;
 
@@ -1224,7 +1224,7 @@ namespace BattleLogic
         /// <param name="liveTime"></param>
         /// <param name="followOwner"></param>
         /// <returns></returns>
-        public static LSEntity CreateSummon(LSEntityWorld entityWorld, ObjInfo objInfo, LSEntity owner, PredictCreateOption CreateOption, int liveTime = 0, bool followOwner = false, int attrExtendRatio = 0)
+        public static LSEntity CreateSummon(LSEntityWorld entityWorld, ObjInfo objInfo = null, LSEntity owner = null, PredictCreateOption CreateOption = PredictCreateOption.NoCreate, int liveTime = 0, bool followOwner = false, int attrExtendRatio = 0)
         {
             // Builds a hero-template summon. Initialised summons rebuild their transform according
             // to lock-path mode.
@@ -1376,7 +1376,7 @@ namespace BattleLogic
         /// </summary>
         /// <param name="objInfo"></param>
         /// <returns></returns>
-        public static LSEntity CreateCommander(LSEntityWorld entityWorld, ObjInfo objInfo, PredictCreateOption CreateOption)
+        public static LSEntity CreateCommander(LSEntityWorld entityWorld, ObjInfo objInfo = null, PredictCreateOption CreateOption = PredictCreateOption.NoCreate)
         {
             // Builds a commander. Its AI is the base LSAISystem with no player AI.
             bool init = objInfo != null;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using GameData;
-using GameData.XplMissileLaunch;
+using static GameData.XplMissileLaunch;
 using DeepCopy;
 using System.Diagnostics;
 using Debug = UnityEngine.Debug;

@@ -1,7 +1,7 @@
 using System;
 using DeepCopy;
 using GameData;
-using GameData.XplCommon;
+using static GameData.XplCommon;
 using static libLockstep.Config;
 
 namespace BattleLogic

@@ -1,7 +1,7 @@
 using System;
 using DeepCopy;
 using GameData;
-using GameData.XplCommon;
+using static GameData.XplCommon;
 using libLockstep;
 using static libLockstep.Config;
 

@@ -1,7 +1,7 @@
 using System;
 using DeepCopy;
 using GameData;
-using GameData.XplCommon;
+using static GameData.XplCommon;
 using static libLockstep.Config;
 
 namespace BattleLogic
@@ -104,7 +104,7 @@ namespace BattleLogic
             }
         }
 
-        protected void DoActBegin(BeHitData act,LSDamageData damageData)
+        protected void DoActBegin(XplCommon.BeHitData act,LSDamageData damageData)
         {
             if (act == null) return;
 

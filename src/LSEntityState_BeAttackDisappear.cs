@@ -1,6 +1,6 @@
 using DeepCopy;
 using GameData;
-using GameData.XplCommon;
+using static GameData.XplCommon;
 
 namespace BattleLogic
 {

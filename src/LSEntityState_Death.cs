@@ -1,6 +1,6 @@
 using GameData;
 using libLockstep;
-using GameData.XplActTemplate;
+using static GameData.XplActTemplate;
 
 namespace BattleLogic
 {

@@ -1,5 +1,5 @@
 using GameData;
-using GameData.XplActTemplate;
+using static GameData.XplActTemplate;
 using XmlConfig;
 using libLockstep;
 

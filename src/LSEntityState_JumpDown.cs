@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using GameData;
 using LSNetLib;
 using LSTable;
-using GameData.XplActTemplate;
+using static GameData.XplActTemplate;
 using XmlConfig;
 using libLockstep;
 

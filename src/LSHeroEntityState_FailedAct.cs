@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using GameData;
 
 using libLockstep;
-using GameData.XplActTemplate;
+using static GameData.XplActTemplate;
 
 namespace BattleLogic
 {

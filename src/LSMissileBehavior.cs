@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using GameData;
-using GameData.XplMissileLaunch;
+using static GameData.XplMissileLaunch;
 using LBProtobuf;
 using UnityEngine;
 using BattleData;

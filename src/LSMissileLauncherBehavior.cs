@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using GameData;
-using GameData.XplMissileLaunch;
+using static GameData.XplMissileLaunch;
 using UnityEngine;
 
 namespace BattleLogic

@@ -5,6 +5,7 @@ using libLockstep;
 using System.Xml.Serialization;
 using GFramework;
 using DeepCopy;
+using static GameData.XplMissileLaunch.StructMissileLaunch;
 using static GameData.XplMissileLaunch.StructMissileLaunch.MissileParamData;
 using BattleLogic.AbstractVisual;
 using UnityEngine;

@@ -179,8 +179,8 @@ namespace BattleLogic
                     List<LSEntity> list = new List<LSEntity>();
                     LSEntity entity = (Parent.Behavior as LSMissileBehavior).Lancher;
                     int curMissileCount = (entity.Behavior as LSMissileLauncherBehavior).listChildMissile.Count;
-                    Parent.EntityWorld.EntitySeekHelper.TraceEntity(Parent, list, (eEntityTraceType)missileLaunch.m_emTraceType,
-                        (eBeTraceType)missileLaunch.m_emTraceLockType, missileLaunch.m_nLockArea, curMissileCount);
+                    Parent.EntityWorld.EntitySeekHelper.TraceEntity(Parent, list, (eTraceType)missileLaunch.m_emTraceType,
+                        (eTraceLockType)missileLaunch.m_emTraceLockType, missileLaunch.m_nLockArea, curMissileCount);
                     if (list.Count > 0)
                     {
                         missileParam.traceTarget = (entity.Behavior as LSMissileLauncherBehavior).FindAimTargetInAutoAimTargetList(list);
@@ -194,8 +194,8 @@ namespace BattleLogic
                     if (missileParam.traceTarget == null)
                     {
                         List<LSEntity> list = new List<LSEntity>();
-                        Parent.EntityWorld.EntitySeekHelper.TraceEntity(Parent, list, (eEntityTraceType)missileLaunch.m_emTraceType,
-                               (eBeTraceType)missileLaunch.m_emTraceLockType, missileLaunch.m_nLockArea, 1);
+                        Parent.EntityWorld.EntitySeekHelper.TraceEntity(Parent, list, (eTraceType)missileLaunch.m_emTraceType,
+                               (eTraceLockType)missileLaunch.m_emTraceLockType, missileLaunch.m_nLockArea, 1);
                         if (list.Count > 0)
                             missileParam.traceTarget = list[0];
                     }

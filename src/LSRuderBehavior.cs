@@ -1,5 +1,6 @@
 using UnityEngine;
 using GameData;
+using static GameData.XplCommon;
 using AbstractVisual;
 using DeepCopy;
 

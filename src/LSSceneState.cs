@@ -4,6 +4,7 @@ using libLockstep;
 
 namespace BattleLogic
 {
+#if DUPLICATE_LSSceneStateType // LSSceneStateType.cs holds the fuller copy of this enum
     /// <summary>
     /// The numeric values are not in order and must not be renumbered, because the factory receives
     /// state ids as ints.
@@ -43,6 +44,7 @@ namespace BattleLogic
         SST_PROMOTION_NORMAL = 35,
         SST_PROMOTION_READY = 38,
     }
+#endif
 
     class LSSceneStateFactory
     {

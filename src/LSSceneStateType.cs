@@ -67,5 +67,7 @@ namespace BattleLogic
         SST_MOBA_READY,             //moba准备
         SST_FREEFIGHT_READY,        //自由战斗准备
         SST_FREEFIGHT_NORMAL,       //自由战斗正常
+        SST_IDLE,                   //单机场景空闲
+        SST_PVM,                    //PVM主状态
     }
 }

@@ -92,7 +92,7 @@ namespace BattleLogic
         public static List<Type> sealedTypes = new List<Type>()
         { 
             typeof(LSAbilityList),
-            typeof(GameData.FrameCast),
+            typeof(FrameCast),
         };
 
         public static List<Type> staticFieldTypes = new List<Type>()

@@ -78,6 +78,9 @@ namespace AbstractVisual
                 LSLog.LogError("LSSceneStateTriggerComp 构建参数异常!");
                 return null;
             }
+            // The base unit has no constructor for the perform data it is given, so it is built bare.
+            if (typeof(T) == typeof(LSScenarioSceneUnit))
+                return new LSScenarioSceneUnit() as T;
 
             // Types not listed here are built by reflection from obj alone, so the game argument
             // is not passed to them.

@@ -1,0 +1,16 @@
+namespace GameData
+{
+    /// <summary>Which action list of an AI behaviour a skill is chosen from.</summary>
+    public enum BehaviorActionType
+    {
+        Normal = 0,
+        /// <summary>Main attacks (the behaviour's prime skills).</summary>
+        PRIME = 1,
+        /// <summary>Opportunity attacks (the behaviour's powerful skills).</summary>
+        OPPO = 2,
+        /// <summary>Skills used while resting between attacks.</summary>
+        REST = 3,
+        ATTACK = 4,
+        AIAction = 5,
+    }
+}

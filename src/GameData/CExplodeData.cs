@@ -1,0 +1,9 @@
+namespace GameData
+{
+    /// <summary>
+    /// TODO
+    /// </summary>
+    public class CExplodeData
+    {
+    }
+}

@@ -1,0 +1,25 @@
+namespace GameData
+{
+    /// <summary>
+    /// Ids of the game-level messages: the T3 logic root's pipe messages (game over, end showing,
+    /// command enqueue, ...) and the program-wide broadcasts (logging, performance, analysis).
+    /// Numbers from 30000, apart from DgMsgID.
+    /// </summary>
+    public enum GMsgID
+    {
+        Common = 30000,
+        GMSG_T3_CHECK_GAME_OVER,
+        GMSG_T3_COMMAND_ENQUEUE,
+        GMSG_T3_EVENT_ENTITY_RESTORED,
+        GMSG_T3_FREEFIGHT_GAMEOVER,
+        GMSG_T3_HERO_ENTERED,
+        GMSG_T3_KOF_NEXT_ROUND,
+        GMSG_T3_KOF_ROUND_OVER,
+        GMSG_T3_SNG_ACTION_OVER,
+        GMSG_T3_SNG_ALL_ACTING_OVER,
+        GMSG_T3_TS_ENDSHOW_END,
+        GMSG_T3_TS_PAUSEACTION_END,
+        LOG_MANAGER_ANALYSE,
+        PerfSight,
+    }
+}

@@ -1,0 +1,11 @@
+namespace GameData
+{
+    /// <summary>
+    /// Source kinds of a condition/action container, as the int kept in its triggerSourceKind.
+    /// </summary>
+    public static class LSActionSourceKind
+    {
+        /// <summary>The container belongs to a buff.</summary>
+        public const int Buff = 1;
+    }
+}

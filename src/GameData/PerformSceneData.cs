@@ -1,0 +1,8 @@
+namespace GameData
+{
+    /// <summary>A scene shown during a scenario (story) performance.</summary>
+    public class PerformSceneData
+    {
+        public int nID;
+    }
+}

@@ -1,0 +1,68 @@
+using System.Collections.Generic;
+
+namespace GameData
+{
+    /// <summary>
+    /// The copy directory (Table/SceneDirInfoData.xml): PvM and PvP copies with their map name and
+    /// stages, and the MOBA game event tips.
+    /// </summary>
+    public class SceneDirInfoData
+    {
+        public List<sCopyInfo> listPvmCopy = new List<sCopyInfo>();
+        public List<sCopyInfo> listPvpCopy = new List<sCopyInfo>();
+        public List<Mobalanguage_GameEvent> listGameEventTips = new List<Mobalanguage_GameEvent>();
+
+        /// <summary>The PvM copy with this id; false when there is none.</summary>
+        public bool GetPvmCopyInfo(int copyID, out sCopyInfo info)
+        {
+            info = Find(listPvmCopy, copyID);
+            return info != null;
+        }
+
+        /// <summary>The PvM copy with this id; copy ids are unique over groups, so the group is not needed.</summary>
+        public bool GetPvmCopyInfo(int groupID, int copyID, out sCopyInfo info)
+        {
+            return GetPvmCopyInfo(copyID, out info);
+        }
+
+        public bool GetPVPCopyInfo(int groupID, int copyID, ref sCopyInfo info)
+        {
+            info = Find(listPvpCopy, copyID);
+            return info != null;
+        }
+
+        /// <summary>The copy with this id, PvM first, then PvP.</summary>
+        public bool GetAllCopyInfo(int groupID, int copyID, ref sCopyInfo info)
+        {
+            if (GetPvmCopyInfo(copyID, out info))
+            {
+                return true;
+            }
+            return GetPVPCopyInfo(groupID, copyID, ref info);
+        }
+
+        public Mobalanguage_GameEvent GetGameEventTips(string eventType)
+        {
+            for (int i = 0; i < listGameEventTips.Count; i++)
+            {
+                if (listGameEventTips[i].eventType == eventType)
+                {
+                    return listGameEventTips[i];
+                }
+            }
+            return null;
+        }
+
+        private static sCopyInfo Find(List<sCopyInfo> list, int copyID)
+        {
+            for (int i = 0; i < list.Count; i++)
+            {
+                if (list[i].copyTbl != null && list[i].copyTbl.nCopyId == copyID)
+                {
+                    return list[i];
+                }
+            }
+            return null;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace GameData
+{
+    /// <summary>
+    /// How a buff attribute parameter is applied.
+    /// </summary>
+    public enum eAttrParType
+    {
+    }
+}

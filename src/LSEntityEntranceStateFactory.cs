@@ -1,0 +1,47 @@
+using GameData;
+
+namespace BattleLogic
+{
+    /// <summary>
+    /// Builds the entrance and exit state for an LSEntityEntranceStateType, carrying that type as its
+    /// StateID.
+    /// </summary>
+    class LSEntityEntranceStateFactory
+    {
+        /// <summary>
+        /// Types without a state class of their own (MoveTo, JumpTo, UseSkill, Airland, Sleep, None,
+        /// …) get a plain LSEntityEntranceState under their id, so the owning state can still
+        /// register and enter them.
+        /// </summary>
+        public static LSState CreateState(LSGame game, LSEntityEntranceStateType type, LSState parent)
+        {
+            int id = (int)type;
+            switch (type)
+            {
+                case LSEntityEntranceStateType.MonsWaitLeave:
+                    // The monster's scripted entrance; the entrance main state starts in it.
+                    return new LSMonsterEntranceState_Enter(game, id, parent);
+                case LSEntityEntranceStateType.WaitActiveMonLeave:
+                    return new LSMonsterEntranceState_Leave(game, id, parent);
+                case LSEntityEntranceStateType.Provoke:
+                    return new LSMonsterEntranceState_Provoke(game, id, parent);
+                case LSEntityEntranceStateType.DirectDead:
+                    return new LSMonsterDirectDead(game, id, parent);
+                case LSEntityEntranceStateType.CommanderWaitActive:
+                    return new LSCommanderEntranceState_Active(game, id, parent);
+                case LSEntityEntranceStateType.CommanderActiveFinish:
+                    return new LSCommanderEntranceState_ActiveFinish(game, id, parent);
+                case LSEntityEntranceStateType.HeroWaitLeave:
+                    return new LSHeroEntranceState_Leave(game, id, parent);
+                case LSEntityEntranceStateType.Slink:
+                    return new LSHeroEntranceState_Sink(game, id, parent);
+                case LSEntityEntranceStateType.TiaoChuan:
+                    return new LSHeroEntranceState_TiaoChuan(game, id, parent);
+                case LSEntityEntranceStateType.Vehicle:
+                    return new LSHeroEntranceState_Vehicle(game, id, parent);
+                default:
+                    return new LSEntityEntranceState(game, id, parent);
+            }
+        }
+    }
+}
