@@ -5,6 +5,14 @@ namespace BattleLogic
 
     public static class GameDataExtension
     {
+        /// <summary>
+        /// The Overwrite helpers of GameData.GameDataExtension, for code that names this class.
+        /// </summary>
+        public static T Overwrite<T>(T obj, T other) where T : struct { return GameData.GameDataExtension.Overwrite(obj, other); }
+        public static List<T> Overwrite<T>(List<T> obj, List<T> other) { return GameData.GameDataExtension.Overwrite(obj, other); }
+        public static T[] Overwrite<T>(T[] obj, T[] other) { return GameData.GameDataExtension.Overwrite(obj, other); }
+        public static Dictionary<K, V> Overwrite<K, V>(Dictionary<K, V> obj, Dictionary<K, V> other) { return GameData.GameDataExtension.Overwrite(obj, other); }
+
         public static string GetAniName(this GameData.Acting acting, LSEntityWorld entityWorld, LSEntity lsentity)
         {
 

@@ -137,6 +137,25 @@ namespace BattleLogic
             return ProcessMsg(msgId, direction, null, 0);
         }
 
+        /// <summary>
+        /// Exact forms for a call with arguments and a direction only, so the direction is not
+        /// taken for one more message argument.
+        /// </summary>
+        public bool ProcessMsg<T>(int msgId, T arg, MsgDispatchDir direction)
+        {
+            return ProcessMsg<T>(msgId, arg, direction, null, 0);
+        }
+
+        public bool ProcessMsg<T, U>(int msgId, T arg1, U arg2, MsgDispatchDir direction)
+        {
+            return ProcessMsg<T, U>(msgId, arg1, arg2, direction, null, 0);
+        }
+
+        public bool ProcessMsg<T, U, V>(int msgId, T arg1, U arg2, V arg3, MsgDispatchDir direction)
+        {
+            return ProcessMsg<T, U, V>(msgId, arg1, arg2, arg3, direction, null, 0);
+        }
+
         public bool ProcessMsg<T>(int msgId, T arg, MsgDispatchDir direction = MsgDispatchDir.Forward, IMsgPipe except = null, int depth = 0)
         {
             if (!CheckDepth(msgId, depth)) return false;

@@ -488,6 +488,13 @@ namespace BattleLogic
         boss_war = 34,
         heroes_war = 35,
         unknown_region = 36,
+        daily_runninghero = 37,
+        comboDamage = 38,
+        sundryCopy = 39,
+        trainHurt = 40,
+        member_kongenvoy = 41,
+        rogue = 42,
+        ray_trace = 43,
     }
 
     public enum CopyExtraConditonType

@@ -16,6 +16,15 @@ namespace BattleLogic
         public const int LSEntityKind_PLAYER = (int)BattleLogic.LSEntityKind.LSEntityKind_ENTITY;
         public const int LSEntityKind_MONSTER = (int)BattleLogic.LSEntityKind.LSEntityKind_MONSTER;
 
+        /// <summary>
+        /// Kinds the AI treats specially. No factory of this battle code builds a thrown entity,
+        /// so THROW lies outside LSEntityKind and no entity matches it.
+        /// </summary>
+        public enum KIND
+        {
+            THROW = 102,
+        }
+
         #region identity
 
         /// <summary>Numeric LSEntityKind of this entity.</summary>
@@ -361,13 +370,22 @@ namespace BattleLogic
             set { if (CatchData != null) CatchData.IsBeCatching = value; }
         }
 
-        public bool IsCatchBegin { get { return CatchData != null && CatchData.IsCatchBegin; } }
-        public bool IsCanCatch { get { return CatchData != null && CatchData.IsCanCatch; } }
+        public bool IsCatchBegin
+        {
+            get { return CatchData != null && CatchData.IsCatchBegin; }
+            set { if (CatchData != null) CatchData.IsCatchBegin = value; }
+        }
 
-        /// <summary>Grab state, behaviour data slot 2.</summary>
+        public bool IsCanCatch
+        {
+            get { return CatchData != null && CatchData.IsCanCatch; }
+            set { if (CatchData != null) CatchData.IsCanCatch = value; }
+        }
+
+        /// <summary>Grab state (behaviour data).</summary>
         private BehaviorData_Catch CatchData
         {
-            get { return BehaviorData == null ? null : BehaviorData.GetBehaviorData<BehaviorData_Catch>(2); }
+            get { return BehaviorData == null ? null : BehaviorData.GetBehaviorData<BehaviorData_Catch>(BehaviorDataType.Catch); }
         }
 
         #endregion
@@ -603,7 +621,7 @@ namespace BattleLogic
             for (int i = 0; i < target.m_listComponent.Count; i++)
             {
                 LSComponent src = target.m_listComponent[i];
-                if (src.IsVisualComponent)
+                if (IsSnapshotIgnored(src))
                     continue;
                 LSComponent dst;
                 if (!m_dicComponent.TryGetValue(src.GetType(), out dst))
@@ -622,6 +640,20 @@ namespace BattleLogic
                 }
                 dst.Overwrite(src);
             }
+        }
+
+        /// <summary>Visual components and the other types snapshots leave out (SnapshotHelper.IgnoreTypes).</summary>
+        private static bool IsSnapshotIgnored(LSComponent comp)
+        {
+            if (comp.IsVisualComponent)
+                return true;
+            Type type = comp.GetType();
+            for (int i = 0; i < SnapshotHelper.IgnoreTypes.Count; i++)
+            {
+                if (SnapshotHelper.IgnoreTypes[i].IsAssignableFrom(type))
+                    return true;
+            }
+            return false;
         }
 
         public override void VerifyOverwrite(string path, LSBase_Entity other)
@@ -667,7 +699,7 @@ namespace BattleLogic
                 for (int i = 0; i < m_listComponent.Count; i++)
                 {
                     LSComponent mine = m_listComponent[i];
-                    if (mine.IsVisualComponent)
+                    if (IsSnapshotIgnored(mine))
                         continue;
                     LSComponent theirs;
                     if (!target.m_dicComponent.TryGetValue(mine.GetType(), out theirs))

@@ -65,6 +65,16 @@ namespace BattleLogic
             return (LSEntityStateType)CurSubState.StateID;
         }
 
+        public bool GotoSubState(LSEntityStateType type)
+        {
+            return GotoSubState((int)type);
+        }
+
+        public bool GotoSubState(LSEntityStateType type, params object[] command)
+        {
+            return GotoSubState((int)type, command);
+        }
+
         public LSEntityState GetCurrentChildState()
         {
             return CurSubState as LSEntityState;

@@ -9,6 +9,7 @@ using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using AbstractVisual;
+using net;
 
 namespace BattleLogic
 {

@@ -4,7 +4,7 @@ using libLockstep;
 using System.Xml.Serialization;
 using GFramework;
 using DeepCopy;
-using BattleLogic.AbstractVisual;
+using AbstractVisual;
 using static GameData.XplMissileLaunch.StructMissileLaunch.MissileParamData;
 using static GameData.XplActTemplate.StructActTemplate.FrameData.Event;
 

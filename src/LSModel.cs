@@ -677,6 +677,12 @@ namespace BattleLogic
             }
         }
 
+        /// <summary>Speed factor keys other components follow; TRANSFORM (key 0, the hit stop) also holds movement.</summary>
+        public enum DependType
+        {
+            TRANSFORM = 0,
+        }
+
         /// <summary>
         /// 根据modifyer获取speedFactors
         /// </summary>

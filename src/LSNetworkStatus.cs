@@ -1,5 +1,6 @@
 using GameData;
 using libLockstep;
+using net;
 
 namespace BattleLogic
 {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using AbstractVisual;
 using protocol;
 using ProtoBuf;
+using net;
 
 namespace BattleLogic
 {

@@ -1,5 +1,6 @@
 using System;
 using protocol;
+using net;
 namespace BattleLogic
 {
     /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using GameData;
 using libLockstep;
 using Common.LogControl;
 using System.Collections.Generic;
@@ -116,8 +117,8 @@ namespace BattleLogic
                 {
                     m_state = EnShowState.ESS_CameraMove;
                     
-                    ForceWinnerState(LSEntityStateType.EST_PVM_WAIT);
-                    ForceLoserState(LSEntityStateType.EST_PVM_WAIT);
+                    ForceWinnerState((int)LSEntityStateType.EST_PVM_WAIT);
+                    ForceLoserState((int)LSEntityStateType.EST_PVM_WAIT);
                 }
             }
             if (EnShowState.ESS_CameraMove == m_state)//镜头移动完毕
@@ -131,8 +132,8 @@ namespace BattleLogic
             // moves on to camera reset.
             if (EnShowState.ESS_VicAct == m_state)//赢家庆祝， 输家弹射
             {
-                ForceWinnerState(LSEntityStateType.EST_TSPORTS_VICACT);
-                ForceLoserState(LSEntityStateType.EST_TSPORTS_LOSACT);
+                ForceWinnerState((int)LSEntityStateType.EST_TSPORTS_VICACT);
+                ForceLoserState((int)LSEntityStateType.EST_TSPORTS_LOSACT);
                 m_state = EnShowState.ESS_CameraReset;
             }
 

@@ -65,6 +65,13 @@ namespace AbstractVisual
         }
         public virtual void RemoveEffect(EffectPlayer effect)
         {}
+        /// <summary>
+        /// For callers that hold the effect as an LSEffect; anything but an EffectPlayer is passed on as null.
+        /// </summary>
+        public virtual void RemoveEffect(LSEffect effect)
+        {
+            RemoveEffect(effect as EffectPlayer);
+        }
         public virtual void GetEffectDataByID(string nEffectID ,ref sEffectBase data)
         {}
         public virtual  void AddEffectLoadAsset(string strAsset)

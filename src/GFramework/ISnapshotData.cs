@@ -17,6 +17,14 @@ namespace GFramework
         }
 
         /// <summary>
+        /// The same check as HasOverwrite(), as a property.
+        /// </summary>
+        public bool IsOverwrote
+        {
+            get { return HasOverwrite(); }
+        }
+
+        /// <summary>
         /// Hook run at the end of Overwrite. Nothing to do in the base.
         /// </summary>
         public virtual void Overwrite_Custom(ISnapshotData other)

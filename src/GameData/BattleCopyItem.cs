@@ -6,9 +6,9 @@ namespace GameData
     /// A copy (dungeon) item in the battle: a dropped or carried item with its type, use, pick-up
     /// rules, owner heroes and its attributes by id.
     /// </summary>
-    public class BattleCopyItem : ItemData
+    public class BattleCopyItem : CopyItemData
     {
-        public long pid;
+        public int pid;
         public int m_nCopyItemID;
         /// <summary>Item type (EM_ItemType); 2, 3 and 4 can be picked up.</summary>
         public int m_nType;
@@ -22,8 +22,6 @@ namespace GameData
         public int count;
         public int pveMaxCount;
         public int dropIndex;
-        /// <summary>Player seat that alone may pick it up; 0 for anyone.</summary>
-        public int nPicker;
         public int pickUpScore;
         /// <summary>Time (ms) it stays on the ground.</summary>
         public int existTime;
@@ -88,7 +86,6 @@ namespace GameData
             count = o.count;
             pveMaxCount = o.pveMaxCount;
             dropIndex = o.dropIndex;
-            nPicker = o.nPicker;
             pickUpScore = o.pickUpScore;
             existTime = o.existTime;
             realUseCD = o.realUseCD;

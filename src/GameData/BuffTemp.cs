@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using BattleLogic;
 
 namespace GameData
 {
@@ -22,10 +23,10 @@ namespace GameData
             public int byteBuffReduceAddCount;
         }
 
-        /// <summary>Duration in frames; null when the buff has no fixed length.</summary>
+        /// <summary>The duration of the buff.</summary>
         public class DurationValue
         {
-            public int? nValue;
+            public FrameCast nValue = new FrameCast();
         }
 
         public int nBuffID;

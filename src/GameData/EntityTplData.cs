@@ -150,5 +150,13 @@ namespace GameData
             if (!string.IsNullOrEmpty(strDropOnGroundSoundID))
                 preLoad.AddPreLoadAudio(strDropOnGroundSoundID);
         }
+
+        /// <summary>Preloads the commander that a skill calls, if it has one.</summary>
+        public void PreLoadCommanderBySkillID(IPreLoad preLoad, int skillID, MatchType matchType)
+        {
+            SkillLevelBaseData levelData = DataLayer.Instance.skillLevelTplata.GetSkillLevelBaseData(skillID, matchType);
+            if (levelData != null && levelData.configData != null && levelData.configData.m_nCommanderId > 0)
+                preLoad.AddPreLoadCommander(levelData.configData.m_nCommanderId);
+        }
     }
 }

@@ -1,9 +1,11 @@
 using System.Collections.Generic;
+using BattleLogic;
 
 namespace GameData
 {
     /// <summary>
-    /// The template of a hero or monster: fight stats, protections, jump values, skills, AI and the effects and sounds of berserk and hero switch.
+    /// The template of a hero or monster: fight stats, protections, jump values, skills, AI, and
+    /// the effects and sounds of berserk and hero switch.
     /// </summary>
     public class HeroTplData : EntityTplData
     {
@@ -25,7 +27,7 @@ namespace GameData
         public List<int> listShockOrCounterID;
         public int m_nModelScaleLevel;
         public string m_strCharactUniteSkillPic;
-        public int nAddProtectTime;
+        public FrameCast nAddProtectTime = new FrameCast();
         public int nBaoji;
         public int nBaojiHurt;
         public int nBaojiHurtIgnore;
@@ -43,7 +45,7 @@ namespace GameData
         public int nJob;
         public int nKilledScore;
         public int nKillScore;
-        public int nLiedownTime;
+        public FrameCast nLiedownTime = new FrameCast();
         public int nMaxHitCount;
         public int nMaxMana;
         public int nMetalDefense;
@@ -80,14 +82,6 @@ namespace GameData
                 preLoad.AddPreLoadAudio(strSwopAudioID);
             if (!string.IsNullOrEmpty(strSwopSoundID))
                 preLoad.AddPreLoadAudio(strSwopSoundID);
-        }
-
-        /// <summary>Preloads the commander that a skill calls, if it has one.</summary>
-        public void PreLoadCommanderBySkillID(IPreLoad preLoad, int skillID, MatchType matchType)
-        {
-            SkillLevelBaseData levelData = DataLayer.Instance.skillLevelTplata.GetSkillLevelBaseData(skillID, matchType);
-            if (levelData != null && levelData.configData != null && levelData.configData.m_nCommanderId > 0)
-                preLoad.AddPreLoadCommander(levelData.configData.m_nCommanderId);
         }
     }
 }

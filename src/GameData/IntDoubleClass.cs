@@ -1,9 +1,11 @@
 namespace GameData
 {
     /// <summary>
-    /// TODO
+    /// An int key with a double value (for an item bonus: the key packs element, slot and type).
     /// </summary>
     public class IntDoubleClass
     {
+        public int nKey;
+        public double nValue;
     }
 }

@@ -1,9 +1,13 @@
 namespace GameData
 {
     /// <summary>
-    /// TODO
+    /// Door condition progress: the damage monster pid has taken from one element, within a time limit.
     /// </summary>
     public class MonsterBeHitFiveDamageParam
     {
+        public int pid;
+        public int fiveElement;
+        public int damage;
+        public int limitTime;
     }
 }

@@ -11,7 +11,7 @@ namespace GameData
         public int nTemplateID;
         /// <summary>Placement kind in a stage (1 and 2 are preloaded as monsters and pits).</summary>
         public int nType;
-        public long nObjID;
+        public int nObjID;
         public long nNetID;
         public long nPlayerGuid;
         public eCampKind eMyCamp;

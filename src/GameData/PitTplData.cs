@@ -1,3 +1,5 @@
+using BattleLogic;
+
 namespace GameData
 {
     /// <summary>
@@ -17,7 +19,7 @@ namespace GameData
         public int nBeHitMaxCount;
         public int nBlockNumX;
         public int nBlockNumY;
-        public int nBornIdleTime;
+        public FrameCast nBornIdleTime = new FrameCast();
         public int nCamp;
         public int nDeadForCommanderID;
         public int nExp;

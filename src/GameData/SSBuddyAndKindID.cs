@@ -1,9 +1,13 @@
+using BattleLogic;
+
 namespace GameData
 {
     /// <summary>
-    /// TODO
+    /// Finds an entity again: its buddy id and kind.
     /// </summary>
     public class SSBuddyAndKindID
     {
+        public long buddyID;
+        public LSEntityKind kindID;
     }
 }

@@ -2,13 +2,11 @@ using System.Collections.Generic;
 
 namespace GameData
 {
-    /// <summary>Skill templates (Table/SkillTemplateData.xml): skills and item skills by id, and skill state names.</summary>
+    /// <summary>Skill templates (Table/SkillTemplateData.xml): skills and item skills by id.</summary>
     public class SkillTemplateData
     {
         public Dictionary<int, XplSkillTemplateNew.StructSkillTemplateNew> dictSkill = new Dictionary<int, XplSkillTemplateNew.StructSkillTemplateNew>();
         public Dictionary<int, XplSkillTemplateNew.StructSkillTemplateNew> dictItemSkill = new Dictionary<int, XplSkillTemplateNew.StructSkillTemplateNew>();
-        /// <summary>Entity state id of each skill state name.</summary>
-        public Dictionary<string, int> dictStateID = new Dictionary<string, int>();
 
         /// <summary>The skill template; every level shares it. False (template unchanged) when unknown.</summary>
         public bool GetSkillData(int skillID, int level, ref XplSkillTemplateNew.StructSkillTemplateNew skillTemplate)
@@ -29,15 +27,18 @@ namespace GameData
             return result;
         }
 
-        /// <summary>State id for a skill state name; -1 (unknown) for none.</summary>
+        /// <summary>
+        /// The entity state a skill runs in, named by its LSEntityStateType member (e.g.
+        /// "ESS_SkillCasting"); -1 (unknown) for any other name.
+        /// </summary>
         public int GetStateIDByString(string stateName)
         {
-            int result;
-            if (stateName == null || !dictStateID.TryGetValue(stateName, out result))
+            LSEntityStateType state;
+            if (string.IsNullOrEmpty(stateName) || !System.Enum.TryParse(stateName, false, out state))
             {
                 return -1;
             }
-            return result;
+            return (int)state;
         }
 
         /// <summary>Skills are read with the table, so a model's part skills are ready already.</summary>

@@ -1,9 +1,11 @@
 namespace GameData
 {
     /// <summary>
-    /// TODO
+    /// A door waiting to open: the door and the frames left.
     /// </summary>
     public class WaitOpenDoor
     {
+        public int doorId;
+        public int waitTimeFrame;
     }
 }

@@ -1,0 +1,17 @@
+namespace BattleLogic
+{
+    /// <summary>
+    /// Message ids of this name, sent through the messengers and, as numbers, on the message pipes.
+    /// Numbers from 102000, apart from the other message id sets.
+    /// </summary>
+    public enum BuffMsg
+    {
+        msg_ReadyToDie = 102000,
+        msg_OnhurtInfo,
+        msg_VehicleAnimationEvent,
+        msg_Explode,
+        msg_AllModelSetready,
+        msg_aerationbegin,
+        msg_aerationend,
+    }
+}

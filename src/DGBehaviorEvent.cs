@@ -1,0 +1,16 @@
+namespace BattleLogic
+{
+    /// <summary>
+    /// Message ids of this name, registered and sent on the message pipes.
+    /// Numbers from 105000, apart from the other message id sets.
+    /// </summary>
+    public static class DGBehaviorEvent
+    {
+        public const int AttackCatch = 105000;
+        public const int DamageTargetOnly = 105001;
+        public const int ComboTimesIncrease = 105002;
+        public const int OB_ForbidEscape = 105003;
+        public const int OB_ForbidEscape_Target = 105004;
+        public const int OB_FinishForbidEscape = 105005;
+    }
+}

@@ -1,0 +1,12 @@
+namespace BattleLogic
+{
+    /// <summary>
+    /// Message ids of this name, sent through the messengers and, as numbers, on the message pipes.
+    /// Numbers from 172000, apart from the other message id sets.
+    /// </summary>
+    public enum DgEntityMsg
+    {
+        InitBoostButton = 172000,
+        InitUIPopUI,
+    }
+}

@@ -1,0 +1,8 @@
+namespace BattleLogic
+{
+    /// <summary>Speed factor key (see AnimSpeedModifyType) of the behaviour restrictions (frozen, dizzy …).</summary>
+    public static class EntityAnimSpeedPart
+    {
+        public const int Behaviour = 12;
+    }
+}

@@ -1,0 +1,15 @@
+namespace BattleLogic
+{
+    /// <summary>
+    /// Message ids of this name, registered and sent on the message pipes.
+    /// Numbers from 128000, apart from the other message id sets.
+    /// </summary>
+    public static class HitEvent
+    {
+        public const int COMBO_END = 128000;
+        public const int CLMessage_Message_UpHitTimes = 128001;
+        public const int GUARD_BREAK = 128002;
+        public const int PLAYER_CHANGE_ENERGY = 128003;
+        public const int PLAYER_SKILL_NORMAL_USE = 128004;
+    }
+}

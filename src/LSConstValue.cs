@@ -1,0 +1,19 @@
+namespace BattleLogic
+{
+    /// <summary>
+    /// Message ids of this name, registered and sent on the message pipes.
+    /// Numbers from 173000, apart from the other message id sets.
+    /// </summary>
+    public static class LSConstValue
+    {
+        public const int MSGPRACTILECHANGTARGET = 173000;
+        public const int MSG_LOADOVER = 173001;
+        public const int MSG_LSENTITYWORLD_ADD_LOGIC_CMD = 173002;
+        public const int MSG_LSENTITYWORLD_HERO_ENTER_FINISHED = 173003;
+        public const int MSG_LSENTITY_BORN_START = 173004;
+        public const int MSG_LSSTATE_ENDSHOWING_END = 173005;
+        public const int MSG_LSSTATE_SLOWCAMERA_END = 173006;
+        public const int MSG_LS_COPY_SCENE_END = 173007;
+        public const int MSG_SCENARIO_ACTIVE_CHANGED = 173008;
+    }
+}

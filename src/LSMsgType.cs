@@ -1,0 +1,26 @@
+namespace BattleLogic
+{
+    /// <summary>
+    /// Message ids of this name, registered and sent on the message pipes.
+    /// Numbers from 148000, apart from the other message id sets.
+    /// </summary>
+    public static class LSMsgType
+    {
+        public const int LSMSG_BEHAVIOR_DEAD = 148000;
+        public const int LSMsg_Pause_Revive = 148001;
+        public const int LSMsg_Resume_Revive = 148002;
+        public const int LSMsg_Reset_Revive = 148003;
+        public const int LSMSG_TRIGGER_LOGIC_COMMAND = 148004;
+        public const int LSMSG_TEAM_COPY_ONE_EXIT = 148005;
+        public const int MSG_TYPE_BATTLE_END = 148006;
+        public const int LSMSG_QTE_PVE_GAMEOVER = 148007;
+        public const int LSMSG_ResetSceneBegin = 148008;
+        public const int LSMSG_BEHAVIOR_WIN = 148009;
+        public const int MSG_TYPE_READY_GO = 148010;
+        public const int LSMSG_SLOW_CAMERA_END = 148011;
+        public const int LSMsg_SlowCameraEndGoBreak = 148012;
+        public const int LSMsg_EnemyBreakEnd = 148013;
+        public const int LSMsg_EndShowingEnd = 148014;
+        public const int MSG_TYPE_ROUND_READY_FINISH = 148015;
+    }
+}

@@ -1,0 +1,15 @@
+namespace BattleLogic
+{
+    /// <summary>
+    /// Message ids of this name, registered and sent on the message pipes.
+    /// Numbers from 132000, apart from the other message id sets.
+    /// </summary>
+    public static class LS_FunctionMsg
+    {
+        public const int LS_PASSIVE_SKILLRESTORATION = 132000;
+        public const int LS_CONSTANT_INSTABILITY = 132001;
+        public const int LS_MAKE_BOXING_DATA = 132002;
+        public const int LS_ADD_BOXING_DATA = 132003;
+        public const int LS_INCRESE_BOXING_COMBO = 132004;
+    }
+}

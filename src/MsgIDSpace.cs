@@ -1,0 +1,15 @@
+namespace BattleLogic
+{
+    /// <summary>
+    /// Message ids of this name, registered and sent on the message pipes.
+    /// Numbers from 160000, apart from the other message id sets.
+    /// </summary>
+    public static class MsgIDSpace
+    {
+        public const int LSMSG_ToNextAfterSlowCameraEnd = 160000;
+        public const int LSMSG_SlowCameraEnd = 160001;
+        public const int LSMSG_EndShowEnd = 160002;
+        public const int LSMSG_RefreshPlayerEnterFinished = 160003;
+        public const int LSMSG_FightPlotBegin = 160004;
+    }
+}

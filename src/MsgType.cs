@@ -1,0 +1,26 @@
+namespace BattleLogic
+{
+    /// <summary>
+    /// Message ids of this name, registered and sent on the message pipes.
+    /// Numbers from 161000, apart from the other message id sets.
+    /// </summary>
+    public static class MsgType
+    {
+        public const int DropOnGround = 161000;
+        public const int KeyDown = 161001;
+        public const int MGT_STATE_INTENTION_STEPEND = 161002;
+        public const int KEEP_SLOW_ANIMATION = 161003;
+        public const int BEATTACK_TO_BLOCK = 161004;
+        public const int MGT_STATE_INTENTION_EVENT = 161005;
+        public const int MGT_STATE_INTENTION_EVENT_SLEEP = 161006;
+        public const int KEY_DOWN = 161007;
+        public const int CopyPickItemCommit = 161008;
+        public const int CopyClearBossHp = 161009;
+        public const int CopyWinBossKilled = 161010;
+        public const int PlayerOnGround = 161011;
+        public const int LeaveJumpState = 161012;
+        public const int MGT_STATE_INTENTION_EVENT_IDLE = 161013;
+        public const int Idle = 161014;
+        public const int FindPathResult = 161015;
+    }
+}

@@ -1,0 +1,9 @@
+namespace Tableload
+{
+    /// <summary>
+    /// One row of the ArtifactBuddy table.
+    /// </summary>
+    public class StrucCTblArtifactBuddy
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Tableload
+{
+    /// <summary>
+    /// One row of the BTBehavior table.
+    /// </summary>
+    public class StrucCTblBTBehavior
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Tableload
+{
+    /// <summary>
+    /// One row of the Buddy table.
+    /// </summary>
+    public class StrucCTblBuddy
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Tableload
+{
+    /// <summary>
+    /// One row of the CopyItem table.
+    /// </summary>
+    public class StrucCTblCopyItem
+    {
+    }
+}

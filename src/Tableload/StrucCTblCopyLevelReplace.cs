@@ -1,0 +1,9 @@
+namespace Tableload
+{
+    /// <summary>
+    /// One row of the CopyLevelReplace table.
+    /// </summary>
+    public class StrucCTblCopyLevelReplace
+    {
+    }
+}

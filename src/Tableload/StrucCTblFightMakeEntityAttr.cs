@@ -1,0 +1,9 @@
+namespace Tableload
+{
+    /// <summary>
+    /// One row of the FightMakeEntityAttr table.
+    /// </summary>
+    public class StrucCTblFightMakeEntityAttr
+    {
+    }
+}

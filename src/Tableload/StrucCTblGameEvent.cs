@@ -1,0 +1,9 @@
+namespace Tableload
+{
+    /// <summary>
+    /// One row of the GameEvent table.
+    /// </summary>
+    public class StrucCTblGameEvent
+    {
+    }
+}

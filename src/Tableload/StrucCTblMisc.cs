@@ -1,0 +1,9 @@
+namespace Tableload
+{
+    /// <summary>
+    /// One row of the Misc table.
+    /// </summary>
+    public class StrucCTblMisc
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Tableload
+{
+    /// <summary>
+    /// One row of the PassiveSkill table.
+    /// </summary>
+    public class StrucCTblPassiveSkill
+    {
+    }
+}

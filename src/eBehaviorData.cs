@@ -1,0 +1,9 @@
+namespace BattleLogic
+{
+    /// <summary>Behaviour data slots (see EM_BehaviorData) as ints for GetBehaviorData.</summary>
+    public static class eBehaviorData
+    {
+        public const int CommanderSurvive = (int)EM_BehaviorData.BehaviorData_CommanderSurvive;
+        public const int SlowDown = (int)EM_BehaviorData.BehaviorData_SlowDown;
+    }
+}

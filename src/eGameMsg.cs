@@ -1,0 +1,10 @@
+namespace BattleLogic
+{
+    /// <summary>
+    /// Message ids of this name, sent through the messengers and, as numbers, on the message pipes.
+    /// Numbers from 111000, apart from the other message id sets.
+    /// </summary>
+    public enum eGameMsg
+    {
+    }
+}
