@@ -5,6 +5,7 @@ using BattleLogic;
 using BattleData;
 using protocol;
 using libLockstep;
+using Tableload;
 
 public class BaseAgent : behaviac.Agent
 {

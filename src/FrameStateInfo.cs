@@ -10,8 +10,8 @@ namespace BattleLogic
         public long frameNo;
         public string frameKeyData;
         public string frameMD5;
-        public string game_guid;
-        public long begin_time;
+        public int game_guid;
+        public System.DateTime begin_time;
         public int game_type;
         public bool bGameOver;
     }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using GameData;
 using DeepCopy;
+using Tableload;
 
 namespace BattleLogic
 {

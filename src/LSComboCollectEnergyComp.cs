@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using DeepCopy;
 using GameData;
+using Tableload;
 
 namespace BattleLogic
 {

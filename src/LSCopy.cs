@@ -1,6 +1,7 @@
 using GameData;
 using System.Collections.Generic;
 using System.Xml;
+using Tableload;
 
 namespace BattleLogic
 {

@@ -4,6 +4,7 @@ using protocol;
 using System;
 using Framework;
 using System.Text;
+using Tableload;
 
 namespace BattleLogic
 {

@@ -5,6 +5,7 @@ using AbstractVisual;
 using protocol;
 using ProtoBuf;
 using net;
+using Tableload;
 
 namespace BattleLogic
 {

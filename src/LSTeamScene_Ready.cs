@@ -4,6 +4,7 @@ using Common.LogControl;
 using GameData;
 using UnityEngine;
 using GUIFramework;
+using Tableload;
 
 namespace BattleLogic
 {

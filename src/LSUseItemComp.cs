@@ -2,6 +2,7 @@ using GameData;
 using ProtoBuf;
 using protocol;
 using System.Collections.Generic;
+using Tableload;
 
 namespace BattleLogic
 {

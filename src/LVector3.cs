@@ -51,6 +51,12 @@ public struct LVector3
         return new LVector3(a.x * d, a.y * d, a.z * d);
     }
 
+    /// <summary>逻辑定点向量转表现向量（÷10000），同 LSDataHelper.LSVector2U3DVector</summary>
+    public static implicit operator LVector3(LSVector v)
+    {
+        return GameData.LSDataHelper.LSVector2U3DVector(v);
+    }
+
     /// <summary>快照回滚：直接取另一份的值（结果需赋回字段）</summary>
     public LVector3 Overwrite(LVector3 other)
     {

@@ -48,8 +48,8 @@ namespace GameData
 
         // scenario
         public int scenarioID;
-        public int scenarioStepIndex;
-        public int scenarioActionIndex;
+        public byte scenarioStepIndex;
+        public byte scenarioActionIndex;
         public byte scenarioCreateType;
 
         // moba upgrade ability

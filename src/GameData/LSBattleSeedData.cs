@@ -26,7 +26,7 @@ namespace GameData
         /// <summary>Logic frame to start from (reconnect).</summary>
         public uint frameNo;
         public long roomID;
-        public long matchmaking_id;
+        public int matchmaking_id;
         public int random_seed;
         /// <summary>Guid of the local player.</summary>
         public long playerGuid;

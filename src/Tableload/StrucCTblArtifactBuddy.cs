@@ -5,5 +5,8 @@ namespace Tableload
     /// </summary>
     public class StrucCTblArtifactBuddy
     {
+        public int m_nArtifactId;
+        public int m_nSkillId;
+        public int m_nSprintSkillId;
     }
 }

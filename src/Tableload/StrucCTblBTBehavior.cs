@@ -5,5 +5,8 @@ namespace Tableload
     /// </summary>
     public class StrucCTblBTBehavior
     {
+        public string m_strBehavior;
+        public string m_strPowerfulSkills;
+        public string m_strPrimeSkills;
     }
 }

@@ -5,5 +5,7 @@ namespace Tableload
     /// </summary>
     public class StrucCTblBuddy
     {
+        public string m_strAIbehavior;
+        public int m_nNPCtype;
     }
 }

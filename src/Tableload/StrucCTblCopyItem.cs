@@ -5,5 +5,7 @@ namespace Tableload
     /// </summary>
     public class StrucCTblCopyItem
     {
+        public int m_nUseValue;
+        public int m_nTakeOut;
     }
 }

@@ -5,5 +5,6 @@ namespace Tableload
     /// </summary>
     public class StrucCTblMisc
     {
+        public string m_strValue;
     }
 }

@@ -5,5 +5,6 @@ namespace Tableload
     /// </summary>
     public class StrucCTblMoba3v3EntityExp
     {
+        public int m_nexp;
     }
 }

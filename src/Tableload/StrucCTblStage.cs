@@ -5,5 +5,7 @@ namespace Tableload
     /// </summary>
     public class StrucCTblStage
     {
+        public int m_nIsBiSha;
+        public string m_strTitle;
     }
 }

@@ -32,7 +32,7 @@ namespace protocol
         [ProtoMember(11)]
         public int next_door_id;
         [ProtoMember(12)]
-        public long matchmaking_id;
+        public int matchmaking_id;
         [ProtoMember(13)]
         public long room_id;
         [ProtoMember(14)]

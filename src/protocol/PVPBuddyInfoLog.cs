@@ -16,7 +16,7 @@ namespace protocol
         [ProtoMember(3)]
         public int active_time;
         [ProtoMember(4)]
-        public int end_hp;
+        public long end_hp;
 
         private IExtension __pbn__extensionData;
         IExtension IExtensible.GetExtensionObject(bool createIfMissing)
