@@ -1,3 +1,4 @@
+using BattleLogic;
 using System;
 using System.Reflection;
 

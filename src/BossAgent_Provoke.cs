@@ -1,3 +1,4 @@
+using BattleLogic;
 public partial class BossAgent : EntityAgent
 {
     public void OnProvokeUpdate()

@@ -1,3 +1,4 @@
+using BattleLogic;
 public partial class BossAgent : EntityAgent
 {
     readonly int REGISTERTARGET_INTERVALTIME = libLockstep.Config.FRAME_RATE / 10;

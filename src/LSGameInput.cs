@@ -10,6 +10,10 @@ namespace BattleLogic
     /// </summary>
     public class LSGameInput : LSBase
     {
+        /// <summary>Input command kinds; the same numbering as CommandType.</summary>
+        public enum IType : uint { Move = CommandType.Joystick }
+        /// <summary>Input command kinds; the same numbering as CommandType.</summary>
+        public enum COMMAND_TYPE : uint { CMDTYPE_DIR = CommandType.Joystick }
         public static Command LSCommand_Joystick = default(Command);
         private int lastAngle = -1;
         private int cmd_moveAngle;

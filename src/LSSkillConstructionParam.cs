@@ -22,7 +22,7 @@ namespace BattleLogic
             LSBaseSkill skill = null;
             // Template data is looked up at level 1 only; the level argument goes to Construct,
             // not to the lookup.
-            if (skillTplata.GetSkillData(skillID, 1, out skillData))
+            if (skillTplata.GetSkillData(skillID, 1, ref skillData))
             {
                 if (type == eSkillType.SKILL_TYPE_CHARGE_ACTIVE)
                     skill = new LSChargeActiveSkill(entityWorld);

@@ -74,7 +74,7 @@ namespace BattleLogic
             SkillTemplateData skillTplData = DataLayer.Instance.skillTplata;
             XplSkillTemplateNew.StructSkillTemplateNew skillItem = null;
             // Skill type comes from the level-1 template row. If no row exists, skillSort stays 0.
-            if (skillTplData.GetSkillData(skillId, 1, out skillItem))
+            if (skillTplData.GetSkillData(skillId, 1, ref skillItem))
             {
                 skillSort = skillItem.m_nSort;
             }

@@ -304,9 +304,28 @@ namespace BattleLogic
         {
             this.NextSubStateID = stateid;
         }
+        protected bool SetSubState(int stateid)
+        {
+            return SetSubState(stateid, null);
+        }
+        protected bool SetSubState(Enum stateid)
+        {
+            return SetSubState(Convert.ToInt32(stateid), null);
+        }
         public bool GotoSubState(int stateid)
         {
             return SetSubState(stateid, null);
+        }
+        /// <summary>
+        /// The id may be given as any state type enum; its value is the StateID.
+        /// </summary>
+        public bool GotoSubState(Enum stateid, params object[] command)
+        {
+            return SetSubState(Convert.ToInt32(stateid), command);
+        }
+        public bool GotoBrotherState(Enum stateid, params object[] command)
+        {
+            return _parentState.GotoSubState(Convert.ToInt32(stateid), command);
         }
         public bool GotoSubState(int stateid, params object[] command)
         {

@@ -54,7 +54,7 @@ public struct LVector3
     /// <summary>逻辑定点向量转表现向量（÷10000），同 LSDataHelper.LSVector2U3DVector</summary>
     public static implicit operator LVector3(LSVector v)
     {
-        return GameData.LSDataHelper.LSVector2U3DVector(v);
+        return new LVector3((float)v.x / LSVector.UNIT, (float)v.y / LSVector.UNIT, (float)v.z / LSVector.UNIT);
     }
 
     /// <summary>快照回滚：直接取另一份的值（结果需赋回字段）</summary>

@@ -1,3 +1,4 @@
+using BattleLogic;
 /// <summary>
 /// Agent with no behaviour of its own beyond EntityAgent.
 /// </summary>

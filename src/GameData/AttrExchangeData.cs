@@ -35,6 +35,11 @@ namespace GameData
             return info != null && info.ratioBase != 0 ? info.ratioBase : DefaultRatioBase;
         }
 
+        public int GetAttrRatioBase(int attrID)
+        {
+            return GetAttrRatioBase((AttrID)attrID);
+        }
+
         /// <summary>Real value of a stored value, e.g. 1500 with divisor 100 gives 15.</summary>
         public double GetRealValueByAttrID(int attrID, long storedValue)
         {

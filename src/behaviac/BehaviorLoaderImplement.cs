@@ -1,4 +1,5 @@
 using System;
+using BattleLogic;
 namespace behaviac {
     /// <summary>
     /// Binds the game's agent types to the behaviour-tree runtime. Each agent type gets an

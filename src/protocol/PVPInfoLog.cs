@@ -11,6 +11,9 @@ namespace protocol
     {
 
 
+        [ProtoMember(1)]
+        public List<PVPPlayerInfoLog> pvp_player_info = new List<PVPPlayerInfoLog>();
+
         private IExtension __pbn__extensionData;
         IExtension IExtensible.GetExtensionObject(bool createIfMissing)
         {

@@ -1,0 +1,172 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using AbstractVisual;
+using BattleLogic;
+using GameData;
+
+namespace Host
+{
+    /// <summary>
+    /// Runs one battle the way the game client does: reads a battle seed and a command script, points
+    /// the data layer at the data folder (the parent of the seed's folder, e.g. data/ for
+    /// data/seeds/forest.xml), creates LSGame and the local framework, and calls Update and
+    /// LateUpdate once per frame time until the game is over or the frame limit is reached.
+    /// Usage: Host &lt;seed file&gt; &lt;command script&gt; [frame limit]
+    /// A script line is "&lt;frame&gt; &lt;key&gt;", the key an InputKeyDefine name: IV_JOYSTICK_UP, _DOWN,
+    /// _LEFT and _RIGHT hold the joystick that way, None lets it go, any other key is pressed.
+    /// Blank lines and lines starting with # are skipped.
+    /// </summary>
+    public static class Program
+    {
+        /// <summary>A scripted command and the frame it runs on.</summary>
+        private struct ScriptLine
+        {
+            public int frame;
+            public string key;
+            public Command cmd;
+            /// <summary>Whether the line moves or lets go of the joystick.</summary>
+            public bool isJoystick;
+        }
+
+        /// <summary>Frames the battle runs past the last scripted command when no limit is given.</summary>
+        private const int TAIL_FRAMES = 10 * libLockstep.Config.FRAME_RATE;
+
+        public static int Main(string[] args)
+        {
+            if (args.Length < 2)
+            {
+                Console.Error.WriteLine("usage: Host <seed file> <command script> [frame limit]");
+                return 2;
+            }
+            string seedPath = Path.GetFullPath(args[0]);
+            List<ScriptLine> script = ReadScript(args[1]);
+            int lastFrame = script.Count > 0 ? script[script.Count - 1].frame : 0;
+            int frameLimit = args.Length > 2 ? int.Parse(args[2]) : lastFrame + TAIL_FRAMES;
+
+            DataLayer.DataPath = Path.GetDirectoryName(Path.GetDirectoryName(seedPath));
+            LSBattleSeedData seed = LSBattleSeedData.LoadFromFile(seedPath);
+            Console.WriteLine("seed {0}: copy {1}, first scene {2}, {3} player(s); data {4}",
+                Path.GetFileName(seedPath), seed.copyID, seed.firstSceneID, seed.listPlayerSeeds.Count, DataLayer.DataPath);
+
+            // What the client sets up before a battle.
+            LSClassFactory.Instance = new LSClassFactory();
+            LSGame game = new LSGame();
+            game.BattleSeedData = seed;
+            game.GameMessenger = new Messenger();
+            game.gameLogManager = new GameLogManager(game);
+            game.InitGameDelegate((CopyAndSceneType)seed.type);
+            game.Init();
+
+            bool over = false;
+            LSGame.GameOverResult result = LSGame.GameOverResult.none;
+            game.GameDelegate.OnGameOver += r => { over = true; result = r; };
+
+            LSLocalFramework framework = new LSLocalFramework(game);
+            game.lsFramework = framework;
+            framework.Init(seed);
+
+            // One engine frame per lockstep frame; frames that stall (paused, loading) get a bounded
+            // number of extra updates.
+            UnityEngine.Time.deltaTime = (float)libLockstep.Config.FRAME_TIME;
+            int maxUpdates = frameLimit + TAIL_FRAMES;
+            int next = 0;
+            for (int updates = 0; !over && game.GameModel.CurFrameIndex < frameLimit && updates < maxUpdates; updates++)
+            {
+                // Hands over the commands due on the frame the next update runs.
+                while (next < script.Count && script[next].frame <= game.GameModel.CurFrameIndex + 1)
+                {
+                    Console.WriteLine("[frame {0}] input {1}", script[next].frame, script[next].key);
+                    framework.InputCommand(script[next].cmd);
+                    // Keeps the client's joystick state in step, as the on-screen stick would.
+                    if (script[next].isJoystick)
+                        framework.GameInput.OnjoyStickChange(Math.Max(0, (int)script[next].cmd.moveAngle));
+                    next++;
+                }
+                framework.Update();
+                framework.LateUpdate();
+            }
+
+            PrintResult(game, over, result);
+            return 0;
+        }
+
+        private static void PrintResult(LSGame game, bool over, LSGame.GameOverResult result)
+        {
+            Console.WriteLine("---- result at frame {0} ----", game.GameModel.CurFrameIndex);
+            foreach (LSEntity entity in game.Main_EntityWorld.EntityManager.GetEntityList())
+            {
+                if (entity.Attribute == null)
+                    continue;
+                Console.WriteLine("entity {0} template {1} kind {2}: HP {3}/{4}", entity.BuddyID, entity.TemplateID,
+                    (LSEntityKind)entity.Kind, entity.Attribute.GetHp(), entity.Attribute.GetMaxHP());
+            }
+            Console.WriteLine("game over: {0}, result: {1}", over, result);
+        }
+
+        /// <summary>
+        /// Reads the script into commands; the lines must be in frame order.
+        /// </summary>
+        private static List<ScriptLine> ReadScript(string path)
+        {
+            List<ScriptLine> lines = new List<ScriptLine>();
+            short moveAngle = -1;
+            foreach (string raw in File.ReadAllLines(path))
+            {
+                string text = raw.Trim();
+                if (text.Length == 0 || text.StartsWith("#"))
+                    continue;
+                string[] parts = text.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+                InputKeyDefine key;
+                if (parts.Length != 2 || !Enum.TryParse(parts[1], out key))
+                    throw new FormatException("bad script line: " + raw);
+
+                ScriptLine line = new ScriptLine();
+                line.frame = int.Parse(parts[0]);
+                line.key = parts[1];
+                line.cmd = MakeCommand(key, ref moveAngle);
+                line.cmd.ExecuteFrameIndex = line.frame;
+                line.isJoystick = line.cmd.type == (uint)CommandType.Joystick && line.cmd.input == 0 && !line.cmd.isKeyPress;
+                if (lines.Count > 0 && line.frame < lines[lines.Count - 1].frame)
+                    throw new FormatException("script lines must be in frame order: " + raw);
+                lines.Add(line);
+            }
+            return lines;
+        }
+
+        /// <summary>
+        /// The command the client's joystick or key would send. A joystick angle a turns into the
+        /// direction (-cos a, -sin a) (LSCommandHandler), so right is 180 and up (+z) is 270; 0 means
+        /// released, so left is 359. A key press carries the held angle, as LSGameInput.OnUIKeySkill does.
+        /// </summary>
+        private static Command MakeCommand(InputKeyDefine key, ref short moveAngle)
+        {
+            Command cmd = new Command();
+            cmd.type = (uint)CommandType.Joystick;
+            switch (key)
+            {
+                case InputKeyDefine.IV_JOYSTICK_RIGHT: moveAngle = 180; cmd.moveAngle = moveAngle; return cmd;
+                case InputKeyDefine.IV_JOYSTICK_UP: moveAngle = 270; cmd.moveAngle = moveAngle; return cmd;
+                case InputKeyDefine.IV_JOYSTICK_DOWN: moveAngle = 90; cmd.moveAngle = moveAngle; return cmd;
+                case InputKeyDefine.IV_JOYSTICK_LEFT: moveAngle = 359; cmd.moveAngle = moveAngle; return cmd;
+                case InputKeyDefine.None: moveAngle = -1; cmd.moveAngle = moveAngle; return cmd;
+            }
+
+            cmd.isKeyPress = true;
+            cmd.moveAngle = moveAngle;
+            foreach (EntityActorPlayerEvent ev in Enum.GetValues(typeof(EntityActorPlayerEvent)))
+            {
+                if (LSCommandHandler.GetInputKeyDefine((ushort)ev) == key)
+                {
+                    cmd.input = (ushort)ev;
+                    return cmd;
+                }
+            }
+            // Keys no input event sends go as keyboard keys (LSCommandHandler reads L, F2, F6 so).
+            Console.Error.WriteLine("[Warning] no input event sends key {0}; sent as a keyboard key", key);
+            cmd.type = (uint)EntityActorCommandType.KEYBOARD_EVENT;
+            cmd.input = (ushort)key;
+            return cmd;
+        }
+    }
+}

@@ -1,0 +1,173 @@
+using System.Collections.Generic;
+using GameData;
+using UnityEngine;
+
+namespace BattleLogic
+{
+    /// <summary>
+    /// Frame loop for a battle that runs on this machine with no relay (LS_FRAMEWORK_TYPE.LFT_PVS).
+    /// Commands wait in a queue for the frame they are due; each Update turns the elapsed engine time
+    /// into whole lockstep frames and runs them, feeding the due commands to the main world first.
+    /// The game starts as soon as the framework is initialized; scene loading then goes through the
+    /// visual preload as in LSFramework.
+    /// </summary>
+    public class LSLocalFramework : LSFramework
+    {
+        /// <summary>
+        /// Queued commands by the frame they run on, earliest first.
+        /// </summary>
+        private SortedDictionary<int, List<Command>> m_dictPendingCommands = new SortedDictionary<int, List<Command>>();
+        /// <summary>
+        /// Elapsed time not yet turned into a lockstep frame, in seconds.
+        /// </summary>
+        private double m_frameTimeLeft = 0;
+
+        public LSLocalFramework(LSGame game) : base(game)
+        {
+        }
+
+        /// <summary>
+        /// Marks the game as a local battle and starts it; StartGame reads the framework type.
+        /// </summary>
+        protected override void OnInit()
+        {
+            game.GameModel.CurFrameworkType = (int)LS_FRAMEWORK_TYPE.LFT_PVS;
+            game.GameModel.fixedDeltaTime = (float)Config.FRAME_TIME;
+            game.GameDelegate.OnGameOver += OnGameOver;
+            StartGame();
+        }
+
+        protected override void OnDestory()
+        {
+            if (game.GameDelegate != null)
+            {
+                game.GameDelegate.OnGameOver -= OnGameOver;
+            }
+            m_dictPendingCommands.Clear();
+        }
+
+        /// <summary>
+        /// The engine's last frame time, which the program running the battle sets.
+        /// </summary>
+        public override double GetEngineDeltaTime()
+        {
+            return Time.deltaTime;
+        }
+
+        /// <summary>
+        /// No frames run after shutdown.
+        /// </summary>
+        protected override void OnShutdown()
+        {
+            bStopLockstep = true;
+        }
+
+        /// <summary>
+        /// Runs one lockstep frame for each frame time gathered, at most MaxUpdateDeltaFrame per
+        /// call; the rest waits for the next call.
+        /// </summary>
+        protected override double OnUpdate()
+        {
+            double delta = GetEngineDeltaTime();
+            game.GameModel.deltaTime = (float)delta;
+            game.GameModel.unscaledDeltaTime = (float)delta;
+            game_update_idx++;
+
+            if (bStopLockstep)
+                return delta;
+
+            elapseTime += delta * frameFetchTimeScale;
+            m_frameTimeLeft += delta * frameFetchTimeScale;
+            int count = 0;
+            while (m_frameTimeLeft >= Config.FRAME_TIME && count < MaxUpdateDeltaFrame && !bStopLockstep)
+            {
+                m_frameTimeLeft -= Config.FRAME_TIME;
+                UpdateLockstepFrame();
+                count++;
+            }
+            if (count > 0)
+                main_zong_update++;
+            return delta;
+        }
+
+        /// <summary>
+        /// Advances the frame index, gives the main world the commands due on it, then runs the
+        /// game's lockstep update.
+        /// </summary>
+        private void UpdateLockstepFrame()
+        {
+            game.UpdateFrameIndex();
+            int frame = game.GameModel.CurFrameIndex;
+            game.GameModel.FRAME_NO = (uint)frame;
+
+            List<Command> listCmd;
+            if (m_dictPendingCommands.TryGetValue(frame, out listCmd))
+            {
+                m_dictPendingCommands.Remove(frame);
+                for (int i = 0; i < listCmd.Count; i++)
+                {
+                    game.Main_EntityWorld.CommandManager.InputCommand(listCmd[i], listCmd[i].seatIndex);
+                }
+            }
+
+            game.UpdateLockstep();
+            main_normal_update++;
+        }
+
+        protected override void OnAlwaysUpdate()
+        {
+        }
+
+        /// <summary>
+        /// There is no relay whose losses could be measured.
+        /// </summary>
+        public override void StartLostRateTest()
+        {
+        }
+
+        /// <summary>
+        /// A local battle keeps no record to save.
+        /// </summary>
+        public override void SaveVideo()
+        {
+        }
+
+        /// <summary>
+        /// Tells the lockstep that this seat has loaded the scene.
+        /// </summary>
+        protected override void OnLoadFinished()
+        {
+            InputPreloadSceneFinishCommand();
+        }
+
+        /// <summary>
+        /// Queues the command from the local seat for its ExecuteFrameIndex, or for the next frame
+        /// when that one has passed. Unless mustInputCmd, it is dropped while the game takes no input.
+        /// With no relay, priority and sending at once change nothing.
+        /// </summary>
+        public override void InputCommand(Command cmd, bool highPriority = false, bool mustInputCmd = false, bool sendNow = false)
+        {
+            if (!mustInputCmd && !game.IsCanInputCommand)
+                return;
+
+            int frame = game.GameModel.CurFrameIndex + 1;
+            if (cmd.ExecuteFrameIndex > frame)
+                frame = cmd.ExecuteFrameIndex;
+            cmd.ExecuteFrameIndex = frame;
+            cmd.seatIndex = (byte)seed.selfSeatid;
+
+            List<Command> listCmd;
+            if (!m_dictPendingCommands.TryGetValue(frame, out listCmd))
+            {
+                listCmd = new List<Command>();
+                m_dictPendingCommands.Add(frame, listCmd);
+            }
+            listCmd.Add(cmd);
+        }
+
+        private void OnGameOver(LSGame.GameOverResult result)
+        {
+            bStopLockstep = true;
+        }
+    }
+}

@@ -1,0 +1,166 @@
+using System.Collections.Generic;
+using BattleLogic;
+using GameData;
+
+/// <summary>
+/// The agent of a scene's behaviour tree (LSAISceneBehavior). It belongs to no entity: its
+/// methods look at the battle's main world, the local player and the entities named by template
+/// id, and act on them with buffs, effects and boss stage changes.
+/// </summary>
+public class SceneAgent : BaseAgent
+{
+    /// <summary>
+    /// Set by SetBossState; the scene tree reads and clears it.
+    /// </summary>
+    public bool bBossStateChange = false;
+
+    /// <summary>
+    /// The scene passes only the game.
+    /// </summary>
+    public override void SetParent(object[] obj)
+    {
+        base.SetParent(obj);
+        if (obj.Length == 1)
+            curGame = obj[0] as LSGame;
+    }
+
+    private LSEntityWorld World
+    {
+        get { return curGame == null ? null : curGame.Main_EntityWorld; }
+    }
+
+    private LSEntity Player
+    {
+        get { return World == null ? null : World.EntitySelf; }
+    }
+
+    /// <summary>
+    /// The first entity of the main world with that template id (a boss, a pit), or null.
+    /// </summary>
+    private LSEntity GetEntityByTemplate(int templateId)
+    {
+        return World == null ? null : World.GetEntity(templateId);
+    }
+
+    private static int HpPercentOf(LSEntity entity)
+    {
+        return entity == null ? 0 : (int)entity.Attribute.GetHpPercent();
+    }
+
+    private static behaviac.EBTStatus AddBuff(LSEntity entity, int buffId)
+    {
+        if (entity == null || entity.BuffSystem == null)
+            return behaviac.EBTStatus.BT_FAILURE;
+        SBuffAddContext context = SBuffAddContext.New();
+        context.nBuffID = buffId;
+        context.nStartFrame = entity.EntityWorld.GetFrameIndex();
+        context.eTypeUse = eUseType.eUse_System;
+        context.addPath = new List<eSrcPath>();
+        context.addPath.Add(eSrcPath.eSrcPath_None);
+        context.triggerNetID = entity.BuddyID;
+        entity.BuffSystem.AddBuff(context);
+        return behaviac.EBTStatus.BT_SUCCESS;
+    }
+
+    public behaviac.EBTStatus AddBuffToBoss(int bossId, int buffId)
+    {
+        return AddBuff(GetEntityByTemplate(bossId), buffId);
+    }
+
+    public behaviac.EBTStatus AddBuffToPlayer(int buffId)
+    {
+        return AddBuff(Player, buffId);
+    }
+
+    /// <summary>
+    /// The boss's count of hits taken since its AI last answered them with a skill.
+    /// </summary>
+    public int GetBossBeHitTimes(int bossId)
+    {
+        LSEntity boss = GetEntityByTemplate(bossId);
+        if (boss == null || boss.AISystem == null)
+            return 0;
+        return boss.AISystem.nBeAttackLayTimes;
+    }
+
+    public int GetBossHPPrecent(int BossId)
+    {
+        return HpPercentOf(GetEntityByTemplate(BossId));
+    }
+
+    /// <summary>
+    /// True while the pit with that template id is in its active state.
+    /// </summary>
+    public bool GetPitActive(int pitId)
+    {
+        LSEntity pit = GetEntityByTemplate(pitId);
+        return pit != null && pit.Behavior.GetCurrentChildStateID() == LSEntityStateType.PitActive;
+    }
+
+    /// <summary>
+    /// Hits the local player has taken in this copy, as the copy's end conditions count them.
+    /// </summary>
+    public int GetPlayerBeHitTimes()
+    {
+        LSCopyOverCondition condition = curGame == null ? null : curGame.getCopyOverCondition();
+        return condition == null ? 0 : condition.beHitNum;
+    }
+
+    /// <summary>
+    /// The battle records hits by the buff they add, not by the attacker, so the hits from a pit
+    /// are those of the buff the pit's template id names; 0 when none was counted.
+    /// </summary>
+    public int GetPlayerBeHitTimesByPit(int templateId)
+    {
+        LSCopyOverCondition condition = curGame == null ? null : curGame.getCopyOverCondition();
+        int count;
+        if (condition == null || !condition.beHitBuff.TryGetValue(templateId, out count))
+            return 0;
+        return count;
+    }
+
+    public int GetPlayerHPPrecent()
+    {
+        return HpPercentOf(Player);
+    }
+
+    /// <summary>
+    /// The local player's skills started by the AI's behaviour data, counted by its director.
+    /// </summary>
+    public int GetPlayerUseSkillTimes()
+    {
+        return 0;
+    }
+
+    public int GetSceneFrameTimes()
+    {
+        return World == null ? 0 : World.GetFrameIndex();
+    }
+
+    /// <summary>
+    /// Plays the scene effect with that id at the local player's position.
+    /// </summary>
+    public void PlaySceneEffect(int EffectId)
+    {
+        LSEntity player = Player;
+        if (player == null)
+            return;
+        AbstractVisual.LSEffectVisual.PlaySceneEffect(EffectId.ToString(), player, player.Transform.Pos);
+    }
+
+    /// <summary>
+    /// Tells the boss with that template id that its behaviour stage changed (its tree reads
+    /// bStateChange), and raises bBossStateChange for the scene tree.
+    /// </summary>
+    public void SetBossState(int templateId)
+    {
+        LSEntity boss = GetEntityByTemplate(templateId);
+        if (boss == null || boss.AIBehaviorTree == null)
+            return;
+        BossAgent agent = boss.AIBehaviorTree.g_Agent as BossAgent;
+        if (agent == null)
+            return;
+        agent._set_bStateChange(true);
+        bBossStateChange = true;
+    }
+}

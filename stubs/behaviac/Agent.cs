@@ -1,0 +1,106 @@
+// Stands in for the behaviac runtime's behaviac.Agent: the object a behaviour tree runs on.
+using System.Collections;
+using System.Collections.Generic;
+using BattleLogic;
+
+namespace behaviac
+{
+    /// <summary>
+    /// An agent loads trees by name (btload), picks one (btsetcurrent) and ticks it (btexec). Each
+    /// loaded tree gets its own BehaviorTask copy, so running state is kept per agent. The agent
+    /// is also a message pipe, so the battle code can plug it into an entity's message tree.
+    /// </summary>
+    public class Agent : IMsgPipe
+    {
+        private readonly Dictionary<string, BehaviorTask> m_trees = new Dictionary<string, BehaviorTask>();
+        private BehaviorTask m_currentTree;
+
+        /// <summary>
+        /// Loads the tree through the Workspace and makes this agent's task for it. False when the
+        /// file is missing or the tree was made for an agent type this agent is not.
+        /// </summary>
+        public bool btload(string relativePath)
+        {
+            if (m_trees.ContainsKey(relativePath))
+                return true;
+            BehaviorNode tree = Workspace.Instance.GetBehaviorTree(relativePath);
+            if (tree == null)
+                return false;
+            System.Type agentType = AgentMeta.GetRegisteredType(tree.AgentType);
+            if (agentType == null || !agentType.IsInstanceOfType(this))
+            {
+                LogMessage(string.Format("behaviac: tree {0} is for {1}, not {2}", relativePath, tree.AgentType, GetType().Name));
+                return false;
+            }
+            m_trees[relativePath] = new BehaviorTask(tree);
+            return true;
+        }
+
+        /// <summary>
+        /// Makes a tree loaded by btload (loading it if needed) the one btexec runs, from its start.
+        /// </summary>
+        public void btsetcurrent(string relativePath)
+        {
+            if (!btload(relativePath))
+                return;
+            m_currentTree = m_trees[relativePath];
+            m_currentTree.Reset();
+            Context.AddAgent(this);
+        }
+
+        /// <summary>
+        /// Ticks the current tree once. A tree that finished (success or failure) starts again from
+        /// its root on the next tick; BT_INVALID when no tree is current.
+        /// </summary>
+        public EBTStatus btexec()
+        {
+            if (m_currentTree == null)
+                return EBTStatus.BT_INVALID;
+            return m_currentTree.Exec(this);
+        }
+
+        public void btunloadall()
+        {
+            m_trees.Clear();
+            m_currentTree = null;
+        }
+
+        /// <summary>
+        /// Drops the trees; the agent can load again afterwards.
+        /// </summary>
+        public void OnDestroy()
+        {
+            btunloadall();
+        }
+
+        public static void LogMessage(string message)
+        {
+            LSLog.Log(LSLogTag.Default, message);
+        }
+
+        public static void VectorAdd(IList vector, object element)
+        {
+            vector.Add(element);
+        }
+
+        public static void VectorClear(IList vector)
+        {
+            vector.Clear();
+        }
+
+        public static bool VectorContains(IList vector, object element)
+        {
+            return vector.Contains(element);
+        }
+
+        public static int VectorLength(IList vector)
+        {
+            return vector.Count;
+        }
+
+        public static void VectorRemove(IList vector, object element)
+        {
+            vector.Remove(element);
+        }
+    }
+}

@@ -1,0 +1,89 @@
+// Stands in for the behaviac runtime's behaviac.Workspace: where trees are found and kept.
+using System.Collections.Generic;
+using System.IO;
+using BattleLogic;
+
+namespace behaviac
+{
+    /// <summary>
+    /// Trees load from the XML files FilePath/&lt;tree name&gt;.xml, read through FileManager.Instance,
+    /// and are kept by name until Cleanup.
+    /// </summary>
+    public class Workspace
+    {
+        /// <summary>
+        /// The stand-in reads exported XML only.
+        /// </summary>
+        public enum EFileFormat
+        {
+            EFF_xml,
+        }
+
+        private static Workspace s_instance;
+        private readonly Dictionary<string, BehaviorNode> m_trees = new Dictionary<string, BehaviorNode>();
+
+        public static Workspace Instance
+        {
+            get
+            {
+                if (s_instance == null)
+                    s_instance = new Workspace();
+                return s_instance;
+            }
+        }
+
+        public string FilePath { get; set; }
+
+        public EFileFormat FileFormat { get; set; }
+
+        public bool IsExecAgents { get; set; }
+
+        /// <summary>
+        /// Counted by the battle code, one per lockstep frame.
+        /// </summary>
+        public int FrameSinceStartup { get; set; }
+
+        /// <summary>
+        /// Loads the tree ahead of the agents that will run it; false when its file is missing.
+        /// </summary>
+        public bool LoadBehaviorTree(string relativePath)
+        {
+            return GetBehaviorTree(relativePath) != null;
+        }
+
+        internal BehaviorNode GetBehaviorTree(string relativePath)
+        {
+            BehaviorNode tree;
+            if (m_trees.TryGetValue(relativePath, out tree))
+                return tree;
+            string path = Path.Combine(FilePath ?? "", relativePath);
+            byte[] bytes = FileManager.Instance.FileOpen(path, ".xml");
+            if (bytes == null)
+            {
+                LSLog.LogError("behaviac: no tree file " + path + ".xml");
+                return null;
+            }
+            tree = BehaviorNode.LoadTree(path, bytes);
+            m_trees[relativePath] = tree;
+            return tree;
+        }
+
+        /// <summary>
+        /// Every agent in the battle is ticked by its owner (LSBehaviorTree, LSAISceneBehavior)
+        /// with btexec, so executing agents here as well would tick each tree twice a frame; the
+        /// stand-in has no other per-frame work.
+        /// </summary>
+        public void Update()
+        {
+        }
+
+        /// <summary>
+        /// Forgets the loaded trees and unloads the trees of the agents still in the Context.
+        /// </summary>
+        public void Cleanup()
+        {
+            m_trees.Clear();
+            Context.Cleanup();
+        }
+    }
+}
