@@ -43,6 +43,10 @@ public class BaseAgent : behaviac.Agent
 
 
     }
+    /// <summary>
+    /// The entity this agent's tree is after; agents without one return null.
+    /// </summary>
+    public virtual LSEntity GetTarget() { return null; }
     public virtual int _GetIntValue(string ParamKey) { return 0;    }
     public virtual string _GetStringValue(string ParamKey) { return ""; }
 

@@ -63,6 +63,15 @@ namespace BattleLogic
         public override void Overwrite(LSState other)
         {
             if (HasOverwrite(this)) return;
+            LSAIState o = other as LSAIState;
+            // A state built for a snapshot copy finds its AI system on the copy of the source's
+            // entity.
+            if (o != null && m_baseAISystem == null && o.m_baseAISystem != null && o.m_baseAISystem.Parent != null)
+            {
+                LSEntity entity = SnapshotHelper.Overwrite_LSEntity(null, o.m_baseAISystem.Parent);
+                if (entity != null)
+                    m_baseAISystem = entity.AISystem;
+            }
             base.Overwrite(other);
             Overwrite_Custom(other);
         }

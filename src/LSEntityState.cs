@@ -203,6 +203,14 @@ namespace BattleLogic
                 bIsActingEnd = o.bIsActingEnd;
                 curStep = o.curStep;
                 beHitEntityActingData = o.beHitEntityActingData;
+                // A state built for a snapshot copy finds its behaviour on the copy of the source's
+                // entity.
+                if (m_baseBehavior == null && o.m_baseBehavior != null && o.m_baseBehavior.Parent != null)
+                {
+                    LSEntity entity = SnapshotHelper.Overwrite_LSEntity(null, o.m_baseBehavior.Parent);
+                    if (entity != null)
+                        m_baseBehavior = entity.Behavior;
+                }
                 curStateExeTime = o.curStateExeTime;
                 hitBack = o.hitBack;
             }

@@ -9,9 +9,8 @@ namespace BattleLogic
     class LSEntityStateFactory
     {
         /// <summary>
-        /// Ids without a state class of their own get a plain LSEntityState (or, under a main state
-        /// that expects main-state children, an LSEntityMainState) under their id, so the owner can
-        /// still register and enter them.
+        /// Ids without a state class of their own get a plain LSEntityState under their id, so the
+        /// owner can still register and enter them.
         /// </summary>
         public static LSState CreateState(LSGame game, LSEntityStateType type, LSState parent)
         {

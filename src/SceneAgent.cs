@@ -107,16 +107,12 @@ public class SceneAgent : BaseAgent
     }
 
     /// <summary>
-    /// The battle records hits by the buff they add, not by the attacker, so the hits from a pit
-    /// are those of the buff the pit's template id names; 0 when none was counted.
+    /// The battle counts the player's hits without their attacker, so hits from one pit cannot be
+    /// told apart: always 0.
     /// </summary>
     public int GetPlayerBeHitTimesByPit(int templateId)
     {
-        LSCopyOverCondition condition = curGame == null ? null : curGame.getCopyOverCondition();
-        int count;
-        if (condition == null || !condition.beHitBuff.TryGetValue(templateId, out count))
-            return 0;
-        return count;
+        return 0;
     }
 
     public int GetPlayerHPPrecent()
@@ -125,7 +121,7 @@ public class SceneAgent : BaseAgent
     }
 
     /// <summary>
-    /// The local player's skills started by the AI's behaviour data, counted by its director.
+    /// The battle keeps no count of the player's skill uses for the scene to read: always 0.
     /// </summary>
     public int GetPlayerUseSkillTimes()
     {

@@ -30,7 +30,7 @@ namespace behaviac
         private IInstanceMember m_right;
         private string m_rightText;
         private IMethod m_method;
-        private EBTStatus m_resultOption = EBTStatus.BT_SUCCESS;
+        private EBTStatus m_resultOption = EBTStatus.BT_INVALID;
 
         private BehaviorNode(string kind)
         {
@@ -184,16 +184,19 @@ namespace behaviac
         }
 
         /// <summary>
-        /// An action calls its method. A method returning EBTStatus gives the node's status (an
-        /// invalid status counts as the result option); any other method gives the result option,
-        /// BT_SUCCESS unless the tree says otherwise.
+        /// An action calls its method. A ResultOption other than BT_INVALID is the node's status
+        /// whatever the method returns (so a tree can step a long action once per tick and still
+        /// look at its conditions again); without one, a method returning EBTStatus gives the
+        /// status and any other method (or BT_INVALID) gives BT_SUCCESS.
         /// </summary>
         internal EBTStatus RunAction(Agent agent)
         {
             object result = m_method.GetValueObject(agent);
+            if (m_resultOption != EBTStatus.BT_INVALID)
+                return m_resultOption;
             if (result is EBTStatus && (EBTStatus)result != EBTStatus.BT_INVALID)
                 return (EBTStatus)result;
-            return m_resultOption;
+            return EBTStatus.BT_SUCCESS;
         }
     }
 }
