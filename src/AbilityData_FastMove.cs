@@ -1,4 +1,3 @@
-using LockstepServer;
 namespace BattleLogic
 {
     using static GameData.XplActTemplate;

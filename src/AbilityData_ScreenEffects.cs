@@ -1,4 +1,3 @@
-using LockstepServer;
 namespace BattleLogic
 {
 	using GameData;

@@ -1,4 +1,3 @@
-using Framework;
 using GF = GameFramework;
 using UnityEngine;
 using Debug = Debugger.Debug;
@@ -29,7 +28,7 @@ namespace BattleLogic
         /// </summary>
         protected override void OnStart()
         {
-            AddListener(GF.DgMsgID.onScenarioEnd, OnEntranceDone);
+            AddListener(DgMsgID.onScenarioEnd, OnEntranceDone);
 
             //播放进门剧情
             mEntity.BehaviorData.EnableGroundPick = false;
@@ -42,7 +41,7 @@ namespace BattleLogic
         /// </summary>
         protected override void OnEnd()
         {
-            RemoveListener(GF.DgMsgID.onScenarioEnd, OnEntranceDone);
+            RemoveListener(DgMsgID.onScenarioEnd, OnEntranceDone);
         }
 
         void OnEntranceDone()

@@ -113,7 +113,7 @@ namespace BattleLogic
             // next map through that door.
             if (info.nDestStageId == 0)
             {
-                Broadcast(GF.DgMsgID.gameFinish, game.BattleSeedData.copyID, true);
+                Broadcast(DgMsgID.gameFinish, game.BattleSeedData.copyID, true);
             }
             else
             {

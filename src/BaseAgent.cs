@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using GameData;
 using BattleLogic;
-using BattleData;
 using protocol;
 using libLockstep;
 using Tableload;

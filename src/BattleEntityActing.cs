@@ -1,7 +1,4 @@
 using GameData;
-using BraraFen.UI;
-using LockstepEngine;
-using NWMessage;
 using System;
 using System.Collections.Generic;
 using System.Net.NetworkInformation;
@@ -788,7 +785,7 @@ namespace BattleLogic
 
                 if (frameData.m_oActingScaleChange != null)
                 {
-                    Parent.ProcessMsg(DgMsgID.ProcessID.ScaleChange, frameData.m_oActingScaleChange, MsgDispatchDir.SpreadDown);
+                    Parent.ProcessMsg(ProcessID.ScaleChange, frameData.m_oActingScaleChange, MsgDispatchDir.SpreadDown);
                 }
 
                 if (frameData.m_oEvent != null && frameData.m_oEvent.m_oInvisibleData != null)
@@ -916,7 +913,7 @@ namespace BattleLogic
                     if (catchAbility != null)
                         catchAbility.OnCatchBegin(frameData.m_oEvent.m_oCatchBegin);
 
-                    Parent.ProcessMsg(DgMsgID.ProcessID.CatchBegin, frameData.m_oEvent.m_oCatchBegin, MsgDispatchDir.SpreadDown);
+                    Parent.ProcessMsg(ProcessID.CatchBegin, frameData.m_oEvent.m_oCatchBegin, MsgDispatchDir.SpreadDown);
 
                 }
                 if (frameData.m_oEvent != null && frameData.m_oEvent.m_oCatchTargetTriggerActing != null)
@@ -927,7 +924,7 @@ namespace BattleLogic
                 }
                 if (frameData.m_oEvent != null && frameData.m_oEvent.m_oCatchRelease != null)
                 {
-                    Parent.ProcessMsg(DgMsgID.ProcessID.CatchRelease, MsgDispatchDir.SpreadDown);
+                    Parent.ProcessMsg(ProcessID.CatchRelease, MsgDispatchDir.SpreadDown);
                 }
                 if (frameData.m_oEvent != null && frameData.m_oEvent.m_oCanCatchOver != null)
                 {
@@ -936,7 +933,7 @@ namespace BattleLogic
 
                 if (frameData.m_oEvent != null && frameData.m_oEvent.m_oActingDamageTargetOnly != null)
                 {
-                    Parent.ProcessMsg(DgMsgID.ProcessID.ActingDamageTargetOnly, frameData.m_oEvent.m_oActingDamageTargetOnly.m_bIsStart, MsgDispatchDir.SpreadDown);
+                    Parent.ProcessMsg(ProcessID.ActingDamageTargetOnly, frameData.m_oEvent.m_oActingDamageTargetOnly.m_bIsStart, MsgDispatchDir.SpreadDown);
                 }
 
                 if (frameData.m_oEvent != null && frameData.m_oEvent.m_oActingBuff != null)
@@ -973,7 +970,7 @@ namespace BattleLogic
                 {
                     if (LSLogger.ENABLE_DEBUGLOG && game.DebugLogger != null)
                         game.DebugLogger.LogDebug(string.Format("[{0}][{1}] Act Event ChangeSkillBySortData:{2}", Parent.EntityWorld.GetFrameIndex(), Parent.EntityWorld.Tag, index),   Parent.EntityWorld, GameLogModule.lockstep);
-                    Parent.ProcessMsg(DgMsgID.ProcessID.ChangeSkillBySortData, frameData.m_oEvent.m_oChangeSkillBySortData, MsgDispatchDir.SpreadDown);
+                    Parent.ProcessMsg(ProcessID.ChangeSkillBySortData, frameData.m_oEvent.m_oChangeSkillBySortData, MsgDispatchDir.SpreadDown);
                 }
 
                 if (frameData.m_oWarningEffect != null)
@@ -988,7 +985,7 @@ namespace BattleLogic
 
                 if(frameData.m_oActingKeepSlowdown != null)
                 {
-                    Parent.Behavior.StateMain.ProcessMsg(DgMsgID.ProcessID.KeepSlowdown, MsgDispatchDir.SpreadDown);
+                    Parent.Behavior.StateMain.ProcessMsg(ProcessID.KeepSlowdown, MsgDispatchDir.SpreadDown);
                 }
 
                 if (frameData.m_oEvent != null && frameData.m_oEvent.m_oActingKillSelf != null)
@@ -1391,7 +1388,7 @@ namespace BattleLogic
 
             if (skillWordsData != null)
             {
-                Global.Messenger.Broadcast<string, object>(DgMsgID.UI.OPENWINDOW, "UGUI_BattleSkillWarningCtrl", skillWordsData);
+                Global.Messenger.Broadcast<string, object>(DgMsgID.UI_SHOW, "UGUI_BattleSkillWarningCtrl", skillWordsData);
             }
         }
 

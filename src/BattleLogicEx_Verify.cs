@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GameData;
-using Framework.Lockstep.Logic;
-using Framework.Lockstep;
-using BattleProtocol;
 using System.Linq;
 
 namespace BattleLogic

@@ -1,6 +1,5 @@
 using GFramework;
 using GameData;
-using NetProtocol;
 using static GameData.XplCommon.AttackPhysEffect;
 
 namespace BattleLogic

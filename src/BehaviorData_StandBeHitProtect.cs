@@ -1,7 +1,6 @@
 using GFramework;
 using System.Collections.Generic;
 using GameData;
-using NetProtocol;
 
 namespace BattleLogic
 {

@@ -1,4 +1,3 @@
-using AppFx;
 using GameData;
 using libLockstep;
 using UnityEngine;

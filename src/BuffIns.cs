@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using protocol.Lockstep;
 using GameData;
-using Lockstep.Collision2D;
 
 namespace BattleLogic
 {

@@ -1,14 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Security;
-using protocol.Lockstep;
-using Lockstep.Collision2D;
 using UnityEngine;
-using LMap;
-using GFramework.Datas.GTableData;
 using GameData;
 using DeepCopy;
-using GFramework.Events;
 using Lockstep;
 using GameData.DataDef.buff_effect_refactor;
 

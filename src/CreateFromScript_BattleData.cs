@@ -756,7 +756,7 @@ namespace BattleLogic
                 // The overwrite goes through BaseItem, so only the fields that BaseItem's
                 // Overwrite handles are copied.
                 if (this.DataCurCopyItem == null) this.DataCurCopyItem = new GameData.BattleCopyItem();
-                ((GameData.BaseItem)this.DataCurCopyItem).Overwrite((GameData.BaseItem)temp.DataCurCopyItem);
+                ((GameData.ItemData)this.DataCurCopyItem).Overwrite((GameData.ItemData)temp.DataCurCopyItem);
             }
             }
             base.Overwrite(other);

@@ -6,7 +6,7 @@ namespace BattleLogic
     /// </summary>
     public static class DGBehaviorEvent
     {
-        public const int AttackCatch = 105000;
+        public const int AttackCatch = (int)DgMsgID.CatchRelease;
         public const int DamageTargetOnly = 105001;
         public const int ComboTimesIncrease = 105002;
         public const int OB_ForbidEscape = 105003;

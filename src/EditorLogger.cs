@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using libLockstep;
-using LockStepLogic;
 
 namespace BattleLogic
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GameData;
-using Framework.Plugin.AT.Runtime;
-using Framework.Plugin.AT.Action;
 
 using Behavac = behaviac;
 using Tableload;
@@ -1442,7 +1440,7 @@ namespace BattleLogic
                 curEntity.Transform.FaceRight = _wayPoint.bFaceRight;
             }
 
-            var pathWay = (_wayPoint.bRunFlag ? PathWay.PW_RUN : PathWay.PW_WALK);
+            var pathWay = (_wayPoint.bRunFlag ? PathWay.PW_Run : PathWay.PW_Walk);
             // lockMsgEvent stays true while TryFindPath runs, so a Break reported back during that
             // call is ignored by SetDestinationBreak. It is reset only on success; on failure it
             // stays true until the next successful DoMove.

@@ -1,4 +1,3 @@
-using BeaterGenerateTools.CSharpVerifyTool;
 using GFramework;
 
 namespace BattleLogic

@@ -1,13 +1,11 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Lockstep.Logging;
 using System.IO;
 using ICSharpCode.SharpZipLib.Zip;
 using Lockstep;
 using System.Linq;
 using System.Threading;
-using Common;
 using GameData;
 
 namespace BattleLogic

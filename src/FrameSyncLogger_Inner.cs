@@ -1,5 +1,4 @@
 using libLockstep;
-using LockStepLogic;
 using System;
 using System.IO;
 using System.Threading;

@@ -1,4 +1,3 @@
-using LockstepTool;
 
 namespace BattleLogic
 {
@@ -223,6 +222,13 @@ namespace BattleLogic
         }
         public void LogScore(string log)
         {
+        }
+        /// <summary>
+        /// The form the score manager calls, with two flags; like LogScore(string) it writes nothing.
+        /// </summary>
+        public void LogScore(string log, bool flag1, bool flag2)
+        {
+            LogScore(log);
         }
         /// <summary>
         /// This checks level as well as tag and type. The Log methods below do not check level, so

@@ -156,6 +156,24 @@ namespace BattleLogic
             return ProcessMsg<T, U, V>(msgId, arg1, arg2, arg3, direction, null, 0);
         }
 
+        /// <summary>
+        /// A message id given as uint is the same id.
+        /// </summary>
+        public bool ProcessMsg(uint msgId, MsgDispatchDir direction)
+        {
+            return ProcessMsg((int)msgId, direction, null, 0);
+        }
+
+        public bool ProcessMsg<T>(uint msgId, T arg, MsgDispatchDir direction)
+        {
+            return ProcessMsg<T>((int)msgId, arg, direction, null, 0);
+        }
+
+        public bool ProcessMsg<T, U>(uint msgId, T arg1, U arg2, MsgDispatchDir direction)
+        {
+            return ProcessMsg<T, U>((int)msgId, arg1, arg2, direction, null, 0);
+        }
+
         public bool ProcessMsg<T>(int msgId, T arg, MsgDispatchDir direction = MsgDispatchDir.Forward, IMsgPipe except = null, int depth = 0)
         {
             if (!CheckDepth(msgId, depth)) return false;

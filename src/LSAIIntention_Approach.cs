@@ -1,8 +1,6 @@
 using System;
 using GameData;
-using LockstepAISystem;
 using libLockstep;
-using LockstepAISystem;
 using DeepCopy;
 
 namespace BattleLogic

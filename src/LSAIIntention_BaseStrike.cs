@@ -1,8 +1,6 @@
 using GameData;
 using BehaviourData;
-using LockstepAISystem;
 using libLockstep;
-using LockstepAISystem;
 using DeepCopy;
 
 namespace BattleLogic

@@ -1,9 +1,7 @@
 using System;
 using GameData;
 using BehaviourData;
-using LockstepAISystem;
 using libLockstep;
-using LockstepAISystem;
 using DeepCopy;
 
 namespace BattleLogic

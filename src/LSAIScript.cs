@@ -1,7 +1,5 @@
 using GameData;
-using LockstepAISystem;
 using libLockstep;
-using LockstepAISystem;
 using System;
 using DeepCopy;
 

@@ -1,10 +1,8 @@
 using System;
 
 using System.Collections.Generic;
-using Framework;
 using GameData;
 using DeepCopy;
-using protocol.dragon.warround;
 namespace BattleLogic
 {
     /// <summary>
@@ -228,7 +226,7 @@ namespace BattleLogic
                 if (bDoState)
                 {
                     int stateId = DataLayer.Instance.skillTplata.GetStateIDByString(m_Skill.m_strStateID);
-                    if (stateId != ((int)eLSSkillStateType.Unknown))
+                    if (stateId != ((int)LSEntityStateType.LSES_INVALID))
                     {
                         if (game.DebugLogger != null && LSLogger.ENABLE_DEBUGLOG)
                         {
@@ -324,7 +322,7 @@ namespace BattleLogic
                 if (m_Skill.m_bIsTrickSkill == false && m_levelBaseData.m_SkillUseAgainData == null)
                 {
                     // 逃脱技也无CD，但不卡
-                    if (m_Skill.m_nSort == (int)eSkillSort.ESCAPE)
+                    if (m_Skill.m_nSort == (int)eSkillSortDef.SSD_ESCAPE_COMBAT)
                     {
                         // Escape skills give their CD to the team rather than to themselves. The
                         // config CD is multiplied by the frame rate to get frames.

@@ -531,7 +531,7 @@ namespace BattleLogic
 					param.nRecover = diff ;			
 
 					Parent.ProcessMsg<GameData.HPChangeParam, bool>((int)DgMsgID.BE_RECOVER_HP,
-						param, IsBoss, CommandDispatcher.MsgDispatchDir.eLOCAL);
+						param, IsBoss, MsgDispatchDir.eLOCAL);
 
 					this.Broadcast<GameData.HPChangeParam, bool>(DgMsgID.RECOVER_HP, param, IsBoss);
 				}
@@ -1659,7 +1659,7 @@ namespace BattleLogic
 			// handler.
 			final.OverwriteAttr ((int)AttrID.role_level, (long)seed.level);
 
-			needUpdatePractice = (game.seedType == GameData.CopyAndSceneType.practice);
+			needUpdatePractice = (game.seedType == CopyAndSceneType.practice);
 
 		}
 
@@ -1767,7 +1767,7 @@ namespace BattleLogic
 			FreshGuildCopyBossHP();
 
 			// Practice mode turns on the delayed full heal and the non-lethal damage rule.
-			needUpdatePractice = (game.seedType == GameData.CopyAndSceneType.practice);
+			needUpdatePractice = (game.seedType == CopyAndSceneType.practice);
 		}
 				
 		public void InitFromSceneManagerTemplate(int templateID)
@@ -3297,9 +3297,9 @@ namespace BattleLogic
 					{
 						param.nCurSteadyShield = Parent.FiveSteadyComp.GetCurrentShieldValue();					
 					}
-					if (game.seedType == GameData.CopyAndSceneType.tsports ||
-						game.seedType == GameData.CopyAndSceneType.free_fight ||
-						game.seedType == GameData.CopyAndSceneType.free_fight_2v2)
+					if (game.seedType == CopyAndSceneType.tsports ||
+						game.seedType == CopyAndSceneType.free_fight ||
+						game.seedType == CopyAndSceneType.free_fight_2v2)
 					{
 						param.relation = FiveEleRelation.NORMAL;
 					}
@@ -3308,7 +3308,7 @@ namespace BattleLogic
 						if (attacker != null)
 							param.relation = FiveEleData.GetFiveEleRelation((FiveElements)attacker.Attribute.curFiveElements, (FiveElements)this.curFiveElements);						
 					}
-					Parent.ProcessMsg<HPChangeParam, bool>((int)DgMsgID.BE_ATTACK_HP, param, IsBoss, CommandDispatcher.MsgDispatchDir.eLOCAL);
+					Parent.ProcessMsg<HPChangeParam, bool>((int)DgMsgID.BE_ATTACK_HP, param, IsBoss, MsgDispatchDir.eLOCAL);
 
 					this.Broadcast<HPChangeParam, bool>(DgMsgID.ATTACK_HP, param, IsBoss);                    
 				}
@@ -3512,7 +3512,7 @@ namespace BattleLogic
 				// A zero buddy id skips the cooldown start message.
 				if (BuddyID != 0)  //这里属性可能在服务器上
 					Parent.ProcessMsg<eAttrSkillUseType, object[]>((int)DgMsgID.SKILL_COOLDOWN_START,
-						useType, new object[]{ NetID, BuddyID, nSort }, CommandDispatcher.MsgDispatchDir.eLOCAL);
+						useType, new object[]{ NetID, BuddyID, nSort }, MsgDispatchDir.eLOCAL);
 			}
 			return ret;
 		}

@@ -5,9 +5,7 @@ namespace BattleLogic
     using GameData;
     using AbstractVisual;
     using protocol;
-    using DG;
     using DeepCopy;
-    using LockStepEventDispatcher;
 
     /// <summary>
     /// Aura component: applies a buff to entities in range every nPeriod frames until nTotalTime

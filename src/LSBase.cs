@@ -133,6 +133,15 @@ public class LSBase : IMsgPipe
     }
 
     /// <summary>
+    /// A handler named without its argument types (a method group) is removed whatever its
+    /// argument types, as RemoveListenerAll does.
+    /// </summary>
+    public void RemoveListener(Enum eventType, Delegate handler)
+    {
+        RemoveListenerAll(eventType, handler);
+    }
+
+    /// <summary>
     /// Takes a plain Delegate, so one call can remove a handler of any arity.
     /// </summary>
     public void RemoveListenerAll(Enum eventType, Delegate handlerRemove)
@@ -178,5 +187,18 @@ public class LSBase : IMsgPipe
         if (this.game != null)
             this.game.GameMessenger.Broadcast<T, U, X, Y>(eventType, arg1, arg2, arg3, arg4);
         else LSLog.LogError("AddListener error LSGame is null");
+    }
+
+    /// <summary>
+    /// A number given as the event is the DgMsgID of that number.
+    /// </summary>
+    public void Broadcast<T>(int eventType, T arg1)
+    {
+        Broadcast<T>((DgMsgID)eventType, arg1);
+    }
+
+    public void Broadcast<T, U>(int eventType, T arg1, U arg2)
+    {
+        Broadcast<T, U>((DgMsgID)eventType, arg1, arg2);
     }
 }

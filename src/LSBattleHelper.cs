@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Config;
 using GameData;
 using GFramework;
-using GReflect;
 using protocol;
 
 namespace BattleLogic

@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using DataMsg;
 using GameData;
 using static GameData.XplActTemplate;
 using static GameData.XplCommon;
 using Global;
 using libLockstep;
-using Sdk;
 
 namespace BattleLogic
 {

@@ -1,8 +1,6 @@
 using System;
 using GameData;
 using DeepCopy;
-using GFrameworkSnapshot;
-using Framework;
 
 namespace BattleLogic
 {
@@ -24,6 +22,11 @@ namespace BattleLogic
         {
             get;
             set;
+        }
+
+        public bool Enable
+        {
+            get { return enable; }
         }
 
         public string AgentName;

@@ -1,7 +1,6 @@
 using AbstractVisual;
 using DeepCopy;
 using System.Collections.Generic;
-using Framework;
 using GameData;
 
 namespace BattleLogic

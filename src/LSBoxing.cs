@@ -1,7 +1,6 @@
 using GameData;
 using System.Collections.Generic;
 using Tableload;
-using static DynamicTable;
 
 namespace BattleLogic
 {

@@ -1,10 +1,8 @@
 namespace BattleLogic
 {
     using System;
-    using DG;
     using DeepCopy;
     using GameData;
-    using LockStepEventDispatcher;
 
     /// <summary>
     /// Breakable scenery: it joins the world's broken list, and its death sends BrokenEnd.

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using AbstractVisual;
 using DeepCopy;
-using Framework;
 using GameData;
 namespace BattleLogic
 {

@@ -46,7 +46,7 @@ namespace BattleLogic
 
 
             // Loot is requested when the object breaks, without waiting for the blast to finish.
-            game.GameMessenger.Broadcast(GameFramework.DgMsgID.requestDropItem);
+            game.GameMessenger.Broadcast(DgMsgID.requestDropItem);
         }
 
         override protected void OnStateEnd()

@@ -1,5 +1,4 @@
 using System;
-using Framework.EntityComponentSystem;
 using GameData;
 using Vector2 = GameData.Vector2;
 

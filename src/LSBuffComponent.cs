@@ -1,6 +1,4 @@
 using ProtoBuf;
-using Lockstep.Math;
-using Lockstep.Logic;
 namespace BattleLogic
 {
     public abstract partial class LSBuffComponent : LSBase_Entity

@@ -1,7 +1,5 @@
 using libLockstep;
 using BattleLogic;
-using libCSharpTool;
-using UnityEALib;
 using GameData;
 using AbstractVisual;
 using DeepCopy;

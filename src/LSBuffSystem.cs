@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using DeepCopy;
 using GameData;
-using Common;
 using libLockstep;
 using protocol;
-using libCSharpTool;
 
 namespace BattleLogic
 {

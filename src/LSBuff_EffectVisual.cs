@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Framework.Data;
 using GameData;
-using TelneTro.Data.GameMode;
 
 namespace BattleLogic{
     /// <summary>

@@ -1,6 +1,4 @@
-using Framework.Data;
 using GameData;
-using TelneTro.Data.GameMode;
 
 
 namespace BattleLogic

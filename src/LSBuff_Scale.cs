@@ -1,6 +1,5 @@
 using System;
 using GameData;
-using Lockstep.Math;
 
 namespace BattleLogic
 {

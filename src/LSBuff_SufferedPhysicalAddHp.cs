@@ -1,6 +1,5 @@
 using AbstractVisual;
 using GameData;
-using Lockstep.Math;
 
 namespace BattleLogic
 {

@@ -1,7 +1,5 @@
 using System;
-using Framework.Data;
 using GameData;
-using TelneTro.Data.GameMode;
 
 namespace BattleLogic{
     /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GameData;
-using GameLog;
 using System.Text;
 using DeepCopy;
 

@@ -2,10 +2,7 @@ namespace BattleLogic
 {
     using System.Collections.Generic;
     using GameData;
-    using LockStepEventDispatcher;
-    using DG;
     using DeepCopy;
-    using protobuf;
 
     /// <summary>
     /// Commander unit; its death sends CommanderEnd with its BuddyID and destroys the entity.

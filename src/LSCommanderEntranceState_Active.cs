@@ -1,6 +1,5 @@
 using BattleLogic;
 using GameData;
-using Lockstep.Math;
 using DeepCopy;
 using System.Collections.Generic;
 

@@ -327,6 +327,10 @@ namespace BattleLogic
         /// 找不到寻路路径
         /// </summary>
         NoWay,
+        /// <summary>
+        /// Another name callers use for Success.
+        /// </summary>
+        SUCCESS = Success,
     }
 
     /// <summary>

@@ -5,7 +5,6 @@ using libLockstep;
 using net;
 using net.Controller;
 using protocol;
-using Framework;
 
 namespace BattleLogic
 {

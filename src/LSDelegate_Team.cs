@@ -1,6 +1,5 @@
 using System;
 using libLockstep;
-using Common.LogControl;
 using GameData;
 
 namespace BattleLogic

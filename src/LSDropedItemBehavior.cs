@@ -2,8 +2,6 @@ namespace BattleLogic
 {
     using System;
     using GameData;
-    using LockStepEventDispatcher;
-    using DG;
     using DeepCopy;
 
     /// <summary>

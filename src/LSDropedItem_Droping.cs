@@ -1,5 +1,4 @@
 using GameData;
-using FixMath.NET;
 using DeepCopy;
 using GF = GameFramework;
 namespace BattleLogic

@@ -1,11 +1,9 @@
-using Framework;
 using UnityEngine;
 using Debug = Debugger.Debug;
 
 using System;
 using GF = GameFramework;
 using GameData;
-using FixMath.NET;
 using DeepCopy;
 using AbstractVisual;
 namespace BattleLogic

@@ -1,5 +1,4 @@
 using GameData;
-using FixMath.NET;
 using DeepCopy;
 namespace BattleLogic
 {

@@ -1,12 +1,8 @@
 using System;
-using BattleSnapshot;
 using GameData;
 using ProtoSeri = ProtoBuf;
 using AbstractVisual;
 using ProtoBuf;
-using protocol.data;
-using protocol.Lockstep;
-using Framework;
 using UnityEngine;
 
 namespace BattleLogic

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ActorSystem;
 using GameData;
 
 namespace BattleLogic

@@ -2,8 +2,6 @@ using DeepCopy;
 using GameData;
 using libLockstep;
 using System;
-using XClient.Common;
-using XPlugin;
 
 namespace BattleLogic
 {

@@ -1,7 +1,6 @@
 using DeepCopy;
 using GameData;
 using libLockstep;
-using XPlugin;
 
 namespace BattleLogic
 {

@@ -1,6 +1,5 @@
 using libLockstep;
 using GameData;
-using XmlConfig;
 
 namespace BattleLogic
 {

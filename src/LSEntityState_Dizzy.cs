@@ -1,6 +1,5 @@
 using GameData;
 using static GameData.XplActTemplate;
-using XmlConfig;
 using libLockstep;
 
 namespace BattleLogic

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using GameData;
-using LSNetLib;
-using LSTable;
 using static GameData.XplActTemplate;
-using XmlConfig;
 using libLockstep;
 
 namespace BattleLogic

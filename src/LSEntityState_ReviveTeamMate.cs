@@ -1,6 +1,4 @@
-using XmlConfig;
 using GameData;
-using LSTable;
 using libLockstep;
 
 namespace BattleLogic

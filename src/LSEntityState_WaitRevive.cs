@@ -1,5 +1,3 @@
-using XmlConfig;
-using LSNetLib;
 using GameData;
 using libLockstep;
 

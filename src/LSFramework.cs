@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using GameData;
-using ActorSystem;
 using System.Diagnostics;
 using libLockstep;
 using System.IO;

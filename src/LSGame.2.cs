@@ -199,6 +199,7 @@ namespace BattleLogic
         public LSGame()
         {
             GameModel = new LSGameModel();
+            GameMessenger = new Messenger();
             gameResult = GameOverResult.none;
 
 
@@ -513,7 +514,7 @@ namespace BattleLogic
 
             // Listeners are told the rebuilt predicted world is ready. This runs after
             // AfterOverwrite, so views are already attached when they react.
-            GameMessenger.Broadcast(GameData.DgMsgID.PredictCreateEnd, Predict_EntityWorld);
+            GameMessenger.Broadcast(DgMsgID.PredictCreateEnd, Predict_EntityWorld);
 
             // The camera is re-targeted only once the battle has started. The predicted entities
             // may be new objects after the overwrite, so the old camera target can no longer be
@@ -1143,7 +1144,7 @@ namespace BattleLogic
 
 
             LoadCopyConfig(GameModel.CopyID);
-            GameMessenger.Broadcast(GameData.DgMsgID.Game_Copy_Opend, GameModel.GrounpID, GameModel.CopyID);
+            GameMessenger.Broadcast(DgMsgID.Game_Copy_Opend, GameModel.GrounpID, GameModel.CopyID);
 
             copy = new LSCopy(this, seed.groupID, seed.copyID, seed.levelID, seed.type);
 
@@ -1297,7 +1298,7 @@ namespace BattleLogic
             {
                 if (GameDelegate.OnReqStartLoadingCurtain != null)
                 {
-                    GameMessenger.Broadcast(GameData.DgMsgID.DM_WATCHER_REFRESHHEAD, false);
+                    GameMessenger.Broadcast(DgMsgID.DM_WATCHER_REFRESHHEAD, false);
                     GameDelegate.OnReqStartLoadingCurtain();
                 }
             }
@@ -1446,7 +1447,7 @@ namespace BattleLogic
         {
             // Listeners are told before teardown. The lag record is written before ShutDown closes
             // it, and the upload runs after the file is closed.
-            GameMessenger.Broadcast(GameData.DgMsgID.LEAVE_GAME);
+            GameMessenger.Broadcast(DgMsgID.LEAVE_GAME);
 
             LagRecord("[leave game]");
 
@@ -1757,8 +1758,8 @@ namespace BattleLogic
                 GameDelegate.OnSwitchScene(isFirstSwitch);
             }
 
-            GameMessenger.Broadcast(GameData.DgMsgID.SwitchSceneSuccess);
-            GameMessenger.Broadcast(GameData.DgMsgID.DM_FIGHT_START);
+            GameMessenger.Broadcast(DgMsgID.SwitchSceneSuccess);
+            GameMessenger.Broadcast(DgMsgID.DM_FIGHT_START);
         }
 
         public void ActiveScene()
@@ -1870,7 +1871,12 @@ namespace BattleLogic
         {
             none = 0,
             win = 1,
-            lose = 2
+            lose = 2,
+            // Other names callers use for the same results.
+            Win = win,
+            Lose = lose,
+            PlayerWin = win,
+            EnemyWin = lose,
         }
 
         /// <summary>
@@ -1907,7 +1913,7 @@ namespace BattleLogic
                 debugLogger.LogDebug("=======GameOver=======", null, GameLogModule.lockstep);
             }
 
-            ProcessGameMsg(null, (int)GameData.DgMsgID.FIGHT_END, CurScene.SceneID);
+            ProcessGameMsg(null, (int)DgMsgID.FIGHT_END, CurScene.SceneID);
 
             if (GameDelegate.OnGameOver != null)
                 GameDelegate.OnGameOver(result);
@@ -2143,6 +2149,46 @@ namespace BattleLogic
                 delegateContainer.ProcessMsg(msgId, arg1, arg2, arg3, arg4, MsgDispatchDir.DOWN, null, 0);
             }
         }
+
+        /// <summary>
+        /// A message named by an enum member (DgMsgID, GMsgID, eGameMsg, …) is the message of that
+        /// member's number.
+        /// </summary>
+        public void ProcessGameMsg<T>(LSEntityWorld entityWorld, System.Enum msgId, T arg)
+        {
+            ProcessGameMsg<T>(entityWorld, System.Convert.ToInt32(msgId), arg);
+        }
+
+        public void ProcessGameMsg<T, U>(LSEntityWorld entityWorld, System.Enum msgId, T arg1, U arg2)
+        {
+            ProcessGameMsg<T, U>(entityWorld, System.Convert.ToInt32(msgId), arg1, arg2);
+        }
+
+        /// <summary>
+        /// With no world given, the message goes to both worlds, as with a null world.
+        /// </summary>
+        public void ProcessGameMsg<T>(int msgId, T arg)
+        {
+            ProcessGameMsg<T>(null, msgId, arg);
+        }
+
+        public void ProcessGameMsg<T, U>(int msgId, T arg1, U arg2)
+        {
+            ProcessGameMsg<T, U>(null, msgId, arg1, arg2);
+        }
+
+        /// <summary>
+        /// A message id given as uint is the same id.
+        /// </summary>
+        public void ProcessGameMsg<T, U>(LSEntityWorld entityWorld, uint msgId, T arg1, U arg2)
+        {
+            ProcessGameMsg<T, U>(entityWorld, (int)msgId, arg1, arg2);
+        }
+
+        public void ProcessGameMsg<T, U, V>(LSEntityWorld entityWorld, uint msgId, T arg1, U arg2, V arg3)
+        {
+            ProcessGameMsg<T, U, V>(entityWorld, (int)msgId, arg1, arg2, arg3);
+        }
         #endregion
         #endregion
 
@@ -2198,7 +2244,7 @@ namespace BattleLogic
                 {
                     curWatchPlayerId = battlePlayerIDList[nextIndex];
                     entityWorld.SetCameraTarget(player.CurEntity.Visual.MainObj, 8, "观战切视角");
-                    GameMessenger.Broadcast(GameData.DgMsgID.DM_WATCHER_CHANGEHEAD, curWatchPlayerId);
+                    GameMessenger.Broadcast(DgMsgID.DM_WATCHER_CHANGEHEAD, curWatchPlayerId);
                     return;
                 }
             }

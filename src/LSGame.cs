@@ -1,7 +1,6 @@
 using System;
 using GameData;
 using libLockstep;
-using Framework;
 
 namespace BattleLogic
 {

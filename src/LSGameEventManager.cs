@@ -1,10 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using GameData;
-using LockStepLogic;
-using Common;
 using protocol;
-using policy;
 using Tableload;
 
 
@@ -144,9 +141,10 @@ namespace BattleLogic
         }
 
         /// <summary>
-        /// Every open or closed event of the given type receives the data, not just one.
+        /// Every open or closed event of the given type receives the data (the arguments as one
+        /// object[]), not just one.
         /// </summary>
-        public void UpdateEventData(GameEventType type, object data)
+        public void UpdateEventData(GameEventType type, params object[] data)
         {
             foreach (var gameEvent in m_GameEventDict.Values)
             {

@@ -165,6 +165,14 @@ namespace BattleLogic
         }
 
         /// <summary>
+        /// With no world given the line counts as the main world's.
+        /// </summary>
+        public void LogDebug(string log, GameLogModule logModule = GameLogModule.lockstep)
+        {
+            LogDebug(log, null, logModule);
+        }
+
+        /// <summary>
         /// Routes a line to the main or the predict world log. A null world counts as the main
         /// world. A world that is neither main nor predict writes nothing when the lockstep module
         /// is used.

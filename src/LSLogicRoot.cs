@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GameData;
-using GameLogicData;
-using LGLockStep;
-using LockStepBridgePri;
 using Tableload;
 
 namespace BattleLogic

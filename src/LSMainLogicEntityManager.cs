@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ActorSystem;
 using GameData;
 
 namespace BattleLogic

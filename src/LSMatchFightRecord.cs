@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using GameData;
 using protocol;
 using System;
-using Framework;
 using System.Text;
 using Tableload;
 

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using GameData;
 using static GameData.XplMissileLaunch;
-using LBProtobuf;
 using UnityEngine;
-using BattleData;
 
 namespace BattleLogic
 {

@@ -2,7 +2,6 @@ using GameData;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using XNet.Libs.Utility;
 
 namespace BattleLogic
 {

@@ -1,4 +1,3 @@
-using Lockstep.Math;
 
 namespace BattleLogic
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using GameData;
-using GameData.Projectile;
 using AbstractVisual;
 using DeepCopy;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using GameData;
-using GameData.Projectile;
 using AbstractVisual;
 using BattleLogic;
 using DeepCopy;

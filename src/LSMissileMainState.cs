@@ -1,7 +1,4 @@
-using LockstepMath;
 using GameData;
-using Lockstep.Util;
-using Lockstep.Collision2D;
 using System.Runtime.CompilerServices;
 using DeepCopy;
 

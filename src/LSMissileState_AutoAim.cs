@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using GameData;
-using GameData.Projectile;
 using AbstractVisual;
 using libLockstep;
 using DeepCopy;

@@ -6,7 +6,6 @@ using GFramework;
 using DeepCopy;
 using static GameData.XplMissileLaunch.StructMissileLaunch;
 using static GameData.XplMissileLaunch.StructMissileLaunch.MissileParamData;
-using BattleLogic.AbstractVisual;
 
 namespace BattleLogic
 {

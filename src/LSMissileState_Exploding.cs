@@ -5,7 +5,7 @@ using System.Xml.Serialization;
 using GFramework;
 using DeepCopy;
 using static GameData.XplMissileLaunch.StructMissileLaunch.MissileParamData;
-using BattleLogic.AbstractVisual;
+using AbstractVisual;
 
 namespace BattleLogic
 {

@@ -7,7 +7,7 @@ using GFramework;
 using DeepCopy;
 using static GameData.XplMissileLaunch.StructMissileLaunch;
 using static GameData.XplMissileLaunch.StructMissileLaunch.MissileParamData;
-using BattleLogic.AbstractVisual;
+using AbstractVisual;
 using UnityEngine;
 
 namespace BattleLogic

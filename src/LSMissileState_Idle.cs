@@ -1,7 +1,5 @@
 using DeepCopy;
 using GameData;
-using Lockstep.Logging;
-using Lockstep.Math;
 using System.Collections.Generic;
 
 namespace BattleLogic

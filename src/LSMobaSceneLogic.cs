@@ -1,7 +1,6 @@
-using Protocol;
 using System;
 using System.Collections.Generic;
-using static BattleLogic.AbstractVisual;
+using AbstractVisual;
 
 namespace BattleLogic
 {

@@ -1,7 +1,6 @@
 using System;
 using GameData;
 using DeepCopy;
-using GFrameworkMsgNet;
 
 namespace BattleLogic
 {

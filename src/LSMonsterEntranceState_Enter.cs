@@ -1,7 +1,6 @@
 using DeepCopy;
 using System;
 using System.Collections.Generic;
-using GFrameworkMsgNet;
 using GameData;
 
 namespace BattleLogic

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DeepCopy;
-using GFrameworkMsgNet;
 using GameData;
 
 namespace BattleLogic

@@ -1,4 +1,3 @@
-using GFrameworkMsgNet;
 using DeepCopy;
 using GameData;
 

@@ -1,7 +1,6 @@
 using DeepCopy;
 using GameData;
 using System.Collections.Generic;
-using GFrameworkMsgNet;
 
 namespace BattleLogic
 {

@@ -2,7 +2,6 @@ using System;
 using libLockstep;
 using GameData;
 using Tableload;
-using UIDataManager;
 namespace BattleLogic
 {
     /// <summary>

@@ -1,6 +1,5 @@
 using libLockstep;
 using GameData;
-using UIDataManager;
 
 namespace BattleLogic
 {
@@ -111,7 +110,7 @@ namespace BattleLogic
                 }
                 LSSingleton<CameraManager>.Instance.SetCameraSmoothStep();
             };
-            game.ProcessGameMsg<LogicCommand>((int)libLockstep.DgMsgID.OnLogicCommand, cmd);
+            game.ProcessGameMsg<LogicCommand>((int)DgMsgID.OnLogicCommand, cmd);
 
         }
     }

@@ -34,7 +34,7 @@ namespace BattleLogic
             libLockstep.LogicCommand cmd = new libLockstep.LogicCommand();
             cmd.ExecuteFrameIndex = game.GameModel.CurFrameIndex + 1;
             cmd.onCallback = OnLogicCommand_SameDir;
-            game.ProcessGameMsg<libLockstep.LogicCommand>((int)libLockstep.DgMsgID.OnLogicCommand, cmd);
+            game.ProcessGameMsg<libLockstep.LogicCommand>((int)DgMsgID.OnLogicCommand, cmd);
         }
 
         public void OnLogicCommand_SameDir(LSEntityWorld entityWorld, object[] args = null)

@@ -1,6 +1,5 @@
 using GameData;
 using DeepCopy;
-using GFrameworkMsgNet;
 using GFramework;
 
 namespace BattleLogic

@@ -1,6 +1,5 @@
 using DeepCopy;
 using GameData;
-using Lockstep.Data.Configuration;
 using System.Collections.Generic;
 #if CLIENT_LOGIC
 using UnityEngine;
@@ -109,7 +108,7 @@ namespace BattleLogic
         {
             base.DetachFromWorld();
 
-            if (Parent.Camp == (int)LSCampType.Watch)
+            if (Parent.Camp == (int)CampType.Watcher)
             {
                 Parent.EntityWorld.EntityCollection.RemoveWatchPlayer((LSEntity)Parent);
             }

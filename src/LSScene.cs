@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using AbstractVisual;
-using BattleLogic.Logic.Story;
-using BehaviourTree;
 using GameData;
 
 namespace BattleLogic

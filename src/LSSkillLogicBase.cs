@@ -1,6 +1,5 @@
 using System;
 using DeepCopy;
-using DG.DeepLua;
 using GameData;
 using ICSharpCode.SharpZipLib.Zip;
 using UnityEngine;

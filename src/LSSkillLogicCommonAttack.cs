@@ -5,7 +5,6 @@ namespace BattleLogic
 	using UnityEngine;
 
 	using GameData;
-	using libPlayBack;
 
 
 	[Snapshot]

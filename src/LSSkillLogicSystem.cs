@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BLHotFixAutoBaser;
 using DeepCopy;
 using GameData;
 using UnityEngine;

@@ -5,7 +5,6 @@ namespace BattleLogic
 	using DeepCopy;
 	using UnityEngine;
 	using GameData;
-	using libPlayBack;
 
 	/// <summary>
 	/// Snapshot type for the partner side of a combined team skill; it stays pinned to the main

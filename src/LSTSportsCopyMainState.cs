@@ -1,5 +1,4 @@
 using libLockstep;
-using Common.LogControl;
 
 namespace BattleLogic
 {

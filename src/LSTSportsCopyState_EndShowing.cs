@@ -1,7 +1,6 @@
 using System;
 using GameData;
 using libLockstep;
-using Common.LogControl;
 using System.Collections.Generic;
 
 namespace BattleLogic

@@ -1,6 +1,4 @@
 using libLockstep;
-using Common.LogControl;
-using GUIFramework;
 
 namespace BattleLogic
 {

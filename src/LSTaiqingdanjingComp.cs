@@ -1,14 +1,10 @@
-using Framework;
 using GameData;
-using libNetwork;
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Callback = GameData.Callback;
 using libLockstep;
 using GFramework;
 using BattleLogic;
-using libBattleLogic;
 
 namespace BattleLogic
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using libLockstep;
-using libBattleLogic;
 using GFramework;
 
 namespace BattleLogic

@@ -1,8 +1,6 @@
 using System;
 using GameData;
-using Framework;
 using libLockstep;
-using protocol.game;
 
 namespace BattleLogic
 {

@@ -2,13 +2,9 @@ using System;
 using System.Collections.Generic;
 using libLockstep;
 using UnityEngine;
-using BattleLogic.Skill;
 using GameData;
 using Tableload;
-using GUIFramework;
 using AbstractVisual;
-using Common.LogControl;
-using protocol.game;
 
 namespace BattleLogic
 {

@@ -1,9 +1,7 @@
 using System;
 using libLockstep;
-using Common.LogControl;
 using GameData;
 using UnityEngine;
-using GUIFramework;
 using Tableload;
 
 namespace BattleLogic

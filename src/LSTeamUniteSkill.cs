@@ -1,7 +1,6 @@
 using System;
 using GameData;
 using UnityEngine;
-using BLHotFixAutoBaser;
 
 namespace BattleLogic
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using DeepCopy;
-using GameFramework.Resource;
 using GameData;
 namespace BattleLogic
 {

@@ -1,9 +1,7 @@
 using System;
 using GameData;
-using Framework;
 using DeepCopy;
 using AbstractVisual;
-using protocol.dragon.warround;
 
 namespace BattleLogic
 {

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using libLockstep;
-using BattleMessage;
 using System.Net;
 
 namespace BattleLogic

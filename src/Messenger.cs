@@ -43,6 +43,9 @@ namespace BattleLogic
             if (d != null) ((Callback<T>)d)(arg1);
         }
 
+        /// <summary>A number given as the event is the DgMsgID of that number.</summary>
+        public void Broadcast<T>(int eventType, T arg1) { Broadcast<T>((DgMsgID)eventType, arg1); }
+
         public void Broadcast<T, U>(Enum eventType, T arg1, U arg2)
         {
             Delegate d = Find(eventType, typeof(Callback<T, U>));
@@ -90,8 +93,15 @@ namespace BattleLogic
             if (eventType == null || handler == null)
                 return;
             Delegate d;
-            if (!m_eventTable.TryGetValue(eventType, out d) || d == null || d.GetType() != handler.GetType())
+            if (!m_eventTable.TryGetValue(eventType, out d) || d == null)
                 return;
+            if (d.GetType() != handler.GetType())
+            {
+                // The same method given as another delegate type (a method group passed as a
+                // plain Delegate) is removed as the listeners' type; another signature is not.
+                try { handler = Delegate.CreateDelegate(d.GetType(), handler.Target, handler.Method); }
+                catch (ArgumentException) { return; }
+            }
             d = Delegate.Remove(d, handler);
             if (d == null)
                 m_eventTable.Remove(eventType);

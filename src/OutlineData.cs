@@ -1,7 +1,6 @@
 using System;
 using DeepCopy;
 using GameData;
-using LockstepServer;
 using Object = System.Object;
 namespace BattleLogic
 {

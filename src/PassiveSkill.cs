@@ -1,6 +1,5 @@
 using GameFramework;
 using Tableload;
-using libx;
 
 namespace BattleLogic
 {

@@ -10,5 +10,9 @@ namespace BattleLogic
         /// Count equals the number of restrictions, 4; add new ones above it.
         /// </summary>
         Count,
+        /// <summary>
+        /// The last restriction: arrays indexed by restriction hold Busy + 1 entries.
+        /// </summary>
+        Busy = Count - 1,
     }
 }

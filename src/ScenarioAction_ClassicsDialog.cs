@@ -1,7 +1,6 @@
 using System;
 using GFramework;
 using GameData;
-using LockStepMessage;
 namespace BattleLogic
 {
     class ScenarioAction_ClassicsDialog : ScenarioAction

@@ -1,7 +1,6 @@
 using UnityEngine;
 using GFramework;
 using GameData;
-using LockStepMessage;
 namespace BattleLogic
 {
     class ScenarioAction_LSEntityAction : ScenarioAction

@@ -1,7 +1,6 @@
 using UnityEngine;
 using GFramework;
 using GameData;
-using GFramework.SoundSystem;
 namespace BattleLogic
 {
     class ScenarioAction_PlaySound : ScenarioAction

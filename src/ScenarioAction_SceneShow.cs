@@ -2,7 +2,6 @@ using UnityEngine;
 using GFramework;
 using GameData;
 using AbstractVisual;
-using LockStepMessage;
 using Debug = UnityEngine.Debug;
 
 namespace BattleLogic

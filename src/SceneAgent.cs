@@ -128,6 +128,31 @@ public class SceneAgent : BaseAgent
         return 0;
     }
 
+    /// <summary>
+    /// BaseAgent's draws come from the agent's entity, which a scene does not have; the scene
+    /// draws from the main world's random, as every lockstep client does. maxNum is inclusive.
+    /// </summary>
+    public new int Random(int minNum, int maxNum)
+    {
+        return World.GameRandom.Range(minNum, maxNum + 1, -1);
+    }
+
+    /// <summary>
+    /// True when a roll of 0 to 99 is at most the parameter's value.
+    /// </summary>
+    public new bool GetRandom(string paramKey)
+    {
+        return World.GameRandom.Range(0, 100, -1) <= GetIntValue(paramKey);
+    }
+
+    /// <summary>
+    /// The value, or its negative for rolls above 5 of 0 to 9.
+    /// </summary>
+    public new int RandomPlusMinus(int param)
+    {
+        return World.GameRandom.Range(0, 10, -1) > 5 ? -param : param;
+    }
+
     public int GetSceneFrameTimes()
     {
         return World == null ? 0 : World.GetFrameIndex();

@@ -1,5 +1,4 @@
 using GameData;
-using Lockstep.Math;
 using DeepCopy;
 using GFramework;
 

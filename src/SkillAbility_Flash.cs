@@ -1,7 +1,6 @@
 using DeepCopy;
 using GameData;
 using GFramework;
-using Lockstep.Math;
 
 namespace BattleLogic
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using DeepCopy;
 using GFramework;
 using GameData;
-using Lockstep.Math;
 
 namespace BattleLogic
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using DeepCopy;
 using GameData;
 using GFramework;
-using Lockstep.Math;
 
 namespace BattleLogic
 {

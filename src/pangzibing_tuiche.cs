@@ -1,7 +1,5 @@
 using GameData;
-using LockstepAISystem;
 using libLockstep;
-using LockstepAISystem;
 using DeepCopy;
 
 namespace BattleLogic

@@ -1,9 +1,6 @@
 using BattleLogic;
-using EntityLogic;
 using GameData;
-using GFrameworkPlugins;
 using UnityEngine;
-using Framework;
 
 namespace AbstractVisual
 {

@@ -1,4 +1,3 @@
-using AbstractGameObj;
 using UnityEngine;
 
 namespace AbstractVisual

@@ -2,8 +2,6 @@ using UnityEngine;
 using GameData;
 
 using BattleLogic;
-using AbstractVisual.TimeTree;
-using AbstractActor;
 namespace AbstractVisual
 {
     /// <summary>

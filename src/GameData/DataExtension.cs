@@ -6,7 +6,7 @@ namespace GameData
     public static class DataExtension
     {
         /// <summary>The text of a language key; the key itself when the language table has none.</summary>
-        public static string GetLanguageStr(string key)
+        public static string GetLanguageStr(this string key)
         {
             string value = key;
             if (DataLayer.Instance != null && DataLayer.Instance.languageData != null)
