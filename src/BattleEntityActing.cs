@@ -1576,8 +1576,8 @@ namespace BattleLogic
             // A move angle of 0 or less is treated as no input, giving a zero axis.
             if (moveAngle > 0)
             {
-                controllerAxis.x = -100 * LSMath.LSAccurateTrigon.Cos(moveAngle) / LSMath.LSAccurateTrigon.TRIGON_BASE;
-                controllerAxis.z = -100 * LSMath.LSAccurateTrigon.Sin(moveAngle) / LSMath.LSAccurateTrigon.TRIGON_BASE;
+                controllerAxis.x = -100 * LSAccurateTrigon.Cos(moveAngle) / LSAccurateTrigon.TRIGON_BASE;
+                controllerAxis.z = -100 * LSAccurateTrigon.Sin(moveAngle) / LSAccurateTrigon.TRIGON_BASE;
                 controllerAxis.Normalize(10000);
             }
             else

@@ -467,7 +467,7 @@ namespace BattleLogic
             }
         }
 
-        public void CatchRelease(bool isBreak)
+        public void CatchRelease(bool isBreak = false)
         {
             // Release only marks the intent; targets stay in the list until ClearTarget, so the
             // end phase can still move them.

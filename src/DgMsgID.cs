@@ -195,8 +195,9 @@ public enum DgMsgID
     OnControlCamera,
     OnEnterState,
     OnIDisableSubmitComand,
-    OnLogicCommand,
-    OnPlayerScoreAdd,
+    // Logic commands go to the command manager, which registers them under lsMsgID.GameOverCommand.
+    OnLogicCommand = BattleLogic.lsMsgID.GameOverCommand,
+    OnPlayerScoreAdd = 10190,
     OnReadyState,
     OnScenarioActive,
     OnShowDialogue,

@@ -1387,7 +1387,7 @@ namespace BattleLogic
 
             // Characters, and monsters not on a locked path, always run and never face the target
             // while moving. Only other entities honour the requested pace.
-            if (curEntity.Kind == (int)LSEntityType.CHARACTER || (curEntity.Kind == (int)LSEntityType.Monster && !curEntity.Behavior.isLockPath))
+            if (curEntity.Kind == (int)LSEntityType.Hero || (curEntity.Kind == (int)LSEntityType.Monster && !curEntity.Behavior.isLockPath))
             {
                 wp.bRunFlag = true;
                 wp.bFaceTarget = false;
@@ -1723,7 +1723,7 @@ namespace BattleLogic
             if (curEntity == null) return;
             // On success both the hit counter and the attack delay (from the attack-interval
             // attribute) are updated. On failure neither changes.
-            bool ret = curEntity.LsSkill.RequestUseSkill(skillId, use_sim_rand: true);
+            bool ret = curEntity.LsSkill.RequestUseSkill(skillId);
             if (ret)
             {
                 IncreaseSkillHitCounts();

@@ -7,6 +7,7 @@ namespace BattleLogic
     public class FrameCast
     {
         private int m_nValue;
+        private int m_nSrcValue;
 
         /// <summary>A new zero time (a fresh instance each time, since Overwrite changes it).</summary>
         public static FrameCast Empty
@@ -21,6 +22,7 @@ namespace BattleLogic
         public FrameCast(int milliseconds, int defaultMilliseconds = 0)
         {
             int ms = milliseconds > 0 ? milliseconds : defaultMilliseconds;
+            m_nSrcValue = ms;
             m_nValue = ms * LSDefine.LS_FRAME_RATE / LSDefine.LS_THOUSAND_RATE;
         }
 
@@ -30,9 +32,16 @@ namespace BattleLogic
             get { return m_nValue; }
         }
 
+        /// <summary>The time in milliseconds it was cast from.</summary>
+        public int SRC_Value
+        {
+            get { return m_nSrcValue; }
+        }
+
         public void Overwrite(FrameCast other)
         {
             m_nValue = other == null ? 0 : other.m_nValue;
+            m_nSrcValue = other == null ? 0 : other.m_nSrcValue;
         }
     }
 }

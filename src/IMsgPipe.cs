@@ -157,6 +157,14 @@ namespace BattleLogic
         }
 
         /// <summary>
+        /// A message named by an enum member (BuffMsg, …) is the message of that member's number.
+        /// </summary>
+        public bool ProcessMsg(Enum msgId, MsgDispatchDir direction)
+        {
+            return ProcessMsg(Convert.ToInt32(msgId), direction, null, 0);
+        }
+
+        /// <summary>
         /// A message id given as uint is the same id.
         /// </summary>
         public bool ProcessMsg(uint msgId, MsgDispatchDir direction)

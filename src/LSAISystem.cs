@@ -949,7 +949,7 @@ namespace BattleLogic
             return enable;
         }
 
-        public void FaceTarget(bool bFace)
+        public void FaceTarget(bool bFace = true)
         {
             if (!bFace) return;
 
@@ -1290,7 +1290,7 @@ namespace BattleLogic
         /// <summary>
         /// A null target also clears the owner id and the lock time, and the call returns false.
         /// </summary>
-        public bool SetTarget(LSEntity target,int fLockTime)
+        public bool SetTarget(LSEntity target,int fLockTime = 0)
         {
             if (target != null)
             {

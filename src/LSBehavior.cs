@@ -756,7 +756,7 @@ namespace BattleLogic
             StateMain.GotoSubState((int)type);
         }
 
-        public void GotoSubState(LSEntityStateType type, object[] command)
+        public void GotoSubState(LSEntityStateType type, params object[] command)
         {
             StateMain.GotoSubState((int)type, command);
         }
@@ -2078,7 +2078,7 @@ namespace BattleLogic
                 skillId = CurSkillLevelBaseData.configData.m_nskillid;
             }
 
-            sMissile missileData = Parent.MissileLauncher.LaunchMissile(missileId, null, null, skillId);
+            Parent.MissileLauncher.LaunchMissile(missileId, null, null, skillId);
         }
 
         public virtual void ActiveWarningEffect(XplMissileLaunch.StructMissileLaunch.MissileParamData.WarningEffect warningEffectParam)

@@ -32,6 +32,14 @@ namespace BattleLogic
             }
         }
 
+        /// <summary>Removes every buff with this id.</summary>
+        public void OnRemoveBuffByBuffID(int buffId)
+        {
+            LSBuffsComponentData data = Parent.BuffsCompData;
+            if (data != null)
+                data.OnRemoveBuffByBuffID(buffId);
+        }
+
         public bool HasBuffWithType(int buffType)
         {
             LSBuffsComponentData data = Parent.BuffsCompData;

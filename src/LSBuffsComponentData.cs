@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using DeepCopy;
 using GameData;
-using UnityEngine.Scripting;
 
 namespace BattleLogic
 {

@@ -32,7 +32,7 @@ namespace BattleLogic
         #region only server data
         public virtual void Overwrite(ChangeSkillInfo other)
         {
-            if (GFramework.OverwriteManager.HasOverwrite(this)) return;
+            if (OverwriteManager.HasOverwrite(this)) return;
 
             targetSkill = other.targetSkill;
             skillSort = other.skillSort;

@@ -516,6 +516,10 @@ namespace BattleLogic
         BuffLayerNum = 8,
         BeHitNum = 9,
         TargetEntityDead = 10,
+        // Other names the moba conditions use: the target monsters' death, and the camp prefix
+        // ("4;camp;type;…") of an entry that applies to one camp only.
+        TargetMonster = killAllTargetMonsters,
+        TargetDead = Camp,
     }
 
     public delegate void Delegate_KeyFrameState(FrameStateInfo frameState);

@@ -46,6 +46,14 @@ public static class LSDefine
     }
 
     /// <summary>
+    /// Fractional seconds to logic frames, truncated: 2.0 gives 60, 0.5 gives 15.
+    /// </summary>
+    public static int TimeToFrame(float seconds)
+    {
+        return (int)(seconds * LS_FRAME_RATE);
+    }
+
+    /// <summary>
     /// Milliseconds to logic frames, rounded down: 700 gives 21.
     /// </summary>
     public static int MilliSecondToFrame(int milliSeconds)

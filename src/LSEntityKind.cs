@@ -50,6 +50,7 @@ namespace BattleLogic
         missile = LSEntityKind_MISSILE,
         MissileLauncher = LSEntityKind_MISSILE_LAUNCHER,
         MissileLaunch = LSEntityKind_MISSILE_LAUNCHER,
+        LauncherEntity = LSEntityKind_MISSILE_LAUNCHER,
         DropItem = LSEntityKind_DROPITEM,
         Vehicle = LSEntityKind_VEHICLE,
     }

@@ -21,7 +21,7 @@ namespace BattleLogic
         /// Prewarms count entities of a kind; kinds without a matching factory branch add nothing,
         /// and a count of zero or less only ensures the list exists.
         /// </summary>
-        public void CreateEntityToPool(LSEntityKind kind, int count)
+        public void CreateEntityToPool(LSEntityKind kind, int count = 0)
         {
             List<LSEntity> entitylist = null;
             if (entityPool.TryGetValue(kind, out entitylist))

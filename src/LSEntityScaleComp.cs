@@ -119,7 +119,7 @@ namespace BattleLogic
             CalFrameChange();
         }
 
-        public void OnSizeChange(int keepTime, int scaleTime, int changeScale, int restoreScaleTime)
+        public void OnSizeChange(int keepTime, int scaleTime, int changeScale, int restoreScaleTime = 0)
         {
             KeepTime = keepTime;
             ScaleTime = scaleTime;

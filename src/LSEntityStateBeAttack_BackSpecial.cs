@@ -37,7 +37,7 @@ namespace BattleLogic
             // With no parameters the state defers to the normal knock-back state instead.
             if (parameter == null || parameter.Length == 0)
             {
-                GotoBrotherState(eAction.eAction_BeAttack_Back);
+                GotoBrotherState(LSEntityStateType.BeBlow);
             }
             else
             {
@@ -47,7 +47,7 @@ namespace BattleLogic
                 BeHitEntityActing beHitActing = Behavior.GetCurHitActing();
                 if (beHitActing == null)
                 {
-                    GotoBrotherState(eAction.eAction_BeAttack_Back);
+                    GotoBrotherState(LSEntityStateType.BeBlow);
                     return;
                 }
 
@@ -118,7 +118,7 @@ namespace BattleLogic
                 }
                 else
                 {
-                    GotoBrotherState(eAction.eAction_BeAttack_Back);
+                    GotoBrotherState(LSEntityStateType.BeBlow);
                 }
             }
 

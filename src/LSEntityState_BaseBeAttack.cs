@@ -25,7 +25,7 @@ namespace BattleLogic
             get
             {
                 if (m_data == null)
-                    m_data = Parent.BehaviorData.GetBehaviorData<BehaviorData_BeAttack>((int) BehaviorData.Tag_BeAttack);
+                    m_data = Parent.BehaviorData.GetBehaviorData<BehaviorData_BeAttack>((int)EM_BehaviorData.BehaviorData_BeAttack);
                 return m_data;
             }
         }

@@ -340,7 +340,7 @@ namespace BattleLogic
             Broadcast(DgMsgID.ClearPopUI, "UILoadingCtrl");
             Broadcast(DgEntityMsg.InitBoostButton);
             Broadcast(DgEntityMsg.InitUIPopUI);
-            Broadcast(MDefault.NetAnalysis_Analyse, "NetAnalysis_Analyse", null);
+            Broadcast(MDefault.NetAnalysis_Analyse, "NetAnalysis_Analyse", (object)null);
         }
 
         public virtual uint GetRelayIp()

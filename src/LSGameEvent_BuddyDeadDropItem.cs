@@ -90,7 +90,7 @@ namespace BattleLogic
                             DropedTplData de = (DropedTplData)tmpInfo3;
                             // A new GUID from the dead entity's world keeps object ids in step
                             // across clients.
-                            info.nObjID = dead.EntityWorld.m_GuidMaker.GUID;
+                            info.nObjID = (int)dead.EntityWorld.m_GuidMaker.GUID;
                             info.bScale = true;
                             info.vecScale = de.vecScale;
                             info.bRotation = true;

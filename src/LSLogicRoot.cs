@@ -272,7 +272,7 @@ namespace BattleLogic
 				string bloodSpr = ((num == e.Camp) ? placeEntityInfo.allyBloodSpr : placeEntityInfo.enemyBloodSpr);
 				if (e.HudComp != null)
 				{
-					e.HudComp.SetUse(is_use_height_look: false, is_use_hanging_blood: true, is_show_name: false, bloodSpr, is_show_armor: false, is_show_armor_name: false, is_loop_dice_num: false);
+					e.HudComp.SetUse(false, true, false, bloodSpr, false, false, false);
 				}
 				string text = ((num == e.Camp) ? placeEntityInfo.allyMainTexture : placeEntityInfo.enemyMainTexture);
 				if (!string.IsNullOrEmpty(text))
@@ -396,8 +396,8 @@ namespace BattleLogic
 				{
 					continue;
 				}
-				game.delegateStatic.ActiveEntityEnter(lSEntity, lSEntity.PosIndex, spawnMonster: false);
-				lSEntity.AISystem.SetEnableAI(isEnableAI: false);
+				game.delegateStatic.ActiveEntityEnter(lSEntity, lSEntity.PosIndex, false);
+				lSEntity.AISystem.SetEnableAI(false);
 				lSEntity.Director.SetBehavior("pvp");
 				// Names are red only for other camps when there is a local entity; otherwise all
 				// are white.
@@ -419,9 +419,9 @@ namespace BattleLogic
 				Dictionary<int, LSEntity> brothers = lSEntity.SwitchBrother.GetBrothers();
 				foreach (KeyValuePair<int, LSEntity> item in brothers)
 				{
-					item.Value.SetRender(render: false);
+					item.Value.SetRender(false);
 					item.Value.Enable = false;
-					item.Value.AISystem.SetEnableAI(isEnableAI: false);
+					item.Value.AISystem.SetEnableAI(false);
 				}
 				// Camp 20 entities are sent to successive watch positions in list order, facing
 				// right.
@@ -640,7 +640,7 @@ namespace BattleLogic
 			if (needCheckPlayerIds.Count <= 0)
 			{
 				state = ReadyState.finished;
-				game.delegateStatic.OnCameraFollow(isCameraFollowEntity: false, 8f);
+				game.delegateStatic.OnCameraFollow(false, 8f);
 				if (game.GameDelegate.OnReqShowFightHeadUI != null)
 				{
 					game.GameDelegate.OnReqShowFightHeadUI();
@@ -651,7 +651,7 @@ namespace BattleLogic
 				}
 				if (game.GameDelegate.OnReqStartFightCountDown != null)
 				{
-					game.GameDelegate.OnReqStartFightCountDown(isOpen: true);
+					game.GameDelegate.OnReqStartFightCountDown(true);
 				}
 				GotoBrotherState(LSSceneStateType.SST_FREEFIGHT_NORMAL);
 			}
@@ -668,7 +668,7 @@ namespace BattleLogic
 					if (item.Camp == 5)
 					{
 						needCheckPlayerIds.Add(item.PlayerGUID);
-						item.ShadowComp.SetRender(render: true);
+						item.ShadowComp.SetRender(true);
 						item.Behavior.StateMain.GotoSubState(LSStateID.LST_POSE_LOOP);
 					}
 				}
@@ -680,7 +680,7 @@ namespace BattleLogic
 					if (item2.Camp == 6)
 					{
 						needCheckPlayerIds.Add(item2.PlayerGUID);
-						item2.ShadowComp.SetRender(render: true);
+						item2.ShadowComp.SetRender(true);
 						item2.Behavior.StateMain.GotoSubState(LSStateID.LST_POSE_LOOP);
 					}
 				}
@@ -812,7 +812,7 @@ namespace BattleLogic
 		{
 			if (game.GameDelegate.OnReqStartFightCountDown != null)
 			{
-				game.GameDelegate.OnReqStartFightCountDown(isOpen: false);
+				game.GameDelegate.OnReqStartFightCountDown(false);
 			}
 		}
 

@@ -318,7 +318,7 @@ namespace BattleLogic
 	        // extra children then get null targets.
 	        int nNumber = listChildMissile.Count;
 	        //锁定主机对当前攻击对象的敌人
-	        if (MissileLaunch.m_emTraceType != TraceEntityType.NONE)
+	        if (MissileLaunch.m_emTraceType != eTraceType.NoTrace)
 		        Parent.EntityWorld.EntitySeekHelper.TraceEntity(Parent, targetsT, MissileLaunch.m_emTraceType, MissileLaunch.m_emTraceLockType,
 			        MissileLaunch.m_nLockArea, nNumber);
 

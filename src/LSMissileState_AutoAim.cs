@@ -70,7 +70,7 @@ namespace BattleLogic
                     if (Parent.Owner != null)
                     {
                         // --挂载的节点
-                        if (Parent.Owner.Kind == LSEntityKind.LauncherEntity)
+                        if (Parent.Owner.Kind == (int)LSEntityKind.LauncherEntity)
                         {
                             parentLaucherBehavior = (LSMissileLauncherBehavior)Parent.Owner.Behavior;
                             // When launched from a launcher entity, the player is the launcher's

@@ -228,7 +228,7 @@ namespace BattleLogic
             {
                 Parent.IsCatchBegin = true;
                 Parent.IsCanCatch = true;
-                Parent.BehaviorData.GetBehaviorData<BehaviorData_Catch>((int)BehaviorData.IDType.Catch).m_nMaxTargetCount = missileLaunch.m_oCatchParam.m_nCatchMaxCount;
+                Parent.BehaviorData.GetBehaviorData<BehaviorData_Catch>((int)EM_BehaviorData.BehaviorData_Catch).m_nMaxTargetCount = missileLaunch.m_oCatchParam.m_nCatchMaxCount;
             }
 
             Parent.Behavior.CalcuAttackPhysData();

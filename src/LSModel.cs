@@ -677,6 +677,18 @@ namespace BattleLogic
             }
         }
 
+        /// <summary>
+        /// Drops every speed factor, so the animation plays at its own speed again.
+        /// </summary>
+        public void ClearAnimSpeed()
+        {
+            if (speedFactors != null)
+            {
+                speedFactors.Clear();
+                RefreshFinalAnimSpeed();
+            }
+        }
+
         /// <summary>Speed factor keys other components follow; TRANSFORM (key 0, the hit stop) also holds movement.</summary>
         public enum DependType
         {

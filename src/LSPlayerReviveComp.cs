@@ -109,7 +109,7 @@ namespace BattleLogic
             // 通用复活流程
             // 死亡状态切换
             Parent.Attribute.DeathORAliveFlag = eDeathORAlive.Alive;
-            Parent.Behavior.StateMain.GotoSubState((int)(EntityState.Main.Move));
+            Parent.Behavior.StateMain.GotoSubState((int)(LSEntityStateType.Move));
             // This sets a protect time of 60, presumably in frames, and turns off forced
             // invulnerability.
             Parent.CountProtectComp.SetProtectTime(60, false);

@@ -485,12 +485,12 @@ namespace BattleLogic
             // big bosses left. A little boss also needs the current part to be the last one, and
             // the stage must be flagged as having a required kill.
             int boss_level = (int)bossMons.Attribute.GetAttr(AttrID.AttrID_PassiveTriggerParam);
-            if (boss_level == (int)MonstLevelType.BossBig)//大boss
+            if (boss_level == (int)eMonsterType.boss)//大boss
             {
                 if (game.Main_EntityWorld.MatchFightRecord.CurBigBossNum <= 0)
                     return true;
             }
-            else if (boss_level == (int)MonstLevelType.BossLittle)//小boss
+            else if (boss_level == (int)eMonsterType.smallboss)//小boss
             {
                 if (game.Main_EntityWorld.MatchFightRecord.CurLittleBossNum <= 0)
                 {

@@ -356,7 +356,7 @@ namespace BattleLogic
                 }
                 else
                 {
-                    if (this.curComboRecord == null) this.curComboRecord = new GameData.ComboRecord();
+                    if (this.curComboRecord == null) this.curComboRecord = new ComboRecord();
                     this.curComboRecord.Overwrite(other_ptr.curComboRecord);
                 }
 
@@ -366,7 +366,7 @@ namespace BattleLogic
                 }
                 else
                 {
-                    if (this.MaxComboRecord == null) this.MaxComboRecord = new GameData.ComboRecord();
+                    if (this.MaxComboRecord == null) this.MaxComboRecord = new ComboRecord();
                     this.MaxComboRecord.Overwrite(other_ptr.MaxComboRecord);
                 }
 

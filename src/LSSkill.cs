@@ -1008,15 +1008,6 @@ namespace BattleLogic
             return RequestUseSkill(nSkillID,true,false);
         }
         
-        /// <summary>
-        /// The request form of battle actions. The four options have no counterpart in this skill
-        /// component, so it is a plain request paying cooldown and energy.
-        /// </summary>
-        public bool RequestUseSkill(int nSkillID, bool isLifeTime, bool attachOn, bool requestBySystem, bool fireUnvaliadSkillCallback)
-        {
-            return RequestUseSkill(nSkillID);
-        }
-
         //技能请求
         public bool RequestUseSkill(int nSkillID, bool bNeedCDCost = true, bool bForceUse = false, bool bNeedEnergyCost = true, bool isCommandInput = false)
         {

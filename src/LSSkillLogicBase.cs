@@ -104,6 +104,11 @@ namespace BattleLogic
         {
             Parent.Behavior.StateMain.GotoSubState(stateId, command);
         }
+
+        public void GotoBrotherState(LSEntityStateType state)
+        {
+            GotoBrotherState((int)state);
+        }
         //使用技能
         public virtual void OnSkillBegin(object[] parameter)
         {
@@ -123,7 +128,7 @@ namespace BattleLogic
                     Parent.GetEntityComponentData<LSBattleConditionComponentData>(ComponentDataType.LSConditionActionComponent);
                 data.baseSkill.runTimeConditionActionContainer.param.triggerSourceNetId = Parent.BuddyID;
                 data.baseSkill.runTimeConditionActionContainer.param.triggerSourceKind =
-                    (int)RuntimeConditionTriggerSource.Skill;
+                    (int)LSActionSourceKind.Skill;
                 conditionActionComponent.AddBattleConditionActionData(data.baseSkill.runTimeConditionActionContainer);
             }
             //技能信息为空时先读取，否则执行动作切换

@@ -27,7 +27,7 @@ namespace BattleLogic
             // transform.
             GameData.XplActTemplate.StructActTemplate kAct = SkillLogicComponent.baseSkill.SkillActingList[SkillLogicComponent.nAttackStep];
             if (!Parent.Behavior.PlayAct(kAct, true, SkillLogicComponent.SkillId,false))
-                GotoBrotherState(LSEntityStateType.ESS_SkillTransform);
+                GotoBrotherState(GameData.LSEntityStateType.ESS_SkillTransform);
 
         }
         public override void OnSkillEnd()
@@ -62,7 +62,7 @@ namespace BattleLogic
             // Only the end of this animation ends the jump attack.
             if (Parent.BehaviorData.ModelAniName == "tiaoyue_01_05")
             {
-                GotoBrotherState(LSEntityStateType.ESS_SkillTransform);
+                GotoBrotherState(GameData.LSEntityStateType.ESS_SkillTransform);
             }
         }
 

@@ -1,7 +1,6 @@
 using BattleLogic;
 using GameData;
 using UnityEngine;
-using UnityEngine.Playables;
 
 /// <summary>
 /// Default timeline manager whose every method does nothing, so battle logic can run without

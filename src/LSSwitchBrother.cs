@@ -824,7 +824,7 @@ namespace BattleLogic
         public override void Overwrite(LSComponent other)
         {
             // A component already overwritten in this pass is skipped.
-            if (BattleLogic.LSBase.HasOverwrite(this))
+            if (LSBase.HasOverwrite(this))
                 return;
             if (other is LSSwitchBrother)
             {

@@ -501,7 +501,7 @@ namespace BattleLogic
 
                 switch (itemData.m_nSubType)
                 {
-                    case (int)ItemPropertyType.Relic:
+                    case (int)CopyItemSubType.Relic:
                         {
                             // Each use toggles the relic on or off, but the weapon and skills
                             // below are added on every use, not removed when it is switched off.

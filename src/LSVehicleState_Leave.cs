@@ -29,8 +29,8 @@ namespace BattleLogic
             base.OnStateBegin(parameter);
             var vehicleComponent = Parent.VehicleComponent;
 
-            LSVector enterPos = vehicleComponent.mSelfPos;
-            LSMasterComponent master = vehicleComponent.mPlayer;
+            LSVector enterPos = Parent.Transform.Pos;
+            LSEntity master = vehicleComponent.driver;
 
             //是否程序控制动作
             if (Parent.VehicleComponent.IsProgramAnim())

@@ -53,7 +53,7 @@ namespace BattleLogic
             return ActiveEffect(warningEffectParam, entity, finishCallBack);
         }
 
-        public virtual LSWarningEffect ActiveEffect(GameData.XplMissileLaunch.StructMissileLaunch.MissileParamData.WarningEffect WarningEffect, LSEntity entity, Callback finishCallBack)
+        public virtual LSWarningEffect ActiveEffect(GameData.XplMissileLaunch.StructMissileLaunch.MissileParamData.WarningEffect WarningEffect, LSEntity entity, Callback finishCallBack = null)
         {
             if (WarningEffect == null)
             {

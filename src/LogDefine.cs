@@ -1,7 +1,5 @@
 using UnityEngine;
 using GFramework;
-using UnityEngine.Profiling;
-using UnityEngine.Internal;
 using System;
 
 namespace BattleLogic

@@ -163,7 +163,7 @@ namespace BattleLogic
             
             // The command runs locally and also goes to the server. Each seat's acknowledgement
             // comes back through OnEverybodyCommand.
-            game.lsFramework.InputCommand(cmd, doLogic: true, sendToServer: true,trySend:true);
+            game.lsFramework.InputCommand(cmd, mustInputCmd: true, sendNow: true);
         }
 
         private void OnEverybodyCommand(int seatIndex, Command cmd)

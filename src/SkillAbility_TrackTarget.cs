@@ -102,7 +102,7 @@ namespace BattleLogic
 
             if (!(SkillLogicComponent.nAttackStep < SkillLogicComponent.maxAttackStep))
             {
-                Parent.Behavior.StateMain.GotoSubState(LSBehaviorStateKey.LSBehaviorState_E.LSBehaviorState_Idle);
+                Parent.Behavior.StateMain.GotoSubState(LSEntityStateType.Idle);
             }
             else
                 Parent.SkillLogic.ProcessMsg((int)LSSkillMsg.LSSkillMsg_EnableCombieAttack, false);

@@ -372,6 +372,14 @@ namespace BattleLogic
     public static class CustomExtension
     {
         /// <summary>
+        /// Copies other's ids into obj in place, as GameData.GameDataExtension does for lists.
+        /// </summary>
+        public static List<long> Overwrite(this List<long> obj, List<long> other)
+        {
+            return GameData.GameDataExtension.Overwrite(obj, other);
+        }
+
+        /// <summary>
         /// Rebuilds obj in place so its list instance stays the same for holders of the reference.
         /// The order follows other, and entities missing from other are dropped.
         /// </summary>
@@ -711,9 +719,21 @@ namespace AbstractVisual
         {
         }
 
-        public static GameData.LSEffect PlaySceneEffect(string effectID, BattleLogic.LSEntity owner, LSVector pos, bool bSelf = true, bool faceRight = true)
+        /// <summary>
+        /// With isFollow the effect follows the owner's visual (its MainTrans) instead of staying where it started.
+        /// </summary>
+        public static GameData.LSEffect PlaySceneEffect(string effectID, BattleLogic.LSEntity owner, LSVector pos, bool bSelf = true, bool faceRight = true, bool isFollow = false)
         {
             LVector3 _pos = GameData.LSDataHelper.LSVector2U3DVector(pos);
+            if (isFollow && owner != null)
+            {
+                GameData.sEffectInit init = GameData.sEffectInit.Clear;
+                init.vecPos = _pos;
+                init.bFollow = true;
+                init.transFollowTarg = owner.Visual != null ? owner.Visual.MainTrans : null;
+                init.bFaceRight = faceRight;
+                return EffectManager.Instance().ActiveEffect(effectID, owner, ref init);
+            }
 
             // The position is converted to the engine vector type first, and it is passed by ref
             // to ActiveEffect.

@@ -6,6 +6,7 @@ namespace BattleLogic
     /// </summary>
     public static class SocketMsgID
     {
-        public const int Logic = 166000;
+        /// <summary>A logic command for the command manager (lsMsgID.GameOverCommand).</summary>
+        public const int Logic = lsMsgID.GameOverCommand;
     }
 }

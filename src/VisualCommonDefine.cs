@@ -22,6 +22,7 @@ namespace BattleLogic
         Bubbles,
         Portal,
         Event,
+        pit,            // 机关
         Count, //可以新增LSEntityType
     }
 

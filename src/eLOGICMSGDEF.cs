@@ -6,6 +6,7 @@ namespace BattleLogic
     /// </summary>
     public static class eLOGICMSGDEF
     {
-        public const int LOCAL_COMMAND = 112000;
+        /// <summary>A logic command for the command manager (lsMsgID.GameOverCommand).</summary>
+        public const int LOCAL_COMMAND = lsMsgID.GameOverCommand;
     }
 }

@@ -313,7 +313,7 @@ namespace GameData
         {
             // No null check on LsSkill here, so the entity must own a skill component. The request
             // is marked as coming from the system.
-            entity.LsSkill.RequestUseSkill(param.actionParam.intParam1, isLifeTime: true, attachOn: false, requestBySystem: true, fireUnvaliadSkillCallback: false);
+            entity.LsSkill.RequestUseSkill(param.actionParam.intParam1);
         }
     }
     #endregion

@@ -32,6 +32,17 @@ namespace GameData
                 item.SetAttrDouble((AttrID)prop.id, prop.value);
         }
 
+        /// <summary>
+        /// Makes item (a new T when null) the server's dropped item: the item of its template id,
+        /// with its pid and count.
+        /// </summary>
+        public static void AddData<T>(protocol.DropItem drop, ref T item) where T : BattleCopyItem, new()
+        {
+            AddData(drop.template_id, ref item);
+            item.pid = drop.pid;
+            item.count = drop.count;
+        }
+
         public override void Overwrite(ItemData other)
         {
             base.Overwrite(other);

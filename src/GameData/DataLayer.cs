@@ -70,6 +70,7 @@ namespace GameData
         public AvatarData avaterData;
         public AudioData audioData;
         public AbyssData abyssData;
+        public ComboAimData comboAimData;
 
         private void Load()
         {
@@ -108,6 +109,7 @@ namespace GameData
             avaterData = loader.LoadTable<AvatarData>("AvatarData");
             audioData = loader.LoadTable<AudioData>("AudioData");
             abyssData = loader.LoadTable<AbyssData>("AbyssData");
+            comboAimData = loader.LoadTable<ComboAimData>("ComboAimData");
         }
     }
 }

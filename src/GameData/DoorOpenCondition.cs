@@ -10,7 +10,7 @@ namespace GameData
         public string sConditionParam;
         public bool isFinish;
         public bool failed;
-        public int progress;
+        public long progress;
         public int progressMax;
         /// <summary>Frames of the time limit, or of the time passed, depending on the condition.</summary>
         public int progressLimitTime;

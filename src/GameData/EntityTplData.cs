@@ -136,6 +136,13 @@ namespace GameData
             return strModelName;
         }
 
+        /// <summary>The animation asset of the template, its model's; kept for the preload message.</summary>
+        [System.Obsolete]
+        public string GetAniName(bool isChanging)
+        {
+            return GetModelName();
+        }
+
         /// <summary>
         /// Names the assets an entity of this template needs: its model and sounds; subclasses
         /// add their own. Also records the template for the environment and match type.

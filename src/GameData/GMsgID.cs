@@ -9,8 +9,9 @@ namespace GameData
     {
         Common = 30000,
         GMSG_T3_CHECK_GAME_OVER,
-        GMSG_T3_COMMAND_ENQUEUE,
-        GMSG_T3_EVENT_ENTITY_RESTORED,
+        // Logic commands go to the command manager, which registers them under lsMsgID.GameOverCommand.
+        GMSG_T3_COMMAND_ENQUEUE = BattleLogic.lsMsgID.GameOverCommand,
+        GMSG_T3_EVENT_ENTITY_RESTORED = 30003,
         GMSG_T3_FREEFIGHT_GAMEOVER,
         GMSG_T3_HERO_ENTERED,
         GMSG_T3_KOF_NEXT_ROUND,

@@ -7,5 +7,7 @@ namespace GameData
     {
         /// <summary>The container belongs to a buff.</summary>
         public const int Buff = 1;
+        /// <summary>The container belongs to a skill.</summary>
+        public const int Skill = 2;
     }
 }

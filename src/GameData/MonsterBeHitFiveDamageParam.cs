@@ -7,7 +7,7 @@ namespace GameData
     {
         public int pid;
         public int fiveElement;
-        public int damage;
+        public long damage;
         public int limitTime;
     }
 }
