@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Xml.Serialization;
 using AbstractVisual;
 using BattleLogic;
 using GameData;
@@ -45,16 +46,18 @@ namespace Host
             int frameLimit = args.Length > 2 ? int.Parse(args[2]) : lastFrame + TAIL_FRAMES;
 
             DataLayer.DataPath = Path.GetDirectoryName(Path.GetDirectoryName(seedPath));
-            LSBattleSeedData seed = LSBattleSeedData.LoadFromFile(seedPath);
+            LSBattleSeedData seed = LoadSeed(seedPath);
             Console.WriteLine("seed {0}: copy {1}, first scene {2}, {3} player(s); data {4}",
                 Path.GetFileName(seedPath), seed.copyID, seed.firstSceneID, seed.listPlayerSeeds.Count, DataLayer.DataPath);
 
-            // What the client sets up before a battle.
+            // What the client sets up before a battle; the engine runs one frame per lockstep frame.
+            UnityEngine.Time.deltaTime = (float)libLockstep.Config.FRAME_TIME;
             LSClassFactory.Instance = new LSClassFactory();
             LSGame game = new LSGame();
             game.BattleSeedData = seed;
             game.GameMessenger = new Messenger();
             game.gameLogManager = new GameLogManager(game);
+            game.GuideManager = new LSGuideManager(game);
             game.InitGameDelegate((CopyAndSceneType)seed.type);
             game.Init();
 
@@ -66,9 +69,7 @@ namespace Host
             game.lsFramework = framework;
             framework.Init(seed);
 
-            // One engine frame per lockstep frame; frames that stall (paused, loading) get a bounded
-            // number of extra updates.
-            UnityEngine.Time.deltaTime = (float)libLockstep.Config.FRAME_TIME;
+            // Frames that stall (paused, loading) get a bounded number of extra updates.
             int maxUpdates = frameLimit + TAIL_FRAMES;
             int next = 0;
             for (int updates = 0; !over && game.GameModel.CurFrameIndex < frameLimit && updates < maxUpdates; updates++)
@@ -91,6 +92,20 @@ namespace Host
             return 0;
         }
 
+        /// <summary>
+        /// The seed file holds the server's battle seed (protocol.BattleSeedData) as XML; the client
+        /// turns it into the battle's seed.
+        /// </summary>
+        private static LSBattleSeedData LoadSeed(string path)
+        {
+            XmlSerializer serializer = new XmlSerializer(typeof(protocol.BattleSeedData));
+            using (FileStream stream = File.OpenRead(path))
+            {
+                protocol.BattleSeedData serverSeed = (protocol.BattleSeedData)serializer.Deserialize(stream);
+                return LSBattleHelper.ConstructBattleSeed(serverSeed);
+            }
+        }
+
         private static void PrintResult(LSGame game, bool over, LSGame.GameOverResult result)
         {
             Console.WriteLine("---- result at frame {0} ----", game.GameModel.CurFrameIndex);
@@ -98,8 +113,9 @@ namespace Host
             {
                 if (entity.Attribute == null)
                     continue;
-                Console.WriteLine("entity {0} template {1} kind {2}: HP {3}/{4}", entity.BuddyID, entity.TemplateID,
-                    (LSEntityKind)entity.Kind, entity.Attribute.GetHp(), entity.Attribute.GetMaxHP());
+                Console.WriteLine("entity {0} template {1} kind {2}: HP {3}/{4} at {5}", entity.BuddyID, entity.TemplateID,
+                    (LSEntityKind)entity.Kind, entity.Attribute.GetHp(), entity.Attribute.GetMaxHP(),
+                    entity.Transform != null ? entity.Transform.Pos.ToString() : "-");
             }
             Console.WriteLine("game over: {0}, result: {1}", over, result);
         }
@@ -124,7 +140,7 @@ namespace Host
                 ScriptLine line = new ScriptLine();
                 line.frame = int.Parse(parts[0]);
                 line.key = parts[1];
-                line.cmd = MakeCommand(key, ref moveAngle);
+                line.cmd = MakeCommand(key, parts[1], ref moveAngle);
                 line.cmd.ExecuteFrameIndex = line.frame;
                 line.isJoystick = line.cmd.type == (uint)CommandType.Joystick && line.cmd.input == 0 && !line.cmd.isKeyPress;
                 if (lines.Count > 0 && line.frame < lines[lines.Count - 1].frame)
@@ -139,7 +155,7 @@ namespace Host
         /// direction (-cos a, -sin a) (LSCommandHandler), so right is 180 and up (+z) is 270; 0 means
         /// released, so left is 359. A key press carries the held angle, as LSGameInput.OnUIKeySkill does.
         /// </summary>
-        private static Command MakeCommand(InputKeyDefine key, ref short moveAngle)
+        private static Command MakeCommand(InputKeyDefine key, string name, ref short moveAngle)
         {
             Command cmd = new Command();
             cmd.type = (uint)CommandType.Joystick;
@@ -163,7 +179,7 @@ namespace Host
                 }
             }
             // Keys no input event sends go as keyboard keys (LSCommandHandler reads L, F2, F6 so).
-            Console.Error.WriteLine("[Warning] no input event sends key {0}; sent as a keyboard key", key);
+            Console.Error.WriteLine("[Warning] no input event sends key {0}; sent as a keyboard key", name);
             cmd.type = (uint)EntityActorCommandType.KEYBOARD_EVENT;
             cmd.input = (ushort)key;
             return cmd;
