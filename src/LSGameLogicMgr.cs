@@ -128,62 +128,62 @@ namespace BattleLogic
         private LSSceneLogic CreateSceneLogic(int sceneType)
         {
             LSSceneLogic target = null;
-            switch ((GameDefines.CopyAndSceneType)sceneType)
+            switch ((CopyAndSceneType)sceneType)
             {
-                case GameDefines.CopyAndSceneType.pvm:
-                case GameDefines.CopyAndSceneType.challenge_gold:
-                case GameDefines.CopyAndSceneType.challenge_exp:
-                case GameDefines.CopyAndSceneType.challenge_runninghero:
-                case GameDefines.CopyAndSceneType.challenge_stone:
-                case GameDefines.CopyAndSceneType.challenge_contest:
-                case GameDefines.CopyAndSceneType.challenge_wudou:
-                case GameDefines.CopyAndSceneType.challenge_tower:
-                case GameDefines.CopyAndSceneType.fiveTrial:
-                case GameDefines.CopyAndSceneType.guildChallenge:
-                case GameDefines.CopyAndSceneType.challenge_gold_protectMonk:
-                case GameDefines.CopyAndSceneType.abyss:
-                case GameDefines.CopyAndSceneType.boss_war:
+                case CopyAndSceneType.pvm:
+                case CopyAndSceneType.challenge_gold:
+                case CopyAndSceneType.challenge_exp:
+                case CopyAndSceneType.challenge_runninghero:
+                case CopyAndSceneType.challenge_stone:
+                case CopyAndSceneType.challenge_contest:
+                case CopyAndSceneType.challenge_wudou:
+                case CopyAndSceneType.challenge_tower:
+                case CopyAndSceneType.fiveTrial:
+                case CopyAndSceneType.guildChallenge:
+                case CopyAndSceneType.challenge_gold_protectMonk:
+                case CopyAndSceneType.abyss:
+                case CopyAndSceneType.boss_war:
                     target = new LSPVMSceneLogic(game);
                     break;
-                case GameDefines.CopyAndSceneType.pvp:
+                case CopyAndSceneType.pvp:
                     target = new LSPVPSceneLogic(game);
                     break;
-                case GameDefines.CopyAndSceneType.practice:
+                case CopyAndSceneType.practice:
                     target = new LSPracticeSceneLogic(game);
                     break;
-                case GameDefines.CopyAndSceneType.moba:
+                case CopyAndSceneType.moba:
                     target = new LSMobaSceneLogic(game);
                     break;
-                case GameDefines.CopyAndSceneType.tsports:
+                case CopyAndSceneType.tsports:
                     target = new LSTSportsSceneLogic(game);
                     break;
-                case GameDefines.CopyAndSceneType.free_fight:
-                case GameDefines.CopyAndSceneType.free_fight_2v2:
+                case CopyAndSceneType.free_fight:
+                case CopyAndSceneType.free_fight_2v2:
                     target = new LSFreeFightSceneLogic(game);
                     break;
-                case GameDefines.CopyAndSceneType.kof:
-                case GameDefines.CopyAndSceneType.prelim:
+                case CopyAndSceneType.kof:
+                case CopyAndSceneType.prelim:
                     target = new LSKofSceneLogic(game);
                     break;
-                case GameDefines.CopyAndSceneType.team_normal:
-                case GameDefines.CopyAndSceneType.team_elimit:
-                case GameDefines.CopyAndSceneType.team_nightmare:
-                case GameDefines.CopyAndSceneType.team_guild:
-                case GameDefines.CopyAndSceneType.team_mythic:
-                case GameDefines.CopyAndSceneType.team_mythic_elimit:
+                case CopyAndSceneType.team_normal:
+                case CopyAndSceneType.team_elimit:
+                case CopyAndSceneType.team_nightmare:
+                case CopyAndSceneType.team_guild:
+                case CopyAndSceneType.team_mythic:
+                case CopyAndSceneType.team_mythic_elimit:
                     target = new LSTeamSceneLogic(game);
                     break;
-                case GameDefines.CopyAndSceneType.offlinepk:
-                case GameDefines.CopyAndSceneType.heroes_war:
+                case CopyAndSceneType.offlinepk:
+                case CopyAndSceneType.heroes_war:
                     target = new LSOfflinePkSceneLogic(game);
                     break;
-                case GameDefines.CopyAndSceneType.promotion:
+                case CopyAndSceneType.promotion:
                     target = new LSPromotionSceneLogic(game);
                     break;
-                case GameDefines.CopyAndSceneType.newbie:
+                case CopyAndSceneType.newbie:
                     target = new LSNewbieSceneLogic(game);
                     break;
-                case GameDefines.CopyAndSceneType.stand_alone:
+                case CopyAndSceneType.stand_alone:
                     target = new LSStandAloneSceneLogic(game);
                     break;
             }
@@ -196,65 +196,65 @@ namespace BattleLogic
         private LSCopyLogic CreateCopyLogic(int copyType)
         {
             LSCopyLogic target = null;
-            switch ((GameDefines.CopyAndSceneType)copyType)
+            switch ((CopyAndSceneType)copyType)
             {
-                case GameDefines.CopyAndSceneType.pvm:
-                case GameDefines.CopyAndSceneType.challenge_gold:
-                case GameDefines.CopyAndSceneType.challenge_exp:
-                case GameDefines.CopyAndSceneType.challenge_runninghero:
-                case GameDefines.CopyAndSceneType.challenge_stone:
-                case GameDefines.CopyAndSceneType.challenge_contest:
-                case GameDefines.CopyAndSceneType.challenge_wudou:
-                case GameDefines.CopyAndSceneType.challenge_tower:
-                case GameDefines.CopyAndSceneType.fiveTrial:
-                case GameDefines.CopyAndSceneType.guildChallenge:
-                case GameDefines.CopyAndSceneType.challenge_gold_protectMonk:
-                case GameDefines.CopyAndSceneType.abyss:
-                case GameDefines.CopyAndSceneType.boss_war:
+                case CopyAndSceneType.pvm:
+                case CopyAndSceneType.challenge_gold:
+                case CopyAndSceneType.challenge_exp:
+                case CopyAndSceneType.challenge_runninghero:
+                case CopyAndSceneType.challenge_stone:
+                case CopyAndSceneType.challenge_contest:
+                case CopyAndSceneType.challenge_wudou:
+                case CopyAndSceneType.challenge_tower:
+                case CopyAndSceneType.fiveTrial:
+                case CopyAndSceneType.guildChallenge:
+                case CopyAndSceneType.challenge_gold_protectMonk:
+                case CopyAndSceneType.abyss:
+                case CopyAndSceneType.boss_war:
                     target = new LSPVMCopyLogic(game);
                     break;
-                case GameDefines.CopyAndSceneType.pvp:
+                case CopyAndSceneType.pvp:
                     target = new LSPVPCopyLogic(game);
                     break;
-                case GameDefines.CopyAndSceneType.moba:
+                case CopyAndSceneType.moba:
                     target = new LSMobaCopyLogic(game);
                     break;
-                case GameDefines.CopyAndSceneType.tsports:
+                case CopyAndSceneType.tsports:
                     target = new LSTSportsCopyLogic(game);
                     break;
-				case GameDefines.CopyAndSceneType.free_fight:
-                case GameDefines.CopyAndSceneType.free_fight_2v2:
+				case CopyAndSceneType.free_fight:
+                case CopyAndSceneType.free_fight_2v2:
                     target = new LSFreeFightCopyLogic(game);
                     break;
-                case GameDefines.CopyAndSceneType.kof:
-                case GameDefines.CopyAndSceneType.prelim:
+                case CopyAndSceneType.kof:
+                case CopyAndSceneType.prelim:
                     target = new LSKofCopyLogic(game);
                     break;
-                case GameDefines.CopyAndSceneType.team_normal:
-                case GameDefines.CopyAndSceneType.team_elimit:
-                case GameDefines.CopyAndSceneType.team_nightmare:
-                case GameDefines.CopyAndSceneType.team_guild:
-                case GameDefines.CopyAndSceneType.team_mythic:
-                case GameDefines.CopyAndSceneType.team_classic:
+                case CopyAndSceneType.team_normal:
+                case CopyAndSceneType.team_elimit:
+                case CopyAndSceneType.team_nightmare:
+                case CopyAndSceneType.team_guild:
+                case CopyAndSceneType.team_mythic:
+                case CopyAndSceneType.team_classic:
                     target = new LSTeamCopyLogic(game);
                     break;
-                case GameDefines.CopyAndSceneType.offlinepk:
-                case GameDefines.CopyAndSceneType.heroes_war:
+                case CopyAndSceneType.offlinepk:
+                case CopyAndSceneType.heroes_war:
                     target = new LSOfflinePkCopyLogic(game);
                     break;
-                case GameDefines.CopyAndSceneType.promotion:
+                case CopyAndSceneType.promotion:
                     target = new LSPromotionCopyLogic(game);
                     break;
-                case GameDefines.CopyAndSceneType.newbie:
+                case CopyAndSceneType.newbie:
                     target = new LSNewbieCopyLogic(game);
                     break;
-                case GameDefines.CopyAndSceneType.stand_alone:
+                case CopyAndSceneType.stand_alone:
                     target = new LSStandAloneCopyLogic(game);
                     break;
-                case GameDefines.CopyAndSceneType.team_mythic_elimit:
+                case CopyAndSceneType.team_mythic_elimit:
                     target = new LSMythicTeamCopyLogic(game);
                     break;
-                case GameDefines.CopyAndSceneType.practice:
+                case CopyAndSceneType.practice:
                     target = new LSPracticeCopyLogic(game);
                     break;
             }
