@@ -2,18 +2,20 @@ namespace BattleLogic
 {
     /// <summary>
     /// Raw input events a key command carries in Command.input; LSCommandHandler.GetInputKeyDefine
-    /// maps them to InputKeyDefine. 0 is no key (movement only).
+    /// maps them to InputKeyDefine. 0 is no key (movement only). The first six are the battle
+    /// buttons, one more than their hotkey slot: 1 the attack key (SPACE, slot 0), 2 to 6 the skill
+    /// keys Q, W, E, R and F (slots 1 to 5; LSGameInput.OnUIKeySkill treats 2 to 6 as skills).
     /// </summary>
     public enum EntityActorPlayerEvent : ushort
     {
         NONE = 0,
-        KEY_Q = 1,
-        KEY_W = 2,
-        KEY_E = 3,
-        KEY_R = 4,
-        KEY_SPACE = 5,
-        KEY_ENTER = 6,
-        KEY_F = 7,
+        KEY_SPACE = 1,
+        KEY_Q = 2,
+        KEY_W = 3,
+        KEY_E = 4,
+        KEY_R = 5,
+        KEY_F = 6,
+        KEY_ENTER = 7,
         KEY_G = 8,
         KEY_Y = 9,
         SHORTKEY_SENDFLOWER = 10,

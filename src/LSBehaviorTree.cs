@@ -56,6 +56,7 @@ namespace BattleLogic
             behaviorTreeAction = new LSBehaviorTreeAction();
             PlugInMsgPipe(behaviorTreeAction);
             behaviorTreeAction.Init(Parent, game);
+            RegisterMsg(LSGameMessages.IGM_Borning, OnBorning);
 
             if (Parent.TemplateID != 0)
             {
@@ -196,6 +197,15 @@ namespace BattleLogic
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// A unit is born with its tree running; the message goes on to the other components.
+        /// </summary>
+        private void OnBorning()
+        {
+            execute();
+            SetDoEventReturnFlag(false);
         }
 
         public void SetEnable(bool isEnable)

@@ -41,6 +41,15 @@ namespace BattleLogic
         }
 
         /// <summary>
+        /// The entity's current path (see FindPath), or null when it has none.
+        /// </summary>
+        public List<LSVector> GetEntityMoveList(long buddyID)
+        {
+            List<LSVector> path;
+            return m_dicMoveList.TryGetValue(buddyID, out path) ? path : null;
+        }
+
+        /// <summary>
         /// Searches a path from the entity to dest and, when there is one, stores it as the
         /// entity's move list (cell centres, ending at dest itself).
         /// </summary>

@@ -26,6 +26,9 @@ namespace BattleLogic
                     return new LSEntityState_Idle(game, id, parent);
                 case LSEntityStateType.PoseIdle:
                     return new LSEntityState_PoseIdle(game, id, parent);
+                case LSEntityStateType.Move:
+                case LSEntityStateType.Run:
+                    return new LSEntityState_Move(game, id, parent);
                 case LSEntityStateType.Dizzy:
                 case LSEntityStateType.BeDizzy:
                     return new LSEntityState_Dizzy(game, id, parent);
@@ -34,6 +37,8 @@ namespace BattleLogic
                 case LSEntityStateType.LockPath:
                 case LSEntityStateType.LSES_LOCK:
                     return new LSEntityState_LockPath(game, id, parent);
+                case LSEntityStateType.LSES_MOVE_TO:
+                    return new LSEntityState_MoveTo(game, id, parent);
                 case LSEntityStateType.Dead:
                     return new LSEntityState_Death(game, id, parent);
                 case LSEntityStateType.Player_Die:

@@ -32,6 +32,18 @@ namespace BattleLogic
             AddSubState(LSEntityEntranceStateFactory.CreateState(game, LSEntityEntranceStateType.Ready, this));
             AddSubState(LSEntityEntranceStateFactory.CreateState(game, LSEntityEntranceStateType.None, this));
             base.OnStateInit();
+            RegisterMsg<EntranceParam>((int)LSGameState.LSGameEngineTrigger.Trigger_SceneChange, OnSceneChange);
+        }
+
+        /// <summary>
+        /// The scene logic has put the hero on the stage's entrance (LSPVMSceneLogic.RefreshPlayer):
+        /// the hero has no scripted walk-in, so it is ready at once and tells the scene's ready
+        /// state that it has entered (DgMsgID.HeroEnterFinished with its player guid).
+        /// </summary>
+        private void OnSceneChange(EntranceParam entrance)
+        {
+            GotoSubState((int)LSEntityEntranceStateType.Ready);
+            game.ProcessGameMsg<long>(Parent.EntityWorld, (int)DgMsgID.HeroEnterFinished, Parent.PlayerGUID);
         }
 
         public override void Overwrite(LSState other)

@@ -37,6 +37,7 @@ namespace BattleLogic
             //idle接move，嚣张接idle
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.Idle, this));
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.Move, this));
+            AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.LSES_MOVE_TO, this));
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.Wander, this));
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.DirectMove, this));
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.DirectSpellCastSkill, this));

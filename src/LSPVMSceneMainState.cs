@@ -17,8 +17,8 @@ namespace BattleLogic
             AddSubState(LSSceneStateFactory.CreateState(game, LSSceneStateType.SST_PVM_READY, this));
             AddSubState(LSSceneStateFactory.CreateState(game, LSSceneStateType.SST_NORMAL, this));
             base.OnStateInit();
-            // Normal is entered right away; the ready sub-state is only reached by a later switch.
-            SetSubState((int)LSSceneStateType.SST_NORMAL, null);
+            // The ready sub-state brings the heroes in (OnRefreshPlayerEnter) and goes on to normal.
+            SetSubState((int)LSSceneStateType.SST_PVM_READY, null);
         }
 
         protected override void OnStateBegin(object[] parameter)

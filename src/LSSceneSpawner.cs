@@ -83,6 +83,7 @@ namespace BattleLogic
             if (entity == null)
                 return null;
             game.AddEntity(entity);
+            entity.ProcessMsg(LSGameMessages.IGM_Borning, MsgDispatchDir.SELF_TO_LOWER);
             if (OnEntitySpawnered != null)
                 OnEntitySpawnered(entity);
             return entity;

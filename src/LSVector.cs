@@ -47,9 +47,12 @@ public struct LSVector : IEquatable<LSVector>
         long mag = magnitude;
         if (mag == 0)
             return;
-        x = x * length / mag;
-        y = y * length / mag;
-        z = z * length / mag;
+        // 分量很小时（如摇杆的 ±100 方向）整数平方根误差很大，先放大到约 10^6 再求长度
+        long up = mag < 1000000 ? 1000000 / mag : 1;
+        mag = Sqrt(x * up * x * up + y * up * y * up + z * up * z * up);
+        x = x * up * length / mag;
+        y = y * up * length / mag;
+        z = z * up * length / mag;
     }
 
     public bool IsZero()

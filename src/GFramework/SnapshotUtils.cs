@@ -27,6 +27,8 @@ namespace GFramework
         private const byte TagRef = 1;
         private const byte TagObject = 2;
         private const byte TagKeep = 3;
+        /// <summary>A Type (e.g. a dictionary key of components by type), restored by name.</summary>
+        private const byte TagType = 4;
 
         private const BindingFlags FieldFlags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
@@ -209,6 +211,7 @@ namespace GFramework
 
                 if (value == null) { WriteByte(TagNull); return; }
                 Type type = value.GetType();
+                if (value is Type) { WriteByte(TagType); WriteType((Type)value); return; }
                 if (!IsCapturable(type)) { WriteByte(TagKeep); return; }
                 if (IsLeaf(type))
                 {
@@ -372,6 +375,7 @@ namespace GFramework
                     case TagNull: return null;
                     case TagKeep: return current;
                     case TagRef: return Refs[ReadInt()];
+                    case TagType: return ReadType();
                     case TagObject: break;
                     default: throw new InvalidOperationException("bad snapshot tag " + tag);
                 }

@@ -22,6 +22,8 @@ namespace GameData
         PhysicAttack = 0,
         J = 0,
         SLOT1_ACK = 0,
+        /// <summary>The attack key of the keyboard (EntityActorPlayerEvent.KEY_SPACE).</summary>
+        SPACE = 0,
         Q = 1,
         W = 2,
         E = 3,
@@ -31,7 +33,6 @@ namespace GameData
         G = 6,
         Dodge = 7,
         KEY_DODGE = 7,
-        SPACE = 7,
         Parry = 7,
         SLOT2_PARRY = 7,
         KEY_DODGE1 = 7,

@@ -1,0 +1,91 @@
+using System;
+using System.IO;
+using System.Xml.Serialization;
+using AbstractVisual;
+using BattleLogic;
+using GameData;
+using Xunit;
+
+// The library keeps its state in statics (data layer, tables, overwrite caches), so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace BattleLogic.Tests
+{
+    /// <summary>
+    /// Points the data layer at the checkout's data/ and starts a battle from the shipped seed the
+    /// way host/Program.cs does.
+    /// </summary>
+    public static class Battle
+    {
+        public static readonly string DataDir = FindDataDir();
+
+        private static string FindDataDir()
+        {
+            for (DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+            {
+                if (File.Exists(Path.Combine(dir.FullName, "BattleLogic.sln")))
+                    return Path.Combine(dir.FullName, "data");
+            }
+            throw new DirectoryNotFoundException("no BattleLogic.sln above " + AppContext.BaseDirectory);
+        }
+
+        public static void UseShippedData()
+        {
+            DataLayer.DataPath = DataDir;
+        }
+
+        /// <summary>The shipped seed, data/seeds/forest.xml, as the host reads it.</summary>
+        public static protocol.BattleSeedData ServerSeed()
+        {
+            using (FileStream stream = File.OpenRead(Path.Combine(DataDir, "seeds", "forest.xml")))
+                return (protocol.BattleSeedData)new XmlSerializer(typeof(protocol.BattleSeedData)).Deserialize(stream);
+        }
+
+        public static LSLocalFramework Start(bool predict = false, string dataDir = null)
+        {
+            DataLayer.DataPath = dataDir ?? DataDir;
+            LSBattleSeedData seed = LSBattleHelper.ConstructBattleSeed(ServerSeed());
+            UnityEngine.Time.deltaTime = (float)libLockstep.Config.FRAME_TIME;
+            LSClassFactory.Instance = new LSClassFactory();
+            LSGame game = new LSGame();
+            game.BattleSeedData = seed;
+            game.GameMessenger = new Messenger();
+            game.gameLogManager = new GameLogManager(game);
+            game.GuideManager = new LSGuideManager(game);
+            game.InitGameDelegate((CopyAndSceneType)seed.type);
+            game.Init();
+            if (predict)
+                game.StartPredict();
+            LSLocalFramework framework = new LSLocalFramework(game);
+            game.lsFramework = framework;
+            framework.Init(seed);
+            return framework;
+        }
+
+        /// <summary>Updates the framework until the main world reaches frame (bounded, as the host is).</summary>
+        public static void RunTo(LSLocalFramework framework, int frame)
+        {
+            for (int i = 0; framework.game.GameModel.CurFrameIndex < frame && i < frame + 1000; i++)
+            {
+                framework.Update();
+                framework.LateUpdate();
+            }
+            Assert.Equal(frame, framework.game.GameModel.CurFrameIndex);
+        }
+
+        /// <summary>A joystick command as the host sends it (angle 180 is right).</summary>
+        public static Command Joystick(short angle, int frame)
+        {
+            Command cmd = new Command();
+            cmd.type = (uint)CommandType.Joystick;
+            cmd.moveAngle = angle;
+            cmd.ExecuteFrameIndex = frame;
+            return cmd;
+        }
+
+        public static LSEntity Entity(LSGame game, int templateID)
+        {
+            return game.Main_EntityWorld.EntityManager.GetEntity(templateID);
+        }
+    }
+}
