@@ -170,8 +170,12 @@ public enum DgMsgID
     LSBussinessMsg_ForbidExploreModeChanged,
     LSBussinessMsg_OutScreenEff,
     LSHeroDead,
-    LSMonsterDead,
-    LSPitDead,
+    /// <summary>
+    /// A monster died (monster, killer, DeadType): LSMonsterBehavior sends it under this name, the
+    /// copy's over condition registers it as DGMSG_EntityVoidCallBackDead, so both are one id.
+    /// </summary>
+    LSMonsterDead = DGMSG_EntityVoidCallBackDead,
+    LSPitDead = LSHeroDead + 2,
     LSTransScenarioAction_OnExit,
     LSYBALL_CATCHED,
     LS_ENTITY_PROTECT_INFOUPDATE,

@@ -214,13 +214,15 @@ namespace BattleLogic
         }
 
         /// <summary>
-        /// Assumes the agent is a BossAgent; other agent types make the cast yield null.
+        /// Records the attacker on a BossAgent; other agent types keep none.
         /// </summary>
         public void SetBeAttack(LSEntity attacker)
         {
             if (g_Agent == null)
                 return;
-            (g_Agent as BossAgent).lastAttacker = attacker;
+            BossAgent boss = g_Agent as BossAgent;
+            if (boss != null)
+                boss.lastAttacker = attacker;
         }
 
         /// <summary>

@@ -29,6 +29,16 @@ namespace BattleLogic
                 case LSEntityStateType.Move:
                 case LSEntityStateType.Run:
                     return new LSEntityState_Move(game, id, parent);
+                // The states a skill runs in; LSSkillLogicSystem holds a skill logic for each.
+                case LSEntityStateType.MoveSkill_Run:
+                case LSEntityStateType.Skill_Horizontal_running:
+                case LSEntityStateType.Skill_Horizontal_surge:
+                case LSEntityStateType.Skill_run_mutation:
+                case LSEntityStateType.Skill_run_storage:
+                case LSEntityStateType.Skill_unite_main:
+                case LSEntityStateType.Skill_unite_sub:
+                case LSEntityStateType.Skill_Run_SkillSummonedEntity_Tick:
+                    return new LSEntityState_Skill(game, id, parent);
                 case LSEntityStateType.Dizzy:
                 case LSEntityStateType.BeDizzy:
                     return new LSEntityState_Dizzy(game, id, parent);

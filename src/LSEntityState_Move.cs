@@ -6,8 +6,8 @@ namespace BattleLogic
     /// <summary>
     /// Run state (LSEntityStateType.Move, also entered as Run): the character runs along the
     /// joystick direction at its RunSpeed each frame, playing its "Run" acting, until the stick is
-    /// let go (back to Idle) or the attack or dodge key is pressed. parameter[0], when given, is the
-    /// direction, of length 10000 as LSCommandHandler makes it.
+    /// let go (back to Idle) or a skill takes over. parameter[0], when given, is the direction, of
+    /// length 10000 as LSCommandHandler makes it.
     /// </summary>
     [Snapshot]
     public class LSEntityState_Move : LSEntityState
@@ -20,11 +20,6 @@ namespace BattleLogic
 
         public LSEntityState_Move(LSGame game, int stateid, LSState parent) : base(game, stateid, parent)
         {
-        }
-
-        protected override void OnStateInit()
-        {
-            RegisterMsg<InputKeyDefine>((int)MsgType.KeyDown, OnKeyDown);
         }
 
         protected override void OnStateBegin(object[] parameter)
@@ -56,14 +51,6 @@ namespace BattleLogic
         {
             m_dir = dir;
             Run();
-        }
-
-        public override void OnKeyDown(InputKeyDefine input)
-        {
-            if (InputKeyDefine.Attack == input)
-                GotoBrotherState((int)eLSEntityStateType.Attack);
-            else if (InputKeyDefine.Dodge == input)
-                GotoBrotherState((int)eLSEntityStateType.Roll);
         }
 
         /// <summary>

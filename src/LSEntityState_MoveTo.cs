@@ -40,15 +40,15 @@ namespace BattleLogic
         /// </summary>
         protected override void OnStateBegin(object[] parameter)
         {
+            base.OnStateBegin(parameter);
             findPathResult = FindPathResult.Break;
             pathWay = (PathWay)parameter[0];
             facePosition = (bool)parameter[1];
             type = (PathType)parameter[2];
             pathIndex = 0;
-            if (pathWay == PathWay.PW_Run)
-                Behavior.PlayAnim("paobu_01", 1000);
-            else
-                Behavior.PlayAnim("zoulu_01", 1000);
+            XplActTemplate.StructActTemplate acting = BehaviorData.GetActiveActing(pathWay == PathWay.PW_Run ? "Run" : "Walk");
+            if (acting != null)
+                Behavior.PlayAct(acting, false, 0, false);
 
             if (GetPath() == null)
             {
@@ -61,6 +61,7 @@ namespace BattleLogic
 
         protected override void OnUpdate()
         {
+            base.OnUpdate();
             MoveOn();
         }
 

@@ -6,6 +6,10 @@ namespace BattleLogic
     /// </summary>
     public static class LSGameStateCG_Messages
     {
-        public const int Finish_PauseCG = 144000;
+        /// <summary>
+        /// The pause after a fight has ended (LSPauseActionParam): LSCopyState_PauseAction sends it
+        /// under this name, LSPvmCopyMainState registers it as FFMsgDefine.MSG_ID_PAUSEACTIONCAMERAEND.
+        /// </summary>
+        public const int Finish_PauseCG = FFMsgDefine.MSG_ID_PAUSEACTIONCAMERAEND;
     }
 }

@@ -5,7 +5,9 @@ namespace BattleLogic
     /// <summary>
     /// Main state machine of a hero: it holds every state a hero can be sent to (moving, jumping,
     /// hit reactions, death and revive, skills, pick-ups, end showings) under their
-    /// LSEntityStateType ids, as LSEntityStateFactory builds them.
+    /// LSEntityStateType ids, as LSEntityStateFactory builds them. A hero attacks through its
+    /// skills (the attack key is hotkey slot 0), so it has no Attack state: the attack key leaves
+    /// Idle to the skill, which runs in its skill state (MoveSkill_Run and the like).
     /// </summary>
     [DeepCopy.Snapshot]
     public class LSHeroEntityState : LSEntityMainState
@@ -18,7 +20,6 @@ namespace BattleLogic
             LSEntityStateType.Move,
             LSEntityStateType.Jump,
             LSEntityStateType.Roll,
-            LSEntityStateType.Attack,
             LSEntityStateType.Fall,
             LSEntityStateType.MoveControl,
             LSEntityStateType.FreePathMove,
@@ -46,6 +47,14 @@ namespace BattleLogic
             LSEntityStateType.Perform,
             LSEntityStateType.PlayerWatcherActing,
             LSEntityStateType.ST_BROKEN_ITEM_TRIGGER_PUSH_MOVE,
+            LSEntityStateType.MoveSkill_Run,
+            LSEntityStateType.Skill_Horizontal_running,
+            LSEntityStateType.Skill_Horizontal_surge,
+            LSEntityStateType.Skill_run_mutation,
+            LSEntityStateType.Skill_run_storage,
+            LSEntityStateType.Skill_unite_main,
+            LSEntityStateType.Skill_unite_sub,
+            LSEntityStateType.Skill_Run_SkillSummonedEntity_Tick,
             LSEntityStateType.ESS_SkillCasting,
             LSEntityStateType.ESS_SkillTransform,
             LSEntityStateType.ChargingSkill,
@@ -118,6 +127,10 @@ namespace BattleLogic
                 AddSubState(LSEntityStateFactory.CreateState(game, HERO_STATES[i], this));
             }
             base.OnStateInit();
+
+            // A hero made new (not taken from the pool, whose InitOnGetFromPool sends it to Idle)
+            // stands in Idle from the start, as a pit does, so skill checks find a current state.
+            SetSubState((int)LSEntityStateType.Idle);
         }
 
         public override void Overwrite(LSState other)

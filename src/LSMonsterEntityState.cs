@@ -38,6 +38,7 @@ namespace BattleLogic
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.Idle, this));
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.Move, this));
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.LSES_MOVE_TO, this));
+            AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.MoveSkill_Run, this));
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.Wander, this));
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.DirectMove, this));
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.DirectSpellCastSkill, this));

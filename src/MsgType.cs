@@ -16,7 +16,11 @@ namespace BattleLogic
         public const int KEY_DOWN = 161007;
         public const int CopyPickItemCommit = 161008;
         public const int CopyClearBossHp = 161009;
-        public const int CopyWinBossKilled = 161010;
+        /// <summary>
+        /// The copy is won (dead boss, killer): sent by LSPvmCopyOverCondition, received by
+        /// LSPvmCopyMainState as FFMsgDefine.MSG_ID_PVM_ENEMY_ALLDIE, so both are one id.
+        /// </summary>
+        public const int CopyWinBossKilled = FFMsgDefine.MSG_ID_PVM_ENEMY_ALLDIE;
         public const int PlayerOnGround = 161011;
         public const int LeaveJumpState = 161012;
         public const int MGT_STATE_INTENTION_EVENT_IDLE = 161013;

@@ -285,6 +285,8 @@ namespace GFramework
             public int Offset;
             public readonly List<object> Refs = new List<object>();
             private readonly List<Type> m_types = new List<Type>();
+            /// <summary>Objects already restored in this pass: a live object shared by two slots is reused for the first only.</summary>
+            private readonly HashSet<object> m_restored = new HashSet<object>(ReferenceEqualityComparer.Instance);
 
             public Reader(byte[] buffer, int offset)
             {
@@ -392,12 +394,13 @@ namespace GFramework
 
             private object ReadObject(Type type, object current)
             {
-                bool reuse = current != null && current.GetType() == type;
+                bool reuse = current != null && current.GetType() == type && !m_restored.Contains(current);
                 if (type.IsArray)
                 {
                     int length = ReadInt();
                     Array array = reuse && ((Array)current).Length == length ? (Array)current : Array.CreateInstance(type.GetElementType(), length);
                     Refs.Add(array);
+                    m_restored.Add(array);
                     Type elem = type.GetElementType();
                     for (int i = 0; i < length; i++) array.SetValue(ReadValue(elem, array.GetValue(i)), i);
                     return array;
@@ -405,6 +408,7 @@ namespace GFramework
 
                 object obj = reuse ? current : Create(type);
                 Refs.Add(obj);
+                m_restored.Add(obj);
                 Type[] args;
                 Type def = GetGenericCollection(type, out args);
                 if (def == typeof(Dictionary<,>))

@@ -223,7 +223,8 @@ namespace GameData
         DEF_ATTRID_ATTACK_INTERVAL = 5008,
         DEF_ATTRID_SEARCH_RANGE = 5009,
         STAND_UP_PROTECT = 5010,
-        SPEED_MUL = 5011,
+        /// <summary>The skill speed multiplier the actings play at, per mille: the final skill speed.</summary>
+        SPEED_MUL = role_skill_speed_final,
         MODEL_ID = 5012,
         GUID = 5013,
         swapPriority = 5014,

@@ -6,9 +6,11 @@ namespace GameData
     public static class GlobleDefine
     {
         /// <summary>
-        /// "No skill": skill choosers return it when nothing can be cast.
+        /// "No skill": skill choosers return it when nothing can be cast. It is 0, the value of an
+        /// empty hotkey slot: CreateFromScript_BattleData.PutHotkey fills a cleared slot only while
+        /// it holds 0, and skill ids are positive.
         /// </summary>
-        public const int SKL_INVALID = -1;
+        public const int SKL_INVALID = 0;
 
         /// <summary>
         /// Tolerance for comparing fractional values with zero.

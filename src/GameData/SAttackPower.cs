@@ -28,7 +28,8 @@ namespace GameData
         public int nComboGravValue;
         public eSkillDamageType skillDamageType;
         public DamageEx refDamage;
-        public List<int> buffIDList;
+        /// <summary>Buffs the hit adds; empty, never null (LSAttribute.MakeAttackData copies it).</summary>
+        public List<int> buffIDList = new List<int>();
         public Dictionary<int, int> dictItemDamageData;
         public int copyItemFiveElement;
         public int nMagicItemId;

@@ -83,6 +83,29 @@ namespace BattleLogic.Tests
             return cmd;
         }
 
+        /// <summary>A key press as the host sends it: the input event that the command handler reads as that key.</summary>
+        public static Command Press(InputKeyDefine key, int frame)
+        {
+            Command cmd = Joystick(-1, frame);
+            cmd.isKeyPress = true;
+            foreach (EntityActorPlayerEvent ev in Enum.GetValues(typeof(EntityActorPlayerEvent)))
+            {
+                if (LSCommandHandler.GetInputKeyDefine((ushort)ev) == key)
+                {
+                    cmd.input = (ushort)ev;
+                    return cmd;
+                }
+            }
+            throw new ArgumentException("no input event sends " + key);
+        }
+
+        /// <summary>Hands a joystick command over as the host does, keeping the client's stick in step.</summary>
+        public static void Stick(LSLocalFramework framework, short angle, int frame)
+        {
+            framework.InputCommand(Joystick(angle, frame));
+            framework.GameInput.OnjoyStickChange(Math.Max(0, (int)angle));
+        }
+
         public static LSEntity Entity(LSGame game, int templateID)
         {
             return game.Main_EntityWorld.EntityManager.GetEntity(templateID);

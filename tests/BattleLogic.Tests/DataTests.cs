@@ -23,7 +23,7 @@ namespace BattleLogic.Tests
             LSGame game = Battle.Start().game;
             LSScene scene = game.CurCopy.CurScene;
             Assert.Equal("Forest_10011_1", scene.PartDict[1]);
-            Assert.False(scene.IsOverKey);
+            Assert.True(scene.IsOverKey);
 
             SceneConfigData config = DataLayer.Instance.sceneConfigData;
             Assert.Equal(-100000, config.GetPartInfo(10011, 1).nWalkBoundLeft);
