@@ -55,7 +55,6 @@ namespace Host
             LSClassFactory.Instance = new LSClassFactory();
             LSGame game = new LSGame();
             game.BattleSeedData = seed;
-            game.GameMessenger = new Messenger();
             game.gameLogManager = new GameLogManager(game);
             game.GuideManager = new LSGuideManager(game);
             game.InitGameDelegate((CopyAndSceneType)seed.type);

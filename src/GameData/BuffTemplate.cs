@@ -24,7 +24,8 @@ namespace GameData
         public int nPriority;
         public bool keepOnDead;
         public bool keepOnSwitchHero;
-        public List<AttrCube> listAttr;
+        /// <summary>Attributes the buff changes while it lasts; empty, never null, when the table lists none (LSBuffBaseAttrSystem reads it unchecked).</summary>
+        public List<AttrCube> listAttr = new List<AttrCube>();
         public BattleConditionActionData battleConditionActionData;
         public BattleConditionActionData intervalChangeAttrData;
         public int nShowType;

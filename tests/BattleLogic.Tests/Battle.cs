@@ -49,7 +49,6 @@ namespace BattleLogic.Tests
             LSClassFactory.Instance = new LSClassFactory();
             LSGame game = new LSGame();
             game.BattleSeedData = seed;
-            game.GameMessenger = new Messenger();
             game.gameLogManager = new GameLogManager(game);
             game.GuideManager = new LSGuideManager(game);
             game.InitGameDelegate((CopyAndSceneType)seed.type);

@@ -41,6 +41,31 @@ namespace BattleLogic.Tests
             Assert.True(monster.Attribute.GetHp() < monster.Attribute.GetMaxHP(), key + " did not hurt the monster");
         }
 
+        /// <summary>The Q hit puts buff 300001 on the monster: its defence drops by 30 while the buff lasts (90 frames), then the buff is gone and the defence is back.</summary>
+        [Fact]
+        public void QHitPutsTimedDefenceBuffOnMonster()
+        {
+            LSLocalFramework framework = Battle.Start();
+            Battle.RunTo(framework, 1);
+            LSEntity monster = Battle.Entity(framework.game, 20001);
+            long defence = monster.Attribute.GetAttr(AttrID.role_normal_defence);
+            framework.InputCommand(Battle.Press(InputKeyDefine.Q, 60));
+            int added = 0;
+            for (int frame = 61; frame <= 100 && added == 0; frame++)
+            {
+                Battle.RunTo(framework, frame);
+                if (monster.BuffsCompData.GetBuffByBuffId(300001).Count > 0)
+                    added = frame;
+            }
+
+            Assert.True(added > 0, "the Q hit put no buff on the monster");
+            Battle.RunTo(framework, added + 1);
+            Assert.Equal(defence - 30, monster.Attribute.GetAttr(AttrID.role_normal_defence));
+            Battle.RunTo(framework, added + 95);
+            Assert.Empty(monster.BuffsCompData.GetBuffByBuffId(300001));
+            Assert.Equal(defence, monster.Attribute.GetAttr(AttrID.role_normal_defence));
+        }
+
         /// <summary>With no input, the monster's behaviour tree brings it to the hero and its skill hurts the hero.</summary>
         [Fact]
         public void MonsterTreeAttacksHero()
