@@ -169,14 +169,22 @@ public enum DgMsgID
     LSBussinessMsg_FirstHitEvent,
     LSBussinessMsg_ForbidExploreModeChanged,
     LSBussinessMsg_OutScreenEff,
-    LSHeroDead,
+    /// <summary>
+    /// A hero died (hero, killer): LSPlayerBehavior sends it under this name, the PvM copy's over
+    /// condition registers it as DGMSG_EntityBeDeath, so both are one id.
+    /// </summary>
+    LSHeroDead = DGMSG_EntityBeDeath,
     /// <summary>
     /// A monster died (monster, killer, DeadType): LSMonsterBehavior sends it under this name, the
     /// copy's over condition registers it as DGMSG_EntityVoidCallBackDead, so both are one id.
     /// </summary>
     LSMonsterDead = DGMSG_EntityVoidCallBackDead,
-    LSPitDead = LSHeroDead + 2,
-    LSTransScenarioAction_OnExit,
+    /// <summary>
+    /// A pit died (pit, killer): LSPitBehavior sends it under this name, the PvM copy's over
+    /// condition registers it as DGMSG_EntityPitKilledObject, so both are one id.
+    /// </summary>
+    LSPitDead = DGMSG_EntityPitKilledObject,
+    LSTransScenarioAction_OnExit = LSBussinessMsg_OutScreenEff + 4,
     LSYBALL_CATCHED,
     LS_ENTITY_PROTECT_INFOUPDATE,
     LS_PASSIVESKILL_SET_HOTKEY,

@@ -3309,6 +3309,7 @@ namespace BattleLogic
 							param.relation = FiveEleData.GetFiveEleRelation((FiveElements)attacker.Attribute.curFiveElements, (FiveElements)this.curFiveElements);						
 					}
 					Parent.ProcessMsg<HPChangeParam, bool>((int)DgMsgID.BE_ATTACK_HP, param, IsBoss, MsgDispatchDir.eLOCAL);
+					Parent.ProcessMsg<HPChangeParam, bool>((int)DgMsgID.HurtOrRecover, param, IsBoss, MsgDispatchDir.Forward);
 
 					this.Broadcast<HPChangeParam, bool>(DgMsgID.ATTACK_HP, param, IsBoss);                    
 				}

@@ -624,7 +624,7 @@ namespace BattleLogic
 
         /// <summary>
         /// Tells the ground entities under a hero that it stands on them: pits get
-        /// ENTTIY_MSG_PIT_ENTERENTITY, the others ID_ENTITY_ENTER_RANGE.
+        /// ENTTIY_MSG_PIT_ENTERENTITY, dropped items InEntity, the others ID_ENTITY_ENTER_RANGE.
         /// </summary>
         public void CheckGroundEntity(LSEntity entity)
         {
@@ -634,6 +634,8 @@ namespace BattleLogic
                 LSEntity ground = list[i];
                 if (ground.IsPit || ground.Kind == (int)LSEntityKind.LSEntityKind_RUDER)
                     ground.ProcessMsg<LSEntity>(ENTITY_MSG.ENTTIY_MSG_PIT_ENTERENTITY, entity);
+                else if (ground.IsDropItem)
+                    ground.ProcessMsg<LSEntity>((int)DgMsgID.InEntity, entity);
                 else
                     ground.ProcessMsg<LSEntity>(MessageID.ID_ENTITY_ENTER_RANGE, entity);
             }

@@ -34,6 +34,10 @@ namespace BattleLogic
             game.GameModel.CurFrameworkType = (int)LS_FRAMEWORK_TYPE.LFT_PVS;
             game.GameModel.fixedDeltaTime = (float)Config.FRAME_TIME;
             game.GameDelegate.OnGameOver += OnGameOver;
+            AddListener<List<DropItemData>>(DgMsgID.DropItem, OnLocalDropItems);
+            // The client makes the effect manager at start; effects (a missile's launch effect, …) go to it.
+            if (AbstractVisual.EffectManager.Instance() == null)
+                AbstractVisual.EffectManager.CreateInstance();
             StartGame();
         }
 
@@ -43,7 +47,17 @@ namespace BattleLogic
             {
                 game.GameDelegate.OnGameOver -= OnGameOver;
             }
+            RemoveListener<List<DropItemData>>(DgMsgID.DropItem, OnLocalDropItems);
             m_dictPendingCommands.Clear();
+        }
+
+        /// <summary>
+        /// A monster's drops (LSMonsterDrop) are local: the client hands them straight back to the
+        /// battle's drop control as local event drops.
+        /// </summary>
+        private void OnLocalDropItems(List<DropItemData> items)
+        {
+            Broadcast((DgMsgID)protocol.S2C_RawData.S2CLocalDropEventItems, items);
         }
 
         /// <summary>

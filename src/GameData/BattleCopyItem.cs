@@ -40,6 +40,24 @@ namespace GameData
         /// <summary>Damage values of a gate item by damage attribute id.</summary>
         public Dictionary<int, int> dictGateItemDamage = new Dictionary<int, int>();
 
+        /// <summary>
+        /// Fills the item from its row of the copy item table (tablemgr.g_oTblCopyItem); the copy
+        /// item id is the item id. An id without a row keeps the values as set.
+        /// </summary>
+        public override void UpdateItemData(bool bForce)
+        {
+            m_nCopyItemID = m_nItemID;
+            Tableload.StrucCTblCopyItem row = Tableload.tablemgr.Instance.g_oTblCopyItem.Get(m_nItemID);
+            if (row == null)
+                return;
+            m_strName = row.m_strName;
+            m_nType = row.m_nType;
+            m_nUseType = row.m_nUseType;
+            m_nUseValue = row.m_nUseValue;
+            bAutoUse = row.m_bAutoUse;
+            touch_autoPickup = row.m_bTouchAutoPickup;
+        }
+
         /// <summary>The value of an attribute of the item; 0 when it has none.</summary>
         public int GetAttrDouble(AttrID attrID)
         {

@@ -60,7 +60,9 @@ namespace GameData
         public MissileTplData GetMissileTplData(int templateID)
         {
             MissileTplData result;
-            dictMissile.TryGetValue(templateID, out result);
+            // A missile template is an entity template too (strKind "Missile"); the table may hold it in either dictionary.
+            if (!dictMissile.TryGetValue(templateID, out result))
+                result = GetEntityTempByID(templateID) as MissileTplData;
             return result;
         }
 

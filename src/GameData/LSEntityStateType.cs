@@ -149,7 +149,6 @@ namespace GameData
         MissileAimFly,
         MissileBouncingFly,
         MissileDelayEffect,
-        MissileFly,
         MissileLauncherAnimationState,
         MissileLauncherAnimationStateEntry,
         MissileLauncherAnimationStateOut,
@@ -250,5 +249,7 @@ namespace GameData
         EST_WakeUp = StandUp,
         EST_Walk = Walk,
         LSES_MOVE_WALK = Walk,
+        /// <summary>The straight flight a missile's idle state goes to: the missile main state registers it as MSMove.</summary>
+        MissileFly = MSMove,
     }
 }

@@ -17,7 +17,8 @@ namespace GameData
         public eCampKind eMyCamp;
         public LSVector vecPos;
         public LSVector vecRotaion;
-        public LSVector vecScale;
+        /// <summary>Placement scale, 10000 a unit on each axis; one made in code without a scale (a missile without m_oScale, …) keeps its model's size.</summary>
+        public LSVector vecScale = LSVector.One;
         public bool bRotation;
         public bool bScale;
         public bool bFaceRight;

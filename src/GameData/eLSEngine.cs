@@ -1,12 +1,12 @@
 namespace GameData
 {
     /// <summary>
-    /// Message ids the lockstep engine sends to entities (a hit landed). Numbers from 174000,
-    /// apart from the other message id sets.
+    /// Message ids the lockstep engine sends to entities (a hit landed). A hit landed is 144, the id
+    /// LSMissileBehavior registers and throws down to its states (and hit conditions register).
     /// </summary>
     public enum eLSEngine
     {
-        LSSCE_EntityHitSuc = 174000,
+        LSSCE_EntityHitSuc = 144,
         LSSCE_EntityHitSucVandalize,
     }
 }
