@@ -12,7 +12,8 @@ namespace BattleLogic
     {
         public const int Run = (int)LSEntityStateType.Run;
         public const int PoseIdle = (int)LSEntityStateType.PoseIdle;
-        public const int BeAttack = (int)LSEntityStateType.BeAttack;
+        /// <summary>Not a state id: the slot of the hit data (BehaviorData_BeAttack) the death states read.</summary>
+        public const int BeAttack = (int)EM_BehaviorData.BehaviorData_BeAttack;
         public const int BeHitState = (int)LSEntityStateType.BeHitState;
         public const int OutHitState = (int)LSEntityStateType.OutHitState;
         public const int Behavior_InAir = (int)LSEntityStateType.Behavior_InAir;

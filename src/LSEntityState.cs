@@ -153,13 +153,18 @@ namespace BattleLogic
 
         /// <summary>
         /// Plays a step (e.g. "Back_01") of the current hit acting. The step just played is not
-        /// replayed unless bIgnorSames is set. Returns whether the step was played.
+        /// replayed unless bIgnorSames is set. Returns whether the step was played. The step is
+        /// also the entity's hit data CurStep, which the hit and death states follow.
         /// </summary>
         protected virtual bool PlayBehitActingAnim(string strActing, bool bIgnorSames = false, bool hitBack = false)
         {
-            if (!bIgnorSames && strActing == curStep)
+            LSBehaviorComponentData behaviorData = BehaviorData;
+            BehaviorData_BeAttack beAttack = behaviorData != null ? behaviorData.GetBehaviorData<BehaviorData_BeAttack>((int)EM_BehaviorData.BehaviorData_BeAttack) : null;
+            if (!bIgnorSames && strActing == curStep && (beAttack == null || strActing == beAttack.CurStep))
                 return false;
             curStep = strActing;
+            if (beAttack != null)
+                beAttack.CurStep = strActing;
             LSBehavior behavior = Behavior;
             if (behavior == null)
                 return false;

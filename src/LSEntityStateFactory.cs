@@ -49,8 +49,9 @@ namespace BattleLogic
                     return new LSEntityState_LockPath(game, id, parent);
                 case LSEntityStateType.LSES_MOVE_TO:
                     return new LSEntityState_MoveTo(game, id, parent);
+                // A monster's death (DoDead's Dead with a DeadType) plays its death acting on the ground.
                 case LSEntityStateType.Dead:
-                    return new LSEntityState_Death(game, id, parent);
+                    return new LSEntityState_GroundDeath(game, id, parent);
                 case LSEntityStateType.Player_Die:
                 case LSEntityStateType.Player_DieByDamage:
                     return new LSEntityState_GroundDeath(game, id, parent);

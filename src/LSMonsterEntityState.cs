@@ -73,6 +73,9 @@ namespace BattleLogic
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.DestWarpSkill, this));
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.DestWarp_Skill_MoveTo, this));
 
+            // 受击与死亡: BeHit plays a standing be-hit acting; Dead is where DoDead sends a killed monster
+            AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.BeHit, this));
+            AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.Dead, this));
             //特殊死亡
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.FreeBossDead, this));
 

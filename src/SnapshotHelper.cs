@@ -912,6 +912,27 @@ namespace AbstractVisual
         {
             enable = true;
         }
+
+        /// <summary>
+        /// Flies the parent straight at the target, m_Speed metres (10000 units) a second; on
+        /// arrival it stops and tells the parent's state EventMoveEnd.
+        /// </summary>
+        public override void Update()
+        {
+            if (!enable || m_Target == null)
+                return;
+            LSVector toTarget = m_Target.Transform.Pos - Parent.Transform.Pos;
+            long step = (long)(m_Speed * 10000) / libLockstep.Config.FRAME_RATE;
+            long distance = toTarget.magnitude;
+            if (distance > step)
+            {
+                Parent.Transform.SetPos(Parent.Transform.Pos + toTarget * step / distance, false);
+                return;
+            }
+            Parent.Transform.SetPos(m_Target.Transform.Pos, false);
+            enable = false;
+            Parent.Behavior.StateMain.ProcessMsg((int)EventDef.EventMoveEnd);
+        }
     }
 	
     public class LSHitReactor : BattleLogic.LSVisualComponent

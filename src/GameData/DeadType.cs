@@ -8,7 +8,8 @@ namespace GameData
         None = 0,
         Null = 0,
         Normal = 1,
-        normal = 2,
+        /// <summary>A ground kill (LSAttribute): the same normal death that plays the death acting.</summary>
+        normal = Normal,
         ENormal = 3,
         eFrom_HuoShao = 4,
         HitBack = 5,

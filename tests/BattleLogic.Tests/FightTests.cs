@@ -89,6 +89,8 @@ namespace BattleLogic.Tests
             LSGame game = framework.game;
             LSGame.GameOverResult result = LSGame.GameOverResult.none;
             game.GameDelegate.OnGameOver += r => result = r;
+            Battle.RunTo(framework, 1);
+            LSEntity monster = Battle.Entity(game, 20001);
             int[] attacks = { 60, 90, 160, 190, 220, 250 };
             foreach (int frame in attacks)
                 framework.InputCommand(Battle.Press(InputKeyDefine.Attack, frame));
@@ -99,7 +101,7 @@ namespace BattleLogic.Tests
                 framework.LateUpdate();
             }
 
-            Assert.Equal(0, Battle.Entity(game, 20001).Attribute.GetHp());
+            Assert.Equal(0, monster.Attribute.GetHp());
             Assert.Equal(LSGame.GameOverResult.win, result);
         }
     }

@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using GameData;
+using Xunit;
+
+namespace BattleLogic.Tests
+{
+    /// <summary>The monster's drop: its death drops copy item 40001, which flies to the hero and is counted as picked up.</summary>
+    public class DropTests
+    {
+        /// <summary>
+        /// The shipped fight (data/commands/forest.txt) until the monster falls: the kill creates the
+        /// dropped item entity; the game goes on, and the hero picks the item up into its copy items.
+        /// </summary>
+        [Fact]
+        public void MonsterDeathDropsItemThatHeroPicksUp()
+        {
+            LSLocalFramework framework = Battle.Start();
+            Battle.RunTo(framework, 1);
+            LSGame game = framework.game;
+            LSEntity hero = Battle.Entity(game, 10001);
+            LSEntity monster = Battle.Entity(game, 20001);
+            framework.InputCommand(Battle.Joystick(180, 30));
+            framework.InputCommand(Battle.Joystick(-1, 40));
+            foreach (int frame in new[] { 60, 90, 160, 190, 220, 250 })
+                framework.InputCommand(Battle.Press(InputKeyDefine.Attack, frame));
+            framework.InputCommand(Battle.Press(InputKeyDefine.Q, 120));
+            List<LSEntity> drops = game.Main_EntityWorld.EntityCollection.DropedItems;
+            int frameNow = 1;
+            while (monster.Attribute.GetHp() > 0 && frameNow < 330)
+                Battle.RunTo(framework, ++frameNow);
+
+            Assert.Equal(0, monster.Attribute.GetHp());
+            LSEntity drop = Assert.Single(drops);
+            Assert.Equal(40001, drop.TemplateID);
+            Assert.True(drop.IsDropItem);
+            Assert.Null(game.battleDataLayer.mCopyItemDynaData.GetCopyMagicEquipItemData(hero.PlayerGUID));
+
+            Battle.RunTo(framework, frameNow + 30);
+            Assert.Empty(drops);
+            BattleCopyItem item = game.battleDataLayer.mCopyItemDynaData.GetCopyMagicEquipItemData(hero.PlayerGUID);
+            Assert.NotNull(item);
+            Assert.Equal(40001, item.m_nItemID);
+            Assert.Equal(1, item.pCount);
+        }
+    }
+}
