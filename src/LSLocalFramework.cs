@@ -10,6 +10,9 @@ namespace BattleLogic
     /// into whole lockstep frames and runs them, feeding the due commands to the main world first.
     /// The game starts as soon as the framework is initialized; scene loading then goes through the
     /// visual preload as in LSFramework.
+    /// When the game predicts, the predict world runs ahead of the main world on the local seat's
+    /// commands, at most GetPredictCheckIntervalTime ahead; the game's own check on each main frame
+    /// rolls it back when the main world's commands or positions differ from the predicted ones.
     /// </summary>
     public class LSLocalFramework : LSFramework
     {
@@ -17,6 +20,10 @@ namespace BattleLogic
         /// Queued commands by the frame they run on, earliest first.
         /// </summary>
         private SortedDictionary<int, List<Command>> m_dictPendingCommands = new SortedDictionary<int, List<Command>>();
+        /// <summary>
+        /// The same commands by frame for the predict world, which reaches their frames first.
+        /// </summary>
+        private SortedDictionary<int, List<Command>> m_dictPendingPredictCommands = new SortedDictionary<int, List<Command>>();
         /// <summary>
         /// Elapsed time not yet turned into a lockstep frame, in seconds.
         /// </summary>
@@ -49,6 +56,7 @@ namespace BattleLogic
             }
             RemoveListener<List<DropItemData>>(DgMsgID.DropItem, OnLocalDropItems);
             m_dictPendingCommands.Clear();
+            m_dictPendingPredictCommands.Clear();
         }
 
         /// <summary>
@@ -96,6 +104,8 @@ namespace BattleLogic
             while (m_frameTimeLeft >= Config.FRAME_TIME && count < MaxUpdateDeltaFrame && !bStopLockstep)
             {
                 m_frameTimeLeft -= Config.FRAME_TIME;
+                if (game.IsOpenPredict())
+                    UpdatePredictFrames();
                 UpdateLockstepFrame();
                 count++;
             }
@@ -128,6 +138,55 @@ namespace BattleLogic
             main_normal_update++;
         }
 
+        /// <summary>
+        /// Before main frame CurFrameIndex + 1 runs, the predict world must have run it (the game's
+        /// rollback check compares that frame); it then goes on ahead, at most MaxUpdateDeltaFrame
+        /// frames a call, until it leads by GetPredictCheckIntervalTime.
+        /// </summary>
+        private void UpdatePredictFrames()
+        {
+            int nextFrame = game.GameModel.CurFrameIndex + 1;
+            int lastFrame = nextFrame + (int)System.Math.Round(GetPredictCheckIntervalTime() * Config.FRAME_RATE);
+            int count = 0;
+            while (game.GameModel.PredictFrameIndex < nextFrame
+                || (game.GameModel.PredictFrameIndex < lastFrame && count < MaxUpdateDeltaFrame))
+            {
+                CmdsInput();
+                int frame = game.GameModel.PredictFrameIndex + 1;
+                Dictionary<int, List<Command>> dictCommands = null;
+                List<Command> listCmd;
+                if (m_dictPendingPredictCommands.TryGetValue(frame, out listCmd))
+                {
+                    m_dictPendingPredictCommands.Remove(frame);
+                    dictCommands = new Dictionary<int, List<Command>>();
+                    for (int i = 0; i < listCmd.Count; i++)
+                    {
+                        List<Command> seatCmds;
+                        if (!dictCommands.TryGetValue(listCmd[i].seatIndex, out seatCmds))
+                        {
+                            seatCmds = new List<Command>();
+                            dictCommands.Add(listCmd[i].seatIndex, seatCmds);
+                        }
+                        seatCmds.Add(listCmd[i]);
+                    }
+                }
+                game.PredictReInputCommand(dictCommands, PredictUpdateType.PUT_Normal);
+                predict_normal_update++;
+                count++;
+            }
+            predict_zong_update++;
+        }
+
+        /// <summary>
+        /// While the game predicts, LSFramework.Update leaves the input alone; it is read here,
+        /// before each predicted frame, so its commands are due on that frame in both worlds.
+        /// </summary>
+        public override void CmdsInput()
+        {
+            input.UpdateKeycode();
+            UpdateInput();
+        }
+
         protected override void OnAlwaysUpdate()
         {
         }
@@ -156,7 +215,8 @@ namespace BattleLogic
 
         /// <summary>
         /// Queues the command from the local seat for its ExecuteFrameIndex, or for the next frame
-        /// when that one has passed. Unless mustInputCmd, it is dropped while the game takes no input.
+        /// when that one has passed; a predicting game queues it for the predict world too.
+        /// Unless mustInputCmd, it is dropped while the game takes no input.
         /// With no relay, priority and sending at once change nothing.
         /// </summary>
         public override void InputCommand(Command cmd, bool highPriority = false, bool mustInputCmd = false, bool sendNow = false)
@@ -177,6 +237,20 @@ namespace BattleLogic
                 m_dictPendingCommands.Add(frame, listCmd);
             }
             listCmd.Add(cmd);
+
+            // The predict world has already run the frames up to PredictFrameIndex: a command due
+            // on one of them is predicted on the next, and the main world's frame check rolls back.
+            if (game.IsOpenPredict())
+            {
+                if (frame <= game.GameModel.PredictFrameIndex)
+                    cmd.ExecuteFrameIndex = frame = game.GameModel.PredictFrameIndex + 1;
+                if (!m_dictPendingPredictCommands.TryGetValue(frame, out listCmd))
+                {
+                    listCmd = new List<Command>();
+                    m_dictPendingPredictCommands.Add(frame, listCmd);
+                }
+                listCmd.Add(cmd);
+            }
         }
 
         private void OnGameOver(LSGame.GameOverResult result)

@@ -651,7 +651,7 @@ namespace BattleLogic
                 {
                     // CHP is in units of 1/10000 of max HP, so 2500 on 8000 max HP heals 2000.
                     nValue = Parent.Attribute.GetAttr(AttrID.MaxHP) * nValue / 10000;
-                    Parent.Attribute.ChangeCurHp(nValue);
+                    Parent.Attribute.ChangeCurHp(nValue, true);
                 }
                 else if (attrID == AttrID.CEnergy)
                 {                                       
