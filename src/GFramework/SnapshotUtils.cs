@@ -15,8 +15,10 @@ namespace GFramework
     /// IgnoreSnapshot, delegates and pointers; when a class marks fields with NeedSnapshot, only
     /// those of that class. Field values are followed into primitives, strings, enums, structs,
     /// arrays, List, Dictionary, Queue, Stack and HashSet, and into objects whose type is
-    /// ISnapshotable, ISnapshotData or marked DeepCopy.Snapshot. Objects of any other class are
-    /// not captured; a restore leaves such a field as it is.
+    /// ISnapshotable, ISnapshotData or marked DeepCopy.Snapshot. Objects of any other class (the
+    /// game, data-layer templates) are not owned by the snapshot: their content is not captured,
+    /// only the reference, as an index into a registry kept for the captured root object, so a
+    /// restore into that root puts back the same object.
     /// Restore keeps identities: an object or collection already in place with the captured
     /// runtime type is filled in place rather than replaced, a reference captured twice is
     /// restored as one object, and a subclass in a base-typed field or list keeps its type.
@@ -29,10 +31,50 @@ namespace GFramework
         private const byte TagKeep = 3;
         /// <summary>A Type (e.g. a dictionary key of components by type), restored by name.</summary>
         private const byte TagType = 4;
+        /// <summary>A reference to an object the snapshot does not own, as its index in the root's SharedRefs.</summary>
+        private const byte TagShared = 5;
 
         private const BindingFlags FieldFlags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
         private static readonly ConcurrentDictionary<Type, FieldInfo[]> s_fields = new ConcurrentDictionary<Type, FieldInfo[]>();
+        /// <summary>Per captured root (lives as long as the root): the objects it references but does not own.</summary>
+        private static readonly ConditionalWeakTable<object, SharedRefs> s_shared = new ConditionalWeakTable<object, SharedRefs>();
+
+        /// <summary>
+        /// Objects referenced from a root's snapshots but not owned by them, numbered in the order
+        /// they are first met (identity-keyed), so the same world gives the same bytes and two
+        /// worlds captured alike number alike. Holds them so an index resolves on restore.
+        /// </summary>
+        private sealed class SharedRefs
+        {
+            private readonly List<object> m_objects = new List<object>();
+            private readonly Dictionary<object, int> m_index = new Dictionary<object, int>(ReferenceEqualityComparer.Instance);
+
+            public int IndexOf(object value)
+            {
+                lock (m_objects)
+                {
+                    int index;
+                    if (!m_index.TryGetValue(value, out index))
+                    {
+                        index = m_objects.Count;
+                        m_index.Add(value, index);
+                        m_objects.Add(value);
+                    }
+                    return index;
+                }
+            }
+
+            public object At(int index)
+            {
+                lock (m_objects)
+                {
+                    if (index < 0 || index >= m_objects.Count)
+                        throw new InvalidOperationException("snapshot refers to an object this root never captured");
+                    return m_objects[index];
+                }
+            }
+        }
 
         /// <summary>
         /// Writes obj's captured fields at offset and advances offset past them.
@@ -40,7 +82,7 @@ namespace GFramework
         public static void CaptureToBuffer(object obj, byte[] buffer, ref int offset)
         {
             if (obj == null) throw new ArgumentNullException(nameof(obj));
-            Writer w = new Writer(buffer, offset);
+            Writer w = new Writer(buffer, offset, s_shared.GetValue(obj, _ => new SharedRefs()));
             w.Refs.Add(obj, 0);
             w.WriteFields(obj, obj.GetType());
             offset = w.Offset;
@@ -53,7 +95,9 @@ namespace GFramework
         public static void RestoreFromBuffer(object obj, byte[] buffer, ref int offset)
         {
             if (obj == null) throw new ArgumentNullException(nameof(obj));
-            Reader r = new Reader(buffer, offset);
+            SharedRefs shared;
+            s_shared.TryGetValue(obj, out shared);
+            Reader r = new Reader(buffer, offset, shared);
             r.Refs.Add(obj);
             r.ReadFields(obj, obj.GetType());
             offset = r.Offset;
@@ -126,11 +170,13 @@ namespace GFramework
             public int Offset;
             public readonly Dictionary<object, int> Refs = new Dictionary<object, int>(ReferenceEqualityComparer.Instance);
             private readonly Dictionary<Type, int> m_types = new Dictionary<Type, int>();
+            private readonly SharedRefs m_shared;
 
-            public Writer(byte[] buffer, int offset)
+            public Writer(byte[] buffer, int offset, SharedRefs shared)
             {
                 m_buffer = buffer ?? throw new ArgumentNullException(nameof(buffer));
                 Offset = offset;
+                m_shared = shared;
             }
 
             private Span<byte> Take(int size)
@@ -212,7 +258,13 @@ namespace GFramework
                 if (value == null) { WriteByte(TagNull); return; }
                 Type type = value.GetType();
                 if (value is Type) { WriteByte(TagType); WriteType((Type)value); return; }
-                if (!IsCapturable(type)) { WriteByte(TagKeep); return; }
+                if (IsSkippedType(type)) { WriteByte(TagKeep); return; }
+                if (!IsCapturable(type))
+                {
+                    WriteByte(TagShared);
+                    WriteInt(m_shared.IndexOf(value));
+                    return;
+                }
                 if (IsLeaf(type))
                 {
                     WriteByte(TagObject);
@@ -287,11 +339,13 @@ namespace GFramework
             private readonly List<Type> m_types = new List<Type>();
             /// <summary>Objects already restored in this pass: a live object shared by two slots is reused for the first only.</summary>
             private readonly HashSet<object> m_restored = new HashSet<object>(ReferenceEqualityComparer.Instance);
+            private readonly SharedRefs m_shared;
 
-            public Reader(byte[] buffer, int offset)
+            public Reader(byte[] buffer, int offset, SharedRefs shared)
             {
                 m_buffer = buffer ?? throw new ArgumentNullException(nameof(buffer));
                 Offset = offset;
+                m_shared = shared;
             }
 
             private ReadOnlySpan<byte> Take(int size)
@@ -378,6 +432,9 @@ namespace GFramework
                     case TagKeep: return current;
                     case TagRef: return Refs[ReadInt()];
                     case TagType: return ReadType();
+                    case TagShared:
+                        if (m_shared == null) throw new InvalidOperationException("snapshot refers to an object this root never captured");
+                        return m_shared.At(ReadInt());
                     case TagObject: break;
                     default: throw new InvalidOperationException("bad snapshot tag " + tag);
                 }
