@@ -4,6 +4,7 @@ namespace BattleLogic
     /// A configured time in milliseconds cast to lockstep frames once (skill cool downs). The
     /// second argument is the time used when the configured one is 0 or less.
     /// </summary>
+    [DeepCopy.Snapshot]
     public class FrameCast
     {
         private int m_nValue;

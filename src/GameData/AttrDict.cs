@@ -6,6 +6,7 @@ namespace GameData
     /// <summary>
     /// A set of attribute values keyed by attribute id (AttrID as int). Missing ids read as 0.
     /// </summary>
+    [DeepCopy.Snapshot]
     public class AttrDict
     {
         private Dictionary<int, long> m_dict = new Dictionary<int, long>();

@@ -4,6 +4,7 @@ namespace GameData
     /// A small deterministic random stream (linear congruential). Every new stream starts from the
     /// same seed, so all clients draw the same numbers; Overwrite copies the position.
     /// </summary>
+    [DeepCopy.Snapshot]
     public class CCRandom
     {
         private const uint DefaultSeed = 0x2545F491;
