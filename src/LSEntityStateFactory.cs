@@ -44,6 +44,8 @@ namespace BattleLogic
                     return new LSEntityState_Dizzy(game, id, parent);
                 case LSEntityStateType.Jump:
                     return new LSEntityState_Jump(game, id, parent);
+                case LSEntityStateType.Roll:
+                    return new LSEntityState_Roll(game, id, parent);
                 case LSEntityStateType.LockPath:
                 case LSEntityStateType.LSES_LOCK:
                     return new LSEntityState_LockPath(game, id, parent);
