@@ -56,10 +56,13 @@ namespace BattleLogic
             Parent.SkillLogic.OnKeyDown(input);
         }
 
+        /// <summary>
+        /// The skill logic hears the end of an acting from the acting itself, through
+        /// LSSkillLogicComponent.BeginActingNormalEnd on its next update, so the state passes it on
+        /// no further: a second telling would end a combo's next step as soon as it starts.
+        /// </summary>
         public override void OnActingNormalEnd(string ActingName)
         {
-            if (Parent.SkillLogic.curSkillLogicBase != null)
-                Parent.SkillLogic.curSkillLogicBase.OnActingNormalEnd(ActingName);
         }
 
         public override void OnActingNormalSwitch(string ActingName)
