@@ -56,6 +56,7 @@ namespace GameData
             m_nUseValue = row.m_nUseValue;
             bAutoUse = row.m_bAutoUse;
             touch_autoPickup = row.m_bTouchAutoPickup;
+            m_strPickUpShowName = row.m_strPickUpShowName;
         }
 
         /// <summary>The value of an attribute of the item; 0 when it has none.</summary>

@@ -17,5 +17,7 @@ namespace Tableload
         public bool m_bAutoUse;
         /// <summary>Picked up when a hero walks onto it.</summary>
         public bool m_bTouchAutoPickup;
+        /// <summary>The acting a hero plays to pick it up (LSEntityState_PickupItem).</summary>
+        public string m_strPickUpShowName;
     }
 }
