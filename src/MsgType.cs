@@ -21,7 +21,11 @@ namespace BattleLogic
         /// LSPvmCopyMainState as FFMsgDefine.MSG_ID_PVM_ENEMY_ALLDIE, so both are one id.
         /// </summary>
         public const int CopyWinBossKilled = FFMsgDefine.MSG_ID_PVM_ENEMY_ALLDIE;
-        public const int PlayerOnGround = 161011;
+        /// <summary>
+        /// A character lands: sent by LSTransform to the main state as MsgID.MSG_COLLIDE_GROUND,
+        /// received by the jump and ground death states under this name, so both are one id.
+        /// </summary>
+        public const int PlayerOnGround = MsgID.MSG_COLLIDE_GROUND;
         public const int LeaveJumpState = 161012;
         public const int MGT_STATE_INTENTION_EVENT_IDLE = 161013;
         public const int Idle = 161014;
