@@ -39,6 +39,9 @@ namespace BattleLogic
                     return new LSHeroEntranceState_TiaoChuan(game, id, parent);
                 case LSEntityEntranceStateType.Vehicle:
                     return new LSHeroEntranceState_Vehicle(game, id, parent);
+                // A hero's leave that jumps down (BornAction.JumpDown).
+                case LSEntityEntranceStateType.JumpDown:
+                    return new LSEntityState_JumpDown(game, id, parent);
                 default:
                     return new LSEntityEntranceState(game, id, parent);
             }

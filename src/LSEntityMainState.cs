@@ -80,16 +80,6 @@ namespace BattleLogic
             return CurSubState as LSEntityState;
         }
 
-        /// <summary>
-        /// Id of the sub-state left last, or LSES_INVALID when none has been left.
-        /// </summary>
-        public LSEntityStateType GetLastChildStateID()
-        {
-            if (LastSubStateID < 0)
-                return LSEntityStateType.LSES_INVALID;
-            return (LSEntityStateType)LastSubStateID;
-        }
-
         public override void Overwrite(LSState other)
         {
             if (HasOverwrite(this)) return;

@@ -175,11 +175,22 @@ namespace BattleLogic
         }
 
         /// <summary>
-        /// The main state this state hangs under, or null when the parent is not one.
+        /// The state this state hangs under: a main state, or an entrance state for the states an
+        /// entrance step runs (a hero's jump down); null at the top.
         /// </summary>
-        public LSEntityMainState GetParent()
+        public LSEntityState GetParent()
         {
-            return _parentState as LSEntityMainState;
+            return _parentState as LSEntityState;
+        }
+
+        /// <summary>
+        /// Id of the sub-state left last, or LSES_INVALID when none has been left.
+        /// </summary>
+        public LSEntityStateType GetLastChildStateID()
+        {
+            if (LastSubStateID < 0)
+                return LSEntityStateType.LSES_INVALID;
+            return (LSEntityStateType)LastSubStateID;
         }
 
         protected override void OnStateBegin(object[] parameter)
