@@ -155,11 +155,27 @@ namespace BattleLogic
             logicCommands.Add(logicCommand);
         }
 
+        /// <summary>
+        /// Runs the command's callback; a command without one is done by its type: Set_Player_AI
+        /// (args[0] whether to enable), Refresh_Player_Enter and Set_Entity_GameOver.
+        /// </summary>
         public void DoLogicCommand(LogicCommand logicCommand)
         {
             if (logicCommand.onCallback!=null)
             {
                 logicCommand.onCallback(EntityWorld,logicCommand.args);
+            }
+            else if (logicCommand.commandType == LogicCommandType.Set_Player_AI)
+            {
+                SetPlayerAI(EntityWorld, (bool)logicCommand.args[0]);
+            }
+            else if (logicCommand.commandType == LogicCommandType.Refresh_Player_Enter)
+            {
+                RefreshPlayer(EntityWorld);
+            }
+            else if (logicCommand.commandType == LogicCommandType.Set_Entity_GameOver)
+            {
+                SetEntity_GameOver(EntityWorld);
             }
         }
         public void UpdateLockstep()
