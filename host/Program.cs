@@ -15,7 +15,8 @@ namespace Host
     /// LateUpdate once per frame time until the game is over or the frame limit is reached.
     /// Usage: Host &lt;seed file&gt; &lt;command script&gt; [frame limit]
     /// A script line is "&lt;frame&gt; &lt;key&gt;", the key an InputKeyDefine name: IV_JOYSTICK_UP, _DOWN,
-    /// _LEFT and _RIGHT hold the joystick that way, None lets it go, any other key is pressed.
+    /// _LEFT and _RIGHT hold the joystick that way, None lets it go, AutoFight presses the client's
+    /// auto-fight button (HeroWatch), any other key is pressed.
     /// Blank lines and lines starting with # are skipped.
     /// </summary>
     public static class Program
@@ -28,6 +29,8 @@ namespace Host
             public Command cmd;
             /// <summary>Whether the line moves or lets go of the joystick.</summary>
             public bool isJoystick;
+            /// <summary>Whether the line presses the auto-fight button.</summary>
+            public bool isAutoFight;
         }
 
         /// <summary>Frames the battle runs past the last scripted command when no limit is given.</summary>
@@ -52,7 +55,7 @@ namespace Host
 
             // What the client sets up before a battle; the engine runs one frame per lockstep frame.
             UnityEngine.Time.deltaTime = (float)libLockstep.Config.FRAME_TIME;
-            LSClassFactory.Instance = new LSClassFactory();
+            LSClassFactory.Instance = new HostClassFactory();
             LSGame game = new LSGame();
             game.BattleSeedData = seed;
             game.gameLogManager = new GameLogManager(game);
@@ -71,12 +74,19 @@ namespace Host
             // Frames that stall (paused, loading) get a bounded number of extra updates.
             int maxUpdates = frameLimit + TAIL_FRAMES;
             int next = 0;
+            HeroWatch watch = new HeroWatch();
             for (int updates = 0; !over && game.GameModel.CurFrameIndex < frameLimit && updates < maxUpdates; updates++)
             {
                 // Hands over the commands due on the frame the next update runs.
                 while (next < script.Count && script[next].frame <= game.GameModel.CurFrameIndex + 1)
                 {
                     Console.WriteLine("[frame {0}] input {1}", script[next].frame, script[next].key);
+                    if (script[next].isAutoFight)
+                    {
+                        HeroWatch.PressAutoFight(game);
+                        next++;
+                        continue;
+                    }
                     framework.InputCommand(script[next].cmd);
                     // Keeps the client's joystick state in step, as the on-screen stick would.
                     if (script[next].isJoystick)
@@ -85,6 +95,7 @@ namespace Host
                 }
                 framework.Update();
                 framework.LateUpdate();
+                watch.Update(game);
             }
 
             PrintResult(game, over, result);
@@ -132,6 +143,11 @@ namespace Host
                 if (text.Length == 0 || text.StartsWith("#"))
                     continue;
                 string[] parts = text.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+                if (parts.Length == 2 && parts[1] == HeroWatch.AUTO_FIGHT)
+                {
+                    lines.Add(new ScriptLine { frame = int.Parse(parts[0]), key = parts[1], isAutoFight = true });
+                    continue;
+                }
                 InputKeyDefine key;
                 if (parts.Length != 2 || !Enum.TryParse(parts[1], out key))
                     throw new FormatException("bad script line: " + raw);
