@@ -1,0 +1,130 @@
+using GameData;
+using Xunit;
+
+namespace BattleLogic.Tests
+{
+    /// <summary>Hero control on the shipped seed hero_control.xml: dodge, jump, combo, pick-up with F and auto fight.</summary>
+    public class HeroControlTests
+    {
+        /// <summary>
+        /// The inputs of data/commands/hero_control.txt: the roll carries the hero forward and ends in idle, the
+        /// E skill jumps and lands, the second Attack chains the combo's second step (both hit), the herb the
+        /// monster drops stays on the ground until F picks it up, and the auto-fight button switches auto fight
+        /// and the AI on.
+        /// </summary>
+        [Fact]
+        public void HeroDodgesJumpsChainsPicksUpAndSwitchesAutoFightOn()
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "hero_control");
+            LSGame game = framework.game;
+            Battle.RunTo(framework, 1);
+            LSEntity hero = game.Main_EntityWorld.EntitySelf;
+            Battle.Stick(framework, 180, 20);
+            Battle.Stick(framework, -1, 30);
+            framework.InputCommand(Battle.Press(InputKeyDefine.Dodge, 40));
+            framework.InputCommand(Battle.Press(InputKeyDefine.E, 70));
+            Battle.Stick(framework, 180, 115);
+            Battle.Stick(framework, -1, 120);
+            framework.InputCommand(Battle.Press(InputKeyDefine.Attack, 130));
+            framework.InputCommand(Battle.Press(InputKeyDefine.Attack, 150));
+            framework.InputCommand(Battle.Press(InputKeyDefine.Q, 190));
+
+            Battle.RunTo(framework, 41);
+            Assert.IsType<LSEntityState_Roll>(hero.Behavior.StateMain.CurSubState);
+            long rollFrom = hero.Transform.Pos.x;
+            Battle.RunTo(framework, 56);
+            Assert.IsType<LSEntityState_Idle>(hero.Behavior.StateMain.CurSubState);
+            Assert.Equal(rollFrom + 18000, hero.Transform.Pos.x);
+
+            Battle.RunTo(framework, 88);
+            Assert.IsType<LSEntityState_Jump>(hero.Behavior.StateMain.CurSubState);
+            Assert.True(hero.Transform.Pos.y > 0, "the hero did not leave the ground");
+            Battle.RunTo(framework, 107);
+            Assert.IsType<LSEntityState_Idle>(hero.Behavior.StateMain.CurSubState);
+            Assert.Equal(0, hero.Transform.Pos.y);
+
+            Battle.RunTo(framework, 150);
+            LSEntity monster = Battle.Entity(game, 51702);
+            long afterStep1 = monster.Attribute.GetHp();
+            Assert.True(afterStep1 < monster.Attribute.GetMaxHP(), "step 1 did not hit");
+            Battle.RunTo(framework, 170);
+            Assert.Equal("Attack_1701_2", hero.BehaviorData.CurActing.ActingName);
+            Assert.True(monster.Attribute.GetHp() < afterStep1, "step 2 did not hit");
+
+            Battle.Stick(framework, 359, 230);
+            Battle.Stick(framework, -1, 243);
+            Battle.RunTo(framework, 249);
+            LSEntity herb = Assert.Single(game.Main_EntityWorld.EntityCollection.DropedItems);
+            Assert.Equal(41701, herb.TemplateID);
+            Assert.Null(game.battleDataLayer.mCopyItemDynaData.GetCopyMagicEquipItemData(hero.PlayerGUID));
+
+            framework.InputCommand(Battle.Press(InputKeyDefine.F, 250));
+            Battle.RunTo(framework, 251);
+            Assert.IsType<LSEntityState_PickupItem>(hero.Behavior.StateMain.CurSubState);
+            Assert.Equal("PickUp", hero.BehaviorData.CurActing.ActingName);
+            Battle.RunTo(framework, 261);
+            Assert.Empty(game.Main_EntityWorld.EntityCollection.DropedItems);
+            Assert.Equal(41701, game.battleDataLayer.mCopyItemDynaData.GetCopyMagicEquipItemData(hero.PlayerGUID).m_nItemID);
+
+            Host.HeroWatch.PressAutoFight(game);
+            Battle.RunTo(framework, 262);
+            Assert.True(hero.PlayerAutoFightComp.AutoFight);
+            Assert.True(hero.AISystem.GetEnableAI());
+        }
+
+        /// <summary>
+        /// A hero leaving by jumping down (BornAction.JumpDown) goes to the jump-down state under its leave step,
+        /// which begins the take-off of its jump acting.
+        /// </summary>
+        [Fact]
+        public void JumpDownLeaveStartsTheJump()
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "hero_control");
+            Battle.RunTo(framework, 5);
+            LSEntity hero = framework.game.Main_EntityWorld.EntitySelf;
+            EntranceParam leave = new EntranceParam();
+            leave.actBorn = BornAction.JumpDown;
+            hero.Behavior.StateEntrance.GotoSubState((int)LSEntityEntranceStateType.HeroWaitLeave, leave);
+            Battle.RunTo(framework, 7);
+
+            Assert.IsType<LSEntityState_JumpDown>(hero.Behavior.StateEntrance.CurSubState.CurSubState);
+            Assert.Equal("Jump", hero.BehaviorData.CurActing.ActingName);
+            Assert.Equal("Act1", hero.BehaviorData.CurActing.CurSymbolName);
+        }
+
+        /// <summary>
+        /// A logic command of type Set_Player_AI (no callback) turns the AI on only for robots (the hot setting
+        /// IS_OPEN_PLAYER_AI is 0), and off for every player.
+        /// </summary>
+        [Fact]
+        public void SetPlayerAICommandEnablesRobotsOnly()
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "hero_control");
+            LSGame game = framework.game;
+            Battle.RunTo(framework, 5);
+            LSEntity hero = game.Main_EntityWorld.EntitySelf;
+
+            SendSetPlayerAI(game, true, 6);
+            Battle.RunTo(framework, 6);
+            Assert.False(hero.AISystem.GetEnableAI());
+
+            hero.IsRobot = true;
+            SendSetPlayerAI(game, true, 7);
+            Battle.RunTo(framework, 7);
+            Assert.True(hero.AISystem.GetEnableAI());
+
+            SendSetPlayerAI(game, false, 8);
+            Battle.RunTo(framework, 8);
+            Assert.False(hero.AISystem.GetEnableAI());
+        }
+
+        private static void SendSetPlayerAI(LSGame game, bool enable, int frame)
+        {
+            LogicCommand cmd = new LogicCommand();
+            cmd.commandType = LogicCommandType.Set_Player_AI;
+            cmd.args = new object[] { enable };
+            cmd.ExecuteFrameIndex = frame;
+            game.ProcessGameMsg<LogicCommand>(null, (int)eLOGICMSGDEF.LOCAL_COMMAND, cmd);
+        }
+    }
+}
