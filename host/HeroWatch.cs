@@ -39,8 +39,8 @@ namespace Host
                 return;
             LSState state = hero.Behavior.StateMain.CurSubState;
             EntityActing acting = hero.BehaviorData.CurActing;
-            string seen = string.Format("state {0} ({1}) acting {2} | items [{3}] ground [{4}] | auto fight {5}, AI {6}",
-                state != null ? state.GetType().Name : "-", state != null ? ((LSEntityStateType)state.StateID).ToString() : "-",
+            string seen = string.Format("state {0} (id {1}) acting {2} | items [{3}] ground [{4}] | auto fight {5}, AI {6}",
+                state != null ? state.GetType().Name : "-", state != null ? state.StateID.ToString() : "-",
                 acting != null && !acting.IsFinish ? acting.ActingName + "/" + acting.CurAnimationName : "-",
                 CopyItems(game, hero), GroundItems(game), OnOff(hero.PlayerAutoFightComp != null && hero.PlayerAutoFightComp.AutoFight),
                 OnOff(hero.AISystem != null && hero.AISystem.GetEnableAI()));
