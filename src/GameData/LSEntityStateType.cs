@@ -3,16 +3,25 @@ namespace GameData
     /// <summary>
     /// Ids of the entity states: a main state registers its sub-states under these values and
     /// actings name the state they run in (StructActTemplate.entityState). The values are only ids;
-    /// LSES_INVALID (-1) means no state, Idle is 0. The names at the end are other names callers use
-    /// for the same state and share its value, so one main state never registers two of them.
+    /// LSES_INVALID (-1) means no state. Three states carry the numbers the first commit goes to as
+    /// bare numbers (Idle 2, Dead_DelayRevive 52, MSHitAction 91); the members those numbers would
+    /// otherwise fall on took their old places, so every other state keeps its value. All values
+    /// stay below 256: the team revive states are passed on as bytes (LSTeamReviveComp). The names
+    /// at the end are other names callers use for the same state and share its value, so one main
+    /// state never registers two of them.
     /// </summary>
     public enum LSEntityStateType
     {
         LSES_INVALID = -1,
-        Idle = 0,
-        AI_ENABLE,
-        Action,
-        Aeravration,
+        /// <summary>
+        /// The state an entity stands in when nothing else runs: the first commit goes back to it as
+        /// sub-state 2 (LSDelegateStatic.cs:121 after a direct entry, LSBehavior.Reset,
+        /// BehaviorSystem_Restricted.cs:118/135/145 when a stun or freeze ends).
+        /// </summary>
+        Idle = 2,
+        AI_ENABLE = 1,
+        Action = 0,
+        Aeravration = 3,
         ApproachTarget,
         AssistChase,
         AssistFly,
@@ -56,13 +65,17 @@ namespace GameData
         DazzleGrab,
         Dead,
         DeadByDamage,
-        Dead_DelayRevive,
-        DeclareDead_Die,
+        /// <summary>
+        /// Waiting for a team mate's revive (LSEntityState_WaitRevive): LSEntityState_GroundDeath.cs:153
+        /// goes to it as sub-state 52, which its comment calls the revive state.
+        /// </summary>
+        Dead_DelayRevive = 52,
+        DeclareDead_Die = 48,
         DestWarpMove_Skill,
         DestWarpSkill,
         DestWarp_Skill,
-        DestWarp_Skill_Duration,
-        DestWarp_Skill_MoveTo,
+        DestWarp_Skill_Duration = 47,
+        DestWarp_Skill_MoveTo = 53,
         DirectAssistFollow,
         DirectFixedDis_Rotation,
         DirectFixedPos_Rotation,
@@ -100,8 +113,8 @@ namespace GameData
         EST_PVM_WAIT,
         EST_RunHitWall,
         EST_SkillLogic,
-        EST_Skill_Falling,
-        EST_Skill_Lifting,
+        EST_Skill_Falling = 131,
+        EST_Skill_Lifting = 92,
         EST_TSPORTS_LOSACT,
         EST_TSPORTS_VICACT,
         EST_TouchSkill_Lifting,
@@ -140,8 +153,12 @@ namespace GameData
         LSES_MOVE_WALK_TO,
         Lay,
         LockPath,
-        MSHitAction,
-        MSIdle,
+        /// <summary>
+        /// A missile's hit action (LSMissileState_Exploding): LSMissileState_AutoAim.cs:268/482 go to it
+        /// as state 91 for the DestoryTo results, the other flights as the exploding state.
+        /// </summary>
+        MSHitAction = 91,
+        MSIdle = 132,
         MSMove,
         MSNone,
         MSPauseAllLogic,
