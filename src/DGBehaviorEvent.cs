@@ -8,7 +8,11 @@ namespace BattleLogic
     {
         public const int AttackCatch = (int)DgMsgID.CatchRelease;
         public const int DamageTargetOnly = 105001;
-        public const int ComboTimesIncrease = 105002;
+        /// <summary>
+        /// The combo count rose (count): LSScoreParam.cs:156 sends the bare 93 to the hero's behaviour,
+        /// LSBehavior registers it by this name.
+        /// </summary>
+        public const int ComboTimesIncrease = 93;
         public const int OB_ForbidEscape = 105003;
         public const int OB_ForbidEscape_Target = 105004;
         public const int OB_FinishForbidEscape = 105005;

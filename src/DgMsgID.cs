@@ -46,8 +46,11 @@ public enum DgMsgID
     BattleShowMessageBox,
     BroadcastPartnerMonster,
     BroadcastTipsOnSwap,
-    BrokenEnd,
-    BuffAttrChange,
+    /// <summary>
+    /// A broken item died (item), sent by LSBrokenBehavior.DoDead: the bare 169.
+    /// </summary>
+    BrokenEnd = DGMSG_EntityBrokenKilledObject,
+    BuffAttrChange = 10041,
     CHANGE_NAME_END,
     COPY_NAME_DISPLAY,
     COPY_READY,
@@ -66,16 +69,32 @@ public enum DgMsgID
     DGMSGID_BUFFWaringUpdate,
     DGMSGID_BUFFWaringUpdateBoss,
     DGMSGID_MIRRORCLASS_CHANGESKILLSORT,
-    DGMSG_BeingAttacked,
-    DGMSG_CopyConditionEnabled,
+    /// <summary>
+    /// An entity was hit (target, attack owner), registered by LSPvmCopyOverCondition for the be-hit count:
+    /// the bare 163.
+    /// </summary>
+    DGMSG_BeingAttacked = DG_SEED_BE_HIT,
+    DGMSG_CopyConditionEnabled = 10061,
     DGMSG_CopyPveTimeOver,
     DGMSG_EntityBeDeath,
-    DGMSG_EntityBrokenKilledObject,
-    DGMSG_EntityLeave,
-    DGMSG_EntityPitKilledObject,
-    DGMSG_EntityRevive,
-    DGMSG_EntityVoidCallBackDead,
-    DGMSG_GameOverExtraTime,
+    /// <summary>
+    /// A broken item died (item): LSBrokenBehavior sends it as BrokenEnd, LSSceneJumpPointSpawner.cs:38
+    /// registers the bare 169, LSPvmCopyOverCondition this name.
+    /// </summary>
+    DGMSG_EntityBrokenKilledObject = 169,
+    DGMSG_EntityLeave = 10065,
+    /// <summary>
+    /// A pit died (pit, killer): LSRuderBehavior.cs:160 sends the bare 167 and LSPitBehavior sends it as
+    /// LSPitDead; LSSceneJumpPointSpawner.cs:37 registers 167.
+    /// </summary>
+    DGMSG_EntityPitKilledObject = 167,
+    DGMSG_EntityRevive = 10067,
+    /// <summary>
+    /// A monster died (monster, killer, DeadType): LSMonsterBehavior.cs:249 sends it as LSMonsterDead,
+    /// LSSceneJumpPointSpawner.cs:36 registers the bare 165.
+    /// </summary>
+    DGMSG_EntityVoidCallBackDead = 165,
+    DGMSG_GameOverExtraTime = 10069,
     DGMSG_GameStoyRop,
     DGMSG_ID_AI_DMGPERSECOND,
     DGMSG_ID_HURTBOSS_SYN,
@@ -90,8 +109,12 @@ public enum DgMsgID
     DG_PROTECT_UPDATE,
     DG_SEED_ATTACK_HURT_TO_CLIENT,
     DG_SEED_ATTACK_SUCCESS_NOTIFY,
-    DG_SEED_BE_HIT,
-    DG_SEED_DAMAGE_PERSECOND,
+    /// <summary>
+    /// An entity was hit (target, attack owner): LSDamageJusticer.cs:1167 sends it by this name,
+    /// LSSceneJumpPointSpawner.cs:42 registers the bare 163.
+    /// </summary>
+    DG_SEED_BE_HIT = 163,
+    DG_SEED_DAMAGE_PERSECOND = 10085,
     DG_SEED_PLAYER_MISS,
     DG_SEED_REDOHP_PERCENT,
     DG_SEED_SHOW_COMBO_NUM,
@@ -150,8 +173,13 @@ public enum DgMsgID
     HIDE_LOADING,
     HalfPartnerFightOver,
     HalfPartnerFightStart,
-    HeroEnterFinished,
-    HurtOrRecover,
+    /// <summary>
+    /// A hero has entered the scene (its id): LSDelegateStatic.cs:122 sends the bare 19 for a direct entry,
+    /// LSTSportsScene_Ready.cs:34 registers 19; the other ready states register it under their own names,
+    /// which share this value.
+    /// </summary>
+    HeroEnterFinished = 19,
+    HurtOrRecover = 10145,
     ID_NtfClientPlayEff,
     InEntity,
     JSBT_DoDamAction_PerSecond,
@@ -197,8 +225,11 @@ public enum DgMsgID
     Ls_ShowUI,
     MC_OnSwitchBrother,
     MSG_LOCKSTEP_MODULE_MATCH_AddTime,
-    MonsterKilled,
-    MsgAvatarDie,
+    /// <summary>
+    /// A monster died (monster, killer, DeadType), registered by LSScenePartTransition: the bare 165.
+    /// </summary>
+    MonsterKilled = LSMonsterDead,
+    MsgAvatarDie = 10180,
     MsgHpChange,
     NOTICE_BATTLE_ENTITY_ENTRANCE_DONE,
     NOTICE_BATTLE_VEHICLE_LEAVE_DONE,

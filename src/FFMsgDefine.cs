@@ -10,7 +10,11 @@ namespace BattleLogic
         public const int MSG_ID_BOSSENEMYBREAKEND = 123001;
         public const int MSG_ID_ENDSHOWINGEND = 123002;
         public const int MSG_ID_COPYOVER_LEAVEEND = 123003;
-        public const int MSG_ID_PVM_ENEMY_NEXTROUND = 123004;
+        /// <summary>
+        /// The PvM copy goes on to the next round (LSPvmCopyMainState goes to WaitNext):
+        /// LSSceneJumpPointSpawner.cs:50 registers the bare 174 to know the copy waits for the next stage.
+        /// </summary>
+        public const int MSG_ID_PVM_ENEMY_NEXTROUND = 174;
         public const int MSG_ID_PVM_ENEMY_ALLDIE = 123005;
         public const int MSG_ID_SLOWCAMERAEND = 123006;
         public const int MSG_ID_SLOWCAMERAEND_GOBREAK = 123007;

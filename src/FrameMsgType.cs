@@ -9,8 +9,15 @@ namespace BattleLogic
         public const int FM_PVM_OVER = 124000;
         public const int FM_ENTER = 124001;
         public const int FM_STOP_ALL_AI = 124002;
-        public const int FM_REFRESH_PLAYERS_COMPLETE = 124003;
-        public const int FM_MOSTER_DEAD = 124004;
+        /// <summary>
+        /// A hero has entered (LSMobaScene_Ready): the bare 19 of LSDelegateStatic.cs:122.
+        /// </summary>
+        public const int FM_REFRESH_PLAYERS_COMPLETE = (int)DgMsgID.HeroEnterFinished;
+        /// <summary>
+        /// A monster died, registered by LSSceneEffectSpawner with the monster's id only (one long): the
+        /// bare 165, which LSMonsterBehavior sends with three arguments.
+        /// </summary>
+        public const int FM_MOSTER_DEAD = (int)DgMsgID.LSMonsterDead;
         public const int FT_GOTO_COPY_STATE = 124005;
         public const int FM_PAUSEACTION_CAMERAEND = 124006;
         public const int FT_GOTO_SCENE_STATE = 124007;

@@ -6,7 +6,11 @@ namespace BattleLogic
     /// </summary>
     public static class HitEvent
     {
-        public const int COMBO_END = 128000;
+        /// <summary>
+        /// A combo ended: LSScoreParam.cs:138 sends the bare 94 to the hero, LSComboCollectEnergyComp
+        /// registers it by this name.
+        /// </summary>
+        public const int COMBO_END = 94;
         public const int CLMessage_Message_UpHitTimes = 128001;
         public const int GUARD_BREAK = 128002;
         public const int PLAYER_CHANGE_ENERGY = 128003;

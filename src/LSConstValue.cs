@@ -9,7 +9,10 @@ namespace BattleLogic
         public const int MSGPRACTILECHANGTARGET = 173000;
         public const int MSG_LOADOVER = 173001;
         public const int MSG_LSENTITYWORLD_ADD_LOGIC_CMD = 173002;
-        public const int MSG_LSENTITYWORLD_HERO_ENTER_FINISHED = 173003;
+        /// <summary>
+        /// A hero has entered (LSTeamScene_Ready): the bare 19 of LSDelegateStatic.cs:122.
+        /// </summary>
+        public const int MSG_LSENTITYWORLD_HERO_ENTER_FINISHED = (int)DgMsgID.HeroEnterFinished;
         public const int MSG_LSENTITY_BORN_START = 173004;
         public const int MSG_LSSTATE_ENDSHOWING_END = 173005;
         public const int MSG_LSSTATE_SLOWCAMERA_END = 173006;

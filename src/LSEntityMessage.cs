@@ -15,7 +15,12 @@ namespace BattleLogic
         public const int CMD_ADD_ATTACK_COUNT = 135006;
         public const int CMD_ATTACK_SUCK_BLOOD = 135007;
         public const int CMD_STATE_SKL_BEHIT = 135008;
-        public const int CMD_HIT_SUCCESS = 135009;
+        /// <summary>
+        /// An attack hit (LSHitContext), sent to the attack's owner (LSDamageJusticer.cs:1174-1178): the
+        /// engine's hit message 144 that the missile states, passive conditions and launcher states
+        /// register.
+        /// </summary>
+        public const int CMD_HIT_SUCCESS = (int)GameData.eLSEngine.LSSCE_EntityHitSuc;
         public const int CMD_FORBIDDEN_ESCAPE = 135010;
         public const int CMD_FORBIDDEN_ESCAPE_ATTACKER = 135011;
     }

@@ -8,8 +8,17 @@ namespace BattleLogic
     {
         public const int eEntityEvent_AutoAimSucNotify = 139000;
         public const int eEntityEvent_OnCheckCollisionSucNotify = 139001;
-        public const int eEntityEvent_OnAttackSucNotify = 139002;
-        public const int eEntityEvent_OnHitSucNotify = 139003;
+        /// <summary>
+        /// A launcher's attack hit (LSHitContext): the launcher states register it where the missile states
+        /// register LSSCE_EntityHitSuc (144); LSDamageJusticer sends it to the attack's owner as
+        /// CMD_HIT_SUCCESS.
+        /// </summary>
+        public const int eEntityEvent_OnAttackSucNotify = (int)GameData.eLSEngine.LSSCE_EntityHitSuc;
+        /// <summary>
+        /// The second hit message of a launcher: the launcher states register it with the first, as the
+        /// missile states register 145 (LSSCE_EntityHitSucVandalize) with 144.
+        /// </summary>
+        public const int eEntityEvent_OnHitSucNotify = (int)GameData.eLSEngine.LSSCE_EntityHitSucVandalize;
         public const int eEntityEvent_LaunchNoPhysicalTranslateFinished = 139004;
     }
 }

@@ -6,6 +6,10 @@ namespace BattleLogic
     /// </summary>
     public static class LSEventType
     {
-        public const int ET_CALL_MISSILE = 140000;
+        /// <summary>
+        /// An acting event for a missile (SendEventToMissile): LSMissileState_AutoAim.cs:54 registers the
+        /// bare 68, LSMissileState_Stretch this name.
+        /// </summary>
+        public const int ET_CALL_MISSILE = 68;
     }
 }

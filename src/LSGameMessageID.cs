@@ -6,7 +6,14 @@ namespace BattleLogic
     /// </summary>
     public static class LSGameMessageID
     {
-        public const int LSGameMessage_HeroEnterFinished = 141000;
-        public const int LSGameMessage_SceneChange = 141001;
+        /// <summary>
+        /// A hero has entered (LSPromotionScene_Ready): the bare 19 of LSDelegateStatic.cs:122.
+        /// </summary>
+        public const int LSGameMessage_HeroEnterFinished = (int)DgMsgID.HeroEnterFinished;
+        /// <summary>
+        /// A hero is given the entrance of a new stage (LSPracticeSceneLogic, LSPromotionSceneLogic
+        /// RefreshPlayer), as LSPVMSceneLogic sends Trigger_SceneChange: the bare 20.
+        /// </summary>
+        public const int LSGameMessage_SceneChange = GameData.LSEntityMsg.INFORMATION_ENTRANCE_REQUEST;
     }
 }

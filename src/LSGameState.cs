@@ -11,8 +11,13 @@ namespace BattleLogic
         {
             Trigger_CopyOver = 181000,
             Trigger_StopShowGOGO,
-            Trigger_SceneChange,
-            Trigger_StopSearchDropItem,
+            /// <summary>
+            /// A hero is given the entrance of a new stage (EntranceParam) after being put at its start:
+            /// LSPVMSceneLogic.RefreshPlayer sends it by this name, as LSDelegateStatic.cs:129 sends the
+            /// bare 20; LSHeroEntranceMainState registers it.
+            /// </summary>
+            Trigger_SceneChange = GameData.LSEntityMsg.INFORMATION_ENTRANCE_REQUEST,
+            Trigger_StopSearchDropItem = 181003,
             Trigger_CopyOverShow,
             Trigger_CloseShow,
         }

@@ -7,8 +7,11 @@ namespace BattleLogic
     public enum LSMsgID
     {
         LS_AttackerHitComboIncress = 20000,
-        LS_BeAttackedFrame,
-        LS_EntityAddBlueEnergy,
+        /// <summary>
+        /// An entity was hit (target, attack owner), registered by LSMatchFightRecord: the bare 163.
+        /// </summary>
+        LS_BeAttackedFrame = (int)DgMsgID.DG_SEED_BE_HIT,
+        LS_EntityAddBlueEnergy = 20002,
         LS_EntityAddEnergy,
         LS_EntityCollectEnergy,
         LS_EntityCostBlueEnergy,
@@ -17,20 +20,39 @@ namespace BattleLogic
         LS_EntitySwitchBrother,
         LS_EntityUseSkill,
         LS_FightStart,
-        LS_MonsterBirthed,
-        LS_OnFightOver,
+        /// <summary>
+        /// A spawned entity entered (entity): LSCopy.cs:44 registers the bare 166 to feed survive groups,
+        /// LSMatchFightRecord this name; no sender yet (the spawner).
+        /// </summary>
+        LS_MonsterBirthed = 166,
+        LS_OnFightOver = 20012,
         LS_OnGetHitData,
-        LS_OnMonsterDead24,
-        LS_OnPlayerEntityDead,
-        LS_StageActive,
-        LS_StageDestroy,
-        MsgEnterOnGround,
+        /// <summary>
+        /// A monster died (monster, killer, DeadType), registered by LSMatchFightRecord: the bare 165.
+        /// </summary>
+        LS_OnMonsterDead24 = (int)DgMsgID.LSMonsterDead,
+        LS_OnPlayerEntityDead = 20015,
+        /// <summary>
+        /// A scene became active (scene id): LSScene.cs:121 sends the bare 152, LSMatchFightRecord
+        /// registers it by this name.
+        /// </summary>
+        LS_StageActive = 152,
+        /// <summary>
+        /// A scene is torn down (scene id): LSCopy.cs:122 sends the bare 153, LSMatchFightRecord registers
+        /// it by this name.
+        /// </summary>
+        LS_StageDestroy = 153,
+        MsgEnterOnGround = 20018,
         MsgReviveFailure,
         MsgReviveStart,
         MsgReviveSuccess,
         MsgRoleReduceHp,
-        OnEntityDied,
-        OnHitSuccess,
+        /// <summary>
+        /// A monster died (monster, killer, DeadType), registered by LSGameScoreManager for the kill score:
+        /// the bare 165.
+        /// </summary>
+        OnEntityDied = (int)DgMsgID.LSMonsterDead,
+        OnHitSuccess = 20024,
     }
 
     /// <summary>

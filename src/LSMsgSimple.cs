@@ -6,7 +6,11 @@ namespace BattleLogic
     /// </summary>
     public static class LSMsgSimple
     {
-        public const int BuffEvent_OnAddBuff = 147000;
+        /// <summary>
+        /// A buff was added (entity, buff): LSBuffSystem sends it by this name,
+        /// LSSceneJumpPointSpawner.cs:44 registers the bare 82.
+        /// </summary>
+        public const int BuffEvent_OnAddBuff = 82;
         public const int BuffEvent_OnBuffStacksChanged = 147001;
     }
 }

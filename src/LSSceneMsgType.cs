@@ -6,6 +6,10 @@ namespace BattleLogic
     /// </summary>
     public static class LSSceneMsgType
     {
-        public const int MSG_SCENE_AUDIENCE_ENTER_FINISHED = 150000;
+        /// <summary>
+        /// A hero has entered (LSKofScene_Ready, LSKofScene_RoundReady): the bare 19 of
+        /// LSDelegateStatic.cs:122.
+        /// </summary>
+        public const int MSG_SCENE_AUDIENCE_ENTER_FINISHED = (int)DgMsgID.HeroEnterFinished;
     }
 }

@@ -9,8 +9,14 @@ namespace BattleLogic
         public const int TeamReborn = 158000;
         public const int TurnOverReceiveFire = 158001;
         public const int GameOverMobaTimeOver = 158002;
-        public const int GameOverMobaPitKill = 158003;
+        /// <summary>
+        /// A pit died (pit, killer), registered by LSMobaCopyOverCondition: the bare 167.
+        /// </summary>
+        public const int GameOverMobaPitKill = (int)DgMsgID.LSPitDead;
         public const int GameOverCheckPlayerDead = 158004;
-        public const int GameOverMonsterDead = 158005;
+        /// <summary>
+        /// A monster died (monster, killer, DeadType), registered by LSMobaCopyOverCondition: the bare 165.
+        /// </summary>
+        public const int GameOverMonsterDead = (int)DgMsgID.LSMonsterDead;
     }
 }

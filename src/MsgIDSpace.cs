@@ -9,7 +9,11 @@ namespace BattleLogic
         public const int LSMSG_ToNextAfterSlowCameraEnd = 160000;
         public const int LSMSG_SlowCameraEnd = 160001;
         public const int LSMSG_EndShowEnd = 160002;
-        public const int LSMSG_RefreshPlayerEnterFinished = 160003;
+        /// <summary>
+        /// A hero has entered (LSOfflinePkScene_Ready, LSNewbieScene_Ready): the bare 19 of
+        /// LSDelegateStatic.cs:122.
+        /// </summary>
+        public const int LSMSG_RefreshPlayerEnterFinished = (int)DgMsgID.HeroEnterFinished;
         public const int LSMSG_FightPlotBegin = 160004;
     }
 }

@@ -6,8 +6,16 @@ namespace BattleLogic
     /// </summary>
     public static class Msg_State
     {
-        public const int MSG_ENTITY_ENDSTATE = 157000;
+        /// <summary>
+        /// A stretch flight ended: LSMissileState_Stretch sends it by this name where
+        /// LSMissileState_AutoAim.cs:117/303 send the bare 54 in the same code.
+        /// </summary>
+        public const int MSG_ENTITY_ENDSTATE = 54;
         public const int MSG_ENTITY_ONGROUND = 157001;
-        public const int MSG_MISSILE_STUCK = 157002;
+        /// <summary>
+        /// A missile is slowed for a number of frames: LSMissileBehavior.cs:266 sends the bare 72 with the
+        /// duration, LSMissileState_Flying registers it by this name.
+        /// </summary>
+        public const int MSG_MISSILE_STUCK = 72;
     }
 }

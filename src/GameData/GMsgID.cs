@@ -13,8 +13,11 @@ namespace GameData
         GMSG_T3_COMMAND_ENQUEUE = BattleLogic.lsMsgID.GameOverCommand,
         GMSG_T3_EVENT_ENTITY_RESTORED = 30003,
         GMSG_T3_FREEFIGHT_GAMEOVER,
-        GMSG_T3_HERO_ENTERED,
-        GMSG_T3_KOF_NEXT_ROUND,
+        /// <summary>
+        /// A hero has entered (LSFreeFightScene_Ready): the bare 19 of LSDelegateStatic.cs:122.
+        /// </summary>
+        GMSG_T3_HERO_ENTERED = (int)DgMsgID.HeroEnterFinished,
+        GMSG_T3_KOF_NEXT_ROUND = 30006,
         GMSG_T3_KOF_ROUND_OVER,
         GMSG_T3_SNG_ACTION_OVER,
         GMSG_T3_SNG_ALL_ACTING_OVER,

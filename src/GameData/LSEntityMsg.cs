@@ -6,7 +6,12 @@ namespace GameData
     /// </summary>
     public static class LSEntityMsg
     {
-        public const int INFORMATION_ENTRANCE_REQUEST = 136000;
+        /// <summary>
+        /// An entity is told to enter by an entrance (EntranceParam): LSDelegateStatic.cs:129 sends the
+        /// bare 20 after placing a hero at the entrance's start, the door nodes (AnimProcessEnterDoorNode*)
+        /// send it by this name.
+        /// </summary>
+        public const int INFORMATION_ENTRANCE_REQUEST = 20;
         public const int INFORMATION_KEY_DOWN = 136001;
         public const int LSINTERACT_BROKEN_UNOWNER = 136002;
         public const int LSINTERACT_PUSH_FINISH = 136003;

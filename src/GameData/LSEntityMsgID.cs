@@ -6,6 +6,10 @@ namespace GameData
     /// </summary>
     public static class LSEntityMsgID
     {
-        public const int LEMID_TRIGGERSENDEVENTTOMISSILE = 137000;
+        /// <summary>
+        /// An acting event sent on to each missile (LSMissileLauncher.OnSkillSendEventToMissile): the bare
+        /// 68 the missile states register.
+        /// </summary>
+        public const int LEMID_TRIGGERSENDEVENTTOMISSILE = BattleLogic.LSEventType.ET_CALL_MISSILE;
     }
 }
