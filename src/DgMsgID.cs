@@ -75,8 +75,11 @@ public enum DgMsgID
     /// </summary>
     DGMSG_BeingAttacked = DG_SEED_BE_HIT,
     DGMSG_CopyConditionEnabled = 10061,
-    DGMSG_CopyPveTimeOver,
-    DGMSG_EntityBeDeath,
+    /// <summary>
+    /// The fight clock ran out, registered by LSPvmCopyOverCondition: the bare 219 of LSMatchFightTimer.
+    /// </summary>
+    DGMSG_CopyPveTimeOver = TimeOver,
+    DGMSG_EntityBeDeath = 10063,
     /// <summary>
     /// A broken item died (item): LSBrokenBehavior sends it as BrokenEnd, LSSceneJumpPointSpawner.cs:38
     /// registers the bare 169, LSPvmCopyOverCondition this name.
@@ -96,8 +99,11 @@ public enum DgMsgID
     DGMSG_EntityVoidCallBackDead = 165,
     DGMSG_GameOverExtraTime = 10069,
     DGMSG_GameStoyRop,
-    DGMSG_ID_AI_DMGPERSECOND,
-    DGMSG_ID_HURTBOSS_SYN,
+    /// <summary>
+    /// A damage-over-time tick (LSBuff_OilFire): the bare 536872480.
+    /// </summary>
+    DGMSG_ID_AI_DMGPERSECOND = DG_SEED_DAMAGE_PERSECOND,
+    DGMSG_ID_HURTBOSS_SYN = 10072,
     DGMSG_ID_SWITCH_DOOR_PLAYING_OVER,
     DGMSG_ID_SWITCH_DOOR_PLAYING_VEHICLE_OVER,
     DGMSG_SelfBuffLayerChange,
@@ -114,8 +120,12 @@ public enum DgMsgID
     /// LSSceneJumpPointSpawner.cs:42 registers the bare 163.
     /// </summary>
     DG_SEED_BE_HIT = 163,
-    DG_SEED_DAMAGE_PERSECOND = 10085,
-    DG_SEED_PLAYER_MISS,
+    /// <summary>
+    /// A damage-over-time tick (DamagePerSecondParam): LSBuff_ZongDamagePercentSec.cs:65 sends the bare
+    /// 536872480, LSDamageJusticer registers it by this name; the other buffs' names share this value.
+    /// </summary>
+    DG_SEED_DAMAGE_PERSECOND = 536872480,
+    DG_SEED_PLAYER_MISS = 10086,
     DG_SEED_REDOHP_PERCENT,
     DG_SEED_SHOW_COMBO_NUM,
     DG_SHOW_DAMAGE_LAB,
@@ -165,8 +175,14 @@ public enum DgMsgID
     EventScenarioActiveState,
     FIGHT_END,
     GUILD_CHALL_HP_CHANGE,
-    GameOver,
-    Game_Copy_Opend,
+    /// <summary>
+    /// The copy is over (dead or beaten entity, killer; both null when decided elsewhere):
+    /// LSTSportsScene_Normal.cs:62 and LSRuderBehavior.cs:215 send the bare 175, LSPVPScene_Normal sends
+    /// this name in the same code; each mode's copy main state registers it under its own name, which
+    /// shares this value.
+    /// </summary>
+    GameOver = 175,
+    Game_Copy_Opend = 10137,
     HERO_CDTIME_CLEAR,
     HIDE_ALL_EXCEPT,
     HIDE_ALL_UI,
@@ -182,12 +198,18 @@ public enum DgMsgID
     HurtOrRecover = 10145,
     ID_NtfClientPlayEff,
     InEntity,
-    JSBT_DoDamAction_PerSecond,
-    KingUniteBegin,
+    /// <summary>
+    /// A damage-over-time tick (battle action event): the bare 536872480.
+    /// </summary>
+    JSBT_DoDamAction_PerSecond = DG_SEED_DAMAGE_PERSECOND,
+    KingUniteBegin = 10149,
     KingUniteBeginHasPlayer,
     KingUniteBeginTimeOut,
-    LBLogicCommand_BySelf,
-    LEAVE_GAME,
+    /// <summary>
+    /// A logic command for the command manager (LSScenePartTransition): the bare 264.
+    /// </summary>
+    LBLogicCommand_BySelf = OnLogicCommand,
+    LEAVE_GAME = 10153,
     LSArcherAddHappinessValue,
     LSBehaviorSys_JumpEnd,
     LSBehaviorSys_UseSkillEnd,
@@ -253,10 +275,18 @@ public enum DgMsgID
     OpenScoreBoard,
     OtherMonsterBorn,
     PathEndBroadcast,
-    PickupCopyItem,
-    PitActiveComplete,
-    PlayerPickupItem,
-    PlayerPickupMagicItem,
+    /// <summary>
+    /// A player picked up a copy item (item, player id), registered by LSGameScoreManager: the bare
+    /// 0x50000102.
+    /// </summary>
+    PickupCopyItem = PlayerPickupItem,
+    PitActiveComplete = 10204,
+    /// <summary>
+    /// A player picked up a copy item (item, player id): LSUseItemComp.PickUpSucces sends it by this name,
+    /// LSSceneJumpPointSpawner.cs:40 registers the bare 0x50000102.
+    /// </summary>
+    PlayerPickupItem = 0x50000102,
+    PlayerPickupMagicItem = 10206,
     PlayerTeamCollectEnergyStageAndValueChanged,
     PlayerTeamEquipMagic,
     PredictCreateEnd,
@@ -291,9 +321,16 @@ public enum DgMsgID
     SwitchSceneSuccess,
     TeamPoint,
     TeamUniteSkillEnd,
-    TildeBossKilled,
-    TimeOver,
-    TriggerPushFinish,
+    /// <summary>
+    /// The team copy is over (LSTeamCopyOverCondition): the bare 175.
+    /// </summary>
+    TildeBossKilled = GameOver,
+    /// <summary>
+    /// The fight clock ran out: LSMatchFightTimer.cs:271 sends the bare 219; the over conditions register
+    /// it (LSPvpCopyOverCondition by this name).
+    /// </summary>
+    TimeOver = 219,
+    TriggerPushFinish = 10243,
     UGUI,
     UGUICtrlStateChange,
     UGUI_Closed,
@@ -307,8 +344,12 @@ public enum DgMsgID
     UI_OPEN_PANEL,
     UI_SHOW,
     UNKNOWN_MSG,
-    UseCopyItem,
-    combobonus,
+    /// <summary>
+    /// A player used a copy item (item, player guid): LSUseItemComp sends it by this name,
+    /// LSSceneJumpPointSpawner.cs:41 registers the bare 0x50000106.
+    /// </summary>
+    UseCopyItem = 0x50000106,
+    combobonus = 10258,
     commitenergy,
     gameFinish,
     onScenarioEnd,

@@ -12,8 +12,12 @@ namespace BattleLogic
         SkillLogicBeAttack,
         SkillSummonedDead,
         STATE_MSG_PLAYERDEAD,
-        STATE_MSG_TimeOver,
-        STATE_MSG_CONTANTDROPED,
+        /// <summary>
+        /// The fight clock ran out, registered by LS2v2CopyOverCondition: the bare 219 of
+        /// LSMatchFightTimer.
+        /// </summary>
+        STATE_MSG_TimeOver = (int)DgMsgID.TimeOver,
+        STATE_MSG_CONTANTDROPED = 180005,
         STATE_MSG_EXITBATTLE,
         STATE_MSG_HIT,
         SetSkillPhaseIndex,

@@ -15,7 +15,11 @@ namespace BattleLogic
         /// LSSceneJumpPointSpawner.cs:50 registers the bare 174 to know the copy waits for the next stage.
         /// </summary>
         public const int MSG_ID_PVM_ENEMY_NEXTROUND = 174;
-        public const int MSG_ID_PVM_ENEMY_ALLDIE = 123005;
+        /// <summary>
+        /// The PvM copy is over (LSPvmCopyMainState; LSPvmCopyOverCondition sends it as
+        /// MsgType.CopyWinBossKilled): the bare 175.
+        /// </summary>
+        public const int MSG_ID_PVM_ENEMY_ALLDIE = (int)DgMsgID.GameOver;
         public const int MSG_ID_SLOWCAMERAEND = 123006;
         public const int MSG_ID_SLOWCAMERAEND_GOBREAK = 123007;
         public const int MSG_ID_SCENARIOACTIVE = 123008;

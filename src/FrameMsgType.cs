@@ -6,7 +6,11 @@ namespace BattleLogic
     /// </summary>
     public static class FrameMsgType
     {
-        public const int FM_PVM_OVER = 124000;
+        /// <summary>
+        /// The newbie copy is over (LSNewbieCopyMainState): the bare 175, which the PvM over condition the
+        /// newbie copy uses sends as CopyWinBossKilled.
+        /// </summary>
+        public const int FM_PVM_OVER = (int)DgMsgID.GameOver;
         public const int FM_ENTER = 124001;
         public const int FM_STOP_ALL_AI = 124002;
         /// <summary>

@@ -6,6 +6,9 @@ namespace BattleLogic
     /// </summary>
     public static class GameMsgID
     {
-        public const int GAME_MSG_LOGIC_START = 127000;
+        /// <summary>
+        /// A logic command for the command manager (LSSceneJumpPointSpawner): the bare 264.
+        /// </summary>
+        public const int GAME_MSG_LOGIC_START = lsMsgID.GameOverCommand;
     }
 }

@@ -8,7 +8,10 @@ namespace BattleLogic
     {
         public const int MSGPRACTILECHANGTARGET = 173000;
         public const int MSG_LOADOVER = 173001;
-        public const int MSG_LSENTITYWORLD_ADD_LOGIC_CMD = 173002;
+        /// <summary>
+        /// A logic command for the command manager (LSTeamSceneLogic, LSTeamScene_Ready): the bare 264.
+        /// </summary>
+        public const int MSG_LSENTITYWORLD_ADD_LOGIC_CMD = lsMsgID.GameOverCommand;
         /// <summary>
         /// A hero has entered (LSTeamScene_Ready): the bare 19 of LSDelegateStatic.cs:122.
         /// </summary>
@@ -16,7 +19,11 @@ namespace BattleLogic
         public const int MSG_LSENTITY_BORN_START = 173004;
         public const int MSG_LSSTATE_ENDSHOWING_END = 173005;
         public const int MSG_LSSTATE_SLOWCAMERA_END = 173006;
-        public const int MSG_LS_COPY_SCENE_END = 173007;
+        /// <summary>
+        /// The copy is over (LSTSportsCopyMainState registers it; its normal scene state sends the bare
+        /// 175).
+        /// </summary>
+        public const int MSG_LS_COPY_SCENE_END = (int)DgMsgID.GameOver;
         public const int MSG_SCENARIO_ACTIVE_CHANGED = 173008;
     }
 }

@@ -6,6 +6,9 @@ namespace BattleLogic
     /// </summary>
     public static class LSGameMsgID
     {
-        public const int DamagePerSecond = 143000;
+        /// <summary>
+        /// A damage-over-time tick (the per-second damage buffs): the bare 536872480.
+        /// </summary>
+        public const int DamagePerSecond = (int)DgMsgID.DG_SEED_DAMAGE_PERSECOND;
     }
 }

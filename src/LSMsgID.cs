@@ -61,6 +61,11 @@ namespace BattleLogic
     /// </summary>
     public static class lsMsgID
     {
-        public const int GameOverCommand = 146000;
+        /// <summary>
+        /// A logic command for the command manager (LogicCommand): LSTSportsSceneLogic.cs:212 and
+        /// LSTSportsScene_Normal.cs:38 send the bare 264, LSCommandManager registers it by this name; the
+        /// other senders' names share this value.
+        /// </summary>
+        public const int GameOverCommand = 264;
     }
 }

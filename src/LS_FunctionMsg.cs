@@ -6,7 +6,11 @@ namespace BattleLogic
     /// </summary>
     public static class LS_FunctionMsg
     {
-        public const int LS_PASSIVE_SKILLRESTORATION = 132000;
+        /// <summary>
+        /// A passive skill is restored after its replacing skill was used (PassiveSkillEffect):
+        /// PassiveSkill.cs:66 registers the bare 258 to reset its conditions.
+        /// </summary>
+        public const int LS_PASSIVE_SKILLRESTORATION = 258;
         public const int LS_CONSTANT_INSTABILITY = 132001;
         public const int LS_MAKE_BOXING_DATA = 132002;
         public const int LS_ADD_BOXING_DATA = 132003;

@@ -6,6 +6,9 @@ namespace BattleLogic
     /// </summary>
     public static class LogicMsgID
     {
-        public const int LSCMD_ExecuteCommand = 131000;
+        /// <summary>
+        /// A logic command for the command manager (LSScenarioAction): the bare 264.
+        /// </summary>
+        public const int LSCMD_ExecuteCommand = lsMsgID.GameOverCommand;
     }
 }

@@ -8,7 +8,11 @@ namespace BattleLogic
     {
         public const int TeamReborn = 158000;
         public const int TurnOverReceiveFire = 158001;
-        public const int GameOverMobaTimeOver = 158002;
+        /// <summary>
+        /// The fight clock ran out, registered by LSMobaCopyOverCondition: the bare 219 of
+        /// LSMatchFightTimer.
+        /// </summary>
+        public const int GameOverMobaTimeOver = (int)DgMsgID.TimeOver;
         /// <summary>
         /// A pit died (pit, killer), registered by LSMobaCopyOverCondition: the bare 167.
         /// </summary>

@@ -12,7 +12,11 @@ namespace BattleLogic
         public const int RefreshItemToUI = 159003;
         public const int RefreshCopyEquip = 159004;
         public const int MSG_COLLIDE_GROUND = 159005;
-        public const int PlayerOnProtal = 159006;
+        /// <summary>
+        /// A player (seat) went through a door (door id), counted by LSPlayerOnProtalSynchronizer: the bare
+        /// 183.
+        /// </summary>
+        public const int PlayerOnProtal = MSG.MSG_CHANGE_SCENE_ENABLE;
         public const int PlayerEntityDead = 159007;
         public const int ReviveEnd = 159008;
         public const int ReviveFail = 159009;

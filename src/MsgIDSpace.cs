@@ -6,7 +6,11 @@ namespace BattleLogic
     /// </summary>
     public static class MsgIDSpace
     {
-        public const int LSMSG_ToNextAfterSlowCameraEnd = 160000;
+        /// <summary>
+        /// The offline PK copy is over (LSOfflinePkCopyMainState.OnGameOver, its only game-over entry): the
+        /// bare 175.
+        /// </summary>
+        public const int LSMSG_ToNextAfterSlowCameraEnd = (int)DgMsgID.GameOver;
         public const int LSMSG_SlowCameraEnd = 160001;
         public const int LSMSG_EndShowEnd = 160002;
         /// <summary>

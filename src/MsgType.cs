@@ -14,7 +14,11 @@ namespace BattleLogic
         public const int MGT_STATE_INTENTION_EVENT = 161005;
         public const int MGT_STATE_INTENTION_EVENT_SLEEP = 161006;
         public const int KEY_DOWN = 161007;
-        public const int CopyPickItemCommit = 161008;
+        /// <summary>
+        /// A player picked up a copy item, registered by LSPvmCopyOverCondition with the item only: the
+        /// bare 0x50000102, which is sent with the item and the player id.
+        /// </summary>
+        public const int CopyPickItemCommit = (int)DgMsgID.PlayerPickupItem;
         public const int CopyClearBossHp = 161009;
         /// <summary>
         /// The copy is won (dead boss, killer): sent by LSPvmCopyOverCondition, received by

@@ -7,6 +7,10 @@ namespace BattleLogic
     public static class ServerMsgID
     {
         public const int poseFinishAct = 165000;
-        public const int enterMapReq = 165001;
+        /// <summary>
+        /// A player (seat) goes through the victory door (door id), sent by AnimProcessVictoryManager: the
+        /// bare 183.
+        /// </summary>
+        public const int enterMapReq = MSG.MSG_CHANGE_SCENE_ENABLE;
     }
 }

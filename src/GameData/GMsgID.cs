@@ -8,7 +8,11 @@ namespace GameData
     public enum GMsgID
     {
         Common = 30000,
-        GMSG_T3_CHECK_GAME_OVER,
+        /// <summary>
+        /// The free fight is over (LSFreeFightCopyMainState; its normal scene state sends it on the score
+        /// push, as LSTSportsScene_Normal sends the bare 175).
+        /// </summary>
+        GMSG_T3_CHECK_GAME_OVER = (int)DgMsgID.GameOver,
         // Logic commands go to the command manager, which registers them under lsMsgID.GameOverCommand.
         GMSG_T3_COMMAND_ENQUEUE = BattleLogic.lsMsgID.GameOverCommand,
         GMSG_T3_EVENT_ENTITY_RESTORED = 30003,
