@@ -7,8 +7,12 @@ namespace BattleLogic
     public enum BuffMsg
     {
         msg_ReadyToDie = 102000,
-        msg_OnhurtInfo,
-        msg_VehicleAnimationEvent,
+        /// <summary>
+        /// The entity took damage (final damage): LSDamageJusticer.cs:731 sends it to the target as
+        /// LSEntityMessage.CMD_BE_DAMAGE, the hypnotised hero's state registers it by this name.
+        /// </summary>
+        msg_OnhurtInfo = LSEntityMessage.CMD_BE_DAMAGE,
+        msg_VehicleAnimationEvent = 102002,
         msg_Explode,
         msg_AllModelSetready,
         msg_aerationbegin,

@@ -13,8 +13,16 @@ namespace BattleLogic
         /// LSBehavior registers it by this name.
         /// </summary>
         public const int ComboTimesIncrease = 93;
-        public const int OB_ForbidEscape = 105003;
-        public const int OB_ForbidEscape_Target = 105004;
+        /// <summary>
+        /// The entity may not escape (source, frames): LSDamageJusticer.cs:2983/2987 send it to the target
+        /// as LSEntityMessage.CMD_FORBIDDEN_ESCAPE.
+        /// </summary>
+        public const int OB_ForbidEscape = LSEntityMessage.CMD_FORBIDDEN_ESCAPE;
+        /// <summary>
+        /// The attacker holds a target that may not escape (target): LSDamageJusticer.cs:2988 sends it as
+        /// LSEntityMessage.CMD_FORBIDDEN_ESCAPE_ATTACKER.
+        /// </summary>
+        public const int OB_ForbidEscape_Target = LSEntityMessage.CMD_FORBIDDEN_ESCAPE_ATTACKER;
         public const int OB_FinishForbidEscape = 105005;
     }
 }

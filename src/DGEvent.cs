@@ -6,7 +6,11 @@ namespace BattleLogic
     /// </summary>
     public static class DGEvent
     {
-        public const int DA_AttackSuc = 107000;
+        /// <summary>
+        /// The entity's attack hit (LSHitContext), registered by LSBehavior: LSDamageJusticer.cs:1176 sends
+        /// it to the attack owner's behaviour as LSEntityMessage.CMD_HIT_SUCCESS.
+        /// </summary>
+        public const int DA_AttackSuc = LSEntityMessage.CMD_HIT_SUCCESS;
     }
 
     /// <summary>

@@ -6,9 +6,25 @@ namespace BattleLogic
     /// </summary>
     public static class LSEntityEventMsgType
     {
-        public const int ELM_EntityChargeStageChange = 134000;
-        public const int ELM_BeAttack = 134001;
-        public const int ELM_FunctionSummonedDead = 134002;
-        public const int ELM_OnGround = 134003;
+        /// <summary>
+        /// The charge stage of a storage skill changed (stage): LSChargeSkillUnitSystem sends it to the
+        /// skill logic as EnumLSEntityState.SetSkillPhaseIndex.
+        /// </summary>
+        public const int ELM_EntityChargeStageChange = (int)EnumLSEntityState.SetSkillPhaseIndex;
+        /// <summary>
+        /// The entity was hit while in a skill: LSDamageJusticer.cs:1165 sends it to the skill logic as
+        /// LSEntityMessage.CMD_STATE_SKL_BEHIT.
+        /// </summary>
+        public const int ELM_BeAttack = LSEntityMessage.CMD_STATE_SKL_BEHIT;
+        /// <summary>
+        /// A summon died (its dead event, buff to remove): LSMonsterBehavior.cs:253 sends it to the owner's
+        /// skill logic as DgMsgID.OnCommand_ChangeBuffStatus.
+        /// </summary>
+        public const int ELM_FunctionSummonedDead = (int)DgMsgID.OnCommand_ChangeBuffStatus;
+        /// <summary>
+        /// The jump attack landed (LSSkillLogicJumpAttack): the landing LSTransform sends to the skill
+        /// logic as MsgID.MSG_COLLIDE_GROUND.
+        /// </summary>
+        public const int ELM_OnGround = MsgID.MSG_COLLIDE_GROUND;
     }
 }

@@ -7,7 +7,11 @@ namespace BattleLogic
     public static class LSEventID
     {
         public const int eEntityEvent_AutoAimSucNotify = 139000;
-        public const int eEntityEvent_OnCheckCollisionSucNotify = 139001;
+        /// <summary>
+        /// A launcher landed (LSMissileLauncherState_Flying, _GroundBounce): the landing LSTransform sends
+        /// as MsgID.MSG_COLLIDE_GROUND.
+        /// </summary>
+        public const int eEntityEvent_OnCheckCollisionSucNotify = MsgID.MSG_COLLIDE_GROUND;
         /// <summary>
         /// A launcher's attack hit (LSHitContext): the launcher states register it where the missile states
         /// register LSSCE_EntityHitSuc (144); LSDamageJusticer sends it to the attack's owner as

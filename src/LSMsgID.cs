@@ -42,8 +42,12 @@ namespace BattleLogic
         /// it by this name.
         /// </summary>
         LS_StageDestroy = 153,
-        MsgEnterOnGround = 20018,
-        MsgReviveFailure,
+        /// <summary>
+        /// The entity landed from a jump down (LSEntityState_JumpDown): the landing LSTransform sends as
+        /// MsgID.MSG_COLLIDE_GROUND.
+        /// </summary>
+        MsgEnterOnGround = MsgID.MSG_COLLIDE_GROUND,
+        MsgReviveFailure = 20019,
         MsgReviveStart,
         MsgReviveSuccess,
         MsgRoleReduceHp,

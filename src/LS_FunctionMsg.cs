@@ -12,7 +12,11 @@ namespace BattleLogic
         /// </summary>
         public const int LS_PASSIVE_SKILLRESTORATION = 258;
         public const int LS_CONSTANT_INSTABILITY = 132001;
-        public const int LS_MAKE_BOXING_DATA = 132002;
+        /// <summary>
+        /// A skill of a kind was used (eSkillKind, true): LSSkillLogicBase.cs:335 sends it to the entity as
+        /// LS_MSG.ON_USE_SKILL_4, LSBoxing registers it by this name.
+        /// </summary>
+        public const int LS_MAKE_BOXING_DATA = LS_MSG.ON_USE_SKILL_4;
         public const int LS_ADD_BOXING_DATA = 132003;
         public const int LS_INCRESE_BOXING_COMBO = 132004;
     }

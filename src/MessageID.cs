@@ -6,9 +6,17 @@ namespace BattleLogic
     /// </summary>
     public static class MessageID
     {
-        public const int ON_ATTACK_SUC = 154000;
+        /// <summary>
+        /// The entity's attack hit, registered by LSAISystem: LSDamageJusticer.cs:1174 sends it to the
+        /// attack owner's AI as LSEntityMessage.CMD_HIT_SUCCESS (with the LSHitContext).
+        /// </summary>
+        public const int ON_ATTACK_SUC = LSEntityMessage.CMD_HIT_SUCCESS;
         public const int ON_SOMEBODY_DIE = 154001;
-        public const int ON_BEATTACK_LAY = 154002;
+        /// <summary>
+        /// The entity was knocked down and lies: LSEntityStateBeAttack_Lay.cs:99 sends it as
+        /// EntityMessage.EntityCommand_DoLay, the AI registers it by this name.
+        /// </summary>
+        public const int ON_BEATTACK_LAY = (int)EntityMessage.EntityCommand_DoLay;
         public const int ON_LOCK_TARGET = 154003;
         public const int ON_AI_ENABLE = 154004;
         public const int ON_AI_DISABLE = 154005;

@@ -6,14 +6,26 @@ namespace BattleLogic
     /// </summary>
     public static class MsgType
     {
-        public const int DropOnGround = 161000;
+        /// <summary>
+        /// A hit-back entity landed (the be-attack states): the landing LSTransform sends as
+        /// MsgID.MSG_COLLIDE_GROUND.
+        /// </summary>
+        public const int DropOnGround = MsgID.MSG_COLLIDE_GROUND;
         public const int KeyDown = 161001;
         public const int MGT_STATE_INTENTION_STEPEND = 161002;
         public const int KEEP_SLOW_ANIMATION = 161003;
-        public const int BEATTACK_TO_BLOCK = 161004;
+        /// <summary>
+        /// A hit-back entity ran into an obstacle (whether it moved left): LSTransform sends it as
+        /// MsgID.MSG_COLLIDE_OBSTACLE, the be-attack states register it by this name.
+        /// </summary>
+        public const int BEATTACK_TO_BLOCK = MsgID.MSG_COLLIDE_OBSTACLE;
         public const int MGT_STATE_INTENTION_EVENT = 161005;
         public const int MGT_STATE_INTENTION_EVENT_SLEEP = 161006;
-        public const int KEY_DOWN = 161007;
+        /// <summary>
+        /// A key pressed, for the state the entity is in (InputKeyDefine): the same message the idle, jump
+        /// and lock-path states register as KeyDown.
+        /// </summary>
+        public const int KEY_DOWN = KeyDown;
         /// <summary>
         /// A player picked up a copy item, registered by LSPvmCopyOverCondition with the item only: the
         /// bare 0x50000102, which is sent with the item and the player id.
@@ -25,7 +37,11 @@ namespace BattleLogic
         /// LSPvmCopyMainState as FFMsgDefine.MSG_ID_PVM_ENEMY_ALLDIE, so both are one id.
         /// </summary>
         public const int CopyWinBossKilled = FFMsgDefine.MSG_ID_PVM_ENEMY_ALLDIE;
-        public const int PlayerOnGround = 161011;
+        /// <summary>
+        /// The entity landed: LSTransform sends MsgID.MSG_COLLIDE_GROUND to the main state and the skill
+        /// logic when it reaches the ground; the jump and ground-death states register it by this name.
+        /// </summary>
+        public const int PlayerOnGround = MsgID.MSG_COLLIDE_GROUND;
         public const int LeaveJumpState = 161012;
         public const int MGT_STATE_INTENTION_EVENT_IDLE = 161013;
         public const int Idle = 161014;

@@ -7,7 +7,11 @@ namespace BattleLogic
     public static class RegisterMessageType
     {
         public const int CActEntNow = 163000;
-        public const int GotHit = 163001;
+        /// <summary>
+        /// The entity took damage (final damage), registered by LSBossSpecialState: LSDamageJusticer.cs:731
+        /// sends it to the target as LSEntityMessage.CMD_BE_DAMAGE.
+        /// </summary>
+        public const int GotHit = LSEntityMessage.CMD_BE_DAMAGE;
         public const int EnAndExSOOk = 163002;
         public const int EnAndExSFail = 163003;
     }

@@ -6,6 +6,10 @@ namespace BattleLogic
     /// </summary>
     public static class XPLMsgID
     {
-        public const int OnCatchSucess = 170000;
+        /// <summary>
+        /// A catch landed (LSHitContext): LSDamageJusticer.cs:557 sends it to the attacker as
+        /// LSEntityMessage.CMD_CATCH_ADD, the skill logic registers it by this name.
+        /// </summary>
+        public const int OnCatchSucess = LSEntityMessage.CMD_CATCH_ADD;
     }
 }

@@ -6,6 +6,10 @@ namespace BattleLogic
     /// </summary>
     public static class eMsgAttr
     {
-        public const int eMsg_UseSkill = 116000;
+        /// <summary>
+        /// A skill's cooldown starts on its use (use type, ids): LSAttribute.cs:3515 sends it as
+        /// DgMsgID.SKILL_COOLDOWN_START, LSBuff_SkillCDCostReduce registers it by this name.
+        /// </summary>
+        public const int eMsg_UseSkill = (int)DgMsgID.SKILL_COOLDOWN_START;
     }
 }

@@ -12,7 +12,11 @@ namespace GameData
         /// send it by this name.
         /// </summary>
         public const int INFORMATION_ENTRANCE_REQUEST = 20;
-        public const int INFORMATION_KEY_DOWN = 136001;
+        /// <summary>
+        /// A key pressed, for the state the entity is in (InputKeyDefine; LSEntityState_StandUp): the
+        /// message the idle state registers as MsgType.KeyDown.
+        /// </summary>
+        public const int INFORMATION_KEY_DOWN = BattleLogic.MsgType.KeyDown;
         public const int LSINTERACT_BROKEN_UNOWNER = 136002;
         public const int LSINTERACT_PUSH_FINISH = 136003;
         public const int MSG_PUSH_FINISH = 136004;
