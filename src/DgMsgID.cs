@@ -65,8 +65,12 @@ public enum DgMsgID
     CloseScoreBoard,
     CommanderEnd,
     ContantDroped,
-    CopyOverLeaveEnd,
-    DGMSGID_BUFFWaringUpdate,
+    /// <summary>
+    /// The copy-over leave ended (LSStandAloneCopyMainState): its CST_PVM_COPYOVER state throws it up as
+    /// FFMsgDefine.MSG_ID_COPYOVER_LEAVEEND.
+    /// </summary>
+    CopyOverLeaveEnd = BattleLogic.FFMsgDefine.MSG_ID_COPYOVER_LEAVEEND,
+    DGMSGID_BUFFWaringUpdate = 10057,
     DGMSGID_BUFFWaringUpdateBoss,
     DGMSGID_MIRRORCLASS_CHANGESKILLSORT,
     /// <summary>
@@ -91,7 +95,11 @@ public enum DgMsgID
     /// LSPitDead; LSSceneJumpPointSpawner.cs:37 registers 167.
     /// </summary>
     DGMSG_EntityPitKilledObject = 167,
-    DGMSG_EntityRevive = 10067,
+    /// <summary>
+    /// A fallen hero was revived by a team mate (the hero): LSTeamReviveComp.cs:343 sends it as
+    /// MsgID.TeamActiveRevive, LSPvmCopyOverCondition registers it by this name.
+    /// </summary>
+    DGMSG_EntityRevive = BattleLogic.MsgID.TeamActiveRevive,
     /// <summary>
     /// A monster died (monster, killer, DeadType): LSMonsterBehavior.cs:249 sends it as LSMonsterDead,
     /// LSSceneJumpPointSpawner.cs:36 registers the bare 165.
@@ -106,8 +114,12 @@ public enum DgMsgID
     DGMSG_ID_HURTBOSS_SYN = 10072,
     DGMSG_ID_SWITCH_DOOR_PLAYING_OVER,
     DGMSG_ID_SWITCH_DOOR_PLAYING_VEHICLE_OVER,
-    DGMSG_SelfBuffLayerChange,
-    DG_ATTACK_DAMAGE,
+    /// <summary>
+    /// A buff on an entity stacked again (entity, buff id): LSBuffSystem.cs:327/337/360 send it as
+    /// LSMsgSimple.BuffEvent_OnBuffStacksChanged, LSPvmCopyOverCondition registers it by this name.
+    /// </summary>
+    DGMSG_SelfBuffLayerChange = BattleLogic.LSMsgSimple.BuffEvent_OnBuffStacksChanged,
+    DG_ATTACK_DAMAGE = 10076,
     DG_ATTACK_HURT,
     DG_COMBO_ADD,
     DG_COMBO_STATE_CHANGE,
@@ -145,8 +157,12 @@ public enum DgMsgID
     DgClientPlayerDead,
     DgMsgID_BUDDYSWITCH,
     DgMsgID_KILLMONSTERBATCH,
-    DgMsgID_PROTECTHP,
-    DisposeSkillAssistant,
+    /// <summary>
+    /// A hero's hit protection changed (buddy id, on): LSDamageJusticer.cs:1030/1399 send it as
+    /// DG_PROTECT_UPDATE, LSMatchFightRecord registers it by this name.
+    /// </summary>
+    DgMsgID_PROTECTHP = DG_PROTECT_UPDATE,
+    DisposeSkillAssistant = 10107,
     DoUI_CloseTime,
     DoUI_ShowTime,
     DropItem,
@@ -166,14 +182,34 @@ public enum DgMsgID
     EVENT_SCENE_ANIMATION_END,
     EVENT_SWITCH_CAMERA_SCENARIO_MODE,
     EVENT_TO_GUIDE,
-    EndShowingEnd,
-    EnemyBreakEnd,
-    EnemyBreakStart,
-    EnterFinish,
-    EntityDead,
-    EquipRelic,
-    EventScenarioActiveState,
-    FIGHT_END,
+    /// <summary>
+    /// The end showing finished: LSPvpCopyState_EndShowing throws it up by this name,
+    /// LSPvmCopyState_EndShowing (the stand-alone copy's) as Trigger_CopyOverShow.
+    /// </summary>
+    EndShowingEnd = (int)BattleLogic.LSGameState.LSGameEngineTrigger.Trigger_CopyOverShow,
+    /// <summary>
+    /// The enemy break show ended (LSStandAloneCopyMainState): LSPvmCopyState_EnemyBreak.cs:88 sends it as
+    /// Trigger_CloseShow.
+    /// </summary>
+    EnemyBreakEnd = (int)BattleLogic.LSGameState.LSGameEngineTrigger.Trigger_CloseShow,
+    /// <summary>
+    /// An enemy break starts (the boss), registered by LSStandAloneCopyMainState as LSPvmCopyMainState
+    /// registers FFMsgDefine.MSG_ID_BOSSENEMYBREAK.
+    /// </summary>
+    EnemyBreakStart = BattleLogic.FFMsgDefine.MSG_ID_BOSSENEMYBREAK,
+    EnterFinish = 10130,
+    /// <summary>
+    /// A hero died (hero, killer): LSPlayerBehavior.cs:153 sends it as LSHeroDead; LSPvpCopyOverCondition
+    /// and LSCopySwitchBortherLogic register it by this name.
+    /// </summary>
+    EntityDead = LSHeroDead,
+    EquipRelic = 10132,
+    /// <summary>
+    /// A scenario started or ended (bool; LSScenePartTransition): ScenarioManager.cs:282 sends it as
+    /// OnScenarioActive.
+    /// </summary>
+    EventScenarioActiveState = OnScenarioActive,
+    FIGHT_END = 10134,
     GUILD_CHALL_HP_CHANGE,
     /// <summary>
     /// The copy is over (dead or beaten entity, killer; both null when decided elsewhere):
@@ -252,8 +288,12 @@ public enum DgMsgID
     /// </summary>
     MonsterKilled = LSMonsterDead,
     MsgAvatarDie = 10180,
-    MsgHpChange,
-    NOTICE_BATTLE_ENTITY_ENTRANCE_DONE,
+    /// <summary>
+    /// An entity's HP changed (HPChangeParam, is boss): LSAttribute.cs:3312 sends it as HurtOrRecover,
+    /// LSMonsterStage registers it by this name.
+    /// </summary>
+    MsgHpChange = HurtOrRecover,
+    NOTICE_BATTLE_ENTITY_ENTRANCE_DONE = 10182,
     NOTICE_BATTLE_VEHICLE_LEAVE_DONE,
     OPEN_NARRATION_DIALOG,
     OnCommand_ChangeBuffStatus,
@@ -315,10 +355,18 @@ public enum DgMsgID
     ShowTaskTip,
     ShowUI,
     ShowViewUIAction,
-    SlowCameraEnd,
-    StateComplete,
-    SwitchCurHero,
-    SwitchSceneSuccess,
+    /// <summary>
+    /// The slow camera ended: LSCopyState_SlowCamera.cs:120 throws it up as DgMsgID.StateComplete; the copy
+    /// main states register it under their own names, which share this value.
+    /// </summary>
+    SlowCameraEnd = StateComplete,
+    StateComplete = 10236,
+    /// <summary>
+    /// The current hero changed (update UI, hero): LSTransfigurationManager sends it by this name,
+    /// LSMatchFightRecord registers it as DgMsgID_BUDDYSWITCH.
+    /// </summary>
+    SwitchCurHero = DgMsgID_BUDDYSWITCH,
+    SwitchSceneSuccess = 10238,
     TeamPoint,
     TeamUniteSkillEnd,
     /// <summary>

@@ -23,15 +23,27 @@ namespace BattleLogic
         /// skill logic as DgMsgID.OnCommand_ChangeBuffStatus.
         /// </summary>
         SkillSummonedDead = (int)DgMsgID.OnCommand_ChangeBuffStatus,
-        STATE_MSG_PLAYERDEAD = 180003,
+        /// <summary>
+        /// A hero died (hero, killer), registered by LS2v2CopyOverCondition: LSPlayerBehavior.cs:153 sends
+        /// it as DgMsgID.LSHeroDead.
+        /// </summary>
+        STATE_MSG_PLAYERDEAD = (int)DgMsgID.LSHeroDead,
         /// <summary>
         /// The fight clock ran out, registered by LS2v2CopyOverCondition: the bare 219 of
         /// LSMatchFightTimer.
         /// </summary>
         STATE_MSG_TimeOver = (int)DgMsgID.TimeOver,
-        STATE_MSG_CONTANTDROPED = 180005,
-        STATE_MSG_EXITBATTLE,
-        STATE_MSG_HIT,
+        /// <summary>
+        /// A player's connection dropped (the hero), registered by LS2v2CopyOverCondition as
+        /// LSPvpCopyOverCondition registers DgMsgID.ContantDroped; the sender is the client or server.
+        /// </summary>
+        STATE_MSG_CONTANTDROPED = (int)DgMsgID.ContantDroped,
+        /// <summary>
+        /// A player left the battle (player id), registered by LS2v2CopyOverCondition as
+        /// LSPvpCopyOverCondition registers DgMsgID.AddOverCondition; the sender is the client or server.
+        /// </summary>
+        STATE_MSG_EXITBATTLE = (int)DgMsgID.AddOverCondition,
+        STATE_MSG_HIT = 180007,
         SetSkillPhaseIndex,
         UPDATE_CHARGEUI,
     }

@@ -23,7 +23,11 @@ namespace BattleLogic
         /// </summary>
         public const int FM_MOSTER_DEAD = (int)DgMsgID.LSMonsterDead;
         public const int FT_GOTO_COPY_STATE = 124005;
-        public const int FM_PAUSEACTION_CAMERAEND = 124006;
+        /// <summary>
+        /// The pause action ended (LSPauseActionParam; LSNewbieCopyMainState):
+        /// LSCopyState_PauseAction.cs:157 throws it up as LSGameStateCG_Messages.Finish_PauseCG.
+        /// </summary>
+        public const int FM_PAUSEACTION_CAMERAEND = LSGameStateCG_Messages.Finish_PauseCG;
         public const int FT_GOTO_SCENE_STATE = 124007;
     }
 }

@@ -6,6 +6,10 @@ namespace BattleLogic
     /// </summary>
     public static class GameMsg
     {
-        public const int GameMsg_OnSwitchBrother = 126000;
+        /// <summary>
+        /// The current hero changed (update UI, hero): LSSwitchBrother.cs:416/806 send it by this name,
+        /// LSMatchFightRecord registers it as DgMsgID.DgMsgID_BUDDYSWITCH.
+        /// </summary>
+        public const int GameMsg_OnSwitchBrother = (int)DgMsgID.DgMsgID_BUDDYSWITCH;
     }
 }

@@ -18,12 +18,20 @@ namespace BattleLogic
         public const int MSG_LSENTITYWORLD_HERO_ENTER_FINISHED = (int)DgMsgID.HeroEnterFinished;
         public const int MSG_LSENTITY_BORN_START = 173004;
         public const int MSG_LSSTATE_ENDSHOWING_END = 173005;
-        public const int MSG_LSSTATE_SLOWCAMERA_END = 173006;
+        /// <summary>
+        /// The slow camera ended (LSTSportsCopyMainState): LSCopyState_SlowCamera.cs:120 throws it up as
+        /// DgMsgID.StateComplete.
+        /// </summary>
+        public const int MSG_LSSTATE_SLOWCAMERA_END = (int)DgMsgID.StateComplete;
         /// <summary>
         /// The copy is over (LSTSportsCopyMainState registers it; its normal scene state sends the bare
         /// 175).
         /// </summary>
         public const int MSG_LS_COPY_SCENE_END = (int)DgMsgID.GameOver;
-        public const int MSG_SCENARIO_ACTIVE_CHANGED = 173008;
+        /// <summary>
+        /// A scenario started or ended (bool; LSTeamScene_Ready): ScenarioManager.cs:282 sends it as
+        /// DgMsgID.OnScenarioActive.
+        /// </summary>
+        public const int MSG_SCENARIO_ACTIVE_CHANGED = (int)DgMsgID.OnScenarioActive;
     }
 }

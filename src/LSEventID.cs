@@ -6,7 +6,12 @@ namespace BattleLogic
     /// </summary>
     public static class LSEventID
     {
-        public const int eEntityEvent_AutoAimSucNotify = 139000;
+        /// <summary>
+        /// An auto-aiming launcher reached something, so its aim is done: LSCollisionManager.cs:217 sends
+        /// it as eMecanimEvent.StopMissileAutoAim, LSMissileLauncherState_AutoAim registers it by this
+        /// name.
+        /// </summary>
+        public const int eEntityEvent_AutoAimSucNotify = eMecanimEvent.StopMissileAutoAim;
         /// <summary>
         /// A launcher landed (LSMissileLauncherState_Flying, _GroundBounce): the landing LSTransform sends
         /// as MsgID.MSG_COLLIDE_GROUND.

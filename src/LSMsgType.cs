@@ -6,7 +6,11 @@ namespace BattleLogic
     /// </summary>
     public static class LSMsgType
     {
-        public const int LSMSG_BEHAVIOR_DEAD = 148000;
+        /// <summary>
+        /// A hero died, registered by LSTeamCopyState_Normal with the hero only: LSPlayerBehavior.cs:153
+        /// sends it as DgMsgID.LSHeroDead with the hero and the killer.
+        /// </summary>
+        public const int LSMSG_BEHAVIOR_DEAD = (int)DgMsgID.LSHeroDead;
         public const int LSMsg_Pause_Revive = 148001;
         public const int LSMsg_Resume_Revive = 148002;
         public const int LSMsg_Reset_Revive = 148003;
@@ -28,10 +32,26 @@ namespace BattleLogic
         public const int LSMSG_ResetSceneBegin = 148008;
         public const int LSMSG_BEHAVIOR_WIN = 148009;
         public const int MSG_TYPE_READY_GO = 148010;
-        public const int LSMSG_SLOW_CAMERA_END = 148011;
-        public const int LSMsg_SlowCameraEndGoBreak = 148012;
-        public const int LSMsg_EnemyBreakEnd = 148013;
-        public const int LSMsg_EndShowingEnd = 148014;
+        /// <summary>
+        /// The slow camera ended (LSTeamCopyMainState): LSCopyState_SlowCamera.cs:120 throws it up as
+        /// DgMsgID.StateComplete.
+        /// </summary>
+        public const int LSMSG_SLOW_CAMERA_END = (int)DgMsgID.StateComplete;
+        /// <summary>
+        /// The slow camera ended and an enemy break follows (boss, killer), registered by
+        /// LSTeamCopyMainState as LSPvmCopyMainState registers FFMsgDefine.MSG_ID_SLOWCAMERAEND_GOBREAK.
+        /// </summary>
+        public const int LSMsg_SlowCameraEndGoBreak = FFMsgDefine.MSG_ID_SLOWCAMERAEND_GOBREAK;
+        /// <summary>
+        /// The enemy break show ended (LSTeamCopyMainState): LSPvmCopyState_EnemyBreak.cs:88 sends it as
+        /// Trigger_CloseShow.
+        /// </summary>
+        public const int LSMsg_EnemyBreakEnd = FFMsgDefine.MSG_ID_BOSSENEMYBREAKEND;
+        /// <summary>
+        /// The end showing finished (LSTeamCopyMainState): LSPvmCopyState_EndShowing.cs:162 throws it up as
+        /// Trigger_CopyOverShow.
+        /// </summary>
+        public const int LSMsg_EndShowingEnd = FFMsgDefine.MSG_ID_ENDSHOWINGEND;
         public const int MSG_TYPE_ROUND_READY_FINISH = 148015;
     }
 }

@@ -7,6 +7,10 @@ namespace BattleLogic
     public static class LSStateMsgType
     {
         public const int MSG_END_SHOWING_END = 152000;
-        public const int MSG_SLOW_END = 152001;
+        /// <summary>
+        /// The slow camera ended (LSMobaCopyMainState, LSKofCopyState_RoundOver):
+        /// LSCopyState_SlowCamera.cs:120 throws it up as DgMsgID.StateComplete.
+        /// </summary>
+        public const int MSG_SLOW_END = (int)DgMsgID.StateComplete;
     }
 }

@@ -17,7 +17,11 @@ namespace BattleLogic
         /// A pit died (pit, killer), registered by LSMobaCopyOverCondition: the bare 167.
         /// </summary>
         public const int GameOverMobaPitKill = (int)DgMsgID.LSPitDead;
-        public const int GameOverCheckPlayerDead = 158004;
+        /// <summary>
+        /// A hero died (hero, killer), registered by LSMobaCopyOverCondition: LSPlayerBehavior.cs:153 sends
+        /// it as DgMsgID.LSHeroDead.
+        /// </summary>
+        public const int GameOverCheckPlayerDead = (int)DgMsgID.LSHeroDead;
         /// <summary>
         /// A monster died (monster, killer, DeadType), registered by LSMobaCopyOverCondition: the bare 165.
         /// </summary>

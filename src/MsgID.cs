@@ -17,7 +17,11 @@ namespace BattleLogic
         /// 183.
         /// </summary>
         public const int PlayerOnProtal = MSG.MSG_CHANGE_SCENE_ENABLE;
-        public const int PlayerEntityDead = 159007;
+        /// <summary>
+        /// A hero died (hero, killer), registered by LSPlayerOnProtalSynchronizer: LSPlayerBehavior.cs:153
+        /// sends it as DgMsgID.LSHeroDead.
+        /// </summary>
+        public const int PlayerEntityDead = (int)DgMsgID.LSHeroDead;
         public const int ReviveEnd = 159008;
         public const int ReviveFail = 159009;
         public const int ReviveSucess = 159010;

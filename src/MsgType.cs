@@ -20,7 +20,11 @@ namespace BattleLogic
         /// </summary>
         public const int BEATTACK_TO_BLOCK = MsgID.MSG_COLLIDE_OBSTACLE;
         public const int MGT_STATE_INTENTION_EVENT = 161005;
-        public const int MGT_STATE_INTENTION_EVENT_SLEEP = 161006;
+        /// <summary>
+        /// The AI was switched off, so the intention goes to sleep: LSAISystem.SetEnableAI sends it as
+        /// MessageID.ON_AI_DISABLE, LSAIIntention_MainState registers it by this name.
+        /// </summary>
+        public const int MGT_STATE_INTENTION_EVENT_SLEEP = MessageID.ON_AI_DISABLE;
         /// <summary>
         /// A key pressed, for the state the entity is in (InputKeyDefine): the same message the idle, jump
         /// and lock-path states register as KeyDown.
@@ -43,7 +47,11 @@ namespace BattleLogic
         /// </summary>
         public const int PlayerOnGround = MsgID.MSG_COLLIDE_GROUND;
         public const int LeaveJumpState = 161012;
-        public const int MGT_STATE_INTENTION_EVENT_IDLE = 161013;
+        /// <summary>
+        /// The AI was switched on, so the intention idle state moves on: LSAISystem.SetEnableAI sends it as
+        /// MessageID.ON_AI_ENABLE, LSAIIntention_Idle registers it by this name.
+        /// </summary>
+        public const int MGT_STATE_INTENTION_EVENT_IDLE = MessageID.ON_AI_ENABLE;
         public const int Idle = 161014;
         public const int FindPathResult = 161015;
     }

@@ -8,6 +8,10 @@ namespace BattleLogic
     {
         public const int eMsg_GS_NTF_Moba_FIGHT_START = 118000;
         public const int eMsg_GS_NTF_Moba_FIGHT_OVER = 118001;
-        public const int eMsg_FUNC_GAMEPLAY_ENTITY_DIED = 118002;
+        /// <summary>
+        /// A hero died (hero, killer), registered by LSMobaPlayerReviveLogic: LSPlayerBehavior.cs:153 sends
+        /// it as DgMsgID.LSHeroDead.
+        /// </summary>
+        public const int eMsg_FUNC_GAMEPLAY_ENTITY_DIED = (int)DgMsgID.LSHeroDead;
     }
 }

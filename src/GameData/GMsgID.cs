@@ -24,10 +24,22 @@ namespace GameData
         GMSG_T3_KOF_NEXT_ROUND = 30006,
         GMSG_T3_KOF_ROUND_OVER,
         GMSG_T3_SNG_ACTION_OVER,
-        GMSG_T3_SNG_ALL_ACTING_OVER,
-        GMSG_T3_TS_ENDSHOW_END,
-        GMSG_T3_TS_PAUSEACTION_END,
-        LOG_MANAGER_ANALYSE,
+        /// <summary>
+        /// A hero's pose acting ended (player guid): LSEntityState_PoseActing.cs:57 sends it as
+        /// ServerMsgID.poseFinishAct, the free fight ready state registers it by this name.
+        /// </summary>
+        GMSG_T3_SNG_ALL_ACTING_OVER = BattleLogic.ServerMsgID.poseFinishAct,
+        /// <summary>
+        /// The end showing finished (LSFreeFightCopyMainState): its CST_TSPORTS_ENDSHOWING state throws it
+        /// up as LSConstValue.MSG_LSSTATE_ENDSHOWING_END.
+        /// </summary>
+        GMSG_T3_TS_ENDSHOW_END = BattleLogic.LSConstValue.MSG_LSSTATE_ENDSHOWING_END,
+        /// <summary>
+        /// The pause action ended (LSPauseActionParam; LSFreeFightCopyMainState):
+        /// LSCopyState_PauseAction.cs:157 throws it up as LSGameStateCG_Messages.Finish_PauseCG.
+        /// </summary>
+        GMSG_T3_TS_PAUSEACTION_END = BattleLogic.LSGameStateCG_Messages.Finish_PauseCG,
+        LOG_MANAGER_ANALYSE = 30012,
         PerfSight,
     }
 }
