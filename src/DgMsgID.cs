@@ -112,8 +112,16 @@ public enum DgMsgID
     /// </summary>
     DGMSG_ID_AI_DMGPERSECOND = DG_SEED_DAMAGE_PERSECOND,
     DGMSG_ID_HURTBOSS_SYN = 10072,
-    DGMSG_ID_SWITCH_DOOR_PLAYING_OVER,
-    DGMSG_ID_SWITCH_DOOR_PLAYING_VEHICLE_OVER,
+    /// <summary>
+    /// A hero's door entrance finished (the hero): LSHeroEntranceState_Leave.cs:149 broadcasts it as
+    /// NOTICE_BATTLE_ENTITY_ENTRANCE_DONE, the door nodes listen by this name.
+    /// </summary>
+    DGMSG_ID_SWITCH_DOOR_PLAYING_OVER = NOTICE_BATTLE_ENTITY_ENTRANCE_DONE,
+    /// <summary>
+    /// A hero's vehicle entrance finished (the hero): LSHeroEntranceState_Vehicle.cs:115 broadcasts it as
+    /// NOTICE_BATTLE_VEHICLE_LEAVE_DONE, AnimProcessEnterDoorNodeVehicle listens by this name.
+    /// </summary>
+    DGMSG_ID_SWITCH_DOOR_PLAYING_VEHICLE_OVER = NOTICE_BATTLE_VEHICLE_LEAVE_DONE,
     /// <summary>
     /// A buff on an entity stacked again (entity, buff id): LSBuffSystem.cs:327/337/360 send it as
     /// LSMsgSimple.BuffEvent_OnBuffStacksChanged, LSPvmCopyOverCondition registers it by this name.
@@ -247,10 +255,18 @@ public enum DgMsgID
     LBLogicCommand_BySelf = OnLogicCommand,
     LEAVE_GAME = 10153,
     LSArcherAddHappinessValue,
-    LSBehaviorSys_JumpEnd,
-    LSBehaviorSys_UseSkillEnd,
-    LSBehaviorSys_Walk_PathEnd,
-    LSBussinessMsg_ExploreDurationChanged,
+    /// <summary>
+    /// A character's jump ended (its id): LSEntityState_Jump.cs:186 broadcasts it as CharacterJumpFinish,
+    /// LSScenarioAction listens by this name.
+    /// </summary>
+    LSBehaviorSys_JumpEnd = CharacterJumpFinish,
+    LSBehaviorSys_UseSkillEnd = 10156,
+    /// <summary>
+    /// An entity's walk along a path ended (buddy id, path type, reached): LSEntityState_LockPath.cs:172
+    /// broadcasts it as PathEndBroadcast, LSScenarioAction listens by this name.
+    /// </summary>
+    LSBehaviorSys_Walk_PathEnd = PathEndBroadcast,
+    LSBussinessMsg_ExploreDurationChanged = 10158,
     LSBussinessMsg_ExploreModeChanged,
     LSBussinessMsg_FirstHitEvent,
     LSBussinessMsg_ForbidExploreModeChanged,
@@ -400,7 +416,10 @@ public enum DgMsgID
     combobonus = 10258,
     commitenergy,
     gameFinish,
-    onScenarioEnd,
-    remove_view_ui,
+    /// <summary>
+    /// A scenario ended: LSRuderBehavior and AnimProcessOpenDoor both wait for it; no sender in src.
+    /// </summary>
+    onScenarioEnd = Cc_ScenarioEnd,
+    remove_view_ui = 10262,
     requestDropItem,
 }
