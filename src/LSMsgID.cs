@@ -53,7 +53,11 @@ namespace BattleLogic
         /// LSMatchFightRecord this name; no sender yet (the spawner).
         /// </summary>
         LS_MonsterBirthed = 166,
-        LS_OnFightOver = 20012,
+        /// <summary>
+        /// The fight is over, registered by LSMatchFightRecord: LSGame.2.cs:1916 sends it as
+        /// DgMsgID.FIGHT_END (with the scene id, which the record's handler does not take).
+        /// </summary>
+        LS_OnFightOver = (int)DgMsgID.FIGHT_END,
         /// <summary>
         /// A hit hurt its target (LSHitContext): LSDamageJusticer.cs:232 sends it as
         /// DgMsgID.DG_ATTACK_HURT.

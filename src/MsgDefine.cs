@@ -6,7 +6,11 @@ namespace BattleLogic
     /// </summary>
     public static class MsgDefine
     {
-        public const int TeamReborn = 158000;
+        /// <summary>
+        /// A fallen hero gave up its revive, so the mythic team copy checks whether all are dead and gave
+        /// up: LSTeamReviveComp.cs:404 sends it as MsgID.TeamReviveGiveUp.
+        /// </summary>
+        public const int TeamReborn = MsgID.TeamReviveGiveUp;
         public const int TurnOverReceiveFire = 158001;
         /// <summary>
         /// The fight clock ran out, registered by LSMobaCopyOverCondition: the bare 219 of
