@@ -6,11 +6,29 @@ namespace BattleLogic
     /// </summary>
     public static class MsgDefine
     {
-        public const int TeamReborn = 158000;
+        /// <summary>
+        /// A fallen hero gave up its revive, so the mythic team copy checks whether all are dead and gave
+        /// up: LSTeamReviveComp.cs:404 sends it as MsgID.TeamReviveGiveUp.
+        /// </summary>
+        public const int TeamReborn = MsgID.TeamReviveGiveUp;
         public const int TurnOverReceiveFire = 158001;
-        public const int GameOverMobaTimeOver = 158002;
-        public const int GameOverMobaPitKill = 158003;
-        public const int GameOverCheckPlayerDead = 158004;
-        public const int GameOverMonsterDead = 158005;
+        /// <summary>
+        /// The fight clock ran out, registered by LSMobaCopyOverCondition: the bare 219 of
+        /// LSMatchFightTimer.
+        /// </summary>
+        public const int GameOverMobaTimeOver = (int)DgMsgID.TimeOver;
+        /// <summary>
+        /// A pit died (pit, killer), registered by LSMobaCopyOverCondition: the bare 167.
+        /// </summary>
+        public const int GameOverMobaPitKill = (int)DgMsgID.LSPitDead;
+        /// <summary>
+        /// A hero died (hero, killer), registered by LSMobaCopyOverCondition: LSPlayerBehavior.cs:153 sends
+        /// it as DgMsgID.LSHeroDead.
+        /// </summary>
+        public const int GameOverCheckPlayerDead = (int)DgMsgID.LSHeroDead;
+        /// <summary>
+        /// A monster died (monster, killer, DeadType), registered by LSMobaCopyOverCondition: the bare 165.
+        /// </summary>
+        public const int GameOverMonsterDead = (int)DgMsgID.LSMonsterDead;
     }
 }

@@ -6,15 +6,35 @@ namespace BattleLogic
     /// </summary>
     public static class MsgType
     {
-        public const int DropOnGround = 161000;
+        /// <summary>
+        /// A hit-back entity landed (the be-attack states): the landing LSTransform sends as
+        /// MsgID.MSG_COLLIDE_GROUND.
+        /// </summary>
+        public const int DropOnGround = MsgID.MSG_COLLIDE_GROUND;
         public const int KeyDown = 161001;
         public const int MGT_STATE_INTENTION_STEPEND = 161002;
         public const int KEEP_SLOW_ANIMATION = 161003;
-        public const int BEATTACK_TO_BLOCK = 161004;
+        /// <summary>
+        /// A hit-back entity ran into an obstacle (whether it moved left): LSTransform sends it as
+        /// MsgID.MSG_COLLIDE_OBSTACLE, the be-attack states register it by this name.
+        /// </summary>
+        public const int BEATTACK_TO_BLOCK = MsgID.MSG_COLLIDE_OBSTACLE;
         public const int MGT_STATE_INTENTION_EVENT = 161005;
-        public const int MGT_STATE_INTENTION_EVENT_SLEEP = 161006;
-        public const int KEY_DOWN = 161007;
-        public const int CopyPickItemCommit = 161008;
+        /// <summary>
+        /// The AI was switched off, so the intention goes to sleep: LSAISystem.SetEnableAI sends it as
+        /// MessageID.ON_AI_DISABLE, LSAIIntention_MainState registers it by this name.
+        /// </summary>
+        public const int MGT_STATE_INTENTION_EVENT_SLEEP = MessageID.ON_AI_DISABLE;
+        /// <summary>
+        /// A key pressed, for the state the entity is in (InputKeyDefine): the same message the idle, jump
+        /// and lock-path states register as KeyDown.
+        /// </summary>
+        public const int KEY_DOWN = KeyDown;
+        /// <summary>
+        /// A player picked up a copy item, registered by LSPvmCopyOverCondition with the item only: the
+        /// bare 0x50000102, which is sent with the item and the player id.
+        /// </summary>
+        public const int CopyPickItemCommit = (int)DgMsgID.PlayerPickupItem;
         public const int CopyClearBossHp = 161009;
         /// <summary>
         /// The copy is won (dead boss, killer): sent by LSPvmCopyOverCondition, received by
@@ -22,12 +42,16 @@ namespace BattleLogic
         /// </summary>
         public const int CopyWinBossKilled = FFMsgDefine.MSG_ID_PVM_ENEMY_ALLDIE;
         /// <summary>
-        /// A character lands: sent by LSTransform to the main state as MsgID.MSG_COLLIDE_GROUND,
-        /// received by the jump and ground death states under this name, so both are one id.
+        /// The entity landed: LSTransform sends MsgID.MSG_COLLIDE_GROUND to the main state and the skill
+        /// logic when it reaches the ground; the jump and ground-death states register it by this name.
         /// </summary>
         public const int PlayerOnGround = MsgID.MSG_COLLIDE_GROUND;
         public const int LeaveJumpState = 161012;
-        public const int MGT_STATE_INTENTION_EVENT_IDLE = 161013;
+        /// <summary>
+        /// The AI was switched on, so the intention idle state moves on: LSAISystem.SetEnableAI sends it as
+        /// MessageID.ON_AI_ENABLE, LSAIIntention_Idle registers it by this name.
+        /// </summary>
+        public const int MGT_STATE_INTENTION_EVENT_IDLE = MessageID.ON_AI_ENABLE;
         public const int Idle = 161014;
         public const int FindPathResult = 161015;
     }
