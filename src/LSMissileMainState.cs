@@ -18,8 +18,12 @@ namespace BattleLogic{
             AddSubState(LSEntityStateFactory.CreateState(game,LSEntityStateType.MSHitAction, this));
             AddSubState(LSEntityStateFactory.CreateState(game,LSEntityStateType.MSRemove, this));
             AddSubState(LSEntityStateFactory.CreateState(game,LSEntityStateType.MSNone, this));
+            // The flights the idle state routes an aiming, bounding or stretching missile to.
+            AddSubState(LSEntityStateFactory.CreateState(game,LSEntityStateType.MissileAimFly, this));
+            AddSubState(LSEntityStateFactory.CreateState(game,LSEntityStateType.MissileBouncingFly, this));
+            AddSubState(LSEntityStateFactory.CreateState(game,LSEntityStateType.MissileDelayEffect, this));
 
-            // Base initialization runs only after all six sub-states are registered.
+            // Base initialization runs only after all sub-states are registered.
             base.OnStateInit();
         }
 

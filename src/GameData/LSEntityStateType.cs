@@ -140,8 +140,9 @@ namespace GameData
         LSES_MOVE_WALK_TO,
         Lay,
         LockPath,
-        MSHitAction,
-        MSIdle,
+        /// <summary>A missile's explosion: the auto-aim flight goes to it as 91 on a DestoryTo hit or time-out.</summary>
+        MSHitAction = 91,
+        MSIdle = 132,
         MSMove,
         MSNone,
         MSPauseAllLogic,
