@@ -992,8 +992,8 @@ namespace BattleLogic
         #endregion
         /// <summary>
         /// Call before IsValid, because IsValid rejects a null attackOwner. A summon whose owner is
-        /// a commander is credited to itself; any other summon is credited to its owner. Missiles
-        /// and auras are always credited to their owner. Nothing changes when attacker is null.
+        /// a commander is credited to itself; any other summon is credited to its owner. Missiles,
+        /// missile launchers and auras are always credited to their owner. Nothing changes when attacker is null.
         /// </summary>
         public void Standard()
         {
@@ -1006,7 +1006,7 @@ namespace BattleLogic
                     else
                         attackOwner = attacker.Owner;//攻击发起的主体是召唤物追随的实体
                 }
-                else if (attacker.IsMissile || attacker.IsAura)
+                else if (attacker.IsMissile || attacker.IsMissileLauncher || attacker.IsAura)
                 {
                     attackOwner = attacker.Owner;//攻击发起的主体是召唤物追随的实体
                 }

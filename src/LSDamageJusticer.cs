@@ -1176,8 +1176,8 @@ namespace BattleLogic
                 context.attackOwner.Behavior.ProcessMsg((int)LSEntityMessage.CMD_HIT_SUCCESS, context);
             if (context.attackOwner.SkillLogic != null)
                 context.attackOwner.SkillLogic.ProcessMsg((int)LSEntityMessage.CMD_HIT_SUCCESS, context);
-            // A missile is told it landed a hit; its flight state then removes it, explodes or bounces.
-            if (context.attacker.IsMissile && context.attacker.Behavior != null)
+            // A missile or launcher is told it landed a hit; its flight state then removes it, explodes or bounces.
+            if ((context.attacker.IsMissile || context.attacker.IsMissileLauncher) && context.attacker.Behavior != null)
                 context.attacker.Behavior.ProcessMsg((int)eLSEngine.LSSCE_EntityHitSuc, context);
 
             if (LSLogger.ENABLE_DEBUGLOG && (object)game.DebugLogger != null)

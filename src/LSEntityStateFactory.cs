@@ -160,6 +160,12 @@ namespace BattleLogic
                     return new LSMissileLauncherState_Laying(game, id, parent);
                 case LSEntityStateType.MissileLauncherEscape:
                     return new LSMissileLauncherState_Exploding(game, id, parent);
+                case (LSEntityStateType)LSMissileStateID.eLSMissileLauncherState_ElasticJump:
+                    return new LSMissileLauncherState_Parasitic(game, id, parent);
+                case (LSEntityStateType)LSMissileStateID.eLSMissileLauncherState_PlayPhysics:
+                    return new LSMissileLauncherState_Tianshu(game, id, parent);
+                case (LSEntityStateType)LSMissileStateID.eLSMissileLauncherState_SearchTargetAfterElasticJump:
+                    return new LSMissileLauncherState_Zhanglingjian(game, id, parent);
 
                 // Pits
                 case LSEntityStateType.Wakeup:

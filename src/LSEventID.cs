@@ -7,9 +7,11 @@ namespace BattleLogic
     public static class LSEventID
     {
         public const int eEntityEvent_AutoAimSucNotify = 139000;
-        public const int eEntityEvent_OnCheckCollisionSucNotify = 139001;
-        public const int eEntityEvent_OnAttackSucNotify = 139002;
-        public const int eEntityEvent_OnHitSucNotify = 139003;
+        /// <summary>The landing the transform sends to the main state (MsgID.MSG_COLLIDE_GROUND).</summary>
+        public const int eEntityEvent_OnCheckCollisionSucNotify = MsgID.MSG_COLLIDE_GROUND;
+        /// <summary>A hit landed, as the damage justicer sends it to a missile or launcher (eLSEngine.LSSCE_EntityHitSuc).</summary>
+        public const int eEntityEvent_OnAttackSucNotify = (int)GameData.eLSEngine.LSSCE_EntityHitSuc;
+        public const int eEntityEvent_OnHitSucNotify = (int)GameData.eLSEngine.LSSCE_EntityHitSucVandalize;
         public const int eEntityEvent_LaunchNoPhysicalTranslateFinished = 139004;
     }
 }

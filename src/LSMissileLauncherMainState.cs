@@ -21,7 +21,11 @@ namespace BattleLogic
             AddSubState(LSEntityStateFactory.CreateState(this.game,GameData.LSEntityStateType.MissileLauncherEscape,this));
             AddSubState(LSEntityStateFactory.CreateState(this.game,GameData.LSEntityStateType.MissileLauncherLaunch,this));
             AddSubState(LSEntityStateFactory.CreateState(this.game,GameData.LSEntityStateType.MissileLauncherPursue,this));
-            // All ten sub-states are added before base.OnStateInit runs, so base initialisation
+            // The states the idle and flying states go to by launch type and drop result.
+            AddSubState(LSEntityStateFactory.CreateState(this.game,(GameData.LSEntityStateType)LSMissileStateID.eLSMissileLauncherState_ElasticJump,this));
+            AddSubState(LSEntityStateFactory.CreateState(this.game,(GameData.LSEntityStateType)LSMissileStateID.eLSMissileLauncherState_PlayPhysics,this));
+            AddSubState(LSEntityStateFactory.CreateState(this.game,(GameData.LSEntityStateType)LSMissileStateID.eLSMissileLauncherState_SearchTargetAfterElasticJump,this));
+            // All sub-states are added before base.OnStateInit runs, so base initialisation
             // already sees the full set. Moving this call above the AddSubState calls would change
             // that.
             base.OnStateInit();

@@ -1,7 +1,8 @@
 namespace BattleLogic
 {
     /// <summary>
-    /// States of a missile launcher; the ones the launcher main state registers carry its LSEntityStateType ids, the others (ElasticJump, PlayPhysics, SearchTargetAfterElasticJump) have ids no launcher registers.
+    /// States of a missile launcher, as the launcher main state registers them: most carry their LSEntityStateType ids; ElasticJump,
+    /// PlayPhysics and SearchTargetAfterElasticJump (1100-1102) are the parasitic, Tianshu and Zhanglingjian states.
     /// </summary>
     public enum LSMissileStateID
     {
