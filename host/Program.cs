@@ -71,6 +71,7 @@ namespace Host
             // Frames that stall (paused, loading) get a bounded number of extra updates.
             int maxUpdates = frameLimit + TAIL_FRAMES;
             int next = 0;
+            BattleWatch watch = new BattleWatch();
             for (int updates = 0; !over && game.GameModel.CurFrameIndex < frameLimit && updates < maxUpdates; updates++)
             {
                 // Hands over the commands due on the frame the next update runs.
@@ -85,6 +86,7 @@ namespace Host
                 }
                 framework.Update();
                 framework.LateUpdate();
+                watch.Frame(game);
             }
 
             PrintResult(game, over, result);
