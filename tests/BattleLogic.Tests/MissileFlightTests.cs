@@ -1,0 +1,136 @@
+using GameData;
+using Xunit;
+
+namespace BattleLogic.Tests
+{
+    /// <summary>
+    /// Missiles and launchers of each flight kind on the missile range (data/seeds/missiles.xml and
+    /// launchers.xml: the hero's skills 121001-121010 against target dummy 52101).
+    /// </summary>
+    public class MissileFlightTests
+    {
+        private const int Dummy = 52101;
+
+        /// <summary>Starts the range from the seed and turns the hero to the dummy, as the shipped scripts do.</summary>
+        private static LSLocalFramework StartRange(string seed)
+        {
+            LSLocalFramework framework = Battle.Start(seedName: seed);
+            Battle.RunTo(framework, 1);
+            framework.InputCommand(Battle.Joystick(180, 10));
+            framework.InputCommand(Battle.Joystick(-1, 14));
+            Battle.RunTo(framework, 20);
+            return framework;
+        }
+
+        /// <summary>Runs until the entity of the template is there (or gone, when gone is set), at most frames more.</summary>
+        private static LSEntity RunUntil(LSLocalFramework framework, int template, bool gone, int frames)
+        {
+            int end = framework.game.GameModel.CurFrameIndex + frames;
+            while ((Battle.Entity(framework.game, template) == null) != gone && framework.game.GameModel.CurFrameIndex < end)
+                Battle.RunTo(framework, framework.game.GameModel.CurFrameIndex + 1);
+            return Battle.Entity(framework.game, template);
+        }
+
+        /// <summary>
+        /// Q's auto-aim missile 62101 starts behind and above the hero, flies its aim state toward the
+        /// dummy's chest, hurts it on the hit and is gone.
+        /// </summary>
+        [Fact]
+        public void AutoAimMissileHomesOnTheDummyAndHurtsIt()
+        {
+            LSLocalFramework framework = StartRange("missiles");
+            LSEntity hero = Battle.Entity(framework.game, 10001);
+            LSEntity dummy = Battle.Entity(framework.game, Dummy);
+            framework.InputCommand(Battle.Press(InputKeyDefine.Q, 21));
+
+            LSEntity missile = RunUntil(framework, 62101, false, 20);
+            Assert.NotNull(missile);
+            Assert.IsType<LSMissileState_AutoAim>(missile.Behavior.StateMain.CurSubState);
+            LSVector start = missile.Transform.Pos;
+            Assert.True(start.x < hero.Transform.Pos.x && start.y > 20000, "the missile did not start behind and above the hero");
+
+            Battle.RunTo(framework, framework.game.GameModel.CurFrameIndex + 3);
+            Assert.True(missile.Transform.Pos.x > start.x && missile.Transform.Pos.y < start.y, "the missile did not fly toward the dummy");
+            Assert.Equal(dummy.Attribute.GetMaxHP(), dummy.Attribute.GetHp());
+
+            Assert.Null(RunUntil(framework, 62101, true, 30));
+            Assert.True(dummy.Attribute.GetHp() < dummy.Attribute.GetMaxHP(), "the missile did not hurt the dummy");
+        }
+
+        /// <summary>
+        /// A launcher's hit reaches its flight state (the hit message the damage justicer sends a
+        /// missile), and the hurt is its owner's: Q's flying launcher 62105 hurts the dummy by its
+        /// skill's damage, like the hero's own missiles do, and its hit result destroys it before
+        /// its flight time ends.
+        /// </summary>
+        [Fact]
+        public void FlyingLauncherHitHurtsForTheHeroAndDestroysIt()
+        {
+            LSLocalFramework framework = StartRange("launchers");
+            LSEntity dummy = Battle.Entity(framework.game, Dummy);
+            framework.InputCommand(Battle.Press(InputKeyDefine.Q, 21));
+
+            LSEntity launcher = RunUntil(framework, 62105, false, 20);
+            Assert.NotNull(launcher);
+            Assert.IsType<LSMissileLauncherState_Flying>(launcher.Behavior.StateMain.CurSubState);
+            int launched = framework.game.GameModel.CurFrameIndex;
+
+            Assert.Null(RunUntil(framework, 62105, true, 60));
+            Assert.True(framework.game.GameModel.CurFrameIndex - launched < 30, "the launcher was not destroyed by its hit");
+            // skill 121005: damage weight 14000 of the hero's attack 300 against defence 50
+            Assert.Equal(359, dummy.Attribute.GetMaxHP() - dummy.Attribute.GetHp());
+        }
+
+        /// <summary>
+        /// A thrown launcher's landing (the transform's ground collision) takes it where its drop
+        /// result says: R's launcher 62108 lies down and launches its child, F's 62109 explodes.
+        /// </summary>
+        [Theory]
+        [InlineData(InputKeyDefine.R, 62108, typeof(LSMissileLauncherState_Laying))]
+        [InlineData(InputKeyDefine.F, 62109, typeof(LSMissileLauncherState_Exploding))]
+        public void ThrownLauncherLandsIntoItsDropResult(InputKeyDefine key, int template, System.Type landed)
+        {
+            LSLocalFramework framework = StartRange("launchers");
+            framework.InputCommand(Battle.Press(key, 21));
+
+            LSEntity launcher = RunUntil(framework, template, false, 20);
+            Assert.NotNull(launcher);
+            Assert.IsType<LSMissileLauncherState_Flying>(launcher.Behavior.StateMain.CurSubState);
+            int end = framework.game.GameModel.CurFrameIndex + 60;
+            while (launcher.Behavior.StateMain.CurSubState is LSMissileLauncherState_Flying && framework.game.GameModel.CurFrameIndex < end)
+                Battle.RunTo(framework, framework.game.GameModel.CurFrameIndex + 1);
+
+            Assert.IsType(landed, launcher.Behavior.StateMain.CurSubState);
+            Assert.Equal(0, launcher.Transform.Pos.y);
+            if (landed == typeof(LSMissileLauncherState_Laying))
+                Assert.NotNull(RunUntil(framework, 62111, false, 20));
+        }
+
+        /// <summary>
+        /// Each state a missile's or launcher's states go to is registered in its main state with its
+        /// class: the aim, bound and stretch flights, the explosion the auto-aim flight names as 91,
+        /// and the launcher states 1100-1102.
+        /// </summary>
+        [Fact]
+        public void MainStatesHoldEveryStateTheirChildrenGoTo()
+        {
+            LSLocalFramework framework = StartRange("launchers");
+            framework.InputCommand(Battle.Press(InputKeyDefine.Q, 21));
+            LSEntity launcher = RunUntil(framework, 62105, false, 20);
+            LSEntity hero = Battle.Entity(framework.game, 10001);
+            hero.MissileLauncher.LaunchMissile(62101);
+            LSEntity missile = Battle.Entity(framework.game, 62101);
+
+            LSState missileMain = missile.Behavior.StateMain;
+            Assert.IsType<LSMissileState_AutoAim>(missileMain.FindSubState((int)LSEntityStateType.MissileAimFly));
+            Assert.IsType<LSMissileState_Bounding>(missileMain.FindSubState((int)LSEntityStateType.MissileBouncingFly));
+            Assert.IsType<LSMissileState_Stretch>(missileMain.FindSubState((int)LSEntityStateType.MissileDelayEffect));
+            Assert.IsType<LSMissileState_Exploding>(missileMain.FindSubState(91));
+
+            LSState launcherMain = launcher.Behavior.StateMain;
+            Assert.IsType<LSMissileLauncherState_Parasitic>(launcherMain.FindSubState(1100));
+            Assert.IsType<LSMissileLauncherState_Tianshu>(launcherMain.FindSubState(1101));
+            Assert.IsType<LSMissileLauncherState_Zhanglingjian>(launcherMain.FindSubState(1102));
+        }
+    }
+}
