@@ -100,8 +100,8 @@ namespace GameData
         EST_PVM_WAIT,
         EST_RunHitWall,
         EST_SkillLogic,
-        EST_Skill_Falling,
-        EST_Skill_Lifting,
+        EST_Skill_Falling = 131,
+        EST_Skill_Lifting = 92,
         EST_TSPORTS_LOSACT,
         EST_TSPORTS_VICACT,
         EST_TouchSkill_Lifting,
@@ -140,7 +140,10 @@ namespace GameData
         LSES_MOVE_WALK_TO,
         Lay,
         LockPath,
-        /// <summary>A missile's explosion: the auto-aim flight goes to it as 91 on a DestoryTo hit or time-out.</summary>
+        /// <summary>
+        /// A missile's hit action (LSMissileState_Exploding): LSMissileState_AutoAim.cs:268/482 go to it
+        /// as state 91 for the DestoryTo results, the other flights as the exploding state.
+        /// </summary>
         MSHitAction = 91,
         MSIdle = 132,
         MSMove,
