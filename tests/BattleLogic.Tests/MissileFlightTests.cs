@@ -11,15 +11,20 @@ namespace BattleLogic.Tests
     {
         private const int Dummy = 52101;
 
-        /// <summary>Starts the range from the seed and turns the hero to the dummy, as the shipped scripts do.</summary>
-        private static LSLocalFramework StartRange(string seed)
+        /// <summary>
+        /// Starts the range from the seed, turns the hero to the dummy as the shipped scripts do, presses
+        /// the key and runs until the skill's missile or launcher of the template is there.
+        /// </summary>
+        private static LSEntity Fire(string seed, InputKeyDefine key, int template, out LSLocalFramework framework)
         {
-            LSLocalFramework framework = Battle.Start(seedName: seed);
+            framework = Battle.Start(seedName: seed);
             Battle.RunTo(framework, 1);
             framework.InputCommand(Battle.Joystick(180, 10));
             framework.InputCommand(Battle.Joystick(-1, 14));
-            Battle.RunTo(framework, 20);
-            return framework;
+            framework.InputCommand(Battle.Press(key, 21));
+            LSEntity entity = RunUntil(framework, template, false, 40);
+            Assert.NotNull(entity);
+            return entity;
         }
 
         /// <summary>Runs until the entity of the template is there (or gone, when gone is set), at most frames more.</summary>
@@ -38,13 +43,10 @@ namespace BattleLogic.Tests
         [Fact]
         public void AutoAimMissileHomesOnTheDummyAndHurtsIt()
         {
-            LSLocalFramework framework = StartRange("missiles");
+            LSLocalFramework framework;
+            LSEntity missile = Fire("missiles", InputKeyDefine.Q, 62101, out framework);
             LSEntity hero = Battle.Entity(framework.game, 10001);
             LSEntity dummy = Battle.Entity(framework.game, Dummy);
-            framework.InputCommand(Battle.Press(InputKeyDefine.Q, 21));
-
-            LSEntity missile = RunUntil(framework, 62101, false, 20);
-            Assert.NotNull(missile);
             Assert.IsType<LSMissileState_AutoAim>(missile.Behavior.StateMain.CurSubState);
             LSVector start = missile.Transform.Pos;
             Assert.True(start.x < hero.Transform.Pos.x && start.y > 20000, "the missile did not start behind and above the hero");
@@ -58,6 +60,28 @@ namespace BattleLogic.Tests
         }
 
         /// <summary>
+        /// F's delayed missile 62104 waits its launch time, then sits on the dummy's chest through its
+        /// 20-frame warning without collision, and hits only when the warning ends.
+        /// </summary>
+        [Fact]
+        public void DelayedMissileHitsOnlyAfterItsWarning()
+        {
+            LSLocalFramework framework;
+            LSEntity missile = Fire("missiles", InputKeyDefine.F, 62104, out framework);
+            LSEntity dummy = Battle.Entity(framework.game, Dummy);
+            while (missile.Behavior.StateMain.CurSubState is LSMissileState_Idle)
+                Battle.RunTo(framework, framework.game.GameModel.CurFrameIndex + 1);
+            int warned = framework.game.GameModel.CurFrameIndex;
+            Assert.IsType<LSMissileState_Flying>(missile.Behavior.StateMain.CurSubState);
+
+            Battle.RunTo(framework, warned + 18);
+            Assert.Same(missile, Battle.Entity(framework.game, 62104));
+            Assert.Equal(dummy.Attribute.GetMaxHP(), dummy.Attribute.GetHp());
+            Assert.Null(RunUntil(framework, 62104, true, 5));
+            Assert.True(dummy.Attribute.GetHp() < dummy.Attribute.GetMaxHP(), "the missile did not hit after its warning");
+        }
+
+        /// <summary>
         /// A launcher's hit reaches its flight state (the hit message the damage justicer sends a
         /// missile), and the hurt is its owner's: Q's flying launcher 62105 hurts the dummy by its
         /// skill's damage, like the hero's own missiles do, and its hit result destroys it before
@@ -66,12 +90,9 @@ namespace BattleLogic.Tests
         [Fact]
         public void FlyingLauncherHitHurtsForTheHeroAndDestroysIt()
         {
-            LSLocalFramework framework = StartRange("launchers");
+            LSLocalFramework framework;
+            LSEntity launcher = Fire("launchers", InputKeyDefine.Q, 62105, out framework);
             LSEntity dummy = Battle.Entity(framework.game, Dummy);
-            framework.InputCommand(Battle.Press(InputKeyDefine.Q, 21));
-
-            LSEntity launcher = RunUntil(framework, 62105, false, 20);
-            Assert.NotNull(launcher);
             Assert.IsType<LSMissileLauncherState_Flying>(launcher.Behavior.StateMain.CurSubState);
             int launched = framework.game.GameModel.CurFrameIndex;
 
@@ -90,11 +111,8 @@ namespace BattleLogic.Tests
         [InlineData(InputKeyDefine.F, 62109, typeof(LSMissileLauncherState_Exploding))]
         public void ThrownLauncherLandsIntoItsDropResult(InputKeyDefine key, int template, System.Type landed)
         {
-            LSLocalFramework framework = StartRange("launchers");
-            framework.InputCommand(Battle.Press(key, 21));
-
-            LSEntity launcher = RunUntil(framework, template, false, 20);
-            Assert.NotNull(launcher);
+            LSLocalFramework framework;
+            LSEntity launcher = Fire("launchers", key, template, out framework);
             Assert.IsType<LSMissileLauncherState_Flying>(launcher.Behavior.StateMain.CurSubState);
             int end = framework.game.GameModel.CurFrameIndex + 60;
             while (launcher.Behavior.StateMain.CurSubState is LSMissileLauncherState_Flying && framework.game.GameModel.CurFrameIndex < end)
@@ -114,9 +132,8 @@ namespace BattleLogic.Tests
         [Fact]
         public void MainStatesHoldEveryStateTheirChildrenGoTo()
         {
-            LSLocalFramework framework = StartRange("launchers");
-            framework.InputCommand(Battle.Press(InputKeyDefine.Q, 21));
-            LSEntity launcher = RunUntil(framework, 62105, false, 20);
+            LSLocalFramework framework;
+            LSEntity launcher = Fire("launchers", InputKeyDefine.Q, 62105, out framework);
             LSEntity hero = Battle.Entity(framework.game, 10001);
             hero.MissileLauncher.LaunchMissile(62101);
             LSEntity missile = Battle.Entity(framework.game, 62101);
