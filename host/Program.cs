@@ -16,7 +16,7 @@ namespace Host
     /// Usage: Host &lt;seed file&gt; &lt;command script&gt; [frame limit]
     /// A script line is "&lt;frame&gt; &lt;key&gt;", the key an InputKeyDefine name: IV_JOYSTICK_UP, _DOWN,
     /// _LEFT and _RIGHT hold the joystick that way, None lets it go, AutoFight presses the client's
-    /// auto-fight button (HeroWatch), any other key is pressed.
+    /// auto-fight button (BattleWatch), any other key is pressed.
     /// Blank lines and lines starting with # are skipped.
     /// </summary>
     public static class Program
@@ -74,7 +74,7 @@ namespace Host
             // Frames that stall (paused, loading) get a bounded number of extra updates.
             int maxUpdates = frameLimit + TAIL_FRAMES;
             int next = 0;
-            HeroWatch watch = new HeroWatch();
+            BattleWatch watch = new BattleWatch();
             for (int updates = 0; !over && game.GameModel.CurFrameIndex < frameLimit && updates < maxUpdates; updates++)
             {
                 // Hands over the commands due on the frame the next update runs.
@@ -83,7 +83,7 @@ namespace Host
                     Console.WriteLine("[frame {0}] input {1}", script[next].frame, script[next].key);
                     if (script[next].isAutoFight)
                     {
-                        HeroWatch.PressAutoFight(game);
+                        BattleWatch.PressAutoFight(game);
                         next++;
                         continue;
                     }
@@ -95,7 +95,7 @@ namespace Host
                 }
                 framework.Update();
                 framework.LateUpdate();
-                watch.Update(game);
+                watch.Frame(game);
             }
 
             PrintResult(game, over, result);
@@ -143,7 +143,7 @@ namespace Host
                 if (text.Length == 0 || text.StartsWith("#"))
                     continue;
                 string[] parts = text.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-                if (parts.Length == 2 && parts[1] == HeroWatch.AUTO_FIGHT)
+                if (parts.Length == 2 && parts[1] == BattleWatch.AUTO_FIGHT)
                 {
                     lines.Add(new ScriptLine { frame = int.Parse(parts[0]), key = parts[1], isAutoFight = true });
                     continue;

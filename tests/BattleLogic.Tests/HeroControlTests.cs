@@ -66,7 +66,7 @@ namespace BattleLogic.Tests
             Assert.Empty(game.Main_EntityWorld.EntityCollection.DropedItems);
             Assert.Equal(41701, game.battleDataLayer.mCopyItemDynaData.GetCopyMagicEquipItemData(hero.PlayerGUID).m_nItemID);
 
-            Host.HeroWatch.PressAutoFight(game);
+            Host.BattleWatch.PressAutoFight(game);
             Battle.RunTo(framework, 262);
             Assert.True(hero.PlayerAutoFightComp.AutoFight);
             Assert.True(hero.AISystem.GetEnableAI());

@@ -7,18 +7,20 @@ using GameData;
 namespace Host
 {
     /// <summary>
-    /// What the player sees of the own hero while the battle runs: after each frame, a line when its
-    /// state, the acting (and animation) it plays, its copy items, the items lying on the ground or
-    /// its auto fight change, with its position and HP, and a line when another entity's HP changes.
+    /// What the client would draw of a battle, as text after each frame: a line when the own hero's state,
+    /// the acting (and animation) it plays, its copy items, the items lying on the ground or its auto fight
+    /// change, with its position and HP; each missile and launcher with its flight state and position while
+    /// it is in the world and the frame it is gone; and each HP change of the other entities.
     /// It also stands for the client's auto-fight button.
     /// </summary>
-    public class HeroWatch
+    public class BattleWatch
     {
         /// <summary>The script word that presses the auto-fight button.</summary>
         public const string AUTO_FIGHT = "AutoFight";
 
         private string m_lastSeen;
-        private readonly Dictionary<long, long> m_lastHp = new Dictionary<long, long>();
+        private readonly Dictionary<long, string> m_missiles = new Dictionary<long, string>();
+        private readonly Dictionary<long, long> m_hp = new Dictionary<long, long>();
 
         /// <summary>
         /// The client's auto-fight button: it asks for auto fight on when it is off and off when it is
@@ -32,11 +34,45 @@ namespace Host
             hero.PlayerAutoFightComp.OnSendCmd((ushort)(hero.PlayerAutoFightComp.AutoFight ? 0 : 1));
         }
 
-        public void Update(LSGame game)
+        public void Frame(LSGame game)
         {
+            int frame = game.GameModel.CurFrameIndex;
             LSEntity hero = game.Main_EntityWorld.EntitySelf;
-            if (hero == null || hero.Behavior == null || hero.Behavior.StateMain == null)
-                return;
+            if (hero != null && hero.Behavior != null && hero.Behavior.StateMain != null)
+                WatchHero(game, hero, frame);
+            HashSet<long> seen = new HashSet<long>();
+            foreach (LSEntity entity in game.Main_EntityWorld.EntityManager.GetEntityList())
+            {
+                if (entity.IsMissile || entity.IsMissileLauncher)
+                {
+                    seen.Add(entity.BuddyID);
+                    LSState state = entity.Behavior != null && entity.Behavior.StateMain != null ? entity.Behavior.StateMain.CurSubState : null;
+                    string name = string.Format("{0} {1} #{2}", entity.IsMissile ? "missile" : "launcher", entity.TemplateID, entity.BuddyID);
+                    m_missiles[entity.BuddyID] = name;
+                    Console.WriteLine("[frame {0}] {1} {2} at {3}", frame, name, state != null ? state.GetType().Name : "-", entity.Transform.Pos);
+                }
+                else if (entity != hero && entity.Attribute != null)
+                {
+                    long hp = entity.Attribute.GetHp();
+                    long last;
+                    if (m_hp.TryGetValue(entity.BuddyID, out last) && last != hp)
+                        Console.WriteLine("[frame {0}] entity {1} template {2}: HP {3} -> {4}/{5} ({6:+#;-#;0})", frame, entity.BuddyID,
+                            entity.TemplateID, last, hp, entity.Attribute.GetMaxHP(), hp - last);
+                    m_hp[entity.BuddyID] = hp;
+                }
+            }
+            foreach (long id in new List<long>(m_missiles.Keys))
+            {
+                if (!seen.Contains(id))
+                {
+                    Console.WriteLine("[frame {0}] {1} gone", frame, m_missiles[id]);
+                    m_missiles.Remove(id);
+                }
+            }
+        }
+
+        private void WatchHero(LSGame game, LSEntity hero, int frame)
+        {
             LSState state = hero.Behavior.StateMain.CurSubState;
             EntityActing acting = hero.BehaviorData.CurActing;
             string seen = string.Format("state {0} (id {1}) acting {2} | items [{3}] ground [{4}] | auto fight {5}, AI {6}",
@@ -47,19 +83,8 @@ namespace Host
             if (seen != m_lastSeen)
             {
                 m_lastSeen = seen;
-                Console.WriteLine("[frame {0}] hero {1} at {2} HP {3}/{4}", game.GameModel.CurFrameIndex, seen,
+                Console.WriteLine("[frame {0}] hero {1} at {2} HP {3}/{4}", frame, seen,
                     hero.Transform.Pos, hero.Attribute.GetHp(), hero.Attribute.GetMaxHP());
-            }
-            foreach (LSEntity entity in game.Main_EntityWorld.EntityManager.GetEntityList())
-            {
-                if (entity == hero || entity.Attribute == null)
-                    continue;
-                long hp = entity.Attribute.GetHp();
-                long last;
-                if (m_lastHp.TryGetValue(entity.BuddyID, out last) && last != hp)
-                    Console.WriteLine("[frame {0}] entity {1} template {2}: HP {3} -> {4}/{5}", game.GameModel.CurFrameIndex,
-                        entity.BuddyID, entity.TemplateID, last, hp, entity.Attribute.GetMaxHP());
-                m_lastHp[entity.BuddyID] = hp;
             }
         }
 
