@@ -294,11 +294,14 @@ namespace BattleLogic
         }
 
         /// <summary>
-        /// The value is (value + ratio) * stacks, with no level term. The same attr dict is reused
-        /// and registered under one reason key, so later calls replace earlier ones.
+        /// The value is (value + ratio) * stacks, with no level term. Each call builds the buff its
+        /// own attr dict, registered under one reason key, so later calls replace earlier ones; the
+        /// buff keeps the dict by reference, so one dict shared by the system would credit every
+        /// buff of the entity with the attributes of the last one parsed.
         /// </summary>
         void ParseBuffBaseAttr(LSBuffInstanceData buffData)
         {
+            GameData.AttrDict attr = new GameData.AttrDict();
             List<AttrCube> attrs = buffData.buffTempData.listAttr;
             for (int i = 0; i < attrs.Count; i++)
             {

@@ -154,8 +154,13 @@ public enum DgMsgID
     HurtOrRecover,
     ID_NtfClientPlayEff,
     InEntity,
-    JSBT_DoDamAction_PerSecond,
-    KingUniteBegin,
+    /// <summary>
+    /// A damage over time tick (DamagePerSecondParam): the battle action ChangeBaseAttribute sends
+    /// it under this name, LSDamageJusticer registers it as DG_SEED_DAMAGE_PERSECOND, so both are
+    /// one id.
+    /// </summary>
+    JSBT_DoDamAction_PerSecond = DG_SEED_DAMAGE_PERSECOND,
+    KingUniteBegin = InEntity + 2,
     KingUniteBeginHasPlayer,
     KingUniteBeginTimeOut,
     LBLogicCommand_BySelf,

@@ -54,7 +54,10 @@ namespace BattleLogic
         public override void Update()
         {
             // Event conditions are checked only when their trigger flag or buff list is set.
-            // Always, AbilityStateChange and CurrentHpChange are checked on every tick.
+            // Normal, IntervalTime, Always, AbilityStateChange and CurrentHpChange are checked on
+            // every tick.
+            CheckConditionByType(LSBattleConditionDefine.Normal);
+            CheckConditionByType(LSBattleConditionDefine.LSBattleCondition_IntervalTime);
             CheckConditionByType(LSBattleConditionDefine.Always);
             if (componentData.OnBehit)
             {

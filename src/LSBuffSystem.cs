@@ -30,6 +30,11 @@ namespace BattleLogic
         private LSBuffConditionSystem conditionSystem = null;
         private LSBuffBaseAttrSystem baseAttrSystem = null;
         public LSBuffUIVisualSystem m_buffUiSystem = null;
+        /// <summary>
+        /// Evaluates the condition/action containers the buffs (conditionSystem) and the skills in
+        /// use register on the owner, once a frame after the buffs are updated.
+        /// </summary>
+        private LSBattleConditionsSystem battleConditionsSystem = null;
 
         private List<LSBuffBaseSystem> buffBaseSystemList = null;
 
@@ -60,6 +65,7 @@ namespace BattleLogic
             buffBaseSystemList.Add(baseAttrSystem);
             buffBaseSystemList.Add(m_effectSystem);
             buffBaseSystemList.Add(m_buffUiSystem);
+            battleConditionsSystem = new LSBattleConditionsSystem(game, m_parent);
             ResetData();
         }
 
@@ -164,6 +170,8 @@ namespace BattleLogic
 
             //删除buff
             buffComponentData.DoRemoveBuff();
+
+            battleConditionsSystem.Update();
         }
 
         /// <summary>
@@ -610,6 +618,16 @@ namespace BattleLogic
                     if (baseAttrSystem == null) baseAttrSystem = new LSBuffBaseAttrSystem();//继承的时候初始化
 
                     baseAttrSystem.Overwrite(target.baseAttrSystem);
+                }
+                if (target.battleConditionsSystem == null)
+                {
+                    battleConditionsSystem = null;
+                }
+                else
+                {
+                    if (battleConditionsSystem == null) battleConditionsSystem = new LSBattleConditionsSystem();
+
+                    battleConditionsSystem.Overwrite(target.battleConditionsSystem);
                 }
                 if (target.buffBaseSystemList == null)
                 {

@@ -40,7 +40,6 @@ namespace BattleLogic
                 case LSEntityStateType.Skill_Run_SkillSummonedEntity_Tick:
                     return new LSEntityState_Skill(game, id, parent);
                 case LSEntityStateType.Dizzy:
-                case LSEntityStateType.BeDizzy:
                     return new LSEntityState_Dizzy(game, id, parent);
                 case LSEntityStateType.Jump:
                     return new LSEntityState_Jump(game, id, parent);

@@ -29,7 +29,6 @@ namespace BattleLogic
             LSEntityStateType.PoseIdle,
             LSEntityStateType.StandUp,
             LSEntityStateType.Dizzy,
-            LSEntityStateType.BeDizzy,
             LSEntityStateType.Backlash,
             LSEntityStateType.ParrySuc,
             LSEntityStateType.Behavior_InAir,

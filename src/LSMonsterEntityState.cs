@@ -76,6 +76,8 @@ namespace BattleLogic
             // 受击与死亡: BeHit plays a standing be-hit acting; Dead is where DoDead sends a killed monster
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.BeHit, this));
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.Dead, this));
+            // 眩晕: DoDizzyAction (a stun) sends the monster here
+            AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.Dizzy, this));
             //特殊死亡
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.FreeBossDead, this));
 

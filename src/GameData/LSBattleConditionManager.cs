@@ -33,6 +33,9 @@ namespace GameData
 				{LSBattleConditionDefine.OnTriggerBuffExit, new BattleCondition_OnTriggerBuffExit()},
 				{LSBattleConditionDefine.OnBuffEnd, new BattleCondition_HpLess()},
 				{LSBattleConditionDefine.OnBehit_SourceExistBuffType, new BattleCondition_OnBehit_SourceExistBuffType()},
+				{LSBattleConditionDefine.Always, new BattleCondition_Always()},
+				{LSBattleConditionDefine.AbilityStateChange, new BattleCondition_AbilityStateChange()},
+				{LSBattleConditionDefine.CurrentHpChange, new BattleCondition_HpLess()},
 			};
 		}
 		

@@ -32,8 +32,7 @@ namespace GameData
         BeBlowGround,
         BeBlowGroungBounce,
         BeBlowWallBounce,
-        BeDizzy,
-        BeHit,
+        BeHit = BeBlowWallBounce + 2,
         BeHitActing,
         BeHitKneel,
         BeHitSpecial,
@@ -251,5 +250,11 @@ namespace GameData
         LSES_MOVE_WALK = Walk,
         /// <summary>The straight flight a missile's idle state goes to: the missile main state registers it as MSMove.</summary>
         MissileFly = MSMove,
+        /// <summary>
+        /// The stun: DoDizzyAction's be-hit acting "Dizzy" goes to it under this name
+        /// (BeHitEntityActing), the stun's end (BehaviorSystem_Restricted, LSBuff_Dizzy) and the AI
+        /// look for it as Dizzy.
+        /// </summary>
+        BeDizzy = Dizzy,
     }
 }

@@ -1,0 +1,110 @@
+using System.Collections.Generic;
+using GameData;
+using Xunit;
+
+namespace BattleLogic.Tests
+{
+    /// <summary>
+    /// Buffs of each family (data/Table/BuffTemplateData.xml 319001..319007) and the battle conditions
+    /// that drive them.
+    /// </summary>
+    public class BuffTests
+    {
+        /// <summary>
+        /// An attribute buff counts once beside a buff without attributes that enters after it, and
+        /// its end takes the attribute back while the other buff lasts.
+        /// </summary>
+        [Fact]
+        public void AttributeBuffIsNotSharedWithOtherBuffs()
+        {
+            LSLocalFramework framework = Battle.Start();
+            Battle.RunTo(framework, 1);
+            LSEntity monster = Battle.Entity(framework.game, 20001);
+            long attack = monster.Attribute.GetAttr(AttrID.role_normal_attack);
+            monster.BuffSystem.AddBuffSelf(319001);
+            monster.BuffSystem.AddBuffSelf(319003);
+            Battle.RunTo(framework, 10);
+            Assert.Equal(attack + 100, monster.Attribute.GetAttr(AttrID.role_normal_attack));
+
+            Battle.RunTo(framework, 96);
+            Assert.Empty(monster.BuffsCompData.GetBuffByBuffId(319001));
+            Assert.Single(monster.BuffsCompData.GetBuffByBuffId(319003));
+            Assert.Equal(attack, monster.Attribute.GetAttr(AttrID.role_normal_attack));
+        }
+
+        /// <summary>An interval condition acts each 1000 ms while its buff lasts (100 frames: 3 ticks), then no more.</summary>
+        [Fact]
+        public void IntervalConditionTicksWhileItsBuffLasts()
+        {
+            LSLocalFramework framework = Battle.Start();
+            Battle.RunTo(framework, 1);
+            LSEntity monster = Battle.Entity(framework.game, 20001);
+            // The hero's damage over time, as its hit adds it.
+            SBuffAddContext context = SBuffAddContext.New();
+            context.nBuffID = 319002;
+            context.nStartFrame = 1;
+            context.triggerNetID = Battle.Entity(framework.game, 10001).BuddyID;
+            monster.BuffSystem.AddBuff(context);
+            List<int> ticks = new List<int>();
+            long hp = monster.Attribute.GetHp();
+            for (int frame = 2; frame <= 150; frame++)
+            {
+                Battle.RunTo(framework, frame);
+                if (monster.Attribute.GetHp() < hp)
+                    ticks.Add(frame);
+                hp = monster.Attribute.GetHp();
+            }
+            Assert.Equal(new[] { 32, 62, 92 }, ticks);
+        }
+
+        /// <summary>A Normal condition acts once, on entry (the stun starts); the buff's end ends the action.</summary>
+        [Fact]
+        public void NormalConditionActsOnceAndItsBuffEndUndoesIt()
+        {
+            LSLocalFramework framework = Battle.Start();
+            Battle.RunTo(framework, 1);
+            LSEntity monster = Battle.Entity(framework.game, 20001);
+            monster.BuffSystem.AddBuffSelf(319004);
+            Battle.RunTo(framework, 2);
+            BehaviorData_Restricted restricted = monster.BehaviorData.GetBehaviorData<BehaviorData_Restricted>(BehaviorDataId.Restricted);
+            Assert.Equal(60, restricted.RestrictedTimeList[(int)RestrictDefine.Stun]);
+            Battle.RunTo(framework, 30);
+            Assert.Equal(32, restricted.RestrictedTimeList[(int)RestrictDefine.Stun]);
+            Battle.RunTo(framework, 62);
+            Assert.Empty(monster.BuffsCompData.GetBuffByBuffId(319004));
+            Assert.False(monster.Behavior.Stun);
+        }
+
+        /// <summary>
+        /// The conditions checked every frame have handlers: Always holds, CurrentHpChange holds at or
+        /// below its HP percent, AbilityStateChange holds only while a skill ability starts or clears.
+        /// A held condition applies its action (a defence change); removing the container undoes it.
+        /// </summary>
+        [Theory]
+        [InlineData(LSBattleConditionDefine.Always, 0, true)]
+        [InlineData(LSBattleConditionDefine.CurrentHpChange, 100, true)]
+        [InlineData(LSBattleConditionDefine.CurrentHpChange, 50, false)]
+        [InlineData(LSBattleConditionDefine.AbilityStateChange, 0, false)]
+        public void EveryFrameConditionsAreChecked(LSBattleConditionDefine condition, int param, bool holds)
+        {
+            LSLocalFramework framework = Battle.Start();
+            Battle.RunTo(framework, 1);
+            LSEntity hero = Battle.Entity(framework.game, 10001);
+            long defence = hero.Attribute.GetAttr(AttrID.role_normal_defence);
+            RunTimeConditionActionCell cell = new RunTimeConditionActionCell();
+            cell.battleConditionsRT = new List<RunTimeBattleCondition> { new RunTimeBattleCondition() };
+            cell.battleConditionsRT[0].conditionParam = new BattleConditionParam { conditionEventType = condition, intParam1 = param };
+            cell.battleActionBT = new RunTimeBattleAction();
+            cell.battleActionBT.actionParam = new BattleActionParam { actionType = LSBattleActionDefine.ChangeAttribute, intParam1 = (int)AttrID.role_normal_defence, intParam2 = 7 };
+            RunTimeConditionActionContainer container = new RunTimeConditionActionContainer();
+            container.cells = new List<RunTimeConditionActionCell> { cell };
+            LSBattleConditionComponentData conditions = hero.GetEntityComponentData<LSBattleConditionComponentData>(ComponentDataType.LSConditionActionComponent);
+            conditions.AddBattleConditionActionData(container);
+
+            Battle.RunTo(framework, 3);
+            Assert.Equal(holds ? defence + 7 : defence, hero.Attribute.GetAttr(AttrID.role_normal_defence));
+            conditions.RemoveBattleConditionActionData(container);
+            Assert.Equal(defence, hero.Attribute.GetAttr(AttrID.role_normal_defence));
+        }
+    }
+}
