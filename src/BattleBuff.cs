@@ -59,6 +59,15 @@ public partial class LSBuffInstanceData : ISnapshotData
 
         public RunTimeConditionActionContainer RTIntervalAttrConditionAction;
 
+        /// <summary>
+        /// The buff's effect components (LSBuff_*, built by LSBuffFactory.CreateBuff from the
+        /// template's m_strAttributeEff and nMissileID), entered, updated and exited with this buff
+        /// by LSBuffSystem; null when the template names none. Overwrite leaves it as it is: a
+        /// BuffInstance and its components overwrite each other through LSBuffComponent.Parent
+        /// with no stop, so each world keeps the components it built.
+        /// </summary>
+        public BuffInstance effectBuff;
+
         public bool destorying = false;
 
         public int nStartFrame = 0;        //buff开始帧
@@ -498,6 +507,8 @@ public partial class LSBuffInstanceData : ISnapshotData
                     this.OnStacksChange = true;
                 }
             }
+            // The effect components follow with the same stacking rule (nMaxAdd).
+            if (effectBuff != null) effectBuff.Overlay(count, triggerNetID);
         }
         bool CanOverlay()
         {

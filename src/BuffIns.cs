@@ -268,6 +268,11 @@ namespace BattleLogic
             data.nFinalDamage = context.nFinalDamage;
             data.Init(game);
 
+            // The effect components the template names (m_strAttributeEff, nMissileID) run on a
+            // BuffInstance built for this buff; the buff's time and layers stay with data.
+            if ((!string.IsNullOrEmpty(buffTemp.m_strAttributeEff) && buffTemp.m_strAttributeEff != "0") || buffTemp.nMissileID > 0)
+                data.effectBuff = CreateBuff(e.EntityWorld, BuffTemp.FromTemplate(buffTemp), ref context, e);
+
             return data;
         }
     }

@@ -118,6 +118,12 @@ namespace BattleLogic
                             data.destorying = true;
                         }
                     }
+                    if (data.effectBuff != null && !data.ToEnter)
+                    {
+                        data.effectBuff.Update();
+                        // A component may end its buff (a used-up resist destroys its BuffInstance).
+                        if (data.effectBuff.Destorying) data.destorying = true;
+                    }
                     if (data.Destorying)
                     {
                         // Removal here only marks the buff; the actual deletion happens in
@@ -147,6 +153,8 @@ namespace BattleLogic
                     {
                         buffBaseSystemList[j].OnEnter(m_parent.BuffsCompData.m_listBuffData[i]);
                     }
+                    if (m_parent.BuffsCompData.m_listBuffData[i].effectBuff != null)
+                        m_parent.BuffsCompData.m_listBuffData[i].effectBuff.Enter();
                 }
                 
                 if (m_parent.BuffsCompData.m_listBuffData[i].ToExit)
@@ -155,6 +163,11 @@ namespace BattleLogic
                     for (int j = 0; j < buffBaseSystemList.Count; j++)
                     {
                         buffBaseSystemList[j].OnExit(m_parent.BuffsCompData.m_listBuffData[i]);
+                    }
+                    if (m_parent.BuffsCompData.m_listBuffData[i].effectBuff != null)
+                    {
+                        m_parent.BuffsCompData.m_listBuffData[i].effectBuff.Exit();
+                        m_parent.BuffsCompData.m_listBuffData[i].effectBuff.Destroy();
                     }
                 }
                 
@@ -415,15 +428,39 @@ namespace BattleLogic
 
         /// <summary>
         /// True if any registered resist entry covers this buff type; entries are keyed by the buff
-        /// id that granted them.
+        /// id that granted them. The entry counts the resist, adds its resistOKAddBuff to the
+        /// owner, and once its resists are used up ends the buff that granted it.
         /// </summary>
         public bool ResistByType(int type) {
             bool isResist = false;
+            int resistBuffID = 0;
             foreach (var item in buffComponentData.m_BuffResistInfoDict) {
                 if (item.Value.IsResistType(type))
                 {
                     isResist = true;
+                    resistBuffID = item.Key;
                     break;
+                }
+            }
+
+            if (isResist)
+            {
+                BuffResistInfo info = buffComponentData.m_BuffResistInfoDict[resistBuffID];
+                bool isOver = info.Resist();
+                buffComponentData.m_BuffResistInfoDict[resistBuffID] = info;
+                LSLog.LogFormat(LSLogTag.LSBuffSystem, "[{0}] frame:{1} ResistBuffType type:{2} by buffId:{3} times:{4}/{5}",
+                    m_parent.EntityWorld.Tag, m_parent.EntityWorld.GetFrameIndex(), type, resistBuffID, info.resistTimes, info.resistTimesMax);
+                if (info.resistOKAddBuff > 0)
+                    AddBuffSelf(info.resistOKAddBuff);
+                if (isOver)
+                {
+                    List<LSBuffInstanceData> resistBuffs = buffComponentData.GetBuffByBuffId(resistBuffID);
+                    for (int i = 0; i < resistBuffs.Count; i++)
+                    {
+                        LSBuff_ResistBuffByType resist = resistBuffs[i].effectBuff != null ? resistBuffs[i].effectBuff.GetComponent<LSBuff_ResistBuffByType>() : null;
+                        if (resist != null)
+                            resist.OnBuffResistOver(type);
+                    }
                 }
             }
 

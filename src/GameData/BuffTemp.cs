@@ -60,6 +60,27 @@ namespace GameData
         public List<BuffEffect> listEndEff;
 
         /// <summary>
+        /// The template of a table buff as its effect components read it (BuffInstance.buffTempData):
+        /// id, kind, duration, layers and the effect fields m_strAttributeEff and nMissileID. The
+        /// attributes, effects, sounds and UI of the buff are left out: the buff's systems
+        /// (LSBuffBaseAttrSystem, LSBuffEffectVisualSystem, LSBuffUIVisualSystem) apply those.
+        /// </summary>
+        public static BuffTemp FromTemplate(BuffTemplate template)
+        {
+            BuffTemp temp = new BuffTemp();
+            temp.nBuffID = template.nBuffID;
+            temp.ebuffKind = template.ebuffKind;
+            temp.rvDuration = new DurationValue();
+            temp.rvDuration.nValue = new FrameCast(template.DurationTime * LSDefine.LS_THOUSAND_RATE / LSDefine.LS_FRAME_RATE);
+            temp.nDefaultAdd = template.nDefaultAdd;
+            temp.nMaxAdd = template.nMaxAdd;
+            temp.bActiveImmediately = true;
+            temp.m_strAttributeEff = template.m_strAttributeEff;
+            temp.nMissileID = template.nMissileID;
+            return temp;
+        }
+
+        /// <summary>
         /// Attribute id to value for a buff of the given level: value + ratio * level, plus the
         /// matching addition * level when adds are given.
         /// </summary>

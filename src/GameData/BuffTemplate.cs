@@ -26,6 +26,10 @@ namespace GameData
         public bool keepOnSwitchHero;
         /// <summary>Attributes the buff changes while it lasts; empty, never null, when the table lists none (LSBuffBaseAttrSystem reads it unchecked).</summary>
         public List<AttrCube> listAttr = new List<AttrCube>();
+        /// <summary>Effect components of the buff, "id;p1;p2|id;..." by Lockstep.BuffEffectDefines (LSBuffFactory.CreateBuff); empty or "0" for none.</summary>
+        public string m_strAttributeEff;
+        /// <summary>Missile the buff launches (LSBuff_LaunchMissile); 0 for none.</summary>
+        public int nMissileID;
         public BattleConditionActionData battleConditionActionData;
         public BattleConditionActionData intervalChangeAttrData;
         public int nShowType;

@@ -106,5 +106,25 @@ namespace BattleLogic.Tests
             conditions.RemoveBattleConditionActionData(container);
             Assert.Equal(defence, hero.Attribute.GetAttr(AttrID.role_normal_defence));
         }
+
+        /// <summary>A resist takes one buff of its type and then ends; an unknown buff id is skipped.</summary>
+        [Fact]
+        public void ResistTakesOneBuffOfItsTypeThenEnds()
+        {
+            LSLocalFramework framework = Battle.Start();
+            Battle.RunTo(framework, 1);
+            LSEntity monster = Battle.Entity(framework.game, 20001);
+            monster.BuffSystem.AddBuffSelf(319007);
+            Battle.RunTo(framework, 3);
+            monster.BuffSystem.AddBuffSelf(319004);
+            monster.BuffSystem.AddBuffSelf(319099);
+            Battle.RunTo(framework, 5);
+            Assert.Empty(monster.BuffsCompData.m_listBuffData);
+            Assert.False(monster.Behavior.Stun);
+
+            monster.BuffSystem.AddBuffSelf(319004);
+            Battle.RunTo(framework, 7);
+            Assert.True(monster.Behavior.Stun);
+        }
     }
 }
