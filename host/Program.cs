@@ -71,6 +71,7 @@ namespace Host
             // Frames that stall (paused, loading) get a bounded number of extra updates.
             int maxUpdates = frameLimit + TAIL_FRAMES;
             int next = 0;
+            Dictionary<long, string> buffWatch = new Dictionary<long, string>();
             for (int updates = 0; !over && game.GameModel.CurFrameIndex < frameLimit && updates < maxUpdates; updates++)
             {
                 // Hands over the commands due on the frame the next update runs.
@@ -85,6 +86,7 @@ namespace Host
                 }
                 framework.Update();
                 framework.LateUpdate();
+                PrintBuffWatch(game, buffWatch);
             }
 
             PrintResult(game, over, result);
@@ -118,6 +120,40 @@ namespace Host
             }
             Console.WriteLine("game over: {0}, result: {1}", over, result);
         }
+
+        /// <summary>
+        /// Prints a line for each entity that carries buffs, or has just lost its last one, whenever
+        /// its buffs or what they act on change: HP, normal attack and defence, behaviour state, the
+        /// shield total (LSAttribute keeps it private) and the silence flag.
+        /// </summary>
+        private static void PrintBuffWatch(LSGame game, Dictionary<long, string> last)
+        {
+            foreach (LSEntity entity in game.Main_EntityWorld.EntityManager.GetEntityList())
+            {
+                if (entity.Attribute == null || entity.BuffsCompData == null)
+                    continue;
+                string previous;
+                last.TryGetValue(entity.BuddyID, out previous);
+                List<string> buffs = new List<string>();
+                foreach (LSBuffInstanceData buff in entity.BuffsCompData.m_listBuffData)
+                    buffs.Add(buff.buffId.ToString());
+                if (buffs.Count == 0 && (previous == null || previous.StartsWith("buffs - ")))
+                    continue;
+                string line = string.Format("buffs {0} | HP {1}/{2} attack {3} defence {4} state {5} shield {6} silence {7}",
+                    buffs.Count > 0 ? string.Join(",", buffs) : "-", entity.Attribute.GetHp(), entity.Attribute.GetMaxHP(),
+                    entity.Attribute.GetAttr(AttrID.role_normal_attack), entity.Attribute.GetAttr(AttrID.role_normal_defence),
+                    entity.Behavior != null ? entity.Behavior.StateMain.GetCurrentChildStateID().ToString() : "-",
+                    ShieldField.GetValue(entity.Attribute),
+                    entity.LsSkill != null && entity.LsSkill.ComponentData.Silence);
+                if (line == previous)
+                    continue;
+                last[entity.BuddyID] = line;
+                Console.WriteLine("[frame {0}] {1} {2}: {3}", game.GameModel.CurFrameIndex, (LSEntityKind)entity.Kind, entity.BuddyID, line);
+            }
+        }
+
+        private static readonly System.Reflection.FieldInfo ShieldField =
+            typeof(LSAttribute).GetField("finalShieldValue", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 
         /// <summary>
         /// Reads the script into commands; the lines must be in frame order.

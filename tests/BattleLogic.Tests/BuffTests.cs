@@ -11,6 +11,57 @@ namespace BattleLogic.Tests
     public class BuffTests
     {
         /// <summary>
+        /// The buff seed's script (data/commands/buffs.txt): W puts attack +100, a heal over time and a
+        /// shield on the hero; Q stuns the monster; E gives it a resist of the stun's type, so the
+        /// next Q's stun is resisted; R silences it. Each ends after its time.
+        /// </summary>
+        [Fact]
+        public void EachBuffFamilyTakesEffectAndEnds()
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "buffs");
+            Battle.RunTo(framework, 1);
+            LSEntity hero = Battle.Entity(framework.game, 10001);
+            LSEntity monster = Battle.Entity(framework.game, 20001);
+            // Each key is handed over the frame before it is due, as the host does.
+            Battle.RunTo(framework, 29);
+            Battle.Stick(framework, 180, 30);
+            Battle.RunTo(framework, 39);
+            Battle.Stick(framework, -1, 40);
+            Press(framework, InputKeyDefine.W, 60);
+            Battle.RunTo(framework, 100);
+            // One heal tick (frame 90); the monster's hit on frame 93 went to the shield.
+            Assert.Equal(400, hero.Attribute.GetAttr(AttrID.role_normal_attack));
+            Assert.Equal(4040, hero.Attribute.GetHp());
+
+            Press(framework, InputKeyDefine.Q, 120);
+            Battle.RunTo(framework, 150);
+            Assert.True(monster.Behavior.Stun);
+            Assert.Equal(LSEntityStateType.Dizzy, monster.Behavior.StateMain.GetCurrentChildStateID());
+            Battle.RunTo(framework, 215);
+            Assert.False(monster.Behavior.Stun);
+            Assert.Equal(300, hero.Attribute.GetAttr(AttrID.role_normal_attack));
+            Assert.Empty(hero.BuffsCompData.m_listBuffData);
+
+            Press(framework, InputKeyDefine.E, 240);
+            Press(framework, InputKeyDefine.Q, 280);
+            Battle.RunTo(framework, 300);
+            Assert.Empty(monster.BuffsCompData.GetBuffByBuffId(319004));
+            Assert.Empty(monster.BuffsCompData.GetBuffByBuffId(319007));
+            Assert.False(monster.Behavior.Stun);
+            Press(framework, InputKeyDefine.R, 340);
+            Battle.RunTo(framework, 360);
+            Assert.True(monster.LsSkill.ComponentData.Silence);
+            Battle.RunTo(framework, 445);
+            Assert.False(monster.LsSkill.ComponentData.Silence);
+        }
+
+        private static void Press(LSLocalFramework framework, InputKeyDefine key, int frame)
+        {
+            Battle.RunTo(framework, frame - 1);
+            framework.InputCommand(Battle.Press(key, frame));
+        }
+
+        /// <summary>
         /// An attribute buff counts once beside a buff without attributes that enters after it, and
         /// its end takes the attribute back while the other buff lasts.
         /// </summary>
