@@ -10,7 +10,8 @@ namespace Host
     /// What the client would draw of a battle, as text after each frame: a line when the own hero's state,
     /// the acting (and animation) it plays, its copy items, the items lying on the ground or its auto fight
     /// change, with its position and HP; each missile and launcher with its flight state and position while
-    /// it is in the world and the frame it is gone; and each HP change of the other entities.
+    /// it is in the world and the frame it is gone; each HP change of the other entities; and the buffs an
+    /// entity carries with what they act on.
     /// It also stands for the client's auto-fight button.
     /// </summary>
     public class BattleWatch
@@ -21,6 +22,7 @@ namespace Host
         private string m_lastSeen;
         private readonly Dictionary<long, string> m_missiles = new Dictionary<long, string>();
         private readonly Dictionary<long, long> m_hp = new Dictionary<long, long>();
+        private readonly Dictionary<long, string> m_buffs = new Dictionary<long, string>();
 
         /// <summary>
         /// The client's auto-fight button: it asks for auto fight on when it is off and off when it is
@@ -69,6 +71,7 @@ namespace Host
                     m_missiles.Remove(id);
                 }
             }
+            WatchBuffs(game);
         }
 
         private void WatchHero(LSGame game, LSEntity hero, int frame)
@@ -87,6 +90,39 @@ namespace Host
                     hero.Transform.Pos, hero.Attribute.GetHp(), hero.Attribute.GetMaxHP());
             }
         }
+
+        /// <summary>
+        /// While an entity carries buffs, a line whenever they or what they act on change (HP, normal attack
+        /// and defence, state, shield total, silence).
+        /// </summary>
+        private void WatchBuffs(LSGame game)
+        {
+            foreach (LSEntity entity in game.Main_EntityWorld.EntityManager.GetEntityList())
+            {
+                if (entity.Attribute == null || entity.BuffsCompData == null)
+                    continue;
+                string previous;
+                m_buffs.TryGetValue(entity.BuddyID, out previous);
+                List<string> buffs = new List<string>();
+                foreach (LSBuffInstanceData buff in entity.BuffsCompData.m_listBuffData)
+                    buffs.Add(buff.buffId.ToString());
+                if (buffs.Count == 0 && (previous == null || previous.StartsWith("buffs - ")))
+                    continue;
+                string line = string.Format("buffs {0} | HP {1}/{2} attack {3} defence {4} state {5} shield {6} silence {7}",
+                    buffs.Count > 0 ? string.Join(",", buffs) : "-", entity.Attribute.GetHp(), entity.Attribute.GetMaxHP(),
+                    entity.Attribute.GetAttr(AttrID.role_normal_attack), entity.Attribute.GetAttr(AttrID.role_normal_defence),
+                    entity.Behavior != null ? entity.Behavior.StateMain.GetCurrentChildStateID().ToString() : "-",
+                    ShieldField.GetValue(entity.Attribute),
+                    entity.LsSkill != null && entity.LsSkill.ComponentData.Silence);
+                if (line == previous)
+                    continue;
+                m_buffs[entity.BuddyID] = line;
+                Console.WriteLine("[frame {0}] {1} {2}: {3}", game.GameModel.CurFrameIndex, (LSEntityKind)entity.Kind, entity.BuddyID, line);
+            }
+        }
+
+        private static readonly System.Reflection.FieldInfo ShieldField =
+            typeof(LSAttribute).GetField("finalShieldValue", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 
         private static string OnOff(bool on)
         {

@@ -268,6 +268,11 @@ namespace BattleLogic
             data.nFinalDamage = context.nFinalDamage;
             data.Init(game);
 
+            // The effect components the template names (m_strAttributeEff, nMissileID) run on a
+            // BuffInstance built for this buff; the buff's time and layers stay with data.
+            if ((!string.IsNullOrEmpty(buffTemp.m_strAttributeEff) && buffTemp.m_strAttributeEff != "0") || buffTemp.nMissileID > 0)
+                data.effectBuff = CreateBuff(e.EntityWorld, BuffTemp.FromTemplate(buffTemp), ref context, e);
+
             return data;
         }
     }
@@ -294,11 +299,14 @@ namespace BattleLogic
         }
 
         /// <summary>
-        /// The value is (value + ratio) * stacks, with no level term. The same attr dict is reused
-        /// and registered under one reason key, so later calls replace earlier ones.
+        /// The value is (value + ratio) * stacks, with no level term. Each call builds the buff its
+        /// own attr dict, registered under one reason key, so later calls replace earlier ones; the
+        /// buff keeps the dict by reference, so one dict shared by the system would credit every
+        /// buff of the entity with the attributes of the last one parsed.
         /// </summary>
         void ParseBuffBaseAttr(LSBuffInstanceData buffData)
         {
+            GameData.AttrDict attr = new GameData.AttrDict();
             List<AttrCube> attrs = buffData.buffTempData.listAttr;
             for (int i = 0; i < attrs.Count; i++)
             {

@@ -30,6 +30,11 @@ namespace BattleLogic
         private LSBuffConditionSystem conditionSystem = null;
         private LSBuffBaseAttrSystem baseAttrSystem = null;
         public LSBuffUIVisualSystem m_buffUiSystem = null;
+        /// <summary>
+        /// Evaluates the condition/action containers the buffs (conditionSystem) and the skills in
+        /// use register on the owner, once a frame after the buffs are updated.
+        /// </summary>
+        private LSBattleConditionsSystem battleConditionsSystem = null;
 
         private List<LSBuffBaseSystem> buffBaseSystemList = null;
 
@@ -60,6 +65,7 @@ namespace BattleLogic
             buffBaseSystemList.Add(baseAttrSystem);
             buffBaseSystemList.Add(m_effectSystem);
             buffBaseSystemList.Add(m_buffUiSystem);
+            battleConditionsSystem = new LSBattleConditionsSystem(game, m_parent);
             ResetData();
         }
 
@@ -112,6 +118,12 @@ namespace BattleLogic
                             data.destorying = true;
                         }
                     }
+                    if (data.effectBuff != null && !data.ToEnter)
+                    {
+                        data.effectBuff.Update();
+                        // A component may end its buff (a used-up resist destroys its BuffInstance).
+                        if (data.effectBuff.Destorying) data.destorying = true;
+                    }
                     if (data.Destorying)
                     {
                         // Removal here only marks the buff; the actual deletion happens in
@@ -141,6 +153,8 @@ namespace BattleLogic
                     {
                         buffBaseSystemList[j].OnEnter(m_parent.BuffsCompData.m_listBuffData[i]);
                     }
+                    if (m_parent.BuffsCompData.m_listBuffData[i].effectBuff != null)
+                        m_parent.BuffsCompData.m_listBuffData[i].effectBuff.Enter();
                 }
                 
                 if (m_parent.BuffsCompData.m_listBuffData[i].ToExit)
@@ -149,6 +163,11 @@ namespace BattleLogic
                     for (int j = 0; j < buffBaseSystemList.Count; j++)
                     {
                         buffBaseSystemList[j].OnExit(m_parent.BuffsCompData.m_listBuffData[i]);
+                    }
+                    if (m_parent.BuffsCompData.m_listBuffData[i].effectBuff != null)
+                    {
+                        m_parent.BuffsCompData.m_listBuffData[i].effectBuff.Exit();
+                        m_parent.BuffsCompData.m_listBuffData[i].effectBuff.Destroy();
                     }
                 }
                 
@@ -164,6 +183,8 @@ namespace BattleLogic
 
             //删除buff
             buffComponentData.DoRemoveBuff();
+
+            battleConditionsSystem.Update();
         }
 
         /// <summary>
@@ -407,15 +428,39 @@ namespace BattleLogic
 
         /// <summary>
         /// True if any registered resist entry covers this buff type; entries are keyed by the buff
-        /// id that granted them.
+        /// id that granted them. The entry counts the resist, adds its resistOKAddBuff to the
+        /// owner, and once its resists are used up ends the buff that granted it.
         /// </summary>
         public bool ResistByType(int type) {
             bool isResist = false;
+            int resistBuffID = 0;
             foreach (var item in buffComponentData.m_BuffResistInfoDict) {
                 if (item.Value.IsResistType(type))
                 {
                     isResist = true;
+                    resistBuffID = item.Key;
                     break;
+                }
+            }
+
+            if (isResist)
+            {
+                BuffResistInfo info = buffComponentData.m_BuffResistInfoDict[resistBuffID];
+                bool isOver = info.Resist();
+                buffComponentData.m_BuffResistInfoDict[resistBuffID] = info;
+                LSLog.LogFormat(LSLogTag.LSBuffSystem, "[{0}] frame:{1} ResistBuffType type:{2} by buffId:{3} times:{4}/{5}",
+                    m_parent.EntityWorld.Tag, m_parent.EntityWorld.GetFrameIndex(), type, resistBuffID, info.resistTimes, info.resistTimesMax);
+                if (info.resistOKAddBuff > 0)
+                    AddBuffSelf(info.resistOKAddBuff);
+                if (isOver)
+                {
+                    List<LSBuffInstanceData> resistBuffs = buffComponentData.GetBuffByBuffId(resistBuffID);
+                    for (int i = 0; i < resistBuffs.Count; i++)
+                    {
+                        LSBuff_ResistBuffByType resist = resistBuffs[i].effectBuff != null ? resistBuffs[i].effectBuff.GetComponent<LSBuff_ResistBuffByType>() : null;
+                        if (resist != null)
+                            resist.OnBuffResistOver(type);
+                    }
                 }
             }
 
@@ -610,6 +655,16 @@ namespace BattleLogic
                     if (baseAttrSystem == null) baseAttrSystem = new LSBuffBaseAttrSystem();//继承的时候初始化
 
                     baseAttrSystem.Overwrite(target.baseAttrSystem);
+                }
+                if (target.battleConditionsSystem == null)
+                {
+                    battleConditionsSystem = null;
+                }
+                else
+                {
+                    if (battleConditionsSystem == null) battleConditionsSystem = new LSBattleConditionsSystem();
+
+                    battleConditionsSystem.Overwrite(target.battleConditionsSystem);
                 }
                 if (target.buffBaseSystemList == null)
                 {

@@ -1,0 +1,181 @@
+using System.Collections.Generic;
+using GameData;
+using Xunit;
+
+namespace BattleLogic.Tests
+{
+    /// <summary>
+    /// Buffs of each family (data/Table/BuffTemplateData.xml 319001..319007) and the battle conditions
+    /// that drive them.
+    /// </summary>
+    public class BuffTests
+    {
+        /// <summary>
+        /// The buff seed's script (data/commands/buffs.txt): W puts attack +100, a heal over time and a
+        /// shield on the hero; Q stuns the monster; E gives it a resist of the stun's type, so the
+        /// next Q's stun is resisted; R silences it. Each ends after its time.
+        /// </summary>
+        [Fact]
+        public void EachBuffFamilyTakesEffectAndEnds()
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "buffs");
+            Battle.RunTo(framework, 1);
+            LSEntity hero = Battle.Entity(framework.game, 10001);
+            LSEntity monster = Battle.Entity(framework.game, 20001);
+            // Each key is handed over the frame before it is due, as the host does.
+            Battle.RunTo(framework, 29);
+            Battle.Stick(framework, 180, 30);
+            Battle.RunTo(framework, 39);
+            Battle.Stick(framework, -1, 40);
+            Press(framework, InputKeyDefine.W, 60);
+            Battle.RunTo(framework, 100);
+            // One heal tick (frame 90); the monster's hit on frame 93 went to the shield.
+            Assert.Equal(400, hero.Attribute.GetAttr(AttrID.role_normal_attack));
+            Assert.Equal(4040, hero.Attribute.GetHp());
+
+            Press(framework, InputKeyDefine.Q, 120);
+            Battle.RunTo(framework, 150);
+            Assert.True(monster.Behavior.Stun);
+            Assert.Equal(LSEntityStateType.Dizzy, monster.Behavior.StateMain.GetCurrentChildStateID());
+            Battle.RunTo(framework, 215);
+            Assert.False(monster.Behavior.Stun);
+            Assert.Equal(300, hero.Attribute.GetAttr(AttrID.role_normal_attack));
+            Assert.Empty(hero.BuffsCompData.m_listBuffData);
+
+            Press(framework, InputKeyDefine.E, 240);
+            Press(framework, InputKeyDefine.Q, 280);
+            Battle.RunTo(framework, 300);
+            Assert.Empty(monster.BuffsCompData.GetBuffByBuffId(319004));
+            Assert.Empty(monster.BuffsCompData.GetBuffByBuffId(319007));
+            Assert.False(monster.Behavior.Stun);
+            Press(framework, InputKeyDefine.R, 340);
+            Battle.RunTo(framework, 360);
+            Assert.True(monster.LsSkill.ComponentData.Silence);
+            Battle.RunTo(framework, 445);
+            Assert.False(monster.LsSkill.ComponentData.Silence);
+        }
+
+        private static void Press(LSLocalFramework framework, InputKeyDefine key, int frame)
+        {
+            Battle.RunTo(framework, frame - 1);
+            framework.InputCommand(Battle.Press(key, frame));
+        }
+
+        /// <summary>
+        /// An attribute buff counts once beside a buff without attributes that enters after it, and
+        /// its end takes the attribute back while the other buff lasts.
+        /// </summary>
+        [Fact]
+        public void AttributeBuffIsNotSharedWithOtherBuffs()
+        {
+            LSLocalFramework framework = Battle.Start();
+            Battle.RunTo(framework, 1);
+            LSEntity monster = Battle.Entity(framework.game, 20001);
+            long attack = monster.Attribute.GetAttr(AttrID.role_normal_attack);
+            monster.BuffSystem.AddBuffSelf(319001);
+            monster.BuffSystem.AddBuffSelf(319003);
+            Battle.RunTo(framework, 10);
+            Assert.Equal(attack + 100, monster.Attribute.GetAttr(AttrID.role_normal_attack));
+
+            Battle.RunTo(framework, 96);
+            Assert.Empty(monster.BuffsCompData.GetBuffByBuffId(319001));
+            Assert.Single(monster.BuffsCompData.GetBuffByBuffId(319003));
+            Assert.Equal(attack, monster.Attribute.GetAttr(AttrID.role_normal_attack));
+        }
+
+        /// <summary>An interval condition acts each 1000 ms while its buff lasts (100 frames: 3 ticks), then no more.</summary>
+        [Fact]
+        public void IntervalConditionTicksWhileItsBuffLasts()
+        {
+            LSLocalFramework framework = Battle.Start();
+            Battle.RunTo(framework, 1);
+            LSEntity monster = Battle.Entity(framework.game, 20001);
+            // The hero's damage over time, as its hit adds it.
+            SBuffAddContext context = SBuffAddContext.New();
+            context.nBuffID = 319002;
+            context.nStartFrame = 1;
+            context.triggerNetID = Battle.Entity(framework.game, 10001).BuddyID;
+            monster.BuffSystem.AddBuff(context);
+            List<int> ticks = new List<int>();
+            long hp = monster.Attribute.GetHp();
+            for (int frame = 2; frame <= 150; frame++)
+            {
+                Battle.RunTo(framework, frame);
+                if (monster.Attribute.GetHp() < hp)
+                    ticks.Add(frame);
+                hp = monster.Attribute.GetHp();
+            }
+            Assert.Equal(new[] { 32, 62, 92 }, ticks);
+        }
+
+        /// <summary>A Normal condition acts once, on entry (the stun starts); the buff's end ends the action.</summary>
+        [Fact]
+        public void NormalConditionActsOnceAndItsBuffEndUndoesIt()
+        {
+            LSLocalFramework framework = Battle.Start();
+            Battle.RunTo(framework, 1);
+            LSEntity monster = Battle.Entity(framework.game, 20001);
+            monster.BuffSystem.AddBuffSelf(319004);
+            Battle.RunTo(framework, 2);
+            BehaviorData_Restricted restricted = monster.BehaviorData.GetBehaviorData<BehaviorData_Restricted>(BehaviorDataId.Restricted);
+            Assert.Equal(60, restricted.RestrictedTimeList[(int)RestrictDefine.Stun]);
+            Battle.RunTo(framework, 30);
+            Assert.Equal(32, restricted.RestrictedTimeList[(int)RestrictDefine.Stun]);
+            Battle.RunTo(framework, 62);
+            Assert.Empty(monster.BuffsCompData.GetBuffByBuffId(319004));
+            Assert.False(monster.Behavior.Stun);
+        }
+
+        /// <summary>
+        /// The conditions checked every frame have handlers: Always holds, CurrentHpChange holds at or
+        /// below its HP percent, AbilityStateChange holds only while a skill ability starts or clears.
+        /// A held condition applies its action (a defence change); removing the container undoes it.
+        /// </summary>
+        [Theory]
+        [InlineData(LSBattleConditionDefine.Always, 0, true)]
+        [InlineData(LSBattleConditionDefine.CurrentHpChange, 100, true)]
+        [InlineData(LSBattleConditionDefine.CurrentHpChange, 50, false)]
+        [InlineData(LSBattleConditionDefine.AbilityStateChange, 0, false)]
+        public void EveryFrameConditionsAreChecked(LSBattleConditionDefine condition, int param, bool holds)
+        {
+            LSLocalFramework framework = Battle.Start();
+            Battle.RunTo(framework, 1);
+            LSEntity hero = Battle.Entity(framework.game, 10001);
+            long defence = hero.Attribute.GetAttr(AttrID.role_normal_defence);
+            RunTimeConditionActionCell cell = new RunTimeConditionActionCell();
+            cell.battleConditionsRT = new List<RunTimeBattleCondition> { new RunTimeBattleCondition() };
+            cell.battleConditionsRT[0].conditionParam = new BattleConditionParam { conditionEventType = condition, intParam1 = param };
+            cell.battleActionBT = new RunTimeBattleAction();
+            cell.battleActionBT.actionParam = new BattleActionParam { actionType = LSBattleActionDefine.ChangeAttribute, intParam1 = (int)AttrID.role_normal_defence, intParam2 = 7 };
+            RunTimeConditionActionContainer container = new RunTimeConditionActionContainer();
+            container.cells = new List<RunTimeConditionActionCell> { cell };
+            LSBattleConditionComponentData conditions = hero.GetEntityComponentData<LSBattleConditionComponentData>(ComponentDataType.LSConditionActionComponent);
+            conditions.AddBattleConditionActionData(container);
+
+            Battle.RunTo(framework, 3);
+            Assert.Equal(holds ? defence + 7 : defence, hero.Attribute.GetAttr(AttrID.role_normal_defence));
+            conditions.RemoveBattleConditionActionData(container);
+            Assert.Equal(defence, hero.Attribute.GetAttr(AttrID.role_normal_defence));
+        }
+
+        /// <summary>A resist takes one buff of its type and then ends; an unknown buff id is skipped.</summary>
+        [Fact]
+        public void ResistTakesOneBuffOfItsTypeThenEnds()
+        {
+            LSLocalFramework framework = Battle.Start();
+            Battle.RunTo(framework, 1);
+            LSEntity monster = Battle.Entity(framework.game, 20001);
+            monster.BuffSystem.AddBuffSelf(319007);
+            Battle.RunTo(framework, 3);
+            monster.BuffSystem.AddBuffSelf(319004);
+            monster.BuffSystem.AddBuffSelf(319099);
+            Battle.RunTo(framework, 5);
+            Assert.Empty(monster.BuffsCompData.m_listBuffData);
+            Assert.False(monster.Behavior.Stun);
+
+            monster.BuffSystem.AddBuffSelf(319004);
+            Battle.RunTo(framework, 7);
+            Assert.True(monster.Behavior.Stun);
+        }
+    }
+}
