@@ -70,6 +70,7 @@ namespace Host
 
             // Frames that stall (paused, loading) get a bounded number of extra updates.
             int maxUpdates = frameLimit + TAIL_FRAMES;
+            Dictionary<long, string> aiTrace = new Dictionary<long, string>();
             int next = 0;
             for (int updates = 0; !over && game.GameModel.CurFrameIndex < frameLimit && updates < maxUpdates; updates++)
             {
@@ -85,6 +86,7 @@ namespace Host
                 }
                 framework.Update();
                 framework.LateUpdate();
+                TraceAI(game, aiTrace);
             }
 
             PrintResult(game, over, result);
@@ -117,6 +119,31 @@ namespace Host
                     entity.Transform != null ? entity.Transform.Pos.ToString() : "-");
             }
             Console.WriteLine("game over: {0}, result: {1}", over, result);
+        }
+
+        /// <summary>
+        /// Prints where the intention AI of each entity whose AI is on stands, when that changes:
+        /// the intention's states from the top, e.g. "LSAI_ENGAGE/LSAI_APPROACH" (a script shows
+        /// its class name).
+        /// </summary>
+        private static void TraceAI(LSGame game, Dictionary<long, string> trace)
+        {
+            foreach (LSEntity entity in game.Main_EntityWorld.EntityManager.GetEntityList())
+            {
+                LSAISystem ai = entity.AISystem;
+                if (ai == null || !ai.GetEnableAI() || ai.IntentionState == null)
+                    continue;
+                LSState state = ai.IntentionState;
+                string path = state is LSAIScript ? state.GetType().Name : null;
+                for (state = state.GetSubState(); state != null; state = state.GetSubState())
+                    path = (path == null ? "" : path + "/") + (LSAI_State)state.StateID;
+                string last;
+                if (!trace.TryGetValue(entity.BuddyID, out last) || last != path)
+                {
+                    trace[entity.BuddyID] = path;
+                    Console.WriteLine("[frame {0}] AI of {1}: {2}", game.GameModel.CurFrameIndex, entity.BuddyID, path);
+                }
+            }
         }
 
         /// <summary>

@@ -3,7 +3,8 @@ using GameData;
 namespace BattleLogic
 {
     /// <summary>
-    /// GotoNext walks toward the scene's auto-fight door. A failed path is retried one frame later.
+    /// GotoNext walks toward the scene's auto-fight door until an enemy is in sight, which it
+    /// engages. A failed path is retried one frame later.
     /// </summary>
     [DeepCopy.Snapshot]
     public class LSAIIntention_GotoNext : LSAIState
@@ -44,6 +45,12 @@ namespace BattleLogic
         protected override void OnUpdate()
         {
             base.OnUpdate();
+            // An enemy in sight ends the way to the door: the fighter engages it.
+            if (AISystem.RegisterTarget() && AISystem.GetTarget() != null)
+            {
+                GotoBrotherState((int)LSAI_State.LSAI_ENGAGE);
+                return;
+            }
             if (bCheckWait)
             {
                 accTime++;

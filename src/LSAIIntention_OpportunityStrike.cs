@@ -22,8 +22,17 @@ namespace BattleLogic
             base.OnStateInit();
         }
 
+        /// <summary>
+        /// Entered without a skill (Engage, Detour, a finished approach), it strikes with the
+        /// opportunity skill it prepares now.
+        /// </summary>
         protected override void OnStateBegin(object[] parameter)
         {
+            if (parameter == null || parameter.Length == 0)
+            {
+                AISystem.PrepareAttack(BehaviorActionType.OPPO);
+                parameter = new object[] { AISystem.m_OppoSkillID };
+            }
             base.OnStateBegin(parameter);
         }
         protected override void OnStateEnd()
@@ -47,13 +56,15 @@ namespace BattleLogic
                     AISystem.lastAttacker = null;
                     AISystem.hasLastAttacker = false;
                 }
+                // Engage and GotoNext are states of the intention itself (this strike also runs
+                // inside Engage), so the intention goes there.
                 if (AISystem.RegisterTarget())
                 {
-                    GotoBrotherState((int)LSAI_State.LSAI_ENGAGE);
+                    AISystem.IntentionState.GotoSubState((int)LSAI_State.LSAI_ENGAGE);
                 }
                 else
                 {
-                    GotoBrotherState((int)LSAI_State.LSAI_GOTO_NEXT);
+                    AISystem.IntentionState.GotoSubState((int)LSAI_State.LSAI_GOTO_NEXT);
                 }
                 // The flag is cleared after the transition, so the same skill end is not handled
                 // twice.

@@ -8,7 +8,10 @@ namespace BattleLogic
     /// (over the path the entity finds), waiting a number of frames, or asking for a skill. Events
     /// added since the last UpdateEvent replace the running ones when UpdateEvent is called. The
     /// _isDestination flags tell the intention how the last walk went: reached (every event done),
-    /// unreachable (no path), no way or broken (as the move state reported).
+    /// unreachable (no path), no way or broken (as the move state reported). The intention hears
+    /// LocomotionMsgCode.SkillEnd once the last skill it asked for is over (or was refused), and
+    /// the code of a wait event when the wait is over; a skill the entity takes counts as a hit of
+    /// the AI (LSAISystem.IncreaseSkillHitCounts).
     /// </summary>
     [DeepCopy.Snapshot]
     public class LSAILocomotionMainState : LSAIState
@@ -57,6 +60,10 @@ namespace BattleLogic
         private List<LocomotionEvent> m_listEvent = new List<LocomotionEvent>();
         private LocomotionEvent m_curEvent = null;
         private bool m_bWalking = false;
+        /// <summary>
+        /// The skill last asked for, until the intention has heard that it is over.
+        /// </summary>
+        private int m_nSkillID = 0;
 
         public LSAILocomotionMainState()
             : base()
@@ -138,6 +145,7 @@ namespace BattleLogic
             m_listEvent.Clear();
             m_curEvent = null;
             m_bWalking = false;
+            m_nSkillID = 0;
             ClearFlags();
         }
 
@@ -152,6 +160,7 @@ namespace BattleLogic
         protected override void OnUpdate()
         {
             base.OnUpdate();
+            CheckSkillEnd();
             if (m_curEvent == null || m_bWalking)
                 return;
             if (m_curEvent.nFrame > 0)
@@ -160,7 +169,11 @@ namespace BattleLogic
                 return;
             }
             if (m_curEvent.nKind == EVENT_WAIT)
+            {
+                int eventType = m_curEvent.nEventType;
                 NextEvent();
+                SendToIntention(eventType);
+            }
             else if (m_curEvent.nKind == EVENT_WALK)
                 StartWalk(m_curEvent);
         }
@@ -179,7 +192,11 @@ namespace BattleLogic
                     return;
                 LSEntity entity = Parent;
                 if (entity != null && entity.LsSkill != null)
-                    entity.LsSkill.RequestUseSkill(m_curEvent.nSkillID);
+                {
+                    m_nSkillID = m_curEvent.nSkillID;
+                    if (entity.LsSkill.RequestUseSkill(m_curEvent.nSkillID))
+                        AISystem.IncreaseSkillHitCounts();
+                }
             }
             m_curEvent = null;
             _isDestinationReached = true;
@@ -224,6 +241,28 @@ namespace BattleLogic
         }
 
         /// <summary>
+        /// The skill asked for is over once the entity uses no skill (the AI runs again only when
+        /// the entity stands, so a skill it took has ended by then).
+        /// </summary>
+        private void CheckSkillEnd()
+        {
+            if (m_nSkillID == 0)
+                return;
+            LSEntity entity = Parent;
+            if (entity != null && entity.LsSkill != null && entity.LsSkill.UsingSkillID != GlobleDefine.SKL_INVALID)
+                return;
+            m_nSkillID = 0;
+            SendToIntention(LocomotionMsgCode.SkillEnd);
+        }
+
+        private void SendToIntention(int msgId)
+        {
+            LSAISystem system = AISystem;
+            if (system != null && system.IntentionState != null)
+                system.IntentionState.ProcessMsg(msgId);
+        }
+
+        /// <summary>
         /// Ends the run with the given flag set.
         /// </summary>
         private void Finish(ref bool flag)
@@ -254,6 +293,7 @@ namespace BattleLogic
                     m_curEvent.Overwrite(o.m_curEvent);
                 }
                 m_bWalking = o.m_bWalking;
+                m_nSkillID = o.m_nSkillID;
             }
             base.Overwrite(other);
             Overwrite_Custom(other);

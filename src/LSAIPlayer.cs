@@ -6,7 +6,9 @@ namespace BattleLogic
     /// <summary>
     /// AI of heroes and hero-template summons. It runs the default intention state and takes its
     /// tuning from the PvE AI kind of the entity's attributes (AIParamData: times in ms,
-    /// distances in cm). Whether it acts is switched from outside (robots, auto fight).
+    /// distances in cm). Whether a hero's acts is switched from outside (robots, auto fight); a
+    /// monster with a PvE AI kind and no behaviour tree switches it on at birth. The factory hands
+    /// it (robot, section[, born parameters]).
     /// </summary>
     [Snapshot]
     public class LSAIPlayer : LSAISystem
@@ -14,15 +16,36 @@ namespace BattleLogic
         public override void Init(LSGame game, object obj)
         {
             base.Init(game, obj);
+            SetBornParam(obj);
             ChangeAIParam();
             CreateIntentionState();
+            RegisterMsg(LSGameMessages.IGM_Borning, OnBorning);
         }
 
         public override void InitOnGetFromPool(object param)
         {
             base.InitOnGetFromPool(param);
+            SetBornParam(param);
             ChangeAIParam();
             CreateIntentionState();
+        }
+
+        private void SetBornParam(object obj)
+        {
+            object[] args = obj as object[];
+            listBornParam = args != null && args.Length > 2 ? args[2] as System.Collections.Generic.List<BornParam> : null;
+        }
+
+        /// <summary>
+        /// A monster whose data names an intention AI and no behaviour tree fights through the
+        /// intention from its birth; the message goes on to the other components.
+        /// </summary>
+        private void OnBorning()
+        {
+            LSBehaviorTree tree = Parent.AIBehaviorTree;
+            if (Parent.IsMonster && !string.IsNullOrEmpty(strAIKind) && (tree == null || string.IsNullOrEmpty(tree.treeName)))
+                SetEnableAI(true);
+            SetDoEventReturnFlag(false);
         }
 
         private void CreateIntentionState()
@@ -67,6 +90,23 @@ namespace BattleLogic
             _needRunDistance = data.m_nNeedRunDistance * 10;
             _primeAttackCheckCycle = MsToFrame(data.m_nPrimeAttackCheckCycle);
             _beHitCounterProb = data.m_nBeHitCounterProb;
+            _attackNumMin = data.m_nAttackNumMin;
+            _attackNumMax = data.m_nAttackNumMax;
+            _standProp = data.m_nStandProp;
+            _provokeProp = data.m_nProvokeProp;
+            _provokeDis = data.m_nProvokeDis * 10;
+            _approachMinTime = MsToFrame(data.m_nApproachMinTime);
+            _approachMaxTime = MsToFrame(data.m_nApproachMaxTime);
+            _useComboProb = data.m_nUseComboProb;
+            _pk_targetground_runaway_prob = data.m_nPkTargetGroundRunawayProb;
+            _useFleeSkillWhileBeHitDuration = MsToFrame(data.m_nUseFleeSkillWhileBeHitDuration);
+            // "min;max" percentages of a skill's range for the best attack distance.
+            string[] ratios = data.m_strBestAttackDistance.Split(';');
+            if (ratios.Length == 2)
+            {
+                _minBestAttackDisRatio = int.Parse(ratios[0]);
+                _maxBestAttackDisRatio = int.Parse(ratios[1]);
+            }
         }
 
         private static int MsToFrame(int ms)

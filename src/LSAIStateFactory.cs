@@ -27,10 +27,13 @@ namespace BattleLogic
                     return new LSAIIntention_Engage(game, id, parent);
                 case LSAI_State.LSAI_PARRY:
                     return new LSAIIntention_Parry(game, id, parent);
-                case LSAI_State.LSAI_BEHAVIOR:
                 case LSAI_State.LSAI_ATTACK:
-                    // Both cast the skill they are given.
+                    // Casts the skill it is given.
                     return new LSAIIntention_BaseStrike(game, id, parent);
+                case LSAI_State.LSAI_BEHAVIOR:
+                    // The intention-level strike (Detour, Escape hand it the skill): one skill,
+                    // then a new target and Engage again, as the opportunity strike does.
+                    return new LSAIIntention_OpportunityStrike(game, id, parent);
                 case LSAI_State.LSAI_APPROACH:
                     return new LSAIIntention_Approach(game, id, parent);
                 case LSAI_State.LSAI_CHARGE_ATTACK:

@@ -33,6 +33,19 @@ namespace BattleLogic
 
         protected Dictionary<string, Type> dictAIScriptType;
 
+        /// <summary>
+        /// The AI scripts a skill can switch to (the third field of SkillLevelBaseData's
+        /// m_strChangeAction), by class name: every LSAIScript of the battle logic.
+        /// </summary>
+        private static readonly Dictionary<string, Type> s_AIScriptTypes = typeof(LSAIScript).Assembly.GetTypes()
+            .Where(t => t.IsSubclassOf(typeof(LSAIScript)) && !t.IsAbstract).ToDictionary(t => t.Name);
+
+        /// <summary>
+        /// Where the entity was told to go when it was made (a summon's born parameters); an
+        /// LSWalkToTargetAI script walks there.
+        /// </summary>
+        protected List<GameData.BornParam> listBornParam;
+
         private int pauseCount = 0;
         public int attackDelay = 0;
         private int bornTime = 0;
@@ -182,6 +195,7 @@ namespace BattleLogic
             targetingMethod = 0;
 
             ClearTargetCounter = new LSCounter(_targetLastAttackerTime);
+            dictAIScriptType = new Dictionary<string, Type>(s_AIScriptTypes);
 
             locomotionState = new LSAILocomotionMainState(game, 0, null, this);
             PlugInMsgPipe(locomotionState);
@@ -1678,12 +1692,19 @@ namespace BattleLogic
                 if (dictAIScriptType != null && dictAIScriptType.ContainsKey(aiScript))
                 {
                     intentionState =
-                        Activator.CreateInstance(dictAIScriptType[aiScript],
+                        Activator.CreateInstance(dictAIScriptType[aiScript], game,
                             (int)LSEntityStateType.AI_ENABLE, null, this) as LSAIState;
+                    LSWalkToTargetAI walkToTarget = intentionState as LSWalkToTargetAI;
+                    if (walkToTarget != null)
+                        walkToTarget.SetParam(listBornParam);
                 }
                 else
                 {
                     LSLog.LogError("skilllevel表 ChangeAction字段配置aiscript错误aiScript：" + aiScript);
+                    // The intention state stays as it was: it goes back into the pipe without a
+                    // second Init, which would register its messages twice.
+                    PlugInMsgPipe(intentionState);
+                    return;
                 }
             }
             PlugInMsgPipe(intentionState);
@@ -1850,6 +1871,7 @@ namespace BattleLogic
                     ClearTargetCounter.Overwrite(Other.ClearTargetCounter);
                 }
                 strAIKind = Other.strAIKind;
+                listBornParam = Other.listBornParam;
                 _isStriking = Other._isStriking;
                 m_OppoSkillID = Other.m_OppoSkillID;
                 m_PrimeSkillID = Other.m_PrimeSkillID;

@@ -128,8 +128,6 @@ namespace BattleLogic
             switch (type)
             {
                 case BehaviorActionType.PRIME:
-                case BehaviorActionType.ATTACK:
-                case BehaviorActionType.AIAction:
                     return _primeActionData;
                 case BehaviorActionType.OPPO:
                     return _oppoActionData;

@@ -23,7 +23,11 @@ namespace BattleLogic
         public const int CopyWinBossKilled = FFMsgDefine.MSG_ID_PVM_ENEMY_ALLDIE;
         public const int PlayerOnGround = 161011;
         public const int LeaveJumpState = 161012;
-        public const int MGT_STATE_INTENTION_EVENT_IDLE = 161013;
+        /// <summary>
+        /// Ends the intention's Idle: sent by LSAISystem.SetEnableAI(true) as MessageID.ON_AI_ENABLE,
+        /// so both are one id.
+        /// </summary>
+        public const int MGT_STATE_INTENTION_EVENT_IDLE = MessageID.ON_AI_ENABLE;
         public const int Idle = 161014;
         public const int FindPathResult = 161015;
     }

@@ -7,6 +7,10 @@ namespace BattleLogic
     public static class ScriptMsgCode
     {
         public const int SwitchNextAction = 164000;
-        public const int NewAction = 164001;
+        /// <summary>
+        /// A script's wait for its next action: the locomotion state sends the finished wait's code
+        /// and LSAIScript hears it as LocomotionMsgCode.SkillEnd, so both are one id.
+        /// </summary>
+        public const int NewAction = LocomotionMsgCode.SkillEnd;
     }
 }

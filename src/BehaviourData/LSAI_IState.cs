@@ -10,10 +10,13 @@ namespace BehaviourData
         Detour = (int)GameData.LSAI_State.LSAI_DETOUR,
         DetourBehind = (int)GameData.LSAI_State.LSAI_DETOUR,
         BackAway = (int)GameData.LSAI_State.LSAI_ESCAPE_ATTACK,
-        OppoCharge = (int)GameData.LSAI_State.LSAI_CHARGE_ATTACK,
+        /// <summary>The strike a charge ends in (Charge hands it the skill): the charge strike.</summary>
+        OppoCharge = (int)GameData.LSAI_State.LSAI_CHARGECANCEL_STRIKE,
         OppoAttack = (int)GameData.LSAI_State.LSAI_OPPORTUNITY_STRIKE,
-        GetInPosition = (int)GameData.LSAI_State.LSAI_APPROACH,
-        CombatInPosition = (int)GameData.LSAI_State.LSAI_ATTACK,
+        /// <summary>Walking to the best attack position of the prepared skill: the charge.</summary>
+        GetInPosition = (int)GameData.LSAI_State.LSAI_CHARGE_ATTACK,
+        /// <summary>Striking from where the approach ended (no skill handed over): the opportunity strike.</summary>
+        CombatInPosition = (int)GameData.LSAI_State.LSAI_OPPORTUNITY_STRIKE,
         PrepareAssault = (int)GameData.LSAI_State.PrepareAssault,
         Provoke = 1200,
         Assault,

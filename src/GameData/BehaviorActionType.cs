@@ -10,7 +10,11 @@ namespace GameData
         OPPO = 2,
         /// <summary>Skills used while resting between attacks.</summary>
         REST = 3,
-        ATTACK = 4,
-        AIAction = 5,
+        /// <summary>
+        /// The attack the intention states prepare before they test the opportunity range
+        /// (LSAISystem.PrepareAttack stores it as m_OppoSkillID): the opportunity list.
+        /// </summary>
+        ATTACK = OPPO,
+        AIAction = OPPO,
     }
 }

@@ -199,8 +199,9 @@ namespace GameData
         STATE_PUSHITEM_Idle,
         STATE_PUSHITEM_MOVE,
         STATE_PUSHITEM_RELEASE,
-        STOP,
-        ST_BROKEN_ITEM_TRIGGER_PUSH_MOVE,
+        /// <summary>The standing state an AI decides in (LSAISystem.Update runs the AI there): Idle.</summary>
+        STOP = Idle,
+        ST_BROKEN_ITEM_TRIGGER_PUSH_MOVE = STATE_PUSHITEM_RELEASE + 2,
         SWOP_OFF,
         Skill,
         SkillAction,
