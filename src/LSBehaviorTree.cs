@@ -129,8 +129,9 @@ namespace BattleLogic
 
         /// <summary>
         /// A tree name whose last '_' segment contains "Agent" picks the agent type, e.g.
-        /// "boss_a_EntityAgent" gives EntityAgent; otherwise BossAgent is used. An unknown name
-        /// such as "FooAgent" matches no case and returns null, so no agent is created.
+        /// "boss_a_EntityAgent" gives EntityAgent (PlayerAgent, BaseAgent likewise); otherwise BossAgent
+        /// is used. An unknown name such as "FooAgent" matches no case and returns null, so no agent
+        /// is created.
         /// </summary>
         private BaseAgent CreateAgent()
         {
@@ -154,6 +155,9 @@ namespace BattleLogic
                         break;
                     case "EntityAgent":
                         agent = new EntityAgent();
+                        break;
+                    case "PlayerAgent":
+                        agent = new PlayerAgent();
                         break;
                     case "BaseAgent":
                         agent = new BaseAgent();

@@ -153,6 +153,31 @@ public class SceneAgent : BaseAgent
         return World.GameRandom.Range(0, 10, -1) > 5 ? -param : param;
     }
 
+    /// <summary>
+    /// The scene tree's parameters are the behaviour-tree parameter row of its stage (the
+    /// TBParamId of the stage in the copy's map, Tableload/TBParam_Entity.xml), as an entity's
+    /// are its template's; a key the table does not define, or no row, reads 0.
+    /// </summary>
+    public override int _GetIntValue(string ParamKey)
+    {
+        Tableload.StrucCTblTBParam_Entity row = ParamRow(ParamKey);
+        return row == null ? 0 : row.getIntValue(ParamKey);
+    }
+
+    public override string _GetStringValue(string ParamKey)
+    {
+        Tableload.StrucCTblTBParam_Entity row = ParamRow(ParamKey);
+        return row == null ? "" : row.getStringValue(ParamKey);
+    }
+
+    private Tableload.StrucCTblTBParam_Entity ParamRow(string key)
+    {
+        Tableload.CTblTBParam_Entity table = Tableload.tablemgr.Instance.g_oTblTBParam_Entity;
+        if (BTParamId == 0 || !table.keyList.Contains(key))
+            return null;
+        return table.Get(BTParamId);
+    }
+
     public int GetSceneFrameTimes()
     {
         return World == null ? 0 : World.GetFrameIndex();

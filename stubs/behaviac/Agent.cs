@@ -14,6 +14,10 @@ namespace behaviac
     {
         private readonly Dictionary<string, BehaviorTask> m_trees = new Dictionary<string, BehaviorTask>();
         private BehaviorTask m_currentTree;
+        /// <summary>
+        /// The lockstep frame in which the current tree last stayed running, or -1.
+        /// </summary>
+        private int m_runningFrame = -1;
 
         /// <summary>
         /// Loads the tree through the Workspace and makes this agent's task for it. False when the
@@ -45,18 +49,27 @@ namespace behaviac
                 return;
             m_currentTree = m_trees[relativePath];
             m_currentTree.Reset();
+            m_runningFrame = -1;
             Context.AddAgent(this);
         }
 
         /// <summary>
         /// Ticks the current tree once. A tree that finished (success or failure) starts again from
-        /// its root on the next tick; BT_INVALID when no tree is current.
+        /// its root on the next tick; BT_INVALID when no tree is current. A tree that stays running
+        /// (a wait, a skill) goes on one step a lockstep frame: ticked again in the frame it stayed
+        /// running in, it does not run and gives BT_INVALID, so a wait counts frames, however
+        /// often its owner ticks.
         /// </summary>
         public EBTStatus btexec()
         {
             if (m_currentTree == null)
                 return EBTStatus.BT_INVALID;
-            return m_currentTree.Exec(this);
+            int frame = Workspace.Instance.LockstepFrame;
+            if (m_runningFrame == frame)
+                return EBTStatus.BT_INVALID;
+            EBTStatus status = m_currentTree.Exec(this);
+            m_runningFrame = status == EBTStatus.BT_RUNNING ? frame : -1;
+            return status;
         }
 
         public void btunloadall()

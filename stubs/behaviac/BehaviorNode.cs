@@ -7,7 +7,8 @@ namespace behaviac
 {
     /// <summary>
     /// One node of a loaded tree, shared by every agent that runs it. The kinds are the plain ones:
-    /// Selector, Sequence, Condition and Action under one root "behavior" element, e.g.
+    /// Selector, Sequence, Condition, Action and Assignment (Opl, a property, takes the value of
+    /// Opr: a constant, a property or a method call) under one root "behavior" element, e.g.
     /// <code>
     /// &lt;behavior name="Monster/simple_EntityAgent" agenttype="EntityAgent" agentmeta="233220660"&gt;
     ///   &lt;node class="Condition"&gt;
@@ -131,6 +132,16 @@ namespace behaviac
                     if (properties.TryGetValue("ResultOption", out text))
                         node.m_resultOption = (EBTStatus)Enum.Parse(typeof(EBTStatus), text);
                     break;
+                case "Assignment":
+                    node.m_left = AgentMeta.ParseProperty<object>(properties["Opl"]);
+                    if (!(node.m_left is CInstanceProperty<object>))
+                        throw new FormatException("behaviac: an Assignment sets a property, not " + properties["Opl"]);
+                    text = properties["Opr"];
+                    if (text.IndexOf("::", StringComparison.Ordinal) >= 0)
+                        node.m_right = ParseMember(meta, text);
+                    else
+                        node.m_rightText = text;
+                    break;
                 default:
                     throw new FormatException("behaviac: unknown node class " + node.m_kind);
             }
@@ -181,6 +192,25 @@ namespace behaviac
                     return order <= 0;
             }
             throw new InvalidOperationException("behaviac: " + m_operator + " is not a comparison");
+        }
+
+        /// <summary>
+        /// Sets the property to the right value; a constant is read as the property's type (of
+        /// its value now; a property without a value takes text).
+        /// </summary>
+        internal void Assign(Agent agent)
+        {
+            object value;
+            if (m_right != null)
+            {
+                value = m_right.GetValueObject(agent);
+            }
+            else
+            {
+                object current = m_left.GetValueObject(agent);
+                value = AgentMeta.ParseValue(current == null ? typeof(string) : current.GetType(), m_rightText);
+            }
+            ((CInstanceProperty<object>)m_left).SetValue(agent, value);
         }
 
         /// <summary>

@@ -40,6 +40,9 @@ namespace behaviac
                     return m_node.Evaluate(agent) ? EBTStatus.BT_SUCCESS : EBTStatus.BT_FAILURE;
                 case "Action":
                     return m_node.RunAction(agent);
+                case "Assignment":
+                    m_node.Assign(agent);
+                    return EBTStatus.BT_SUCCESS;
                 case "Selector":
                     return ExecChildren(agent, EBTStatus.BT_SUCCESS, EBTStatus.BT_FAILURE);
                 default:

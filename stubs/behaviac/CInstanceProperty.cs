@@ -2,8 +2,8 @@
 namespace behaviac
 {
     /// <summary>
-    /// Reads a registered property of the agent that the instance name resolves to; an index
-    /// of 0 or more reads one item of an array-item property.
+    /// Reads (and for an Assignment node writes) a registered property of the agent that the
+    /// instance name resolves to; an index of 0 or more names one item of an array-item property.
     /// </summary>
     public class CInstanceProperty<T> : CInstanceMember<T>
     {
@@ -23,6 +23,15 @@ namespace behaviac
             Agent agent = Utils.GetParentAgent(self, m_instance);
             object value = m_index >= 0 ? m_property.GetValueObject(agent, m_index) : m_property.GetValueObject(agent);
             return (T)value;
+        }
+
+        public void SetValue(Agent self, object value)
+        {
+            Agent agent = Utils.GetParentAgent(self, m_instance);
+            if (m_index >= 0)
+                m_property.SetValueObject(agent, value, m_index);
+            else
+                m_property.SetValueObject(agent, value);
         }
     }
 }

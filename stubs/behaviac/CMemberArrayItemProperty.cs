@@ -4,16 +4,18 @@ using System;
 namespace behaviac
 {
     /// <summary>
-    /// Trees here only read properties, so the setter is accepted and not kept.
+    /// Read by conditions and method arguments, written by Assignment nodes.
     /// </summary>
     public class CMemberArrayItemProperty<T> : IProperty
     {
         private readonly string m_name;
+        private readonly Action<Agent, T, int> m_setter;
         private readonly Func<Agent, int, T> m_getter;
 
         public CMemberArrayItemProperty(string propertyName, Action<Agent, T, int> setter, Func<Agent, int, T> getter)
         {
             m_name = propertyName;
+            m_setter = setter;
             m_getter = getter;
         }
 
@@ -33,6 +35,16 @@ namespace behaviac
         public object GetValueObject(Agent self, int index)
         {
             return m_getter(self, index);
+        }
+
+        public void SetValueObject(Agent self, object value)
+        {
+            throw new InvalidOperationException("behaviac: " + m_name + " needs an index");
+        }
+
+        public void SetValueObject(Agent self, object value, int index)
+        {
+            m_setter(self, (T)value, index);
         }
     }
 }

@@ -2,7 +2,8 @@
 namespace behaviac
 {
     /// <summary>
-    /// A registered property of an agent type. Array-item properties are read with an index.
+    /// A registered property of an agent type. Array-item properties are read and set with an
+    /// index.
     /// </summary>
     public interface IProperty
     {
@@ -11,5 +12,9 @@ namespace behaviac
         object GetValueObject(Agent self);
 
         object GetValueObject(Agent self, int index);
+
+        void SetValueObject(Agent self, object value);
+
+        void SetValueObject(Agent self, object value, int index);
     }
 }

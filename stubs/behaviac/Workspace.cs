@@ -39,9 +39,14 @@ namespace behaviac
         public bool IsExecAgents { get; set; }
 
         /// <summary>
-        /// Counted by the battle code, one per lockstep frame.
+        /// Counted by the battle code, one per lockstep frame (and by the tree loops, per tick).
         /// </summary>
         public int FrameSinceStartup { get; set; }
+
+        /// <summary>
+        /// Lockstep frames so far: Update, which the game calls once a lockstep frame, counts them.
+        /// </summary>
+        internal int LockstepFrame { get; private set; }
 
         /// <summary>
         /// Loads the tree ahead of the agents that will run it; false when its file is missing.
@@ -70,11 +75,12 @@ namespace behaviac
 
         /// <summary>
         /// Every agent in the battle is ticked by its owner (LSBehaviorTree, LSAISceneBehavior)
-        /// with btexec, so executing agents here as well would tick each tree twice a frame; the
-        /// stand-in has no other per-frame work.
+        /// with btexec, so executing agents here as well would tick each tree twice a frame; here
+        /// a new lockstep frame begins, in which a running tree may go on one step.
         /// </summary>
         public void Update()
         {
+            LockstepFrame++;
         }
 
         /// <summary>
