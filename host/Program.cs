@@ -124,12 +124,17 @@ namespace Host
         /// <summary>
         /// Prints where the intention AI of each entity whose AI is on stands, when that changes:
         /// the intention's states from the top, e.g. "LSAI_ENGAGE/LSAI_APPROACH" (a script shows
-        /// its class name).
+        /// its class name); and a living boss's rage state when it changes.
         /// </summary>
         private static void TraceAI(LSGame game, Dictionary<long, string> trace)
         {
             foreach (LSEntity entity in game.Main_EntityWorld.EntityManager.GetEntityList())
             {
+                // A boss's rage (its boss special state: BossSpNormal, BossSpBerserk).
+                LSBehaviorComponentData behavior = entity.GetEntityComponentData<LSBehaviorComponentData>(ComponentDataType.LSBehaviorComponentData);
+                LSBossSpecialState rage = behavior != null ? behavior.StateBossSpecial : null;
+                if (rage != null && rage.CurSubState != null && entity.Attribute.IsAlive)
+                    TraceChange(game, trace, -entity.BuddyID, "rage of " + entity.BuddyID, ((LSEntityStateType)rage.CurSubState.StateID).ToString());
                 LSAISystem ai = entity.AISystem;
                 if (ai == null || !ai.GetEnableAI() || ai.IntentionState == null)
                     continue;
@@ -137,12 +142,17 @@ namespace Host
                 string path = state is LSAIScript ? state.GetType().Name : null;
                 for (state = state.GetSubState(); state != null; state = state.GetSubState())
                     path = (path == null ? "" : path + "/") + (LSAI_State)state.StateID;
-                string last;
-                if (!trace.TryGetValue(entity.BuddyID, out last) || last != path)
-                {
-                    trace[entity.BuddyID] = path;
-                    Console.WriteLine("[frame {0}] AI of {1}: {2}", game.GameModel.CurFrameIndex, entity.BuddyID, path);
-                }
+                TraceChange(game, trace, entity.BuddyID, "AI of " + entity.BuddyID, path);
+            }
+        }
+
+        private static void TraceChange(LSGame game, Dictionary<long, string> trace, long key, string what, string now)
+        {
+            string last;
+            if (!trace.TryGetValue(key, out last) || last != now)
+            {
+                trace[key] = now;
+                Console.WriteLine("[frame {0}] {1}: {2}", game.GameModel.CurFrameIndex, what, now);
             }
         }
 

@@ -179,8 +179,13 @@ public partial class BossAgent : EntityAgent
         HpPercent = value;
     }
 
+    /// <summary>
+    /// The boss's HP now, in percent of its maximum (a tree reads it as HpPercent).
+    /// </summary>
     public int _get_HpPercent()
     {
+        if (curEntity != null && curEntity.Attribute != null && curEntity.Attribute.GetMaxHP() > 0)
+            HpPercent = (int)(curEntity.Attribute.GetHp() * 100 / curEntity.Attribute.GetMaxHP());
         return HpPercent;
     }
 
@@ -914,6 +919,7 @@ public partial class BossAgent : EntityAgent
     {
         base.SetParent(obj);
         GetAIParam();
+        RegisterTargetCounter = new GameData.LSCounter(REGISTERTARGET_INTERVALTIME);
     }
     #endregion
 }

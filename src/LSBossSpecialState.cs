@@ -347,6 +347,8 @@ namespace BattleLogic
             // The count of rages at this level is used to decide a level-up when the rage ends.
             parentState._berserkCount++;
             waitToNormal = new GameData.LSCounter(parentState.GetBerserkKeepTime());
+            // The behaviour rages (its "berserk" skills, speeds) until OnStateEnd stops it.
+            Parent.Behavior.StartBerserk();
             // The boss is made steady for the length of the rage and released again in OnStateEnd.
             if (Parent.SteadyComp != null) Parent.SteadyComp.OnToBeSteady(true, new LColor());
         }

@@ -322,7 +322,11 @@ namespace GameData
         FIVE_ELE_SHIELD = 5106,
         AID_COVER_WIDTH = 5107,
         AID_COVER_LENGTH = 5108,
-        AttrID_PassiveTriggerParam = 5109,
+        /// <summary>
+        /// The boss tier LSPvmCopyOverCondition.CheckBossAllDead reads (eMonsterType: 3 boss, 5 small
+        /// boss): the monster type the template's nNPCtype sets, so both are one id.
+        /// </summary>
+        AttrID_PassiveTriggerParam = role_monster_type,
         LJumpAttackDownSpeed = 5110,
         LJumpAttackDownGravity = 5111,
         RunJumpSpeedX = 5112,

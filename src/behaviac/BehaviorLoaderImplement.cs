@@ -539,10 +539,22 @@ namespace behaviac {
                 __meta__.RegisterMemberProperty(2934282863u, new CMemberProperty<int>("TempInt", delegate (Agent self, int value) { (((BossAgent)self)).TempInt = value; }, delegate (Agent self) { return (((BossAgent)self)).TempInt; }));
                 __meta__.RegisterMemberProperty(2802570255u, new CMemberProperty<string>("TemString", delegate (Agent self, string value) { (((BossAgent)self))._set_TemString(value); }, delegate (Agent self) { return (((BossAgent)self))._get_TemString(); }));
                 __meta__.RegisterMemberProperty(2556328264u, new CMemberProperty<Vec2>("WanderPos", delegate (Agent self, Vec2 value) { (((BossAgent)self))._set_WanderPos(value); }, delegate (Agent self) { return (((BossAgent)self))._get_WanderPos(); }));
+                // The boss's idle, sleep and taunt steps (BossAgent_Idle/_Sleep/_Provoke): a tree
+                // sets a step's cur*State to BT_RUNNING, starts it (SetWait, OnUseProvoke) and calls
+                // its update each tick until the update sets the state back to BT_SUCCESS. Their ids
+                // are the CRC-32 of "BossAgent::" and the name.
+                __meta__.RegisterMemberProperty(1235603813u, new CMemberProperty<EBTStatus>("curIdleState", delegate (Agent self, EBTStatus value) { (((BossAgent)self)).curIdleState = value; }, delegate (Agent self) { return (((BossAgent)self)).curIdleState; }));
+                __meta__.RegisterMemberProperty(2591720420u, new CMemberProperty<EBTStatus>("curSleepState", delegate (Agent self, EBTStatus value) { (((BossAgent)self)).curSleepState = value; }, delegate (Agent self) { return (((BossAgent)self)).curSleepState; }));
+                __meta__.RegisterMemberProperty(1526058020u, new CMemberProperty<EBTStatus>("curProvokeState", delegate (Agent self, EBTStatus value) { (((BossAgent)self)).curProvokeState = value; }, delegate (Agent self) { return (((BossAgent)self)).curProvokeState; }));
+                __meta__.RegisterMethod(2405236092u, new CAgentMethodVoid(delegate (Agent self) { (((BossAgent)self)).IdleUpdate(); }));
+                __meta__.RegisterMethod(2075235324u, new CAgentMethodVoid<GameData.LSAIActionEvent>(delegate (Agent self, GameData.LSAIActionEvent ev) { (((BossAgent)self)).SetWait(ev); }));
+                __meta__.RegisterMethod(1688563733u, new CAgentMethodVoid(delegate (Agent self) { (((BossAgent)self)).SleepUpdate(); }));
+                __meta__.RegisterMethod(564805763u, new CAgentMethodVoid(delegate (Agent self) { (((BossAgent)self)).OnProvokeUpdate(); }));
+                __meta__.RegisterMethod(2071008629u, new CAgentMethodVoid(delegate (Agent self) { (((BossAgent)self)).OnUseProvoke(); }));
                 __meta__.RegisterMethod(2979659404u, new CMethod_EntityAgent_CanMoveTo());
                 __meta__.RegisterMethod(3069929784u, new CMethod_EntityAgent_CanMoveToRange());
                 __meta__.RegisterMethod(1125897053u, new CAgentMethod<bool, int>(delegate (Agent self, int skillId) { return (((BossAgent)self)).CanSkillUse(skillId); }));
-                __meta__.RegisterMethod(950303998u, new CAgentMethodVoid(delegate (Agent self) { }));
+                __meta__.RegisterMethod(950303998u, new CAgentMethodVoid(delegate (Agent self) { (((BossAgent)self)).CheckSkillConfigIsRight(); }));
                 __meta__.RegisterMethod(2270797574u, new CAgentMethod<bool, int>(delegate (Agent self, int skillid) { return (((BossAgent)self)).CheckInSkillRange(skillid); }));
                 __meta__.RegisterMethod(2747878938u, new CAgentMethodVoid<int>(delegate (Agent self, int skillId) { (((BossAgent)self)).ClearSkillCD(skillId); }));
                 __meta__.RegisterMethod(618251300u, new CMethod_BaseAgent_CompaeringVectoer2());
