@@ -63,7 +63,20 @@ public class BaseAgent : behaviac.Agent
             this.curGame = this.BTparams[0] as BattleLogic.LSGame;
             this.curEntity = this.BTparams[1] as BattleLogic.LSEntity;
             this.curEntityTplData = DataLayer.Instance.entityTempData.GetEntityTempByID(this.curEntity.TemplateID);
+            // The agent hangs in its entity's message tree (LSBehaviorTree), where the entity's
+            // knock-downs arrive.
+            RegisterMsg(MessageID.ON_BEATTACK_LAY, OnBeAttackLay);
         }
+    }
+
+    /// <summary>
+    /// The entity was knocked down once more (GetLayTiems counts them); the message goes on to
+    /// the entity's other parts.
+    /// </summary>
+    private void OnBeAttackLay()
+    {
+        this.BeAttackLayTimes++;
+        SetDoEventReturnFlag(false);
     }
     public int CompaeringVectoer2(Vec2 vector_1, Vec2 vector_2)
     {

@@ -769,10 +769,10 @@ namespace BattleLogic
             Vec2 pos = new Vec2();
             // 随机生成一圈坐标
             LSVector2 random = curEntity.EntityWorld.GameRandom.insideUnitCircle;
-            // The unit-circle sample is scaled by independent random radii on each axis, within
-            // [0, range).
-            random.x = random.x * curEntity.EntityWorld.GameRandom.Range(0, loiterDistanceRange);
-            random.y = random.y * curEntity.EntityWorld.GameRandom.Range(0, loiterDistanceRange);
+            // The unit-circle sample (fixed point, radius LSVector.UNIT) is scaled by independent
+            // random radii on each axis, within [0, range).
+            random.x = random.x * curEntity.EntityWorld.GameRandom.Range(0, loiterDistanceRange) / LSVector.UNIT;
+            random.y = random.y * curEntity.EntityWorld.GameRandom.Range(0, loiterDistanceRange) / LSVector.UNIT;
 
             LSVector randLoc = new LSVector(random.x, 0, random.y);
 
@@ -897,24 +897,30 @@ namespace BattleLogic
             return LSVectorToVec2(currentPos);
         }
 
+        /// <summary>
+        /// A random point around targetPos, minR to maxR units (LSVector.UNIT each) from it; the
+        /// monster always switches sides: each pick is on the other side (z) of the target than the
+        /// one before.
+        /// </summary>
         public Vec2 GetTargetRandomPos(int minR, int maxR, Vec2 targetPos)
         {
             Vec2 vec = new Vec2();
 
-
             /// 由于point的MoveTo未实现
             /// 因此目前先期页面阶段确认随机点的可达性，且怪物始终换侧走。
-            if (maxR * 10000 != LMathf.Abs(changeSkillFoward))
+            changeSkillFoward = changeSkillFoward > 0 ? -1 : 1;
+
+            long radius = curEntity.EntityWorld.GameRandom.Range(minR, maxR + 1) * LSVector.UNIT;
+            LSVector2 random = curEntity.EntityWorld.GameRandom.insideUnitCircle;
+            long length = new LSVector(random.x, 0, random.y).magnitude;
+            if (length == 0)
             {
-                changeSkillFoward = maxR * 10000;
-            }
-            else
-            {
-                changeSkillFoward = -changeSkillFoward;
+                random = new LSVector2(0, LSVector.UNIT);
+                length = LSVector.UNIT;
             }
 
-            vec.x = 0;
-            vec.y = changeSkillFoward;
+            vec.x = targetPos.x + (int)(random.x * radius / length);
+            vec.y = targetPos.y + changeSkillFoward * (int)(Math.Abs(random.y) * radius / length);
 
             return vec;
         }
@@ -930,8 +936,8 @@ namespace BattleLogic
             LSVector2 random = curEntity.EntityWorld.GameRandom.insideUnitCircle;
 
             int tWanderDistanceRange = wanderDistanceRange;
-            random.x = random.x * curEntity.EntityWorld.GameRandom.Range(0, tWanderDistanceRange);
-            random.y = random.y * curEntity.EntityWorld.GameRandom.Range(0, tWanderDistanceRange);
+            random.x = random.x * curEntity.EntityWorld.GameRandom.Range(0, tWanderDistanceRange) / LSVector.UNIT;
+            random.y = random.y * curEntity.EntityWorld.GameRandom.Range(0, tWanderDistanceRange) / LSVector.UNIT;
 
             return LSVector2ToVec2(random);
         }

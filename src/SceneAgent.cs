@@ -107,12 +107,32 @@ public class SceneAgent : BaseAgent
     }
 
     /// <summary>
-    /// The battle counts the player's hits without their attacker, so hits from one pit cannot be
-    /// told apart: always 0.
+    /// Hits the local player's hero has taken from the entities of that template (a pit), as the
+    /// world's fight record keeps them per attacker template.
     /// </summary>
     public int GetPlayerBeHitTimesByPit(int templateId)
     {
-        return 0;
+        HeroBattleRecord hero = PlayerHeroRecord();
+        BeAttackRecord byTemplate;
+        if (hero == null || !hero.dictBeAttackNormal.TryGetValue(templateId, out byTemplate))
+            return 0;
+        int times = 0;
+        foreach (BeAttackSkillRecord skill in byTemplate.dictBeAttackSkill.Values)
+            times += skill.beAttackTimes;
+        return times;
+    }
+
+    /// <summary>
+    /// The fight record of the local player's hero, or null.
+    /// </summary>
+    private HeroBattleRecord PlayerHeroRecord()
+    {
+        LSEntity player = Player;
+        if (player == null)
+            return null;
+        HeroBattleRecord hero;
+        World.MatchFightRecord.GetPlayerInfo(player.PlayerGUID).dictHero.TryGetValue(player.TemplateID, out hero);
+        return hero;
     }
 
     public int GetPlayerHPPrecent()
@@ -121,11 +141,18 @@ public class SceneAgent : BaseAgent
     }
 
     /// <summary>
-    /// The battle keeps no count of the player's skill uses for the scene to read: always 0.
+    /// Skills the local player's hero has used, all together, as the world's fight record counts
+    /// them per skill.
     /// </summary>
     public int GetPlayerUseSkillTimes()
     {
-        return 0;
+        HeroBattleRecord hero = PlayerHeroRecord();
+        if (hero == null)
+            return 0;
+        int times = 0;
+        foreach (SkillBattleRecord skill in hero.dictSkill.Values)
+            times += skill.useTimes;
+        return times;
     }
 
     /// <summary>
