@@ -910,17 +910,12 @@ namespace BattleLogic
             /// 因此目前先期页面阶段确认随机点的可达性，且怪物始终换侧走。
             changeSkillFoward = changeSkillFoward > 0 ? -1 : 1;
 
-            long radius = curEntity.EntityWorld.GameRandom.Range(minR, maxR + 1) * LSVector.UNIT;
             LSVector2 random = curEntity.EntityWorld.GameRandom.insideUnitCircle;
-            long length = new LSVector(random.x, 0, random.y).magnitude;
-            if (length == 0)
-            {
-                random = new LSVector2(0, LSVector.UNIT);
-                length = LSVector.UNIT;
-            }
+            LSVector offset = random.x == 0 && random.y == 0 ? new LSVector(0, 0, 1) : new LSVector(random.x, 0, Math.Abs(random.y));
+            offset.Normalize(curEntity.EntityWorld.GameRandom.Range(minR, maxR + 1) * LSVector.UNIT);
 
-            vec.x = targetPos.x + (int)(random.x * radius / length);
-            vec.y = targetPos.y + changeSkillFoward * (int)(Math.Abs(random.y) * radius / length);
+            vec.x = targetPos.x + (int)offset.x;
+            vec.y = targetPos.y + changeSkillFoward * (int)offset.z;
 
             return vec;
         }
