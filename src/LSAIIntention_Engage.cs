@@ -30,6 +30,8 @@ namespace BattleLogic
             AddSubState(LSAIStateFactory.CreateState(game, LSAI_State.LSAI_FOLLOW, this));
             AddSubState(LSAIStateFactory.CreateState(game, LSAI_State.LSAI_CHARGECANCEL_STRIKE, this));
             AddSubState(LSAIStateFactory.CreateState(game, LSAI_State.LSAI_OPENING_ACTION_STRIKE, this));
+            // The combo strike goes on to the assault, its brother.
+            AddSubState(LSAIStateFactory.CreateState(game, LSAI_State.LSAI_ASSAULT, this));
             base.OnStateInit();
         }
 

@@ -9,7 +9,7 @@ namespace BattleLogic
     {
         /// <summary>
         /// Ids without an intention class of their own (patrol, return, standby, wander, guard,
-        /// dead, sleep, wait-for-trigger and the assault steps) get a plain LSAIState under their id,
+        /// dead, wait-for-trigger and the assault steps) get a plain LSAIState under their id,
         /// so the owning state can still register and enter them.
         /// </summary>
         public static LSState CreateState(LSGame game, LSAI_State type, LSState parent)
@@ -27,6 +27,10 @@ namespace BattleLogic
                     return new LSAIIntention_Engage(game, id, parent);
                 case LSAI_State.LSAI_PARRY:
                     return new LSAIIntention_Parry(game, id, parent);
+                case LSAI_State.LSAI_SLEEP:
+                    return new LSAIIntention_Sleep(game, id, parent);
+                case LSAI_State.LSAI_ASSAULT:
+                    return new LSAIIntention_Assault(game, id, parent);
                 case LSAI_State.LSAI_ATTACK:
                     // Casts the skill it is given.
                     return new LSAIIntention_BaseStrike(game, id, parent);

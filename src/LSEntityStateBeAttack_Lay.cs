@@ -51,8 +51,6 @@ namespace BattleLogic
             Parent.Attribute.IsOnGround = true;
             Behavior.InLay = true;
             data.CurStep = null;
-            // The entity's AI and its tree count the knock-down.
-            Parent.ProcessMsg(MessageID.ON_BEATTACK_LAY);
 
             // 倒地时间
             data.BeAttackLayData.layTime = (int)Parent.Attribute.GetAttr(AttrID.Attr_Lay_Time);

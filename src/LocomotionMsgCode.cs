@@ -8,6 +8,10 @@ namespace BattleLogic
     {
         public const int NewWalk = 130000;
         public const int NewSkill = 130001;
-        public const int SkillEnd = 130002;
+        /// <summary>
+        /// A skill ended: LSSkillLogicBase.cs:803 sends it to the entity as LS_MSG.ON_SKILL_END_1, the AI
+        /// registers it by this name.
+        /// </summary>
+        public const int SkillEnd = LS_MSG.ON_SKILL_END_1;
     }
 }

@@ -8,7 +8,11 @@ namespace BattleLogic
     {
         public const int ON_ATTACK_SUC = 154000;
         public const int ON_SOMEBODY_DIE = 154001;
-        public const int ON_BEATTACK_LAY = 154002;
+        /// <summary>
+        /// The entity was knocked down and lies: LSEntityStateBeAttack_Lay.cs:99 sends it as
+        /// EntityMessage.EntityCommand_DoLay, the AI registers it by this name.
+        /// </summary>
+        public const int ON_BEATTACK_LAY = (int)EntityMessage.EntityCommand_DoLay;
         public const int ON_LOCK_TARGET = 154003;
         public const int ON_AI_ENABLE = 154004;
         public const int ON_AI_DISABLE = 154005;

@@ -24,8 +24,8 @@ namespace BattleLogic
         public const int PlayerOnGround = 161011;
         public const int LeaveJumpState = 161012;
         /// <summary>
-        /// Ends the intention's Idle: sent by LSAISystem.SetEnableAI(true) as MessageID.ON_AI_ENABLE,
-        /// so both are one id.
+        /// The AI was switched on, so the intention idle state moves on: LSAISystem.SetEnableAI sends it as
+        /// MessageID.ON_AI_ENABLE, LSAIIntention_Idle registers it by this name.
         /// </summary>
         public const int MGT_STATE_INTENTION_EVENT_IDLE = MessageID.ON_AI_ENABLE;
         public const int Idle = 161014;

@@ -2,7 +2,7 @@ namespace BehaviourData
 {
     /// <summary>
     /// AI intention states by behaviour name; the ones the intention states register carry their
-    /// LSAI_State ids, the others (Provoke, Assault, PlayerDestroys) have ids no state registers.
+    /// LSAI_State ids, the others (Provoke, PlayerDestroys) have ids no state registers.
     /// </summary>
     public enum LSAI_IState
     {
@@ -18,8 +18,8 @@ namespace BehaviourData
         /// <summary>Striking from where the approach ended (no skill handed over): the opportunity strike.</summary>
         CombatInPosition = (int)GameData.LSAI_State.LSAI_OPPORTUNITY_STRIKE,
         PrepareAssault = (int)GameData.LSAI_State.PrepareAssault,
+        Assault = (int)GameData.LSAI_State.LSAI_ASSAULT,
         Provoke = 1200,
-        Assault,
-        PlayerDestroys,
+        PlayerDestroys = 1202,
     }
 }

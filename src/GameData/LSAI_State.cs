@@ -32,6 +32,8 @@ namespace GameData
         PrepareAssault,
         OppoAssault,
         OppoAssault_Dash,
+        /// <summary>The assault a combo strike ends in (LSAIIntention_Assault, a sub-state of Engage).</summary>
+        LSAI_ASSAULT,
 
         /// <summary>
         /// The attack state Engage enters; the same state as LSAI_ATTACK.

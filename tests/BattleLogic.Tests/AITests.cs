@@ -62,7 +62,7 @@ namespace BattleLogic.Tests
             Assert.NotEqual((int)LSAI_State.LSAI_IDLE, IntentionStateID(monster));
         }
 
-        /// <summary>A hero whose AI is switched on (as auto fight does) leaves its intention's Idle for Engage at once and hurts a monster that stands still.</summary>
+        /// <summary>A hero whose AI is switched on (as auto fight does) leaves its intention's Idle for Engage at once (and again from sleep) and hurts a monster that stands still.</summary>
         [Fact]
         public void HeroWithItsAIOnFights()
         {
@@ -75,6 +75,12 @@ namespace BattleLogic.Tests
 
             hero.AISystem.SetEnableAI(true);
             Battle.RunTo(framework, 3);
+            Assert.Equal((int)LSAI_State.LSAI_ENGAGE, IntentionStateID(hero));
+            // Asleep (as when the AI is switched off), the intention wakes when the AI goes on again.
+            ((LSAIIntention_MainState)hero.AISystem.IntentionState).OnSleepEvent();
+            Assert.Equal((int)LSAI_State.LSAI_SLEEP, IntentionStateID(hero));
+            hero.AISystem.SetEnableAI(true);
+            Battle.RunTo(framework, 4);
             Assert.Equal((int)LSAI_State.LSAI_ENGAGE, IntentionStateID(hero));
 
             Battle.RunTo(framework, 200);
