@@ -11,7 +11,7 @@ namespace Host
     /// the acting (and animation) it plays, its copy items, the items lying on the ground or its auto fight
     /// change, with its position and HP; each missile and launcher with its flight state and position while
     /// it is in the world and the frame it is gone; each HP change of the other entities; and the buffs an
-    /// entity carries with what they act on.
+    /// entity carries with what they act on; where each AI's intention stands and a boss's rage.
     /// It also stands for the client's auto-fight button.
     /// </summary>
     public class BattleWatch
@@ -23,6 +23,7 @@ namespace Host
         private readonly Dictionary<long, string> m_missiles = new Dictionary<long, string>();
         private readonly Dictionary<long, long> m_hp = new Dictionary<long, long>();
         private readonly Dictionary<long, string> m_buffs = new Dictionary<long, string>();
+        private readonly Dictionary<long, string> m_ai = new Dictionary<long, string>();
 
         /// <summary>
         /// The client's auto-fight button: it asks for auto fight on when it is off and off when it is
@@ -72,6 +73,7 @@ namespace Host
                 }
             }
             WatchBuffs(game);
+            WatchAI(game);
         }
 
         private void WatchHero(LSGame game, LSEntity hero, int frame)
@@ -123,6 +125,41 @@ namespace Host
 
         private static readonly System.Reflection.FieldInfo ShieldField =
             typeof(LSAttribute).GetField("finalShieldValue", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+
+        /// <summary>
+        /// Prints where the intention AI of each entity whose AI is on stands, when that changes:
+        /// the intention's states from the top, e.g. "LSAI_ENGAGE/LSAI_APPROACH" (a script shows
+        /// its class name); and a living boss's rage state when it changes.
+        /// </summary>
+        private void WatchAI(LSGame game)
+        {
+            foreach (LSEntity entity in game.Main_EntityWorld.EntityManager.GetEntityList())
+            {
+                // A boss's rage (its boss special state: BossSpNormal, BossSpBerserk).
+                LSBehaviorComponentData behavior = entity.GetEntityComponentData<LSBehaviorComponentData>(ComponentDataType.LSBehaviorComponentData);
+                LSBossSpecialState rage = behavior != null ? behavior.StateBossSpecial : null;
+                if (rage != null && rage.CurSubState != null && entity.Attribute.IsAlive)
+                    TraceChange(game, -entity.BuddyID, "rage of " + entity.BuddyID, ((LSEntityStateType)rage.CurSubState.StateID).ToString());
+                LSAISystem ai = entity.AISystem;
+                if (ai == null || !ai.GetEnableAI() || ai.IntentionState == null)
+                    continue;
+                LSState state = ai.IntentionState;
+                string path = state is LSAIScript ? state.GetType().Name : null;
+                for (state = state.GetSubState(); state != null; state = state.GetSubState())
+                    path = (path == null ? "" : path + "/") + (LSAI_State)state.StateID;
+                TraceChange(game, entity.BuddyID, "AI of " + entity.BuddyID, path);
+            }
+        }
+
+        private void TraceChange(LSGame game, long key, string what, string now)
+        {
+            string last;
+            if (!m_ai.TryGetValue(key, out last) || last != now)
+            {
+                m_ai[key] = now;
+                Console.WriteLine("[frame {0}] {1}: {2}", game.GameModel.CurFrameIndex, what, now);
+            }
+        }
 
         private static string OnOff(bool on)
         {

@@ -131,11 +131,6 @@ namespace Host
         }
 
         /// <summary>
-        /// Prints a line for each entity that carries buffs, or has just lost its last one, whenever
-        /// its buffs or what they act on change: HP, normal attack and defence, behaviour state, the
-        /// shield total (LSAttribute keeps it private) and the silence flag.
-        /// </summary>
-        /// <summary>
         /// Reads the script into commands; the lines must be in frame order.
         /// </summary>
         private static List<ScriptLine> ReadScript(string path)

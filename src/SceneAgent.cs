@@ -107,12 +107,32 @@ public class SceneAgent : BaseAgent
     }
 
     /// <summary>
-    /// The battle counts the player's hits without their attacker, so hits from one pit cannot be
-    /// told apart: always 0.
+    /// Hits the local player's hero has taken from the entities of that template (a pit), as the
+    /// world's fight record keeps them per attacker template.
     /// </summary>
     public int GetPlayerBeHitTimesByPit(int templateId)
     {
-        return 0;
+        HeroBattleRecord hero = PlayerHeroRecord();
+        BeAttackRecord byTemplate;
+        if (hero == null || !hero.dictBeAttackNormal.TryGetValue(templateId, out byTemplate))
+            return 0;
+        int times = 0;
+        foreach (BeAttackSkillRecord skill in byTemplate.dictBeAttackSkill.Values)
+            times += skill.beAttackTimes;
+        return times;
+    }
+
+    /// <summary>
+    /// The fight record of the local player's hero, or null.
+    /// </summary>
+    private HeroBattleRecord PlayerHeroRecord()
+    {
+        LSEntity player = Player;
+        if (player == null)
+            return null;
+        HeroBattleRecord hero;
+        World.MatchFightRecord.GetPlayerInfo(player.PlayerGUID).dictHero.TryGetValue(player.TemplateID, out hero);
+        return hero;
     }
 
     public int GetPlayerHPPrecent()
@@ -121,11 +141,18 @@ public class SceneAgent : BaseAgent
     }
 
     /// <summary>
-    /// The battle keeps no count of the player's skill uses for the scene to read: always 0.
+    /// Skills the local player's hero has used, all together, as the world's fight record counts
+    /// them per skill.
     /// </summary>
     public int GetPlayerUseSkillTimes()
     {
-        return 0;
+        HeroBattleRecord hero = PlayerHeroRecord();
+        if (hero == null)
+            return 0;
+        int times = 0;
+        foreach (SkillBattleRecord skill in hero.dictSkill.Values)
+            times += skill.useTimes;
+        return times;
     }
 
     /// <summary>
@@ -151,6 +178,31 @@ public class SceneAgent : BaseAgent
     public new int RandomPlusMinus(int param)
     {
         return World.GameRandom.Range(0, 10, -1) > 5 ? -param : param;
+    }
+
+    /// <summary>
+    /// The scene tree's parameters are the behaviour-tree parameter row of its stage (the
+    /// TBParamId of the stage in the copy's map, Tableload/TBParam_Entity.xml), as an entity's
+    /// are its template's; a key the table does not define, or no row, reads 0.
+    /// </summary>
+    public override int _GetIntValue(string ParamKey)
+    {
+        Tableload.StrucCTblTBParam_Entity row = ParamRow(ParamKey);
+        return row == null ? 0 : row.getIntValue(ParamKey);
+    }
+
+    public override string _GetStringValue(string ParamKey)
+    {
+        Tableload.StrucCTblTBParam_Entity row = ParamRow(ParamKey);
+        return row == null ? "" : row.getStringValue(ParamKey);
+    }
+
+    private Tableload.StrucCTblTBParam_Entity ParamRow(string key)
+    {
+        Tableload.CTblTBParam_Entity table = Tableload.tablemgr.Instance.g_oTblTBParam_Entity;
+        if (BTParamId == 0 || !table.keyList.Contains(key))
+            return null;
+        return table.Get(BTParamId);
     }
 
     public int GetSceneFrameTimes()

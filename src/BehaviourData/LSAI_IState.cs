@@ -2,7 +2,7 @@ namespace BehaviourData
 {
     /// <summary>
     /// AI intention states by behaviour name; the ones the intention states register carry their
-    /// LSAI_State ids, the others (Provoke, Assault, PlayerDestroys) have ids no state registers.
+    /// LSAI_State ids, the others (Provoke, PlayerDestroys) have ids no state registers.
     /// </summary>
     public enum LSAI_IState
     {
@@ -10,13 +10,16 @@ namespace BehaviourData
         Detour = (int)GameData.LSAI_State.LSAI_DETOUR,
         DetourBehind = (int)GameData.LSAI_State.LSAI_DETOUR,
         BackAway = (int)GameData.LSAI_State.LSAI_ESCAPE_ATTACK,
-        OppoCharge = (int)GameData.LSAI_State.LSAI_CHARGE_ATTACK,
+        /// <summary>The strike a charge ends in (Charge hands it the skill): the charge strike.</summary>
+        OppoCharge = (int)GameData.LSAI_State.LSAI_CHARGECANCEL_STRIKE,
         OppoAttack = (int)GameData.LSAI_State.LSAI_OPPORTUNITY_STRIKE,
-        GetInPosition = (int)GameData.LSAI_State.LSAI_APPROACH,
-        CombatInPosition = (int)GameData.LSAI_State.LSAI_ATTACK,
+        /// <summary>Walking to the best attack position of the prepared skill: the charge.</summary>
+        GetInPosition = (int)GameData.LSAI_State.LSAI_CHARGE_ATTACK,
+        /// <summary>Striking from where the approach ended (no skill handed over): the opportunity strike.</summary>
+        CombatInPosition = (int)GameData.LSAI_State.LSAI_OPPORTUNITY_STRIKE,
         PrepareAssault = (int)GameData.LSAI_State.PrepareAssault,
+        Assault = (int)GameData.LSAI_State.LSAI_ASSAULT,
         Provoke = 1200,
-        Assault,
-        PlayerDestroys,
+        PlayerDestroys = 1202,
     }
 }
