@@ -439,6 +439,8 @@ namespace BattleLogic
             UpdateActing();
             UpdateExplore();
             behaviorLogicManager.Update();
+            if (Parent.SkillAbilitySystem != null)
+                Parent.SkillAbilitySystem.Update();
 
             //update state last.
             if (Halt) return;
@@ -452,6 +454,8 @@ namespace BattleLogic
         {
             if (behaviorLogicManager != null)
                 behaviorLogicManager.UpdateVisual();
+            if (Parent.SkillAbilitySystem != null)
+                Parent.SkillAbilitySystem.UpdateVisual();
         }
 
         #region 动作

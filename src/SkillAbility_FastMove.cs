@@ -60,10 +60,8 @@ namespace BattleLogic
                     ++fastMoveData.MoveAddTime;
                     LSVector FrameCompDis = fastMoveData.fastMove.m_vecRelatPos;
                     FrameCompDis.x = Parent.Transform.FaceRight ? -FrameCompDis.x : FrameCompDis.x;
-                    // The cast to long happens after an integer division, so the fraction is 0
-                    // until MoveAddTime reaches MoveTime. Intermediate frames set the owner to
-                    // StartPos unless the bounds test moves it.
-                    FrameCompDis = FrameCompDis * (long)(fastMoveData.MoveAddTime / fastMoveData.MoveTime) + fastMoveData.StartPos;
+                    // The dash covers MoveAddTime/MoveTime of the relative offset by this frame.
+                    FrameCompDis = FrameCompDis * fastMoveData.MoveAddTime / fastMoveData.MoveTime + fastMoveData.StartPos;
                     if (!game.GroundPickManager.TestOutBound(ref FrameCompDis))
                     {
                         Parent.Transform.SetPos(FrameCompDis);
