@@ -64,6 +64,7 @@ namespace BattleLogic
             CreateState(game, LSEntityStateType.Skill_unite_main, Parent);
             CreateState(game, LSEntityStateType.Skill_unite_sub, Parent);
             CreateState(game, LSEntityStateType.Skill_Run_SkillSummonedEntity_Tick, Parent);
+            CreateState(game, LSEntityStateType.ChargingSkill, Parent);
         }
 
         /// <summary>
@@ -94,6 +95,7 @@ namespace BattleLogic
                     break;
                 }
                 case LSEntityStateType.Skill_run_storage:
+                case LSEntityStateType.ChargingSkill:
                 {
                     logic = new LSSkillLogicStorage(game, parent);
                     break;

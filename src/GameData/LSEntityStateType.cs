@@ -99,7 +99,6 @@ namespace GameData
         EST_MillisecondAttack,
         EST_PVM_WAIT,
         EST_RunHitWall,
-        EST_SkillLogic,
         EST_Skill_Falling,
         EST_Skill_Lifting,
         EST_TSPORTS_LOSACT,
@@ -251,5 +250,7 @@ namespace GameData
         LSES_MOVE_WALK = Walk,
         /// <summary>The straight flight a missile's idle state goes to: the missile main state registers it as MSMove.</summary>
         MissileFly = MSMove,
+        /// <summary>The state a charge skill's logic runs in: LSSkill enters it as ChargingSkill, LSChargeSkillUnitSystem leaves it as EST_SkillLogic.</summary>
+        EST_SkillLogic = ChargingSkill,
     }
 }
