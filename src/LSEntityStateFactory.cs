@@ -38,12 +38,15 @@ namespace BattleLogic
                 case LSEntityStateType.Skill_unite_main:
                 case LSEntityStateType.Skill_unite_sub:
                 case LSEntityStateType.Skill_Run_SkillSummonedEntity_Tick:
+                case LSEntityStateType.ChargingSkill:
                     return new LSEntityState_Skill(game, id, parent);
                 case LSEntityStateType.Dizzy:
                 case LSEntityStateType.BeDizzy:
                     return new LSEntityState_Dizzy(game, id, parent);
                 case LSEntityStateType.Jump:
                     return new LSEntityState_Jump(game, id, parent);
+                case LSEntityStateType.ESS_SkillTransform:
+                    return new LSEntityState_SkillTransform(game, id, parent);
                 case LSEntityStateType.LockPath:
                 case LSEntityStateType.LSES_LOCK:
                     return new LSEntityState_LockPath(game, id, parent);
