@@ -244,7 +244,8 @@ namespace BattleLogic
                 RemoveComponent(old);
             }
 
-            T comp = new T();
+            // The client's class factory may build its own kind of T (a visual component).
+            T comp = AbstractVisual.LSClassFactory.Instance.CreateComponent<T>();
             comp.Parent = this;
             comp.EntityWorld = EntityWorld;
             m_listComponent.Add(comp);
