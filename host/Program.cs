@@ -15,8 +15,10 @@ namespace Host
     /// LateUpdate once per frame time until the game is over or the frame limit is reached.
     /// Usage: Host &lt;seed file&gt; &lt;command script&gt; [frame limit]
     /// A script line is "&lt;frame&gt; &lt;key&gt;", the key an InputKeyDefine name: IV_JOYSTICK_UP, _DOWN,
-    /// _LEFT and _RIGHT hold the joystick that way, None lets it go, any other key is pressed.
-    /// Blank lines and lines starting with # are skipped.
+    /// _LEFT and _RIGHT hold the joystick that way, None lets it go, any other key is pressed;
+    /// "&lt;frame&gt; &lt;key&gt; up" lets the key go (a charge skill's key is held until then).
+    /// Blank lines and lines starting with # are skipped. Each frame the host prints the local
+    /// hero's state and acting when they change, and its position while it moves outside walking.
     /// </summary>
     public static class Program
     {
@@ -52,7 +54,7 @@ namespace Host
 
             // What the client sets up before a battle; the engine runs one frame per lockstep frame.
             UnityEngine.Time.deltaTime = (float)libLockstep.Config.FRAME_TIME;
-            LSClassFactory.Instance = new LSClassFactory();
+            LSClassFactory.Instance = new ClientClassFactory();
             LSGame game = new LSGame();
             game.BattleSeedData = seed;
             game.gameLogManager = new GameLogManager(game);
@@ -85,6 +87,7 @@ namespace Host
                 }
                 framework.Update();
                 framework.LateUpdate();
+                TraceHero(game);
             }
 
             PrintResult(game, over, result);
@@ -103,6 +106,40 @@ namespace Host
                 protocol.BattleSeedData serverSeed = (protocol.BattleSeedData)serializer.Deserialize(stream);
                 return LSBattleHelper.ConstructBattleSeed(serverSeed);
             }
+        }
+
+        private static string s_lastHeroState;
+        private static LSVector s_lastHeroPos;
+
+        /// <summary>
+        /// Prints the local hero's state and acting when either changes, and its position when it
+        /// moved while not walking (a skill, a jump, a hit).
+        /// </summary>
+        private static void TraceHero(LSGame game)
+        {
+            LSEntity hero = game.Main_EntityWorld.EntitySelf;
+            if (hero == null || hero.Behavior == null || hero.Behavior.StateMain == null || hero.Transform == null)
+                return;
+            LSEntityStateType stateID = hero.Behavior.StateMain.GetCurrentChildStateID();
+            BattleEntityActing acting = hero.BehaviorData.CurActing;
+            string state = StateName(stateID) + ", acting " + (acting != null ? acting.ActingName : "-");
+            LSVector pos = hero.Transform.Pos;
+            bool walking = stateID == LSEntityStateType.Move || stateID == LSEntityStateType.Walk || stateID == LSEntityStateType.Run;
+            if (state != s_lastHeroState || (pos != s_lastHeroPos && !walking))
+                Console.WriteLine("[frame {0}] hero {1}: state {2}, at {3}", game.GameModel.CurFrameIndex, hero.TemplateID, state, pos);
+            s_lastHeroState = state;
+            s_lastHeroPos = pos;
+        }
+
+        /// <summary>The first name the state id is declared under (later names are other names of it).</summary>
+        private static string StateName(LSEntityStateType id)
+        {
+            foreach (System.Reflection.FieldInfo field in typeof(LSEntityStateType).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
+            {
+                if ((LSEntityStateType)field.GetValue(null) == id)
+                    return field.Name;
+            }
+            return ((int)id).ToString();
         }
 
         private static void PrintResult(LSGame game, bool over, LSGame.GameOverResult result)
@@ -133,13 +170,19 @@ namespace Host
                     continue;
                 string[] parts = text.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
                 InputKeyDefine key;
-                if (parts.Length != 2 || !Enum.TryParse(parts[1], out key))
+                bool release = parts.Length == 3 && parts[2] == "up";
+                if ((parts.Length != 2 && !release) || !Enum.TryParse(parts[1], out key))
                     throw new FormatException("bad script line: " + raw);
 
                 ScriptLine line = new ScriptLine();
                 line.frame = int.Parse(parts[0]);
                 line.key = parts[1];
                 line.cmd = MakeCommand(key, parts[1], ref moveAngle);
+                if (release)
+                {
+                    line.key += " up";
+                    line.cmd.isKeyPress = false;
+                }
                 line.cmd.ExecuteFrameIndex = line.frame;
                 line.isJoystick = line.cmd.type == (uint)CommandType.Joystick && line.cmd.input == 0 && !line.cmd.isKeyPress;
                 if (lines.Count > 0 && line.frame < lines[lines.Count - 1].frame)
