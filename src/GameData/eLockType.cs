@@ -6,12 +6,14 @@ namespace GameData
     public enum eLockType
     {
         enemy_en = 0,
-        Nearest,
         OnlyBoss,
         BossFirst,
         AllBossFirst,
         NearbyMonster,
         NearbyMonsterToMe,
         MissileList,
+
+        /// <summary>The nearest foe (the track-target search): LSEntitySeekHelper.FindEntitys finds it as NearbyMonster.</summary>
+        Nearest = NearbyMonster,
     }
 }
