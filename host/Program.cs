@@ -17,8 +17,8 @@ namespace Host
     /// A script line is "&lt;frame&gt; &lt;key&gt;", the key an InputKeyDefine name: IV_JOYSTICK_UP, _DOWN,
     /// _LEFT and _RIGHT hold the joystick that way, None lets it go, any other key is pressed;
     /// "&lt;frame&gt; &lt;key&gt; up" lets the key go (a charge skill's key is held until then).
-    /// Blank lines and lines starting with # are skipped. Each frame the host prints the local
-    /// hero's state and acting when they change, and its position while it moves outside walking.
+    /// Blank lines and lines starting with # are skipped. Each frame the host prints a hero's state
+    /// and acting when they change, and its position while it moves outside walking.
     /// </summary>
     public static class Program
     {
@@ -87,7 +87,7 @@ namespace Host
                 }
                 framework.Update();
                 framework.LateUpdate();
-                TraceHero(game);
+                TraceHeroes(game);
             }
 
             PrintResult(game, over, result);
@@ -108,27 +108,32 @@ namespace Host
             }
         }
 
-        private static string s_lastHeroState;
-        private static LSVector s_lastHeroPos;
+        private static readonly Dictionary<long, string> s_lastHeroState = new Dictionary<long, string>();
+        private static readonly Dictionary<long, LSVector> s_lastHeroPos = new Dictionary<long, LSVector>();
 
         /// <summary>
-        /// Prints the local hero's state and acting when either changes, and its position when it
-        /// moved while not walking (a skill, a jump, a hit).
+        /// Prints each hero's state and acting when either changes, and its position when it moved
+        /// while not walking (a skill, a jump, a hit).
         /// </summary>
-        private static void TraceHero(LSGame game)
+        private static void TraceHeroes(LSGame game)
         {
-            LSEntity hero = game.Main_EntityWorld.EntitySelf;
-            if (hero == null || hero.Behavior == null || hero.Behavior.StateMain == null || hero.Transform == null)
-                return;
-            LSEntityStateType stateID = hero.Behavior.StateMain.GetCurrentChildStateID();
-            BattleEntityActing acting = hero.BehaviorData.CurActing;
-            string state = StateName(stateID) + ", acting " + (acting != null ? acting.ActingName : "-");
-            LSVector pos = hero.Transform.Pos;
-            bool walking = stateID == LSEntityStateType.Move || stateID == LSEntityStateType.Walk || stateID == LSEntityStateType.Run;
-            if (state != s_lastHeroState || (pos != s_lastHeroPos && !walking))
-                Console.WriteLine("[frame {0}] hero {1}: state {2}, at {3}", game.GameModel.CurFrameIndex, hero.TemplateID, state, pos);
-            s_lastHeroState = state;
-            s_lastHeroPos = pos;
+            foreach (LSEntity hero in game.Main_EntityWorld.EntityManager.GetEntityList())
+            {
+                if (!hero.IsCharacter || hero.Behavior == null || hero.Behavior.StateMain == null || hero.Transform == null)
+                    continue;
+                LSEntityStateType stateID = hero.Behavior.StateMain.GetCurrentChildStateID();
+                BattleEntityActing acting = hero.BehaviorData.CurActing;
+                string state = StateName(stateID) + ", acting " + (acting != null ? acting.ActingName : "-");
+                LSVector pos = hero.Transform.Pos;
+                bool walking = stateID == LSEntityStateType.Move || stateID == LSEntityStateType.Walk || stateID == LSEntityStateType.Run;
+                string lastState;
+                LSVector lastPos;
+                s_lastHeroState.TryGetValue(hero.BuddyID, out lastState);
+                if (state != lastState || (s_lastHeroPos.TryGetValue(hero.BuddyID, out lastPos) && pos != lastPos && !walking))
+                    Console.WriteLine("[frame {0}] hero {1}: state {2}, at {3}", game.GameModel.CurFrameIndex, hero.TemplateID, state, pos);
+                s_lastHeroState[hero.BuddyID] = state;
+                s_lastHeroPos[hero.BuddyID] = pos;
+            }
         }
 
         /// <summary>The first name the state id is declared under (later names are other names of it).</summary>
