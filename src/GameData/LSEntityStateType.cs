@@ -99,7 +99,12 @@ namespace GameData
         EST_MillisecondAttack,
         EST_PVM_WAIT,
         EST_RunHitWall,
-        EST_Skill_Falling,
+        /// <summary>
+        /// The state a charge skill's logic runs in: LSSkill enters it as ChargingSkill, and
+        /// LSChargeSkillUnitSystem leaves it for Idle only while in EST_SkillLogic.
+        /// </summary>
+        EST_SkillLogic = ChargingSkill,
+        EST_Skill_Falling = 91,
         EST_Skill_Lifting,
         EST_TSPORTS_LOSACT,
         EST_TSPORTS_VICACT,
@@ -250,7 +255,5 @@ namespace GameData
         LSES_MOVE_WALK = Walk,
         /// <summary>The straight flight a missile's idle state goes to: the missile main state registers it as MSMove.</summary>
         MissileFly = MSMove,
-        /// <summary>The state a charge skill's logic runs in: LSSkill enters it as ChargingSkill, LSChargeSkillUnitSystem leaves it as EST_SkillLogic.</summary>
-        EST_SkillLogic = ChargingSkill,
     }
 }

@@ -6,14 +6,16 @@ namespace GameData
     public enum eLockType
     {
         enemy_en = 0,
-        OnlyBoss,
+        /// <summary>
+        /// The nearest foe (the track-target search): LSEntitySeekHelper.FindEntitys finds it as
+        /// NearbyMonster.
+        /// </summary>
+        Nearest = NearbyMonster,
+        OnlyBoss = 2,
         BossFirst,
         AllBossFirst,
         NearbyMonster,
         NearbyMonsterToMe,
         MissileList,
-
-        /// <summary>The nearest foe (the track-target search): LSEntitySeekHelper.FindEntitys finds it as NearbyMonster.</summary>
-        Nearest = NearbyMonster,
     }
 }
