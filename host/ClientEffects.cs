@@ -6,28 +6,6 @@ using GameData;
 namespace Host
 {
     /// <summary>
-    /// The client's class factory as far as effects go: the effect manager and each entity's
-    /// effect visual are the client's own (the library's base classes play nothing); every other
-    /// class is built as the library builds it.
-    /// </summary>
-    public class ClientClassFactory : LSClassFactory
-    {
-        public override T CreateManager<T>()
-        {
-            if (typeof(T) == typeof(EffectManager))
-                return new ClientEffectManager() as T;
-            return base.CreateManager<T>();
-        }
-
-        public override T CreateComponent<T>()
-        {
-            if (typeof(T) == typeof(LSEffectVisual))
-                return new ClientEffectVisual() as T;
-            return base.CreateComponent<T>();
-        }
-    }
-
-    /// <summary>
     /// An entity's effect visual: a skill effect of an acting is asked of the effect manager at
     /// the entity's position plus the effect's offset, given as the model faces when FaceRight is
     /// set and mirrored on x for the other facing, as LSModel does with its boxes.
@@ -58,7 +36,8 @@ namespace Host
         public override EffectPlayer ActiveEffect(string nEffectID, LSEntity owner, ref sEffectInit effectInit)
         {
             Console.WriteLine("[frame {0}] effect {1} for entity {2} at ({3:0.##},{4:0.##},{5:0.##}){6}",
-                owner != null ? owner.EntityWorld.GetFrameIndex() : 0, nEffectID, owner != null ? owner.BuddyID : 0, effectInit.vecPos.x, effectInit.vecPos.y, effectInit.vecPos.z, effectInit.bFollow ? " following" : "");
+                owner != null ? owner.EntityWorld.GetFrameIndex() : 0, nEffectID, owner != null ? owner.BuddyID : 0,
+                effectInit.vecPos.x, effectInit.vecPos.y, effectInit.vecPos.z, effectInit.bFollow ? " following" : "");
             EffectPlayer player = new EffectPlayer();
             player.CreateEffect(nEffectID, ref effectInit, this);
             return player;

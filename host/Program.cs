@@ -17,8 +17,7 @@ namespace Host
     /// A script line is "&lt;frame&gt; &lt;key&gt;", the key an InputKeyDefine name: IV_JOYSTICK_UP, _DOWN,
     /// _LEFT and _RIGHT hold the joystick that way, None lets it go, any other key is pressed;
     /// "&lt;frame&gt; &lt;key&gt; up" lets the key go (a charge skill's key is held until then).
-    /// Blank lines and lines starting with # are skipped. Each frame the host prints a hero's state
-    /// and acting when they change, and its position while it moves outside walking.
+    /// Blank lines and lines starting with # are skipped.
     /// </summary>
     public static class Program
     {
@@ -54,7 +53,7 @@ namespace Host
 
             // What the client sets up before a battle; the engine runs one frame per lockstep frame.
             UnityEngine.Time.deltaTime = (float)libLockstep.Config.FRAME_TIME;
-            LSClassFactory.Instance = new ClientClassFactory();
+            LSClassFactory.Instance = new HostClassFactory();
             LSGame game = new LSGame();
             game.BattleSeedData = seed;
             game.gameLogManager = new GameLogManager(game);
@@ -73,6 +72,7 @@ namespace Host
             // Frames that stall (paused, loading) get a bounded number of extra updates.
             int maxUpdates = frameLimit + TAIL_FRAMES;
             int next = 0;
+            SkillWatch skillWatch = new SkillWatch();
             for (int updates = 0; !over && game.GameModel.CurFrameIndex < frameLimit && updates < maxUpdates; updates++)
             {
                 // Hands over the commands due on the frame the next update runs.
@@ -87,7 +87,7 @@ namespace Host
                 }
                 framework.Update();
                 framework.LateUpdate();
-                TraceHeroes(game);
+                skillWatch.Update(game);
             }
 
             PrintResult(game, over, result);
@@ -106,45 +106,6 @@ namespace Host
                 protocol.BattleSeedData serverSeed = (protocol.BattleSeedData)serializer.Deserialize(stream);
                 return LSBattleHelper.ConstructBattleSeed(serverSeed);
             }
-        }
-
-        private static readonly Dictionary<long, string> s_lastHeroState = new Dictionary<long, string>();
-        private static readonly Dictionary<long, LSVector> s_lastHeroPos = new Dictionary<long, LSVector>();
-
-        /// <summary>
-        /// Prints each hero's state and acting when either changes, and its position when it moved
-        /// while not walking (a skill, a jump, a hit).
-        /// </summary>
-        private static void TraceHeroes(LSGame game)
-        {
-            foreach (LSEntity hero in game.Main_EntityWorld.EntityManager.GetEntityList())
-            {
-                if (!hero.IsCharacter || hero.Behavior == null || hero.Behavior.StateMain == null || hero.Transform == null)
-                    continue;
-                LSEntityStateType stateID = hero.Behavior.StateMain.GetCurrentChildStateID();
-                BattleEntityActing acting = hero.BehaviorData.CurActing;
-                string state = StateName(stateID) + ", acting " + (acting != null ? acting.ActingName : "-");
-                LSVector pos = hero.Transform.Pos;
-                bool walking = stateID == LSEntityStateType.Move || stateID == LSEntityStateType.Walk || stateID == LSEntityStateType.Run;
-                string lastState;
-                LSVector lastPos;
-                s_lastHeroState.TryGetValue(hero.BuddyID, out lastState);
-                if (state != lastState || (s_lastHeroPos.TryGetValue(hero.BuddyID, out lastPos) && pos != lastPos && !walking))
-                    Console.WriteLine("[frame {0}] hero {1}: state {2}, at {3}", game.GameModel.CurFrameIndex, hero.TemplateID, state, pos);
-                s_lastHeroState[hero.BuddyID] = state;
-                s_lastHeroPos[hero.BuddyID] = pos;
-            }
-        }
-
-        /// <summary>The first name the state id is declared under (later names are other names of it).</summary>
-        private static string StateName(LSEntityStateType id)
-        {
-            foreach (System.Reflection.FieldInfo field in typeof(LSEntityStateType).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
-            {
-                if ((LSEntityStateType)field.GetValue(null) == id)
-                    return field.Name;
-            }
-            return ((int)id).ToString();
         }
 
         private static void PrintResult(LSGame game, bool over, LSGame.GameOverResult result)
