@@ -34,19 +34,19 @@ namespace BattleLogic.Tests
             DataLayer.DataPath = DataDir;
         }
 
-        /// <summary>The shipped seed, data/seeds/forest.xml, as the host reads it.</summary>
-        public static protocol.BattleSeedData ServerSeed()
+        /// <summary>A shipped seed, data/seeds/&lt;name&gt;.xml (forest.xml by default), as the host reads it.</summary>
+        public static protocol.BattleSeedData ServerSeed(string name = "forest")
         {
-            using (FileStream stream = File.OpenRead(Path.Combine(DataDir, "seeds", "forest.xml")))
+            using (FileStream stream = File.OpenRead(Path.Combine(DataDir, "seeds", name + ".xml")))
                 return (protocol.BattleSeedData)new XmlSerializer(typeof(protocol.BattleSeedData)).Deserialize(stream);
         }
 
-        public static LSLocalFramework Start(bool predict = false, string dataDir = null)
+        public static LSLocalFramework Start(bool predict = false, string dataDir = null, string seedName = "forest")
         {
             DataLayer.DataPath = dataDir ?? DataDir;
-            LSBattleSeedData seed = LSBattleHelper.ConstructBattleSeed(ServerSeed());
+            LSBattleSeedData seed = LSBattleHelper.ConstructBattleSeed(ServerSeed(seedName));
             UnityEngine.Time.deltaTime = (float)libLockstep.Config.FRAME_TIME;
-            LSClassFactory.Instance = new LSClassFactory();
+            LSClassFactory.Instance = new Host.HostClassFactory();
             LSGame game = new LSGame();
             game.BattleSeedData = seed;
             game.gameLogManager = new GameLogManager(game);

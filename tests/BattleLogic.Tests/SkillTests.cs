@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using GameData;
+using Xunit;
+
+namespace BattleLogic.Tests
+{
+    /// <summary>
+    /// The skill yard (data/seeds/skills.xml): hero 52001 with skills 120001.. faces the training
+    /// dummy 52002.
+    /// </summary>
+    public class SkillTests
+    {
+        private const int HERO = 52001;
+        private const int DUMMY = 52002;
+
+        private static LSLocalFramework StartYard()
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "skills");
+            Battle.RunTo(framework, 1);
+            return framework;
+        }
+
+        private static Command Release(InputKeyDefine key, int frame)
+        {
+            Command cmd = Battle.Press(key, frame);
+            cmd.isKeyPress = false;
+            return cmd;
+        }
+
+        /// <summary>What the hero is doing on each frame from..to: its state and acting.</summary>
+        private static List<(LSEntityStateType, string)> Watch(LSLocalFramework framework, LSEntity hero, int from, int to)
+        {
+            List<(LSEntityStateType, string)> seen = new List<(LSEntityStateType, string)>();
+            for (int frame = from; frame <= to; frame++)
+            {
+                Battle.RunTo(framework, frame);
+                seen.Add((hero.Behavior.StateMain.GetCurrentChildStateID(), hero.BehaviorData.CurActing.ActingName));
+            }
+            return seen;
+        }
+
+        /// <summary>The normal attack hits the dummy and asks the client for its acting's effect; the hit triggers the passive, which adds its buff.</summary>
+        [Fact]
+        public void AttackHitsAsksForEffectAndTriggersPassive()
+        {
+            LSLocalFramework framework = StartYard();
+            LSEntity hero = Battle.Entity(framework.game, HERO);
+            LSEntity dummy = Battle.Entity(framework.game, DUMMY);
+            StringWriter output = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                framework.InputCommand(Battle.Press(InputKeyDefine.Attack, 10));
+                Battle.RunTo(framework, 30);
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+
+            Assert.True(dummy.Attribute.GetHp() < dummy.Attribute.GetMaxHP(), "the attack did not hurt the dummy");
+            Assert.Contains("effect EFF_s20_slash for entity " + hero.BuddyID, output.ToString());
+            Assert.NotEmpty(hero.BuffsCompData.GetBuffByBuffId(320001));
+        }
+
+        /// <summary>The dash's fast move (acting frame 2, 10 frames, 4 m) moves the hero part of the way on the frames between, all of it at the end.</summary>
+        [Fact]
+        public void DashMovesHeroOverItsFrames()
+        {
+            LSLocalFramework framework = StartYard();
+            LSEntity hero = Battle.Entity(framework.game, HERO);
+            long start = hero.Transform.Pos.x;
+            framework.InputCommand(Battle.Press(InputKeyDefine.Q, 10));
+            Battle.RunTo(framework, 16);
+            long midway = Math.Abs(hero.Transform.Pos.x - start);
+            Battle.RunTo(framework, 30);
+
+            Assert.InRange(midway, 1, 39999);
+            Assert.Equal(40000, Math.Abs(hero.Transform.Pos.x - start));
+        }
+
+        /// <summary>
+        /// Held, the charge skill runs in ChargingSkill and plays a stage acting as each charge stage
+        /// begins; let go, it uses the stage's skill 120005. The skill with two charges (type 3) is
+        /// used twice, refused the third time, and has a charge back after its cooldown.
+        /// </summary>
+        [Fact]
+        public void ChargeStagesPlayAndReleaseUsesStageSkill()
+        {
+            LSLocalFramework framework = StartYard();
+            LSEntity hero = Battle.Entity(framework.game, HERO);
+            framework.InputCommand(Battle.Press(InputKeyDefine.E, 10));
+            framework.InputCommand(Release(InputKeyDefine.E, 60));
+            var seen = Watch(framework, hero, 10, 62);
+
+            Assert.Contains((LSEntityStateType.ChargingSkill, "S20_ChargeStage1"), seen);
+            Assert.Contains((LSEntityStateType.ChargingSkill, "S20_ChargeStage2"), seen);
+            Assert.Equal((LSEntityStateType.MoveSkill_Run, "S20_ChargeRelease"), seen[seen.Count - 1]);
+
+            LSChargeActiveSkill charges = (LSChargeActiveSkill)hero.LsSkill.GetSkill(120006);
+            framework.InputCommand(Battle.Press(InputKeyDefine.R, 100));
+            framework.InputCommand(Battle.Press(InputKeyDefine.R, 120));
+            framework.InputCommand(Battle.Press(InputKeyDefine.R, 140));
+            Battle.RunTo(framework, 141);
+            Assert.Equal(0, charges.GetChargeTimes());
+            Assert.Equal(LSEntityStateType.Idle, hero.Behavior.StateMain.GetCurrentChildStateID());
+            Battle.RunTo(framework, 200);
+            Assert.Equal(1, charges.GetChargeTimes());
+        }
+
+        /// <summary>A jump attack used at the jump's apex drops the hero; on landing it plays the jump's landing and the hero is back in Idle on the ground.</summary>
+        [Fact]
+        public void JumpAttackLandsAndEnds()
+        {
+            LSLocalFramework framework = StartYard();
+            LSEntity hero = Battle.Entity(framework.game, HERO);
+            framework.InputCommand(Battle.Press(InputKeyDefine.G, 10));
+            framework.InputCommand(Battle.Press(InputKeyDefine.F, 32));
+            var seen = Watch(framework, hero, 10, 80);
+
+            Assert.Contains((LSEntityStateType.Skill_run_mutation, "S20_JumpAttack"), seen);
+            Assert.Contains((LSEntityStateType.Skill_run_mutation, "Jump"), seen);
+            Assert.Equal((LSEntityStateType.Idle, "Idle"), seen[seen.Count - 1]);
+            Assert.Equal(0, hero.Transform.Pos.y);
+            Assert.False(hero.Transform.InAir);
+        }
+    }
+}
