@@ -127,5 +127,35 @@ namespace BattleLogic.Tests
             Assert.Equal(0, hero.Transform.Pos.y);
             Assert.False(hero.Transform.InAir);
         }
+        /// <summary>
+        /// In the summoned-entity skill's state (120015) the hero waits for its summon; when a summon it
+        /// owns dies, its dead event ("1", play the next acting) reaches the skill logic, which plays the
+        /// skill's next acting and then ends in Idle. The summon is made by the first commit's factory
+        /// (LSEntityFactory.CreateSummonEntity), the dead event set on its spawn info as a map would.
+        /// </summary>
+        [Fact]
+        public void SummonDeathPlaysSummonedSkillsNextActing()
+        {
+            LSLocalFramework framework = StartYard();
+            LSEntity hero = Battle.Entity(framework.game, HERO);
+            Assert.True(hero.LsSkill.RequestUseSkill(120015));
+            ObjInfo info = new ObjInfo();
+            info.nTemplateID = DUMMY;
+            info.nNetID = 900;
+            info.eMyCamp = (eCampKind)hero.Camp;
+            info.vecPos = hero.Transform.Pos;
+            info.vecScale = LSVector.One;
+            info.strSummonDeadEvent = "1";
+            LSEntity summon = LSEntityFactory.CreateSummonEntity(hero.EntityWorld, info, hero, PredictCreateOption.NoCreate);
+            hero.EntityWorld.AddEntity(summon);
+            Battle.RunTo(framework, 8);
+            Assert.Equal(LSEntityStateType.Skill_Run_SkillSummonedEntity_Tick, hero.Behavior.StateMain.GetCurrentChildStateID());
+
+            summon.Behavior.DoDead(DeadType.ESelfDestroy);
+            var seen = Watch(framework, hero, 9, 30);
+
+            Assert.Equal((LSEntityStateType.Skill_Run_SkillSummonedEntity_Tick, "S20_SummonAfter"), seen[0]);
+            Assert.Equal((LSEntityStateType.Idle, "Idle"), seen[seen.Count - 1]);
+        }
     }
 }
