@@ -11,7 +11,8 @@ namespace Host
     /// the acting (and animation) it plays, its copy items, the items lying on the ground or its auto fight
     /// change, with its position and HP; each missile and launcher with its flight state and position while
     /// it is in the world and the frame it is gone; each HP change of the other entities; and the buffs an
-    /// entity carries with what they act on; where each AI's intention stands and a boss's rage.
+    /// entity carries with what they act on; another hero's state and acting, and each hero's position on
+    /// each frame it moves while not walking; where each AI's intention stands and a boss's rage.
     /// It also stands for the client's auto-fight button.
     /// </summary>
     public class BattleWatch
@@ -24,6 +25,8 @@ namespace Host
         private readonly Dictionary<long, long> m_hp = new Dictionary<long, long>();
         private readonly Dictionary<long, string> m_buffs = new Dictionary<long, string>();
         private readonly Dictionary<long, string> m_ai = new Dictionary<long, string>();
+        private readonly Dictionary<long, string> m_heroState = new Dictionary<long, string>();
+        private readonly Dictionary<long, LSVector> m_heroPos = new Dictionary<long, LSVector>();
 
         /// <summary>
         /// The client's auto-fight button: it asks for auto fight on when it is off and off when it is
@@ -43,6 +46,7 @@ namespace Host
             LSEntity hero = game.Main_EntityWorld.EntitySelf;
             if (hero != null && hero.Behavior != null && hero.Behavior.StateMain != null)
                 WatchHero(game, hero, frame);
+            WatchHeroMoves(game, hero, frame);
             HashSet<long> seen = new HashSet<long>();
             foreach (LSEntity entity in game.Main_EntityWorld.EntityManager.GetEntityList())
             {
@@ -113,7 +117,7 @@ namespace Host
                 string line = string.Format("buffs {0} | HP {1}/{2} attack {3} defence {4} state {5} shield {6} silence {7}",
                     buffs.Count > 0 ? string.Join(",", buffs) : "-", entity.Attribute.GetHp(), entity.Attribute.GetMaxHP(),
                     entity.Attribute.GetAttr(AttrID.role_normal_attack), entity.Attribute.GetAttr(AttrID.role_normal_defence),
-                    entity.Behavior != null ? entity.Behavior.StateMain.GetCurrentChildStateID().ToString() : "-",
+                    entity.Behavior != null ? StateName(entity.Behavior.StateMain.GetCurrentChildStateID()) : "-",
                     ShieldField.GetValue(entity.Attribute),
                     entity.LsSkill != null && entity.LsSkill.ComponentData.Silence);
                 if (line == previous)
@@ -159,6 +163,42 @@ namespace Host
                 m_ai[key] = now;
                 Console.WriteLine("[frame {0}] {1}: {2}", game.GameModel.CurFrameIndex, what, now);
             }
+        }
+
+        /// <summary>
+        /// A line when another hero's state or acting changes, and a hero's position on each frame it
+        /// moves while not walking (a dash, a blink, a jump, a hit).
+        /// </summary>
+        private void WatchHeroMoves(LSGame game, LSEntity self, int frame)
+        {
+            foreach (LSEntity hero in game.Main_EntityWorld.EntityManager.GetEntityList())
+            {
+                if (!hero.IsCharacter || hero.Behavior == null || hero.Behavior.StateMain == null || hero.Transform == null)
+                    continue;
+                LSEntityStateType stateID = hero.Behavior.StateMain.GetCurrentChildStateID();
+                BattleEntityActing acting = hero.BehaviorData.CurActing;
+                string state = StateName(stateID) + ", acting " + (acting != null ? acting.ActingName : "-");
+                LSVector pos = hero.Transform.Pos;
+                bool walking = stateID == LSEntityStateType.Move || stateID == LSEntityStateType.Walk || stateID == LSEntityStateType.Run;
+                string lastState;
+                LSVector lastPos;
+                m_heroState.TryGetValue(hero.BuddyID, out lastState);
+                if ((state != lastState && hero != self) || (m_heroPos.TryGetValue(hero.BuddyID, out lastPos) && pos != lastPos && !walking))
+                    Console.WriteLine("[frame {0}] hero {1}: state {2}, at {3}", frame, hero.TemplateID, state, pos);
+                m_heroState[hero.BuddyID] = state;
+                m_heroPos[hero.BuddyID] = pos;
+            }
+        }
+
+        /// <summary>The first name the state id is declared under (later names are other names of it).</summary>
+        private static string StateName(LSEntityStateType id)
+        {
+            foreach (System.Reflection.FieldInfo field in typeof(LSEntityStateType).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
+            {
+                if ((LSEntityStateType)field.GetValue(null) == id)
+                    return field.Name;
+            }
+            return ((int)id).ToString();
         }
 
         private static string OnOff(bool on)

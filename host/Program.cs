@@ -16,7 +16,8 @@ namespace Host
     /// Usage: Host &lt;seed file&gt; &lt;command script&gt; [frame limit]
     /// A script line is "&lt;frame&gt; &lt;key&gt;", the key an InputKeyDefine name: IV_JOYSTICK_UP, _DOWN,
     /// _LEFT and _RIGHT hold the joystick that way, None lets it go, AutoFight presses the client's
-    /// auto-fight button (BattleWatch), any other key is pressed.
+    /// auto-fight button (BattleWatch), any other key is pressed;
+    /// "&lt;frame&gt; &lt;key&gt; up" lets the key go (a charge skill's key is held until then).
     /// Blank lines and lines starting with # are skipped.
     /// </summary>
     public static class Program
@@ -149,13 +150,19 @@ namespace Host
                     continue;
                 }
                 InputKeyDefine key;
-                if (parts.Length != 2 || !Enum.TryParse(parts[1], out key))
+                bool release = parts.Length == 3 && parts[2] == "up";
+                if ((parts.Length != 2 && !release) || !Enum.TryParse(parts[1], out key))
                     throw new FormatException("bad script line: " + raw);
 
                 ScriptLine line = new ScriptLine();
                 line.frame = int.Parse(parts[0]);
                 line.key = parts[1];
                 line.cmd = MakeCommand(key, parts[1], ref moveAngle);
+                if (release)
+                {
+                    line.key += " up";
+                    line.cmd.isKeyPress = false;
+                }
                 line.cmd.ExecuteFrameIndex = line.frame;
                 line.isJoystick = line.cmd.type == (uint)CommandType.Joystick && line.cmd.input == 0 && !line.cmd.isKeyPress;
                 if (lines.Count > 0 && line.frame < lines[lines.Count - 1].frame)

@@ -111,7 +111,11 @@ namespace GameData
         EST_MillisecondAttack,
         EST_PVM_WAIT,
         EST_RunHitWall,
-        EST_SkillLogic,
+        /// <summary>
+        /// The state a charge skill's logic runs in: LSSkill enters it as ChargingSkill, and
+        /// LSChargeSkillUnitSystem leaves it for Idle only while in EST_SkillLogic.
+        /// </summary>
+        EST_SkillLogic = ChargingSkill,
         EST_Skill_Falling = 131,
         EST_Skill_Lifting = 92,
         EST_TSPORTS_LOSACT,

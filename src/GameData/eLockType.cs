@@ -6,8 +6,12 @@ namespace GameData
     public enum eLockType
     {
         enemy_en = 0,
-        Nearest,
-        OnlyBoss,
+        /// <summary>
+        /// The nearest foe (the track-target search): LSEntitySeekHelper.FindEntitys finds it as
+        /// NearbyMonster.
+        /// </summary>
+        Nearest = NearbyMonster,
+        OnlyBoss = 2,
         BossFirst,
         AllBossFirst,
         NearbyMonster,
