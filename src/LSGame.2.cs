@@ -251,6 +251,9 @@ namespace BattleLogic
 
         public void StartPredict()
         {
+            // The copies an earlier predict world's rollbacks left in the caches are not this
+            // world's entities (CreatePredictEntity would take them by BuddyID).
+            SnapshotHelper.Clear();
             Predict_EntityWorld = new LSEntityWorld(this);
 
             Predict_EntityWorld.Init();
@@ -2069,17 +2072,22 @@ namespace BattleLogic
                 entityWorld.ProcessMsg(msgId, arg1, arg2);
             }
 
-            if (copy != null)
+            // As with one argument, a message sent only to the predicted world stays out of the
+            // copy, game logic, timer, score and delegate handling.
+            if (entityWorld == null || entityWorld == Main_EntityWorld)
             {
-                copy.ProcessMsg(msgId, arg1, arg2, MsgDispatchDir.DOWN, null, 0);
-            }
-            gameLogicMgr.ProcessMsg(msgId, arg1, arg2, MsgDispatchDir.DOWN, null, 0);
-            MatchFightTimer.ProcessMsg(msgId, arg1, arg2, MsgDispatchDir.DOWN, null, 0);
-            ScoreManager.ProcessMsg(msgId, arg1, arg2, MsgDispatchDir.DOWN, null, 0);
+                if (copy != null)
+                {
+                    copy.ProcessMsg(msgId, arg1, arg2, MsgDispatchDir.DOWN, null, 0);
+                }
+                gameLogicMgr.ProcessMsg(msgId, arg1, arg2, MsgDispatchDir.DOWN, null, 0);
+                MatchFightTimer.ProcessMsg(msgId, arg1, arg2, MsgDispatchDir.DOWN, null, 0);
+                ScoreManager.ProcessMsg(msgId, arg1, arg2, MsgDispatchDir.DOWN, null, 0);
 
-            if (delegateContainer != null)
-            {
-                delegateContainer.ProcessMsg(msgId, arg1, arg2, MsgDispatchDir.DOWN, null, 0);
+                if (delegateContainer != null)
+                {
+                    delegateContainer.ProcessMsg(msgId, arg1, arg2, MsgDispatchDir.DOWN, null, 0);
+                }
             }
         }
 
@@ -2101,17 +2109,21 @@ namespace BattleLogic
                 entityWorld.ProcessMsg(msgId, arg1, arg2, arg3);
             }
 
-            if (copy != null)
+            // A predicted world's message (a predicted kill) stays out of the managers here too.
+            if (entityWorld == null || entityWorld == Main_EntityWorld)
             {
-                copy.ProcessMsg(msgId, arg1, arg2, arg3, MsgDispatchDir.DOWN, null, 0);
-            }
-            gameLogicMgr.ProcessMsg(msgId, arg1, arg2, arg3, MsgDispatchDir.DOWN, null, 0);
-            MatchFightTimer.ProcessMsg(msgId, arg1, arg2, arg3, MsgDispatchDir.DOWN, null, 0);
-            ScoreManager.ProcessMsg(msgId, arg1, arg2, arg3, MsgDispatchDir.DOWN, null, 0);
+                if (copy != null)
+                {
+                    copy.ProcessMsg(msgId, arg1, arg2, arg3, MsgDispatchDir.DOWN, null, 0);
+                }
+                gameLogicMgr.ProcessMsg(msgId, arg1, arg2, arg3, MsgDispatchDir.DOWN, null, 0);
+                MatchFightTimer.ProcessMsg(msgId, arg1, arg2, arg3, MsgDispatchDir.DOWN, null, 0);
+                ScoreManager.ProcessMsg(msgId, arg1, arg2, arg3, MsgDispatchDir.DOWN, null, 0);
 
-            if (delegateContainer != null)
-            {
-                delegateContainer.ProcessMsg(msgId, arg1, arg2, arg3, MsgDispatchDir.DOWN, null, 0);
+                if (delegateContainer != null)
+                {
+                    delegateContainer.ProcessMsg(msgId, arg1, arg2, arg3, MsgDispatchDir.DOWN, null, 0);
+                }
             }
         }
 
@@ -2134,19 +2146,22 @@ namespace BattleLogic
             }
 
             // With four arguments, copy is notified after the managers, while the other overloads
-            // notify it first.
-            gameLogicMgr.ProcessMsg(msgId, arg1, arg2, arg3, arg4, MsgDispatchDir.DOWN, null, 0);
-            MatchFightTimer.ProcessMsg(msgId, arg1, arg2, arg3, arg4, MsgDispatchDir.DOWN, null, 0);
-            ScoreManager.ProcessMsg(msgId, arg1, arg2, arg3, arg4, MsgDispatchDir.DOWN, null, 0);
-
-            if (copy != null)
+            // notify it first. A predicted world's message reaches none of them.
+            if (entityWorld == null || entityWorld == Main_EntityWorld)
             {
-                copy.ProcessMsg(msgId, arg1, arg2, arg3, arg4, MsgDispatchDir.DOWN, null, 0);
-            }
+                gameLogicMgr.ProcessMsg(msgId, arg1, arg2, arg3, arg4, MsgDispatchDir.DOWN, null, 0);
+                MatchFightTimer.ProcessMsg(msgId, arg1, arg2, arg3, arg4, MsgDispatchDir.DOWN, null, 0);
+                ScoreManager.ProcessMsg(msgId, arg1, arg2, arg3, arg4, MsgDispatchDir.DOWN, null, 0);
 
-            if (delegateContainer != null)
-            {
-                delegateContainer.ProcessMsg(msgId, arg1, arg2, arg3, arg4, MsgDispatchDir.DOWN, null, 0);
+                if (copy != null)
+                {
+                    copy.ProcessMsg(msgId, arg1, arg2, arg3, arg4, MsgDispatchDir.DOWN, null, 0);
+                }
+
+                if (delegateContainer != null)
+                {
+                    delegateContainer.ProcessMsg(msgId, arg1, arg2, arg3, arg4, MsgDispatchDir.DOWN, null, 0);
+                }
             }
         }
 
