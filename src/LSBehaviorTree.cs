@@ -205,6 +205,11 @@ namespace BattleLogic
         private void OnBorning()
         {
             execute();
+            // The copy in the predicted world (CreatePredictEntity) is born with it.
+            if (Parent.MirrorEntity != null && Parent.MirrorEntity.AIBehaviorTree != null)
+            {
+                Parent.MirrorEntity.AIBehaviorTree.execute();
+            }
             SetDoEventReturnFlag(false);
         }
 
@@ -315,7 +320,8 @@ namespace BattleLogic
 
         /// <summary>
         /// Copies only serialisable state; g_Agent and g_FileManager are not copied, so a restored
-        /// component keeps its own agent.
+        /// component keeps its own agent. A copy that has none while its source's tree runs
+        /// rebuilds it through execute(), and ticks when the source does.
         /// </summary>
         public override void Overwrite(LSComponent other)
         {
@@ -342,6 +348,16 @@ namespace BattleLogic
 
             base.Overwrite(other);
             Overwrite_Custom(other);
+
+            LSBehaviorTree tree = other as LSBehaviorTree;
+            if (tree != null)
+            {
+                if (g_Agent == null && tree.g_Agent != null)
+                {
+                    execute();
+                }
+                enable = tree.enable;
+            }
         }
     };
 }
