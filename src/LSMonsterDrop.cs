@@ -89,6 +89,9 @@ namespace BattleLogic
         private void CheckDropItem(int curHpPer, int reduceHpPer)
         {
             if (buddyDropInfo == null) return;
+            // A drop enters the main world and counts on the table's rules, so the predicted
+            // world's copy drops nothing, as it reports no hit to the net either.
+            if (Parent.EntityWorld.IsPredictWorld()) return;
             
             // Only buddyDropInfo is null-checked. A null unit dictionary would throw here.
             foreach (var pair in buddyDropInfo.BuddyDropUnitDict)  //遍历掉落数据

@@ -9,10 +9,13 @@ namespace GameData
     {
         public Dictionary<int, BuddyDropUnit> BuddyDropUnitDict = new Dictionary<int, BuddyDropUnit>();
 
-        /// <summary>Copies the rules, each with its own drop count.</summary>
+        /// <summary>
+        /// Copies the rules, each with its own drop count. The copies are made before the rules are
+        /// replaced, so overwriting the table's own info with itself keeps its rules.
+        /// </summary>
         public void Overwrite(BuddyDropInfo other)
         {
-            BuddyDropUnitDict = new Dictionary<int, BuddyDropUnit>();
+            Dictionary<int, BuddyDropUnit> units = new Dictionary<int, BuddyDropUnit>();
             foreach (KeyValuePair<int, BuddyDropUnit> kv in other.BuddyDropUnitDict)
             {
                 BuddyDropUnit u = kv.Value;
@@ -29,8 +32,9 @@ namespace GameData
                     rangeMin = u.rangeMin,
                     rangeMax = u.rangeMax,
                 };
-                BuddyDropUnitDict[kv.Key] = copy;
+                units[kv.Key] = copy;
             }
+            BuddyDropUnitDict = units;
         }
     }
 }
