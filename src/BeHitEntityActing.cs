@@ -151,8 +151,6 @@ namespace BattleLogic
         public override void Overwrite(EntityActing other)
         {
             if (OverwriteManager.HasOverwrite(this)) return;
-            // Copied before the base guard marks this object as done, since the base call returns
-            // early once it has been marked.
             if (other is BeHitEntityActing)
             {
                 BeHitEntityActing data = other as BeHitEntityActing;

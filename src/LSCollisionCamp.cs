@@ -540,6 +540,14 @@ namespace BattleLogic
         /// </summary>
         public void Register(LSEntity owner, LSBox box, LSCollideBoxType type, ILSCollsionVisual visual)
         {
+            // A rollback copies the camp's boxes before an entity it brings back attaches to the
+            // world again, so a box already held for its owner is not held twice.
+            List<LSCollisionBox> held = type == LSCollideBoxType.Collidee ? this.collidee : this.collider;
+            for (int i = 0; i < held.Count; i++)
+            {
+                if (held[i].owner == owner && held[i].box != null && held[i].box.boxName == box.boxName)
+                    return;
+            }
             LSCollisionBox reg = new LSCollisionBox();
             reg.box = box;
             reg.owner = owner;

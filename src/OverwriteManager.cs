@@ -6,19 +6,20 @@ namespace BattleLogic
     /// <summary>
     /// Bookkeeping for one rollback pass (main world copied into the predicted world). Every
     /// Overwrite starts with HasOverwrite(this), so an object reached through several references,
-    /// or through a cycle, is copied once per pass. Every VerifyOverwrite reports differences
-    /// through PushErrorOverwrite, and GetVerifyResult turns them into one log text. LSGame clears
-    /// the caches before each pass.
+    /// or through a cycle, is copied once per pass, each of its classes once. Every
+    /// VerifyOverwrite reports differences through PushErrorOverwrite, and GetVerifyResult turns
+    /// them into one log text. LSGame clears the caches before each pass.
     /// </summary>
     public static class OverwriteManager
     {
         /// <summary>
-        /// Objects already overwritten in this pass, compared by reference.
+        /// Objects already overwritten in this pass, each with the class whose Overwrite copied it
+        /// (compared by reference).
         /// </summary>
-        public static HashSet<object> OverwriteCaches = new HashSet<object>(ReferenceEqualityComparer.Instance);
+        public static HashSet<object> OverwriteCaches = new HashSet<object>();
 
         /// <summary>
-        /// How many objects of each type were overwritten in this pass.
+        /// How many copies (one per class of an object) of each type were made in this pass.
         /// </summary>
         public static Dictionary<string, int> dictOverwriteCache = new Dictionary<string, int>();
 
@@ -34,9 +35,24 @@ namespace BattleLogic
         /// </summary>
         public static bool HasOverwrite(object obj)
         {
+            return HasOverwrite(obj, null);
+        }
+
+        /// <summary>
+        /// The check of one class's Overwrite: a subclass's Overwrite checks its object and then
+        /// calls its base class's, which checks the same object under its own class, so each
+        /// class of the object copies its fields once per pass.
+        /// </summary>
+        public static bool HasOverwrite<T>(T obj) where T : class
+        {
+            return HasOverwrite(obj, typeof(T));
+        }
+
+        private static bool HasOverwrite(object obj, System.Type level)
+        {
             if (obj == null)
                 return false;
-            if (!OverwriteCaches.Add(obj))
+            if (!OverwriteCaches.Add(new LevelKey(obj, level)))
                 return true;
 
             string typeName = obj.GetType().Name;
@@ -44,6 +60,30 @@ namespace BattleLogic
             dictOverwriteCache.TryGetValue(typeName, out count);
             dictOverwriteCache[typeName] = count + 1;
             return false;
+        }
+
+        /// <summary>An object (by reference) and the class whose Overwrite copied it.</summary>
+        private sealed class LevelKey
+        {
+            private readonly object m_obj;
+            private readonly System.Type m_level;
+
+            public LevelKey(object obj, System.Type level)
+            {
+                m_obj = obj;
+                m_level = level;
+            }
+
+            public override bool Equals(object other)
+            {
+                LevelKey key = other as LevelKey;
+                return key != null && ReferenceEquals(key.m_obj, m_obj) && key.m_level == m_level;
+            }
+
+            public override int GetHashCode()
+            {
+                return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(m_obj) ^ (m_level != null ? m_level.GetHashCode() : 0);
+            }
         }
 
         /// <summary>
