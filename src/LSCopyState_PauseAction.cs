@@ -4,9 +4,9 @@ using GameData;
 namespace BattleLogic
 {
     /// <summary>
-    /// State that slows every visible entity, freezes input and optionally plays a screen effect
-    /// when a fight ends, then restores speed after haltTotalTime frames and reports Finish_PauseCG
-    /// upward.
+    /// State that slows every entity of the main world (and of the shown world when prediction
+    /// shows another), freezes input and optionally plays a screen effect when a fight ends, then
+    /// restores speed after haltTotalTime frames and reports Finish_PauseCG upward.
     /// </summary>
     public class LSCopyState_PauseAction : LSCopyState
     {
@@ -47,15 +47,11 @@ namespace BattleLogic
             haltTime = haltTotalTime;
             lateShowUITime = lateShowUITotalTime;
 
-            // Slow All
-            List<LSEntity> lst = game.Visual_EntityWorld.EntityCollection.EntityList;
-            for (int i = 0; i < lst.Count; i++)
-            {
-                LSEntity entity = lst[i];
-                // The speed change is keyed by the BossHaltCamera group so OnHaltCameraEnd can
-                // clear exactly this modifier without touching others.
-                entity.Model.ModifyAnimSpeed((int)FreezeModifySpeedGroupType.BossHaltCamera, slowSpeedRatio);
-            }
+            // Slow All: the speed drives the actings, so the main world is slowed, and the shown
+            // world with it when prediction shows another one.
+            SlowAll(game.Main_EntityWorld, true);
+            if (game.Visual_EntityWorld != game.Main_EntityWorld)
+                SlowAll(game.Visual_EntityWorld, true);
             game.Visual_EntityWorld.SkillTimeLineManager.StopTimeLine();
 
             if (game.GameDelegate.OnEndFightClock != null)
@@ -157,13 +153,25 @@ namespace BattleLogic
             ThrowMsg_Up(LSGameStateCG_Messages.Finish_PauseCG, param);
 
             // Unslow All
-            List<LSEntity> lst = game.Visual_EntityWorld.EntityCollection.EntityList;
+            SlowAll(game.Main_EntityWorld, false);
+            if (game.Visual_EntityWorld != game.Main_EntityWorld)
+                SlowAll(game.Visual_EntityWorld, false);
+        }
+
+        private void SlowAll(LSEntityWorld world, bool slow)
+        {
+            List<LSEntity> lst = world.EntityCollection.EntityList;
             // Only entities in the list at this moment are restored; entities added during the
             // halt never received the modifier.
             for (int i = 0; i < lst.Count; i++)
             {
                 LSEntity entity = lst[i];
-                entity.Model.ClearAnimSpeed((int)FreezeModifySpeedGroupType.BossHaltCamera);
+                // The speed change is keyed by the BossHaltCamera group so OnHaltCameraEnd can
+                // clear exactly this modifier without touching others.
+                if (slow)
+                    entity.Model.ModifyAnimSpeed((int)FreezeModifySpeedGroupType.BossHaltCamera, slowSpeedRatio);
+                else
+                    entity.Model.ClearAnimSpeed((int)FreezeModifySpeedGroupType.BossHaltCamera);
             }
         }
     }
