@@ -13,7 +13,12 @@ namespace Host
     /// the data layer at the data folder (the parent of the seed's folder, e.g. data/ for
     /// data/seeds/forest.xml), creates LSGame and the local framework, and calls Update and
     /// LateUpdate once per frame time until the game is over or the frame limit is reached.
-    /// Usage: Host &lt;seed file&gt; &lt;command script&gt; [frame limit]
+    /// Usage: Host &lt;seed file&gt; &lt;command script&gt; [frame limit] [--relay &lt;frames late&gt;] [--logs &lt;folder&gt;]
+    /// --relay runs the battle as the relay client does (framework type 1, prediction on): the
+    /// commands go to a local stand-in for the relay (net.LocalRelay) and come back that many
+    /// frames late; a script line is sent as the relay is about to close its frame.
+    /// --logs points LoggerConfig.FileBasePath at a folder on this machine and lets the game log
+    /// there, as the server allows it; the relay client writes its log files into it.
     /// A script line is "&lt;frame&gt; &lt;key&gt;", the key an InputKeyDefine name: IV_JOYSTICK_UP, _DOWN,
     /// _LEFT and _RIGHT hold the joystick that way, None lets it go, any other key is pressed.
     /// Blank lines and lines starting with # are skipped.
@@ -35,9 +40,22 @@ namespace Host
 
         public static int Main(string[] args)
         {
+            List<string> positional = new List<string>();
+            int relayLatency = -1;
+            string logFolder = null;
+            for (int i = 0; i < args.Length; i++)
+            {
+                if (args[i] == "--relay" && i + 1 < args.Length)
+                    relayLatency = int.Parse(args[++i]);
+                else if (args[i] == "--logs" && i + 1 < args.Length)
+                    logFolder = Path.GetFullPath(args[++i]);
+                else
+                    positional.Add(args[i]);
+            }
+            args = positional.ToArray();
             if (args.Length < 2)
             {
-                Console.Error.WriteLine("usage: Host <seed file> <command script> [frame limit]");
+                Console.Error.WriteLine("usage: Host <seed file> <command script> [frame limit] [--relay <frames late>] [--logs <folder>]");
                 return 2;
             }
             string seedPath = Path.GetFullPath(args[0]);
@@ -53,6 +71,12 @@ namespace Host
             // What the client sets up before a battle; the engine runs one frame per lockstep frame.
             UnityEngine.Time.deltaTime = (float)libLockstep.Config.FRAME_TIME;
             LSClassFactory.Instance = new LSClassFactory();
+            if (logFolder != null)
+            {
+                // Where the client keeps its logs, and the server's leave to write them.
+                LoggerConfig.FileBasePath = logFolder;
+                GameLogManager.canLogBySever = true;
+            }
             LSGame game = new LSGame();
             game.BattleSeedData = seed;
             game.gameLogManager = new GameLogManager(game);
@@ -64,19 +88,44 @@ namespace Host
             LSGame.GameOverResult result = LSGame.GameOverResult.none;
             game.GameDelegate.OnGameOver += r => { over = true; result = r; };
 
-            LSLocalFramework framework = new LSLocalFramework(game);
+            net.LocalRelay<Command> relay = null;
+            LSLocalFramework framework;
+            if (relayLatency >= 0)
+            {
+                relay = new net.LocalRelay<Command>(relayLatency);
+                framework = new LSRelayFramework(game, relay);
+                Console.WriteLine("relay client: commands come back {0} frames late, prediction on", relayLatency);
+            }
+            else
+            {
+                framework = new LSLocalFramework(game);
+            }
             game.lsFramework = framework;
             framework.Init(seed);
+
+            // Each rollback overwrites the predict world with the main world.
+            int rollbacks = 0;
+            game.GameMessenger.AddListener<LSEntityWorld>(DgMsgID.PredictCreateEnd, world =>
+            {
+                rollbacks++;
+                Console.WriteLine("[frame {0}] rollback: predict world back from frame {1} to the main world",
+                    game.GameModel.CurFrameIndex, framework.RePredictIndex);
+            });
 
             // Frames that stall (paused, loading) get a bounded number of extra updates.
             int maxUpdates = frameLimit + TAIL_FRAMES;
             int next = 0;
             for (int updates = 0; !over && game.GameModel.CurFrameIndex < frameLimit && updates < maxUpdates; updates++)
             {
-                // Hands over the commands due on the frame the next update runs.
-                while (next < script.Count && script[next].frame <= game.GameModel.CurFrameIndex + 1)
+                // Hands over the commands due on the frame the next update runs (the relay closes).
+                int sendFrame = relay != null ? relay.ClosedFrame : game.GameModel.CurFrameIndex;
+                while (next < script.Count && script[next].frame <= sendFrame + 1)
                 {
-                    Console.WriteLine("[frame {0}] input {1}", script[next].frame, script[next].key);
+                    if (relay != null)
+                        Console.WriteLine("[frame {0}] input {1} (sent to the relay; main world at frame {2}, predict world at {3})",
+                            script[next].frame, script[next].key, game.GameModel.CurFrameIndex, game.GameModel.PredictFrameIndex);
+                    else
+                        Console.WriteLine("[frame {0}] input {1}", script[next].frame, script[next].key);
                     framework.InputCommand(script[next].cmd);
                     // Keeps the client's joystick state in step, as the on-screen stick would.
                     if (script[next].isJoystick)
@@ -87,6 +136,10 @@ namespace Host
                 framework.LateUpdate();
             }
 
+            if (game.IsOpenPredict())
+                Console.WriteLine("rollbacks: {0}, predict world at frame {1}", rollbacks, game.GameModel.PredictFrameIndex);
+            if (logFolder != null)
+                Console.WriteLine("logs in {0}", logFolder);
             PrintResult(game, over, result);
             return 0;
         }

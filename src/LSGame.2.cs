@@ -1218,6 +1218,12 @@ namespace BattleLogic
                     gameLogManager.CreateLogFile(GameLogModule.predict_state, string.Format("{0}/predict_log/{1}/{2}/predict_state_{2}_{1}_{3}.log", LoggerConfig.FileBasePath, selfUserID, seed.roomID, System.DateTime.Now.ToString("MM-dd-HH-mm-ss")));
                 }
 
+                // The lag record (start, lags, game over, leave) is written where the server allows
+                // logging, beside the game-status log above.
+                if (GameLogManager.canLogBySever)
+                    lagRecord = new FrameSyncLogger(string.Format("{0}/lockstep_gamestatus_log/{1}/{2}/", LoggerConfig.FileBasePath, selfUserID, seed.roomID),
+                        string.Format("lagrecord_{0}_{1}_{2}.log", seed.roomID, selfUserID, System.DateTime.Now.ToString("MM-dd-HH-mm-ss")), true);
+
                 if (lagRecord != null)
                 {
                     lagRecordFilePath = lagRecord.FilePath;

@@ -34,11 +34,19 @@ namespace BattleLogic
         }
 
         /// <summary>
-        /// Marks the game as a local battle and starts it; StartGame reads the framework type.
+        /// The framework type StartGame reads: a local battle.
+        /// </summary>
+        protected virtual LS_FRAMEWORK_TYPE FrameworkType
+        {
+            get { return LS_FRAMEWORK_TYPE.LFT_PVS; }
+        }
+
+        /// <summary>
+        /// Marks the game with the framework type and starts it; StartGame reads the type.
         /// </summary>
         protected override void OnInit()
         {
-            game.GameModel.CurFrameworkType = (int)LS_FRAMEWORK_TYPE.LFT_PVS;
+            game.GameModel.CurFrameworkType = (int)FrameworkType;
             game.GameModel.fixedDeltaTime = (float)Config.FRAME_TIME;
             game.GameDelegate.OnGameOver += OnGameOver;
             AddListener<List<DropItemData>>(DgMsgID.DropItem, OnLocalDropItems);
@@ -104,9 +112,7 @@ namespace BattleLogic
             while (m_frameTimeLeft >= Config.FRAME_TIME && count < MaxUpdateDeltaFrame && !bStopLockstep)
             {
                 m_frameTimeLeft -= Config.FRAME_TIME;
-                if (game.IsOpenPredict())
-                    UpdatePredictFrames();
-                UpdateLockstepFrame();
+                UpdateFrameTime();
                 count++;
             }
             if (count > 0)
@@ -115,10 +121,21 @@ namespace BattleLogic
         }
 
         /// <summary>
+        /// One frame time: the predict world runs ahead as far as it may, then the main world runs
+        /// its next frame.
+        /// </summary>
+        protected virtual void UpdateFrameTime()
+        {
+            if (game.IsOpenPredict())
+                UpdatePredictFrames();
+            UpdateLockstepFrame();
+        }
+
+        /// <summary>
         /// Advances the frame index, gives the main world the commands due on it, then runs the
         /// game's lockstep update.
         /// </summary>
-        private void UpdateLockstepFrame()
+        protected void UpdateLockstepFrame()
         {
             game.UpdateFrameIndex();
             int frame = game.GameModel.CurFrameIndex;
@@ -143,7 +160,7 @@ namespace BattleLogic
         /// rollback check compares that frame); it then goes on ahead, at most MaxUpdateDeltaFrame
         /// frames a call, until it leads by GetPredictCheckIntervalTime.
         /// </summary>
-        private void UpdatePredictFrames()
+        protected void UpdatePredictFrames()
         {
             int nextFrame = game.GameModel.CurFrameIndex + 1;
             int lastFrame = nextFrame + (int)System.Math.Round(GetPredictCheckIntervalTime() * Config.FRAME_RATE);
@@ -230,14 +247,9 @@ namespace BattleLogic
             cmd.ExecuteFrameIndex = frame;
             cmd.seatIndex = (byte)seed.selfSeatid;
 
-            List<Command> listCmd;
-            if (!m_dictPendingCommands.TryGetValue(frame, out listCmd))
-            {
-                listCmd = new List<Command>();
-                m_dictPendingCommands.Add(frame, listCmd);
-            }
-            listCmd.Add(cmd);
+            SendCommand(cmd);
 
+            List<Command> listCmd;
             // The predict world has already run the frames up to PredictFrameIndex: a command due
             // on one of them is predicted on the next, and the main world's frame check rolls back.
             if (game.IsOpenPredict())
@@ -251,6 +263,28 @@ namespace BattleLogic
                 }
                 listCmd.Add(cmd);
             }
+        }
+
+        /// <summary>
+        /// Hands the command to the lockstep; with no relay it waits here for its frame.
+        /// </summary>
+        protected virtual void SendCommand(Command cmd)
+        {
+            QueueCommand(cmd);
+        }
+
+        /// <summary>
+        /// Queues a command for the main world on its ExecuteFrameIndex.
+        /// </summary>
+        protected void QueueCommand(Command cmd)
+        {
+            List<Command> listCmd;
+            if (!m_dictPendingCommands.TryGetValue(cmd.ExecuteFrameIndex, out listCmd))
+            {
+                listCmd = new List<Command>();
+                m_dictPendingCommands.Add(cmd.ExecuteFrameIndex, listCmd);
+            }
+            listCmd.Add(cmd);
         }
 
         private void OnGameOver(LSGame.GameOverResult result)

@@ -41,7 +41,11 @@ namespace BattleLogic.Tests
                 return (protocol.BattleSeedData)new XmlSerializer(typeof(protocol.BattleSeedData)).Deserialize(stream);
         }
 
-        public static LSLocalFramework Start(bool predict = false, string dataDir = null)
+        /// <summary>
+        /// Starts the shipped battle; frameworkFor makes another framework than the local one
+        /// (the relay client's).
+        /// </summary>
+        public static LSLocalFramework Start(bool predict = false, string dataDir = null, Func<LSGame, LSLocalFramework> frameworkFor = null)
         {
             DataLayer.DataPath = dataDir ?? DataDir;
             LSBattleSeedData seed = LSBattleHelper.ConstructBattleSeed(ServerSeed());
@@ -55,7 +59,7 @@ namespace BattleLogic.Tests
             game.Init();
             if (predict)
                 game.StartPredict();
-            LSLocalFramework framework = new LSLocalFramework(game);
+            LSLocalFramework framework = frameworkFor != null ? frameworkFor(game) : new LSLocalFramework(game);
             game.lsFramework = framework;
             framework.Init(seed);
             return framework;

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using GameData;
 using Xunit;
 
@@ -6,6 +8,84 @@ namespace BattleLogic.Tests
     /// <summary>The battle run as the relay client does (framework type 1): prediction, rollback and the game's log files.</summary>
     public class RelayClientTests
     {
+        /// <summary>The frames of the shipped script's keys: the attack key, and Q on frame 120.</summary>
+        private static readonly int[] KeyFrames = { 60, 90, 120, 160, 190, 220, 250 };
+
+        private class Outcome
+        {
+            public LSGame.GameOverResult result = LSGame.GameOverResult.none;
+            public int overFrame;
+            public long heroHp;
+            public int rollbacks;
+        }
+
+        /// <summary>
+        /// Plays the keys, each handed over before the frame it is due on runs: on the main world's
+        /// frame for the local framework, on the relay's next frame for the relay client.
+        /// </summary>
+        private static Outcome Fight(LSLocalFramework framework, net.LocalRelay<Command> relay)
+        {
+            Outcome outcome = new Outcome();
+            LSGame game = framework.game;
+            game.GameDelegate.OnGameOver += r => { outcome.result = r; outcome.overFrame = game.GameModel.CurFrameIndex; };
+            game.GameMessenger.AddListener<LSEntityWorld>(DgMsgID.PredictCreateEnd, world => outcome.rollbacks++);
+            int next = 0;
+            for (int i = 0; i < 800 && outcome.result == LSGame.GameOverResult.none; i++)
+            {
+                int sendFrame = relay != null ? relay.ClosedFrame : game.GameModel.CurFrameIndex;
+                if (next < KeyFrames.Length && KeyFrames[next] == sendFrame + 1)
+                {
+                    framework.InputCommand(Battle.Press(KeyFrames[next] == 120 ? InputKeyDefine.Q : InputKeyDefine.Attack, KeyFrames[next]));
+                    next++;
+                }
+                framework.Update();
+                framework.LateUpdate();
+            }
+            outcome.heroHp = Battle.Entity(game, 10001).Attribute.GetHp();
+            return outcome;
+        }
+
+        /// <summary>
+        /// The relay client's battle, its commands 4 frames late, is won on the same frame with the
+        /// same hero HP as the local one, rolls back, and writes its lag record and the rollback
+        /// lines of the predict log into the log folder.
+        /// </summary>
+        [Fact]
+        public void RelayClientWinsAsThePlainRunAndLogs()
+        {
+            Outcome plain = Fight(Battle.Start(), null);
+
+            string logs = Path.Combine(Path.GetTempPath(), "relay-client-" + Guid.NewGuid().ToString("N"));
+            string basePath = LoggerConfig.FileBasePath;
+            LoggerConfig.FileBasePath = logs;
+            GameLogManager.canLogBySever = true;
+            try
+            {
+                net.LocalRelay<Command> relay = new net.LocalRelay<Command>(4);
+                LSLocalFramework framework = Battle.Start(false, null, game => new LSRelayFramework(game, relay));
+                Assert.Equal((int)LS_FRAMEWORK_TYPE.LFT_RELAY, framework.game.GameModel.CurFrameworkType);
+                Outcome relayed = Fight(framework, relay);
+
+                Assert.Equal(LSGame.GameOverResult.win, plain.result);
+                Assert.Equal(plain.result, relayed.result);
+                Assert.Equal(plain.overFrame, relayed.overFrame);
+                Assert.Equal(plain.heroHp, relayed.heroHp);
+                Assert.True(relayed.rollbacks > 0, "the predict world was never rolled back");
+
+                string lagRecord = File.ReadAllText(Directory.GetFiles(logs, "lagrecord_*.log", SearchOption.AllDirectories)[0]);
+                Assert.Contains("[start game]", lagRecord);
+                Assert.Contains("[game over]", lagRecord);
+                Assert.Contains("执行回滚", File.ReadAllText(Directory.GetFiles(logs, "main_state_*.log", SearchOption.AllDirectories)[0]));
+            }
+            finally
+            {
+                GameLogManager.canLogBySever = false;
+                LoggerConfig.FileBasePath = basePath;
+                if (Directory.Exists(logs))
+                    Directory.Delete(logs, true);
+            }
+        }
+
         /// <summary>
         /// The predict world's monster dying (its three-argument death message) ends nothing: the
         /// copy does not count it and the game goes on; the main world's monster dying wins.
