@@ -41,7 +41,12 @@ namespace BattleLogic.Tests
                 return (protocol.BattleSeedData)new XmlSerializer(typeof(protocol.BattleSeedData)).Deserialize(stream);
         }
 
-        public static LSLocalFramework Start(bool predict = false, string dataDir = null, string seedName = "forest")
+        /// <summary>
+        /// Starts a shipped battle (data/seeds/&lt;seedName&gt;.xml); frameworkFor makes another framework
+        /// than the local one (the relay client's).
+        /// </summary>
+        public static LSLocalFramework Start(bool predict = false, string dataDir = null, string seedName = "forest",
+            Func<LSGame, LSLocalFramework> frameworkFor = null)
         {
             DataLayer.DataPath = dataDir ?? DataDir;
             LSBattleSeedData seed = LSBattleHelper.ConstructBattleSeed(ServerSeed(seedName));
@@ -55,7 +60,7 @@ namespace BattleLogic.Tests
             game.Init();
             if (predict)
                 game.StartPredict();
-            LSLocalFramework framework = new LSLocalFramework(game);
+            LSLocalFramework framework = frameworkFor != null ? frameworkFor(game) : new LSLocalFramework(game);
             game.lsFramework = framework;
             framework.Init(seed);
             return framework;
