@@ -52,7 +52,7 @@ namespace Host
 
             // What the client sets up before a battle; the engine runs one frame per lockstep frame.
             UnityEngine.Time.deltaTime = (float)libLockstep.Config.FRAME_TIME;
-            LSClassFactory.Instance = new LSClassFactory();
+            LSClassFactory.Instance = new HostClassFactory();
             LSGame game = new LSGame();
             game.BattleSeedData = seed;
             game.gameLogManager = new GameLogManager(game);
@@ -64,6 +64,7 @@ namespace Host
             LSGame.GameOverResult result = LSGame.GameOverResult.none;
             game.GameDelegate.OnGameOver += r => { over = true; result = r; };
 
+            SceneWatch watch = new SceneWatch();
             LSLocalFramework framework = new LSLocalFramework(game);
             game.lsFramework = framework;
             framework.Init(seed);
@@ -85,6 +86,7 @@ namespace Host
                 }
                 framework.Update();
                 framework.LateUpdate();
+                watch.Update(game);
             }
 
             PrintResult(game, over, result);

@@ -34,6 +34,9 @@ namespace BattleLogic
         private Dictionary<LSEntity, List<LSGroundPickInfo>> m_dicGroundEntity = new Dictionary<LSEntity, List<LSGroundPickInfo>>();
 
         private bool m_bBoundEnable = false;
+        /// <summary>
+        /// The walk bound's smaller and larger x.
+        /// </summary>
         private long m_nBoundLeft = long.MinValue;
         private long m_nBoundRight = long.MaxValue;
 
@@ -129,22 +132,23 @@ namespace BattleLogic
         #region bounds
 
         /// <summary>
-        /// Sets the walk bound in x and whether it applies.
+        /// Sets the walk bound in x and whether it applies. x grows toward the screen's left, so a
+        /// part's left bound is its larger x (PartInfo.nWalkBoundLeft); the bound is kept as its
+        /// smaller and larger x, whichever order it comes in.
         /// </summary>
         public void SetBoundMode(int left, int right, bool enable)
         {
-            m_nBoundLeft = left;
-            m_nBoundRight = right;
+            SetBoundVCute(left, right);
             m_bBoundEnable = enable;
         }
 
         /// <summary>
-        /// Cuts the walk bound in x to a scene part.
+        /// Cuts the walk bound in x to a scene part (left and right as in SetBoundMode).
         /// </summary>
         public void SetBoundVCute(int left, int right)
         {
-            m_nBoundLeft = left;
-            m_nBoundRight = right;
+            m_nBoundLeft = System.Math.Min(left, right);
+            m_nBoundRight = System.Math.Max(left, right);
         }
 
         public bool PointInBoundLR(long x)

@@ -73,8 +73,9 @@ namespace BattleLogic
 
 
         /// <summary>
-        /// True when the next part lies to the left (its left bound is smaller), so the left walk
-        /// bound is the one pulled along with the players.
+        /// True when the next part lies to the right (x grows toward the screen's left, so its left
+        /// bound, the larger x, is smaller): the left walk bound is the one pulled along behind the
+        /// players.
         /// </summary>
         private bool m_bRightCut = true;
         /// <summary>
@@ -221,8 +222,8 @@ namespace BattleLogic
         }
 
         /// <summary>
-        /// Left bound that keeps the rightmost player in view. With CAMERA_WIDTH_HALF = 1,
-        /// offsetLeft 2000 and x 30000: 30000 + 10000 - 2000 - 5000 = 33000.
+        /// Left bound trailing the leftmost player (the largest x) by half a camera width less the
+        /// margins. With CAMERA_WIDTH_HALF = 1, offsetLeft 2000 and x 30000: 30000 + 10000 - 2000 - 5000 = 33000.
         /// </summary>
         private int GetWalkBoundLeft()
         {
@@ -243,8 +244,8 @@ namespace BattleLogic
         }
 
         /// <summary>
-        /// Mirror of GetWalkBoundLeft for a leftward cut: it uses the leftmost player, subtracts
-        /// half a camera width and adds the right offset.
+        /// Mirror of GetWalkBoundLeft for a leftward cut: it trails the rightmost player (the
+        /// smallest x), subtracts half a camera width and adds the right offset.
         /// </summary>
         private int GetWalkBoundRight()
         {
@@ -344,7 +345,7 @@ namespace BattleLogic
             camera.SetCameraBoundOffset(m_CurPartInfo.nCameraLeftOffset, m_CurPartInfo.nCameraRightOffset);
             camera.CalculateCameraBound(m_CurPartInfo, game.seedType);
             GetCameraParam();
-            // A smaller left bound means the new part lies leftward: the left bound follows the
+            // A smaller left bound means the new part lies to the right: the left bound follows the
             // players and the right bound jumps at once to the new part's exit.
             if (m_CurPartInfo.nWalkBoundLeft < nLastPartWalkBoundLeft)
             {
@@ -373,7 +374,7 @@ namespace BattleLogic
                 {
                     if (m_walkBoundRight < walkBoundRight)
                     {
-                        // Mirror clamp for a rightward move, using GetWalkBoundRightFix as the
+                        // Mirror clamp for a leftward move, using GetWalkBoundRightFix as the
                         // limit.
                         m_walkBoundRight = (int)Math.Min(walkBoundRight, GetWalkBoundRightFix());
                     }
@@ -717,8 +718,8 @@ namespace BattleLogic
         }
 
         /// <summary>
-        /// Returns the largest player x, the player closest to the right, even though the method
-        /// name says left. With no players it returns 999999.
+        /// The largest player x: x grows toward the screen's left, so this is the player closest to
+        /// the left. With no players it returns 999999.
         /// </summary>
         private long GetPlayerPositionClosestLeft()
         {
@@ -741,7 +742,7 @@ namespace BattleLogic
         }
 
         /// <summary>
-        /// Also returns the largest x. With no players it returns -999999.
+        /// The smallest player x, the player closest to the right. With no players it returns -999999.
         /// </summary>
         private long GetPlayerPositionClosestRight()
         {
@@ -757,7 +758,7 @@ namespace BattleLogic
                 }
                 else
                 {
-                    playerPosition = playerPosition < entityPos ? entityPos : playerPosition;
+                    playerPosition = playerPosition > entityPos ? entityPos : playerPosition;
                 }
             }
             return playerPosition;

@@ -4,9 +4,10 @@ using GameData;
 namespace BattleLogic
 {
     /// <summary>
-    /// Spawns a scene part's placed entities batch by batch. Refresh spawns one batch; when every
-    /// entity of the batch that must be killed is dead, the part's next batch follows, and after
-    /// the last one OnCurPartMonsCleared is raised once.
+    /// Spawns a scene part's placed entities batch by batch. Refresh spawns one batch and tells
+    /// that the batch is born (OtherMonsterBorn); when every entity of the batch that must be
+    /// killed is dead, the part's next batch follows, and after the last one OnCurPartMonsCleared
+    /// is raised once.
     /// </summary>
     public class LSSceneSpawner : LSBase
     {
@@ -60,6 +61,8 @@ namespace BattleLogic
                 if (kv.Value.bNeedKilled)
                     lstNeedKill.Add(entity);
             }
+            // The part transition counts the batches born for a part's CurMonsterBatch pass condition.
+            Broadcast(DgMsgID.OtherMonsterBorn, batchID);
         }
 
         /// <summary>

@@ -1,0 +1,129 @@
+using System;
+using System.Collections.Generic;
+using BattleLogic;
+
+namespace Host
+{
+    /// <summary>
+    /// Prints what the client shows of the scene's flow, once a frame after the battle's update: the
+    /// stage and part the battle is in, entities that enter and leave the world or die, the states of
+    /// the scene's objects (pits, breakable items, jump points, vehicles, commanders, NPCs), the
+    /// hero's entrance and special states, doors that open and scenarios that run and end.
+    /// </summary>
+    public class SceneWatch
+    {
+        private int m_sceneID = -1;
+        private int m_partID = -1;
+        private bool m_scenario;
+        private readonly Dictionary<long, LSEntity> m_entities = new Dictionary<long, LSEntity>();
+        private readonly Dictionary<long, string> m_states = new Dictionary<long, string>();
+        private readonly HashSet<long> m_dead = new HashSet<long>();
+        private readonly HashSet<long> m_open = new HashSet<long>();
+
+        public void Update(LSGame game)
+        {
+            int frame = game.GameModel.CurFrameIndex;
+            LSScene scene = game.CurScene;
+            if (scene != null && (scene.SceneID != m_sceneID || scene.CurPartID != m_partID))
+            {
+                m_sceneID = scene.SceneID;
+                m_partID = scene.CurPartID;
+                Print(frame, "stage {0} part {1}", m_sceneID, m_partID);
+            }
+
+            bool scenario = game.scenarioManager != null && game.scenarioManager.IsScenarioActive();
+            if (scenario != m_scenario)
+            {
+                m_scenario = scenario;
+                Print(frame, scenario ? "scenario {0} runs" : "scenario ends", scenario ? game.scenarioManager.CurScenario.nScenarioID : 0);
+            }
+
+            HashSet<long> seen = new HashSet<long>();
+            foreach (LSEntity entity in game.Main_EntityWorld.EntityManager.GetEntityList())
+            {
+                LSEntityKind kind = (LSEntityKind)entity.Kind;
+                if (!IsWatched(kind))
+                    continue;
+                seen.Add(entity.BuddyID);
+                if (!m_entities.ContainsKey(entity.BuddyID))
+                {
+                    m_entities[entity.BuddyID] = entity;
+                    Print(frame, "{0} appears at {1}", Name(entity), entity.Transform.Pos);
+                }
+                if (entity.Attribute != null && entity.Attribute.IsDead && m_dead.Add(entity.BuddyID))
+                    Print(frame, "{0} dies at {1}", Name(entity), entity.Transform.Pos);
+
+                string state = State(entity);
+                string last;
+                m_states.TryGetValue(entity.BuddyID, out last);
+                if (state != last)
+                {
+                    m_states[entity.BuddyID] = state;
+                    if (state != null)
+                        Print(frame, "{0} {1} at {2}", Name(entity), state, entity.Transform.Pos);
+                }
+
+                LSJumpPointBehavior door = entity.IsJumpPoint ? entity.Behavior as LSJumpPointBehavior : null;
+                if (door != null && door.IsOpen && m_open.Add(entity.BuddyID))
+                    Print(frame, "{0} opens", Name(entity));
+            }
+            List<long> gone = new List<long>();
+            foreach (long id in m_entities.Keys)
+            {
+                if (!seen.Contains(id))
+                    gone.Add(id);
+            }
+            foreach (long id in gone)
+            {
+                Print(frame, "{0} leaves the world", Name(m_entities[id]));
+                m_entities.Remove(id);
+                m_states.Remove(id);
+                m_dead.Remove(id);
+                m_open.Remove(id);
+            }
+        }
+
+        private static bool IsWatched(LSEntityKind kind)
+        {
+            return kind != LSEntityKind.Skill && kind != LSEntityKind.SkillTrigger && kind != LSEntityKind.Bullet
+                && kind != LSEntityKind.Trigger && kind != LSEntityKind.Event && kind != LSEntityKind.Missile
+                && kind != LSEntityKind.DropItem;
+        }
+
+        private static string Name(LSEntity entity)
+        {
+            return string.Format("{0} {1} ({2})", ((LSEntityKind)entity.Kind).ToString().Replace("LSEntityKind_", "").ToLowerInvariant(),
+                entity.BuddyID, entity.TemplateID);
+        }
+
+        /// <summary>
+        /// The state worth showing: the scene objects' main state, the hero's entrance state and the
+        /// hero's states that scene objects put it in; null for the rest (walking, fighting).
+        /// </summary>
+        private static string State(LSEntity entity)
+        {
+            if (entity.Behavior == null || entity.Behavior.StateMain == null)
+                return null;
+            if (entity.IsCharacter)
+            {
+                LSState entrance = entity.Behavior.StateEntrance;
+                string text = null;
+                if (entrance != null && entrance.GetSubStateID() > 0)
+                    text = "entrance " + (LSEntityEntranceStateType)entrance.GetSubStateID();
+                GameData.LSEntityStateType main = entity.Behavior.GetCurrentChildStateID();
+                if (main == GameData.LSEntityStateType.Slink || main == GameData.LSEntityStateType.JumpIn
+                    || main == GameData.LSEntityStateType.JumpOut)
+                    text = (text != null ? text + ", " : "") + "state " + main;
+                return text;
+            }
+            if (entity.IsMonster)
+                return null;
+            return "state " + (GameData.LSEntityStateType)entity.Behavior.StateMain.GetSubStateID();
+        }
+
+        private static void Print(int frame, string format, params object[] args)
+        {
+            Console.WriteLine("[frame {0}] {1}", frame, string.Format(format, args));
+        }
+    }
+}
