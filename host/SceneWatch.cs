@@ -97,7 +97,7 @@ namespace Host
         }
 
         /// <summary>
-        /// The state worth showing: the scene objects' main state, the hero's entrance state and the
+        /// The state worth showing: the scene objects' main state and acting, the hero's entrance state and the
         /// hero's states that scene objects put it in; null for the rest (walking, fighting).
         /// </summary>
         private static string State(LSEntity entity)
@@ -118,7 +118,11 @@ namespace Host
             }
             if (entity.IsMonster)
                 return null;
-            return "state " + (GameData.LSEntityStateType)entity.Behavior.StateMain.GetSubStateID();
+            string state = "state " + (GameData.LSEntityStateType)entity.Behavior.StateMain.GetSubStateID();
+            BattleEntityActing acting = entity.BehaviorData.CurActing;
+            if (acting != null && acting.m_ActingData != null)
+                state += ", acting " + acting.ActingName;
+            return state;
         }
 
         private static void Print(int frame, string format, params object[] args)

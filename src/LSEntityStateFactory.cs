@@ -168,6 +168,8 @@ namespace BattleLogic
                     return new LSEntityState(game, id, parent);
                 case LSEntityStateType.BossDead:
                     return new LSPitState_Death(game, id, parent);
+                case LSEntityStateType.PitChange:
+                    return new LSPitState_BeEnter(game, id, parent);
                 case LSEntityStateType.DestWarpSkill:
                     if (parent is LSPitMainState)
                         return new LSPitState_RollingSkill(game, id, parent);

@@ -460,10 +460,13 @@ namespace BattleLogic
         }
 
         /// <summary>
-        /// Adds (or, with add false, takes away) a blocker over the area around the point.
+        /// Adds (or, with add false, takes away) a blocker over the area around the point; an
+        /// entity whose block area is empty (a pit you step into) blocks nothing.
         /// </summary>
         public void AddBlocker(LSVector pos, int sizeX, int sizeY, bool add)
         {
+            if (sizeX <= 0 || sizeY <= 0)
+                return;
             ForArea(pos, sizeX, sizeY, (ix, iy) =>
             {
                 int key = iy * m_nWidth + ix;

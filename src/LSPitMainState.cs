@@ -5,8 +5,8 @@ using GFramework;
 namespace BattleLogic
 {
     /// <summary>
-    /// Main state for a pit entity: idle, warp-skill and boss-death sub-states only, starting in
-    /// Idle.
+    /// Main state for a pit entity: idle, hit, warp-skill, death and enter/exit sub-states,
+    /// starting in Idle.
     /// </summary>
     [Snapshot]
     public class LSPitMainState : LSEntityMainState
@@ -33,6 +33,8 @@ namespace BattleLogic
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.DestWarp_Skill_Duration, this));
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.DestWarp_Skill, this));
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.BossDead, this));
+            // Heroes stepping in and out (LSPitBehavior.OnPitBeEnterEntity, OnPitBeExitEntity).
+            AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.PitChange, this));
             base.OnStateInit();
 
             //初始状态

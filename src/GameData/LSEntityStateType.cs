@@ -171,9 +171,7 @@ namespace GameData
         ParrySuc,
         Perform,
         PickDropEntity,
-        PitActive,
         PitChange,
-        PitDead,
         PlayerEntrance,
         PlayerWatcherActing,
         Player_AfterSkill,
@@ -251,5 +249,9 @@ namespace GameData
         LSES_MOVE_WALK = Walk,
         /// <summary>The straight flight a missile's idle state goes to: the missile main state registers it as MSMove.</summary>
         MissileFly = MSMove,
+        /// <summary>A hit pit (LSPitBehavior.OnPitBeAttack): the pit main state registers it as Wakeup (LSPitStateType.BeAttack).</summary>
+        PitActive = Wakeup,
+        /// <summary>A dead pit (LSPitBehavior.DoDead): the pit main state registers it as BossDead (LSPitStateType.Dead).</summary>
+        PitDead = BossDead,
     }
 }
