@@ -15,10 +15,10 @@ namespace Host
         private int m_sceneID = -1;
         private int m_partID = -1;
         private bool m_scenario;
-        private readonly Dictionary<long, LSEntity> m_entities = new Dictionary<long, LSEntity>();
-        private readonly Dictionary<long, string> m_states = new Dictionary<long, string>();
-        private readonly HashSet<long> m_dead = new HashSet<long>();
-        private readonly HashSet<long> m_open = new HashSet<long>();
+        private readonly HashSet<LSEntity> m_entities = new HashSet<LSEntity>();
+        private readonly Dictionary<LSEntity, string> m_states = new Dictionary<LSEntity, string>();
+        private readonly HashSet<LSEntity> m_dead = new HashSet<LSEntity>();
+        private readonly HashSet<LSEntity> m_open = new HashSet<LSEntity>();
 
         public void Update(LSGame game)
         {
@@ -38,48 +38,47 @@ namespace Host
                 Print(frame, scenario ? "scenario {0} runs" : "scenario ends", scenario ? game.scenarioManager.CurScenario.nScenarioID : 0);
             }
 
-            HashSet<long> seen = new HashSet<long>();
+            HashSet<LSEntity> seen = new HashSet<LSEntity>();
             foreach (LSEntity entity in game.Main_EntityWorld.EntityManager.GetEntityList())
             {
                 LSEntityKind kind = (LSEntityKind)entity.Kind;
                 if (!IsWatched(kind))
                     continue;
-                seen.Add(entity.BuddyID);
-                if (!m_entities.ContainsKey(entity.BuddyID))
+                seen.Add(entity);
+                if (m_entities.Add(entity))
                 {
-                    m_entities[entity.BuddyID] = entity;
                     Print(frame, "{0} appears at {1}", Name(entity), entity.Transform.Pos);
                 }
-                if (entity.Attribute != null && entity.Attribute.IsDead && m_dead.Add(entity.BuddyID))
+                if (entity.Attribute != null && entity.Attribute.IsDead && m_dead.Add(entity))
                     Print(frame, "{0} dies at {1}", Name(entity), entity.Transform.Pos);
 
                 string state = State(entity);
                 string last;
-                m_states.TryGetValue(entity.BuddyID, out last);
+                m_states.TryGetValue(entity, out last);
                 if (state != last)
                 {
-                    m_states[entity.BuddyID] = state;
+                    m_states[entity] = state;
                     if (state != null)
                         Print(frame, "{0} {1} at {2}", Name(entity), state, entity.Transform.Pos);
                 }
 
                 LSJumpPointBehavior door = entity.IsJumpPoint ? entity.Behavior as LSJumpPointBehavior : null;
-                if (door != null && door.IsOpen && m_open.Add(entity.BuddyID))
+                if (door != null && door.IsOpen && m_open.Add(entity))
                     Print(frame, "{0} opens", Name(entity));
             }
-            List<long> gone = new List<long>();
-            foreach (long id in m_entities.Keys)
+            List<LSEntity> gone = new List<LSEntity>();
+            foreach (LSEntity entity in m_entities)
             {
-                if (!seen.Contains(id))
-                    gone.Add(id);
+                if (!seen.Contains(entity))
+                    gone.Add(entity);
             }
-            foreach (long id in gone)
+            foreach (LSEntity entity in gone)
             {
-                Print(frame, "{0} leaves the world", Name(m_entities[id]));
-                m_entities.Remove(id);
-                m_states.Remove(id);
-                m_dead.Remove(id);
-                m_open.Remove(id);
+                Print(frame, "{0} leaves the world", Name(entity));
+                m_entities.Remove(entity);
+                m_states.Remove(entity);
+                m_dead.Remove(entity);
+                m_open.Remove(entity);
             }
         }
 
@@ -106,10 +105,9 @@ namespace Host
                 return null;
             if (entity.IsCharacter)
             {
-                LSState entrance = entity.Behavior.StateEntrance;
                 string text = null;
-                if (entrance != null && entrance.GetSubStateID() > 0)
-                    text = "entrance " + (LSEntityEntranceStateType)entrance.GetSubStateID();
+                for (LSState entrance = entity.Behavior.StateEntrance; entrance != null && entrance.CurSubState != null && entrance.GetSubStateID() > 0; entrance = entrance.CurSubState)
+                    text = (text == null ? "entrance " : text + "/") + (LSEntityEntranceStateType)entrance.GetSubStateID();
                 GameData.LSEntityStateType main = entity.Behavior.GetCurrentChildStateID();
                 if (main == GameData.LSEntityStateType.Slink || main == GameData.LSEntityStateType.JumpIn
                     || main == GameData.LSEntityStateType.JumpOut)
@@ -118,7 +116,8 @@ namespace Host
             }
             if (entity.IsMonster)
                 return null;
-            string state = "state " + (GameData.LSEntityStateType)entity.Behavior.StateMain.GetSubStateID();
+            int id = entity.Behavior.StateMain.GetSubStateID();
+            string state = "state " + (id >= (int)CommonEntityState.Vehicle_Enter ? ((CommonEntityState)id).ToString() : ((GameData.LSEntityStateType)id).ToString());
             BattleEntityActing acting = entity.BehaviorData.CurActing;
             if (acting != null && acting.m_ActingData != null)
                 state += ", acting " + acting.ActingName;

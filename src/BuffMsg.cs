@@ -10,8 +10,11 @@ namespace BattleLogic
         msg_OnhurtInfo,
         msg_VehicleAnimationEvent,
         msg_Explode,
-        msg_AllModelSetready,
         msg_aerationbegin,
         msg_aerationend,
+        /// <summary>
+        /// A hero's exit step is done (LSHeroEntranceState_Leave): the steps send it as DgMsgID.ActionOk.
+        /// </summary>
+        msg_AllModelSetready = (int)DgMsgID.ActionOk,
     }
 }

@@ -46,7 +46,6 @@ public enum DgMsgID
     BattleShowMessageBox,
     BroadcastPartnerMonster,
     BroadcastTipsOnSwap,
-    BrokenEnd,
     BuffAttrChange,
     CHANGE_NAME_END,
     COPY_NAME_DISPLAY,
@@ -70,17 +69,12 @@ public enum DgMsgID
     DGMSG_CopyConditionEnabled,
     DGMSG_CopyPveTimeOver,
     DGMSG_EntityBeDeath,
-    DGMSG_EntityBrokenKilledObject,
     DGMSG_EntityLeave,
-    DGMSG_EntityPitKilledObject,
     DGMSG_EntityRevive,
-    DGMSG_EntityVoidCallBackDead,
     DGMSG_GameOverExtraTime,
     DGMSG_GameStoyRop,
     DGMSG_ID_AI_DMGPERSECOND,
     DGMSG_ID_HURTBOSS_SYN,
-    DGMSG_ID_SWITCH_DOOR_PLAYING_OVER,
-    DGMSG_ID_SWITCH_DOOR_PLAYING_VEHICLE_OVER,
     DGMSG_SelfBuffLayerChange,
     DG_ATTACK_DAMAGE,
     DG_ATTACK_HURT,
@@ -158,7 +152,6 @@ public enum DgMsgID
     KingUniteBegin,
     KingUniteBeginHasPlayer,
     KingUniteBeginTimeOut,
-    LBLogicCommand_BySelf,
     LEAVE_GAME,
     LSArcherAddHappinessValue,
     LSBehaviorSys_JumpEnd,
@@ -169,6 +162,27 @@ public enum DgMsgID
     LSBussinessMsg_FirstHitEvent,
     LSBussinessMsg_ForbidExploreModeChanged,
     LSBussinessMsg_OutScreenEff,
+    /// <summary>
+    /// A monster died (monster, killer, DeadType): the stage's doors (LSSceneJumpPointSpawner) wait
+    /// for it as the bare number 165, which it keeps.
+    /// </summary>
+    DGMSG_EntityVoidCallBackDead = 165,
+    /// <summary>A pit died (pit, killer): the stage's doors wait for it as the bare number 167.</summary>
+    DGMSG_EntityPitKilledObject = 167,
+    /// <summary>
+    /// A breakable item died (item): the stage's doors wait for it as the bare number 169, the copy's
+    /// over condition under this name.
+    /// </summary>
+    DGMSG_EntityBrokenKilledObject = 169,
+    /// <summary>LSBrokenBehavior sends a breakable item's death under this name.</summary>
+    BrokenEnd = DGMSG_EntityBrokenKilledObject,
+    /// <summary>
+    /// A hero went through the door it stepped on (AnimProcessEnterDoorNodeHero, Scene and Point
+    /// wait for it): the hero's leave state tells that its exit is done.
+    /// </summary>
+    DGMSG_ID_SWITCH_DOOR_PLAYING_OVER = NOTICE_BATTLE_ENTITY_ENTRANCE_DONE,
+    /// <summary>The same for a door left on a vehicle (AnimProcessEnterDoorNodeVehicle).</summary>
+    DGMSG_ID_SWITCH_DOOR_PLAYING_VEHICLE_OVER = NOTICE_BATTLE_VEHICLE_LEAVE_DONE,
     /// <summary>
     /// A hero died (hero, killer): LSPlayerBehavior sends it under this name, the PvM copy's over
     /// condition registers it as DGMSG_EntityBeDeath, so both are one id.
@@ -209,6 +223,8 @@ public enum DgMsgID
     OnIDisableSubmitComand,
     // Logic commands go to the command manager, which registers them under lsMsgID.GameOverCommand.
     OnLogicCommand = BattleLogic.lsMsgID.GameOverCommand,
+    /// <summary>A logic command the battle gives itself (LSScenePartTransition): the same message.</summary>
+    LBLogicCommand_BySelf = OnLogicCommand,
     OnPlayerScoreAdd = 10190,
     OnReadyState,
     OnScenarioActive,

@@ -6,6 +6,7 @@ namespace BattleLogic
     /// </summary>
     public static class GameMsgID
     {
-        public const int GAME_MSG_LOGIC_START = 127000;
+        /// <summary>A logic command for the command manager (lsMsgID.GameOverCommand).</summary>
+        public const int GAME_MSG_LOGIC_START = lsMsgID.GameOverCommand;
     }
 }

@@ -8,9 +8,9 @@ namespace BattleLogic
     /// plugged into it (PlugInMsgPipe). ProcessMsg runs this pipe's handlers first; a message they
     /// consumed stops there. Otherwise it goes on in the given direction: down to the plugged-in
     /// pipes in the order they were plugged in (subclasses add their current sub-state), up to
-    /// the pipe this one is plugged into (subclasses add their parent state), or nowhere for the
-    /// self-only directions. A handler consumes its message unless it calls
-    /// SetDoEventReturnFlag(false).
+    /// the pipe this one is plugged into (subclasses add their parent state) after this pipe's own
+    /// parts, or only to this pipe's own parts for the self directions. A handler consumes its
+    /// message unless it calls SetDoEventReturnFlag(false).
     /// </summary>
     public abstract class IMsgPipe
     {
@@ -123,7 +123,9 @@ namespace BattleLogic
                 if (handler is MsgCallback cb)
                     consumed |= Run(() => cb());
             }
-            if (consumed || IsSelfOnly(direction)) return consumed;
+            if (consumed) return true;
+            if (ReachesOwnParts(direction, except) && DispatchMsg_Down(msgId, MsgDispatchDir.DOWN, null, depth + 1)) return true;
+            if (IsSelfOnly(direction)) return false;
             if (IsUp(direction)) return DispatchMsg_Up(msgId, direction);
             return DispatchMsg_Down(msgId, direction, except, depth + 1);
         }
@@ -193,7 +195,9 @@ namespace BattleLogic
                 else
                     consumed |= RunLoose(handler, arg);
             }
-            if (consumed || IsSelfOnly(direction)) return consumed;
+            if (consumed) return true;
+            if (ReachesOwnParts(direction, except) && DispatchMsg_Down<T>(msgId, arg, MsgDispatchDir.DOWN, null, depth + 1)) return true;
+            if (IsSelfOnly(direction)) return false;
             if (IsUp(direction)) return DispatchMsg_Up<T>(msgId, arg, direction);
             return DispatchMsg_Down<T>(msgId, arg, direction, except, depth + 1);
         }
@@ -209,7 +213,9 @@ namespace BattleLogic
                 else
                     consumed |= RunLoose(handler, arg1, arg2);
             }
-            if (consumed || IsSelfOnly(direction)) return consumed;
+            if (consumed) return true;
+            if (ReachesOwnParts(direction, except) && DispatchMsg_Down<T, U>(msgId, arg1, arg2, MsgDispatchDir.DOWN, null, depth + 1)) return true;
+            if (IsSelfOnly(direction)) return false;
             if (IsUp(direction)) return DispatchMsg_Up<T, U>(msgId, arg1, arg2, direction);
             return DispatchMsg_Down<T, U>(msgId, arg1, arg2, direction, except, depth + 1);
         }
@@ -225,7 +231,9 @@ namespace BattleLogic
                 else
                     consumed |= RunLoose(handler, arg1, arg2, arg3);
             }
-            if (consumed || IsSelfOnly(direction)) return consumed;
+            if (consumed) return true;
+            if (ReachesOwnParts(direction, except) && DispatchMsg_Down<T, U, V>(msgId, arg1, arg2, arg3, MsgDispatchDir.DOWN, null, depth + 1)) return true;
+            if (IsSelfOnly(direction)) return false;
             if (IsUp(direction)) return DispatchMsg_Up<T, U, V>(msgId, arg1, arg2, arg3, direction);
             return DispatchMsg_Down<T, U, V>(msgId, arg1, arg2, arg3, direction, except, depth + 1);
         }
@@ -241,7 +249,9 @@ namespace BattleLogic
                 else
                     consumed |= RunLoose(handler, arg1, arg2, arg3, arg4);
             }
-            if (consumed || IsSelfOnly(direction)) return consumed;
+            if (consumed) return true;
+            if (ReachesOwnParts(direction, except) && DispatchMsg_Down<T, U, V, X>(msgId, arg1, arg2, arg3, arg4, MsgDispatchDir.DOWN, null, depth + 1)) return true;
+            if (IsSelfOnly(direction)) return false;
             if (IsUp(direction)) return DispatchMsg_Up<T, U, V, X>(msgId, arg1, arg2, arg3, arg4, direction);
             return DispatchMsg_Down<T, U, V, X>(msgId, arg1, arg2, arg3, arg4, direction, except, depth + 1);
         }
@@ -385,6 +395,17 @@ namespace BattleLogic
         private static bool IsSelfOnly(MsgDispatchDir direction)
         {
             return direction >= MsgDispatchDir.DispatchSelf;
+        }
+
+        /// <summary>
+        /// A message a pipe is sent on a self or up direction (an entity told something about
+        /// itself, a vehicle telling its driver) reaches the pipe's own parts first, as a message
+        /// going down: an entity's components and states. One passed up from a plugged-in pipe
+        /// (except) does not come back down.
+        /// </summary>
+        private static bool ReachesOwnParts(MsgDispatchDir direction, IMsgPipe except)
+        {
+            return IsSelfOnly(direction) || (IsUp(direction) && except == null);
         }
         #endregion
     }

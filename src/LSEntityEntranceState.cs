@@ -42,6 +42,15 @@ namespace BattleLogic
             return (LSEntityEntranceStateType)CurSubState.StateID;
         }
 
+        /// <summary>
+        /// An entrance or exit step tells the entrance state that runs it that it is done
+        /// (DgMsgID.ActionOk) or could not be done (DgMsgID.ActionFail).
+        /// </summary>
+        protected void EntranceStepDone(bool ok)
+        {
+            ProcessMsg((int)(ok ? DgMsgID.ActionOk : DgMsgID.ActionFail), MsgDispatchDir.TO_PARENT);
+        }
+
         public override void Overwrite(LSState other)
         {
             if (HasOverwrite(this)) return;

@@ -9,9 +9,9 @@ namespace BattleLogic
     class LSEntityEntranceStateFactory
     {
         /// <summary>
-        /// Types without a state class of their own (MoveTo, JumpTo, UseSkill, Airland, Sleep, None,
-        /// …) get a plain LSEntityEntranceState under their id, so the owning state can still
-        /// register and enter them.
+        /// Types without a state class of their own (None, Ready, …) get a plain
+        /// LSEntityEntranceState under their id, so the owning state can still register and enter
+        /// them.
         /// </summary>
         public static LSState CreateState(LSGame game, LSEntityEntranceStateType type, LSState parent)
         {
@@ -39,6 +39,20 @@ namespace BattleLogic
                     return new LSHeroEntranceState_TiaoChuan(game, id, parent);
                 case LSEntityEntranceStateType.Vehicle:
                     return new LSHeroEntranceState_Vehicle(game, id, parent);
+                case LSEntityEntranceStateType.MoveTo:
+                    return new LSEntityEntranceState_MoveTo(game, id, parent);
+                case LSEntityEntranceStateType.JumpTo:
+                    return new LSEntityEntranceState_JumpTo(game, id, parent);
+                case LSEntityEntranceStateType.UseSkill:
+                    return new LSEntityEntranceState_UseSkill(game, id, parent);
+                case LSEntityEntranceStateType.Airland:
+                    return new LSEntityEntranceState_Airland(game, id, parent);
+                case LSEntityEntranceStateType.Sleep:
+                    return new LSEntityEntranceState_Sleep(game, id, parent);
+                case LSEntityEntranceStateType.HeroWaitEnter:
+                    return new LSHeroEntranceState_WaitEnter(game, id, parent);
+                case LSEntityEntranceStateType.HeroEnterFinish:
+                    return new LSHeroEntranceState_EnterFinish(game, id, parent);
                 default:
                     return new LSEntityEntranceState(game, id, parent);
             }

@@ -4,8 +4,9 @@ namespace BattleLogic
 {
     /// <summary>
     /// Entrance state machine of a hero. A hero starts in PlayerEntrance (an LSEntityStateType id,
-    /// as the player behaviour sends it there), plays a scripted entrance in HeroWaitLeave and
-    /// then waits in Ready; None is the empty state.
+    /// as the player behaviour sends it there), enters a scene in HeroWaitEnter and
+    /// HeroEnterFinish, plays a scripted exit in HeroWaitLeave when asked
+    /// (INFORMATION_ENTRANCE_REQUEST) and waits in Ready; None is the empty state.
     /// </summary>
     [DeepCopy.Snapshot]
     public class LSHeroEntranceMainState : LSEntityEntranceState
@@ -28,22 +29,33 @@ namespace BattleLogic
         protected override void OnStateInit()
         {
             AddSubState(new LSEntityEntranceState(game, (int)LSEntityStateType.PlayerEntrance, this));
+            AddSubState(LSEntityEntranceStateFactory.CreateState(game, LSEntityEntranceStateType.HeroWaitEnter, this));
+            AddSubState(LSEntityEntranceStateFactory.CreateState(game, LSEntityEntranceStateType.HeroEnterFinish, this));
             AddSubState(LSEntityEntranceStateFactory.CreateState(game, LSEntityEntranceStateType.HeroWaitLeave, this));
             AddSubState(LSEntityEntranceStateFactory.CreateState(game, LSEntityEntranceStateType.Ready, this));
             AddSubState(LSEntityEntranceStateFactory.CreateState(game, LSEntityEntranceStateType.None, this));
             base.OnStateInit();
             RegisterMsg<EntranceParam>((int)LSGameState.LSGameEngineTrigger.Trigger_SceneChange, OnSceneChange);
+            RegisterMsg<EntranceParam>(LSEntityMsg.INFORMATION_ENTRANCE_REQUEST, OnEntranceRequest);
+        }
+
+        /// <summary>
+        /// The hero leaves the scene as the entrance tells (a door's exit, AnimProcessEnterDoorNode*):
+        /// HeroWaitLeave plays it and goes on to Ready.
+        /// </summary>
+        private void OnEntranceRequest(EntranceParam entrance)
+        {
+            GotoSubState((int)LSEntityEntranceStateType.HeroWaitLeave, entrance);
         }
 
         /// <summary>
         /// The scene logic has put the hero on the stage's entrance (LSPVMSceneLogic.RefreshPlayer):
-        /// the hero has no scripted walk-in, so it is ready at once and tells the scene's ready
-        /// state that it has entered (DgMsgID.HeroEnterFinished with its player guid).
+        /// the hero plays the entrance (HeroWaitEnter) and, entered (HeroEnterFinish), tells the
+        /// scene's ready state (DgMsgID.HeroEnterFinished with its player guid).
         /// </summary>
         private void OnSceneChange(EntranceParam entrance)
         {
-            GotoSubState((int)LSEntityEntranceStateType.Ready);
-            game.ProcessGameMsg<long>(Parent.EntityWorld, (int)DgMsgID.HeroEnterFinished, Parent.PlayerGUID);
+            GotoSubState((int)LSEntityEntranceStateType.HeroWaitEnter, entrance);
         }
 
         public override void Overwrite(LSState other)

@@ -24,8 +24,10 @@ namespace BattleLogic
             base.OnStateInit();
             this.AddSubState(LSEntityStateFactory.CreateState(this.game, LSEntityStateType.Created, this));
             this.AddSubState(LSEntityStateFactory.CreateState(this.game, LSEntityStateType.Idle, this));
+            // The open door (LSJumpPointBehavior.OnOpenDoor).
+            this.AddSubState(LSEntityStateFactory.CreateState(this.game, (LSEntityStateType)CustomEntityTransSubState.Open, this));
             base.OnStateInit();
-            // Both sub-states must be added first; the jump point then starts in Idle rather than
+            // The sub-states must be added first; the jump point then starts in Idle rather than
             // Created.
             this.SetSubState((int)LSEntityStateType.Idle, null);
         }

@@ -179,6 +179,8 @@ namespace BattleLogic
         //怪物死亡
         public void OnMonsterKilled(LSEntity eMonster, LSEntity attacker, DeadType type = DeadType.ENormal)
         {
+            // The scene's doors count the death too (LSSceneJumpPointSpawner).
+            SetDoEventReturnFlag(false);
             // No scenes were built or none is active yet, so the kill is not counted and no drop
             // or server report follows.
             if (dictScene.Count == 0) return;
@@ -364,6 +366,7 @@ namespace BattleLogic
             AddVecDropPosDic(pit.PID, pit.Transform.Pos);
             if (RpcNet.Instance.IsConnect(ServerType.BattleServer))
                 ReqKillEntity(pit.TemplateID, (int)pit.BuddyID, pit.Attribute.BeHitData);
+            SetDoEventReturnFlag(false);
         }
 
         void ReqKillEntity(int templateID, int nPID, BeHitData biHitData, bool isKillSelf = false)

@@ -10,6 +10,10 @@ namespace BattleLogic
         public const int MSG_DISABLE_PICKUP = 155001;
         public const int MSG_ENABLE_PICKUP = 155002;
         public const int MSG_PLAYER_PUSH_FINISH = 155003;
-        public const int MSG_CHANGE_SCENE_ENABLE = 155004;
+        /// <summary>
+        /// AnimProcessEnterDoorManager sends a hero's passage through a door under this name; the
+        /// portal synchronizer waits for it as MsgID.PlayerOnProtal.
+        /// </summary>
+        public const int MSG_CHANGE_SCENE_ENABLE = MsgID.PlayerOnProtal;
     }
 }

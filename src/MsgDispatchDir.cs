@@ -1,8 +1,9 @@
 /// <summary>
 /// Where IMsgPipe.ProcessMsg sends a message that this pipe's own handlers did not consume.
 /// The battle code names the same three directions in several ways; IMsgPipe groups them:
-/// self only (40..), up to the pipe this one is plugged into (20..), and down to the plugged-in
-/// pipes and the current sub-state (everything else, Forward being the default).
+/// self (40..: the pipe and its own parts), up to the pipe this one is plugged into (20..: after
+/// the pipe's own parts), and down to the plugged-in pipes and the current sub-state (everything
+/// else, Forward being the default).
 /// </summary>
 public enum MsgDispatchDir
 {

@@ -8,7 +8,9 @@ namespace BattleLogic
     {
         public const int CActEntNow = 163000;
         public const int GotHit = 163001;
-        public const int EnAndExSOOk = 163002;
-        public const int EnAndExSFail = 163003;
+        /// <summary>An entrance step is done: the steps send it as DgMsgID.ActionOk.</summary>
+        public const int EnAndExSOOk = (int)DgMsgID.ActionOk;
+        /// <summary>An entrance step failed: the steps send it as DgMsgID.ActionFail.</summary>
+        public const int EnAndExSFail = (int)DgMsgID.ActionFail;
     }
 }

@@ -7,6 +7,10 @@ namespace BattleLogic
     public static class eLSEntityMessage
     {
         public const int JumpAnimFinish = 113000;
-        public const int EnterVehicleDone = 113001;
+        /// <summary>
+        /// A vehicle has carried its driver through (LSVehiclComponent.OnEntranceDone): the driver's
+        /// vehicle entrance state waits for it as BuffMsg.msg_VehicleAnimationEvent.
+        /// </summary>
+        public const int EnterVehicleDone = (int)BuffMsg.msg_VehicleAnimationEvent;
     }
 }

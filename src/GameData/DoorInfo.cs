@@ -25,6 +25,13 @@ namespace GameData
         /// <summary>Frames to wait after the conditions are met before the door opens.</summary>
         public int WaitOpenFrame;
         public int enterDoorScenarioID;
+        /// <summary>
+        /// How a hero who steps on the open door goes through it: the nodes of its
+        /// AnimProcessEnterDoorManager, each "type;startTrigger;startParam;endTrigger;endParam"
+        /// (AnimProcessNodeTypeEnum, AnimProcessNodeTriggerEnum), joined by '|'. A door without it
+        /// cannot be entered.
+        /// </summary>
+        public string enterDoorAnimProto;
         public int openSceneAnimID;
     }
 }

@@ -3,13 +3,17 @@ namespace GameData
     /// <summary>
     /// Ids of the entity states: a main state registers its sub-states under these values and
     /// actings name the state they run in (StructActTemplate.entityState). The values are only ids;
-    /// LSES_INVALID (-1) means no state, Idle is 0. The names at the end are other names callers use
+    /// LSES_INVALID (-1) means no state, Idle is 2. The names at the end are other names callers use
     /// for the same state and share its value, so one main state never registers two of them.
     /// </summary>
     public enum LSEntityStateType
     {
         LSES_INVALID = -1,
-        Idle = 0,
+        /// <summary>
+        /// The bare number 2 that callers go to when an entity is back to normal (LSBehavior.Reset,
+        /// the end of a stun, a direct entrance).
+        /// </summary>
+        Idle = 2,
         AI_ENABLE,
         Action,
         Aeravration,

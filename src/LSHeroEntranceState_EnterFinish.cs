@@ -1,0 +1,38 @@
+using DeepCopy;
+
+namespace BattleLogic
+{
+    /// <summary>
+    /// A hero has entered the scene (HeroEnterFinish): the local player's input, which a vehicle
+    /// entrance or exit turned off (LSHeroEntranceState_Vehicle), is on again, the scene's ready
+    /// state is told (DgMsgID.HeroEnterFinished with the player guid) and the hero waits in Ready.
+    /// </summary>
+    [Snapshot]
+    public class LSHeroEntranceState_EnterFinish : LSEntityEntranceState
+    {
+        public LSHeroEntranceState_EnterFinish()
+        {
+        }
+
+        public LSHeroEntranceState_EnterFinish(LSGame game, int stateid, LSState parent)
+            : base(game, stateid, parent)
+        {
+        }
+
+        protected override void OnStateBegin(object[] parameter)
+        {
+            base.OnStateBegin(parameter);
+            if (Parent.IsLocalPlayer)
+                game.EntranceInputState = true;
+            game.ProcessGameMsg<long>(Parent.EntityWorld, (int)DgMsgID.HeroEnterFinished, Parent.PlayerGUID);
+            GotoBrotherState((int)LSEntityEntranceStateType.Ready);
+        }
+
+        public override void Overwrite(LSState other)
+        {
+            if (HasOverwrite(this)) return;
+            base.Overwrite(other);
+            Overwrite_Custom(other);
+        }
+    }
+}
