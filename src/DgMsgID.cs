@@ -46,7 +46,9 @@ public enum DgMsgID
     BattleShowMessageBox,
     BroadcastPartnerMonster,
     BroadcastTipsOnSwap,
-    BuffAttrChange,
+    /// <summary>LSBrokenBehavior sends a breakable item's death (item) under this name.</summary>
+    BrokenEnd = DGMSG_EntityBrokenKilledObject,
+    BuffAttrChange = 10041,
     CHANGE_NAME_END,
     COPY_NAME_DISPLAY,
     COPY_READY,
@@ -69,13 +71,28 @@ public enum DgMsgID
     DGMSG_CopyConditionEnabled,
     DGMSG_CopyPveTimeOver,
     DGMSG_EntityBeDeath,
-    DGMSG_EntityLeave,
-    DGMSG_EntityRevive,
-    DGMSG_GameOverExtraTime,
+    /// <summary>A breakable item died (item): the stage's doors wait for it as the bare number 169.</summary>
+    DGMSG_EntityBrokenKilledObject = 169,
+    DGMSG_EntityLeave = 10065,
+    /// <summary>A pit died (pit, killer): the stage's doors wait for it as the bare number 167.</summary>
+    DGMSG_EntityPitKilledObject = 167,
+    DGMSG_EntityRevive = 10067,
+    /// <summary>
+    /// A monster died (monster, killer, DeadType): the stage's doors wait for it as the bare number 165.
+    /// </summary>
+    DGMSG_EntityVoidCallBackDead = 165,
+    DGMSG_GameOverExtraTime = 10069,
     DGMSG_GameStoyRop,
     DGMSG_ID_AI_DMGPERSECOND,
     DGMSG_ID_HURTBOSS_SYN,
-    DGMSG_SelfBuffLayerChange,
+    /// <summary>
+    /// A hero went through the door it stepped on (AnimProcessEnterDoorNodeHero, Scene and Point wait
+    /// for it): the hero's leave state tells that its exit is done.
+    /// </summary>
+    DGMSG_ID_SWITCH_DOOR_PLAYING_OVER = NOTICE_BATTLE_ENTITY_ENTRANCE_DONE,
+    /// <summary>The same for a door left on a vehicle (AnimProcessEnterDoorNodeVehicle).</summary>
+    DGMSG_ID_SWITCH_DOOR_PLAYING_VEHICLE_OVER = NOTICE_BATTLE_VEHICLE_LEAVE_DONE,
+    DGMSG_SelfBuffLayerChange = 10075,
     DG_ATTACK_DAMAGE,
     DG_ATTACK_HURT,
     DG_COMBO_ADD,
@@ -152,7 +169,9 @@ public enum DgMsgID
     KingUniteBegin,
     KingUniteBeginHasPlayer,
     KingUniteBeginTimeOut,
-    LEAVE_GAME,
+    /// <summary>A logic command the battle gives itself (LSScenePartTransition): one for the command manager.</summary>
+    LBLogicCommand_BySelf = BattleLogic.lsMsgID.GameOverCommand,
+    LEAVE_GAME = 10153,
     LSArcherAddHappinessValue,
     LSBehaviorSys_JumpEnd,
     LSBehaviorSys_UseSkillEnd,
@@ -162,27 +181,6 @@ public enum DgMsgID
     LSBussinessMsg_FirstHitEvent,
     LSBussinessMsg_ForbidExploreModeChanged,
     LSBussinessMsg_OutScreenEff,
-    /// <summary>
-    /// A monster died (monster, killer, DeadType): the stage's doors (LSSceneJumpPointSpawner) wait
-    /// for it as the bare number 165, which it keeps.
-    /// </summary>
-    DGMSG_EntityVoidCallBackDead = 165,
-    /// <summary>A pit died (pit, killer): the stage's doors wait for it as the bare number 167.</summary>
-    DGMSG_EntityPitKilledObject = 167,
-    /// <summary>
-    /// A breakable item died (item): the stage's doors wait for it as the bare number 169, the copy's
-    /// over condition under this name.
-    /// </summary>
-    DGMSG_EntityBrokenKilledObject = 169,
-    /// <summary>LSBrokenBehavior sends a breakable item's death under this name.</summary>
-    BrokenEnd = DGMSG_EntityBrokenKilledObject,
-    /// <summary>
-    /// A hero went through the door it stepped on (AnimProcessEnterDoorNodeHero, Scene and Point
-    /// wait for it): the hero's leave state tells that its exit is done.
-    /// </summary>
-    DGMSG_ID_SWITCH_DOOR_PLAYING_OVER = NOTICE_BATTLE_ENTITY_ENTRANCE_DONE,
-    /// <summary>The same for a door left on a vehicle (AnimProcessEnterDoorNodeVehicle).</summary>
-    DGMSG_ID_SWITCH_DOOR_PLAYING_VEHICLE_OVER = NOTICE_BATTLE_VEHICLE_LEAVE_DONE,
     /// <summary>
     /// A hero died (hero, killer): LSPlayerBehavior sends it under this name, the PvM copy's over
     /// condition registers it as DGMSG_EntityBeDeath, so both are one id.
@@ -223,8 +221,6 @@ public enum DgMsgID
     OnIDisableSubmitComand,
     // Logic commands go to the command manager, which registers them under lsMsgID.GameOverCommand.
     OnLogicCommand = BattleLogic.lsMsgID.GameOverCommand,
-    /// <summary>A logic command the battle gives itself (LSScenePartTransition): the same message.</summary>
-    LBLogicCommand_BySelf = OnLogicCommand,
     OnPlayerScoreAdd = 10190,
     OnReadyState,
     OnScenarioActive,

@@ -11,9 +11,9 @@ namespace BattleLogic
         public const int MSG_ENABLE_PICKUP = 155002;
         public const int MSG_PLAYER_PUSH_FINISH = 155003;
         /// <summary>
-        /// AnimProcessEnterDoorManager sends a hero's passage through a door under this name; the
-        /// portal synchronizer waits for it as MsgID.PlayerOnProtal.
+        /// A hero went through a door (seat, door id; AnimProcessEnterDoorManager): the stage's doors
+        /// (LSSceneJumpPointSpawner) wait for it as the bare number 183, which it keeps.
         /// </summary>
-        public const int MSG_CHANGE_SCENE_ENABLE = MsgID.PlayerOnProtal;
+        public const int MSG_CHANGE_SCENE_ENABLE = 183;
     }
 }

@@ -12,11 +12,8 @@ namespace BattleLogic
         public const int RefreshItemToUI = 159003;
         public const int RefreshCopyEquip = 159004;
         public const int MSG_COLLIDE_GROUND = 159005;
-        /// <summary>
-        /// A hero went through a door (seat, door id): the stage's doors (LSSceneJumpPointSpawner)
-        /// wait for it as the bare number 183, which it keeps.
-        /// </summary>
-        public const int PlayerOnProtal = 183;
+        /// <summary>The portal synchronizer waits for a hero's passage through a door under this name.</summary>
+        public const int PlayerOnProtal = MSG.MSG_CHANGE_SCENE_ENABLE;
         public const int PlayerEntityDead = 159007;
         public const int ReviveEnd = 159008;
         public const int ReviveFail = 159009;

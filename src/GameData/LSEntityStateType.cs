@@ -10,13 +10,13 @@ namespace GameData
     {
         LSES_INVALID = -1,
         /// <summary>
-        /// The bare number 2 that callers go to when an entity is back to normal (LSBehavior.Reset,
-        /// the end of a stun, a direct entrance).
+        /// The bare sub-state 2 callers go to when an entity is back to normal (LSBehavior.Reset,
+        /// the end of a stun, a direct entrance); Action took its old 0.
         /// </summary>
         Idle = 2,
-        AI_ENABLE,
-        Action,
-        Aeravration,
+        AI_ENABLE = 1,
+        Action = 0,
+        Aeravration = 3,
         ApproachTarget,
         AssistChase,
         AssistFly,
@@ -175,8 +175,12 @@ namespace GameData
         ParrySuc,
         Perform,
         PickDropEntity,
-        PitChange,
-        PlayerEntrance,
+        /// <summary>A hit pit (LSPitBehavior.OnPitBeAttack): the pit main state registers it as Wakeup (LSPitStateType.BeAttack).</summary>
+        PitActive = Wakeup,
+        PitChange = 163,
+        /// <summary>A dead pit (LSPitBehavior.DoDead): the pit main state registers it as BossDead (LSPitStateType.Dead).</summary>
+        PitDead = BossDead,
+        PlayerEntrance = 165,
         PlayerWatcherActing,
         Player_AfterSkill,
         Player_Die,
@@ -253,9 +257,5 @@ namespace GameData
         LSES_MOVE_WALK = Walk,
         /// <summary>The straight flight a missile's idle state goes to: the missile main state registers it as MSMove.</summary>
         MissileFly = MSMove,
-        /// <summary>A hit pit (LSPitBehavior.OnPitBeAttack): the pit main state registers it as Wakeup (LSPitStateType.BeAttack).</summary>
-        PitActive = Wakeup,
-        /// <summary>A dead pit (LSPitBehavior.DoDead): the pit main state registers it as BossDead (LSPitStateType.Dead).</summary>
-        PitDead = BossDead,
     }
 }
