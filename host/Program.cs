@@ -65,6 +65,7 @@ namespace Host
             game.GameDelegate.OnGameOver += r => { over = true; result = r; };
 
             SceneWatch watch = new SceneWatch();
+            HostScenarioUI scenarioUI = new HostScenarioUI();
             LSLocalFramework framework = new LSLocalFramework(game);
             game.lsFramework = framework;
             framework.Init(seed);
@@ -87,6 +88,7 @@ namespace Host
                 framework.Update();
                 framework.LateUpdate();
                 watch.Update(game);
+                scenarioUI.Update(game);
             }
 
             PrintResult(game, over, result);

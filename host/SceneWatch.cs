@@ -117,7 +117,8 @@ namespace Host
             if (entity.IsMonster)
                 return null;
             int id = entity.Behavior.StateMain.GetSubStateID();
-            string state = "state " + (id >= (int)CommonEntityState.Vehicle_Enter ? ((CommonEntityState)id).ToString() : ((GameData.LSEntityStateType)id).ToString());
+            string state = "state " + (id >= (int)CommonEntityState.Vehicle_Enter ? ((CommonEntityState)id).ToString()
+                : id == (int)GameData.LSEntityStateType.Idle ? "Idle" : ((GameData.LSEntityStateType)id).ToString());
             BattleEntityActing acting = entity.BehaviorData.CurActing;
             if (acting != null && acting.m_ActingData != null)
                 state += ", acting " + acting.ActingName;

@@ -5,6 +5,10 @@ namespace BattleLogic
     /// </summary>
     public enum Command_Type : uint
     {
-        Scenario = CommandType.ScenarioAction,
+        /// <summary>
+        /// An entity's scenario action agreed by a seat (ScenarioAction_LSEntityAction): the scenario
+        /// synchronizer starts it on OneTimeCommandType.ScenaePerformOk.
+        /// </summary>
+        Scenario = OneTimeCommandType.ScenaePerformOk,
     }
 }

@@ -49,7 +49,9 @@ namespace BattleLogic
         {
             base.OnStateBegin(parameter);
             this.elapseTime = COUNT_DOWN_TIME;
-            this.enableSwitchStatus = true;
+            // A scenario that started before this state (as the stage's first wave entered) holds
+            // the ready steps as one starting later does.
+            this.enableSwitchStatus = !game.scenarioManager.IsScenarioActive();
             needReadyUI = game.CurScene.SceneConfig.bNeedReadyUI;
             // Starts at hero_enter, so the copy_name step only runs if something else sets that
             // status.

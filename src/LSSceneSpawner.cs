@@ -5,9 +5,9 @@ namespace BattleLogic
 {
     /// <summary>
     /// Spawns a scene part's placed entities batch by batch. Refresh spawns one batch and tells
-    /// that the batch is born (OtherMonsterBorn); when every entity of the batch that must be
-    /// killed is dead, the part's next batch follows, and after the last one OnCurPartMonsCleared
-    /// is raised once.
+    /// that the batch is born (OtherMonsterBorn, BATTLEWAVE_ENTER); when every entity of the batch
+    /// that must be killed is dead, the wave has finished (BATTLEWAVE_FINISH), the part's next
+    /// batch follows, and after the last one OnCurPartMonsCleared is raised once.
     /// </summary>
     public class LSSceneSpawner : LSBase
     {
@@ -61,8 +61,10 @@ namespace BattleLogic
                 if (kv.Value.bNeedKilled)
                     lstNeedKill.Add(entity);
             }
-            // The part transition counts the batches born for a part's CurMonsterBatch pass condition.
+            // The part transition counts the batches born for a part's CurMonsterBatch pass condition;
+            // the stage's scenario triggers hear a wave enter (ONSTAGEENTER).
             Broadcast(DgMsgID.OtherMonsterBorn, batchID);
+            Broadcast<object, object, DgMsgID>(DgMsgID.BATTLEWAVE_ENTER, partID, batchID, DgMsgID.BATTLEWAVE_ENTER);
         }
 
         /// <summary>
@@ -103,6 +105,8 @@ namespace BattleLogic
                     return;
             }
 
+            // The stage's scenario triggers hear the wave finish (ONSTAGEWAVE).
+            Broadcast<object, object, DgMsgID>(DgMsgID.BATTLEWAVE_FINISH, curPartID, curBatchID, DgMsgID.BATTLEWAVE_FINISH);
             int nextBatch = GetNextBatchID();
             if (nextBatch >= 0)
             {

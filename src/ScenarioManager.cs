@@ -279,7 +279,7 @@ namespace BattleLogic
         {
             if (game.GameDelegate != null && game.GameDelegate.OnScenarioActive != null)
                 game.GameDelegate.OnScenarioActive(active);
-            game.ProcessMsg<bool>((int)DgMsgID.OnScenarioActive, active);
+            game.ProcessGameMsg<bool>(null, (int)DgMsgID.OnScenarioActive, active);
         }
 
         /// <summary>

@@ -78,9 +78,9 @@ namespace AbstractVisual
                 LSLog.LogError("LSSceneStateTriggerComp 构建参数异常!");
                 return null;
             }
-            // The base unit has no constructor for the perform data it is given, so it is built bare.
+            // The unit of a scene performed in a scenario, given its perform data.
             if (typeof(T) == typeof(LSScenarioSceneUnit))
-                return new LSScenarioSceneUnit() as T;
+                return new LSScenarioSceneUnit(game, obj != null && obj.Length > 0 ? obj[0] as GameData.PerformSceneData : null) as T;
 
             // Types not listed here are built by reflection from obj alone, so the game argument
             // is not passed to them.
