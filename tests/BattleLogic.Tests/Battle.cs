@@ -34,19 +34,23 @@ namespace BattleLogic.Tests
             DataLayer.DataPath = DataDir;
         }
 
-        /// <summary>The shipped seed, data/seeds/forest.xml, as the host reads it.</summary>
-        public static protocol.BattleSeedData ServerSeed()
+        /// <summary>A shipped seed (data/seeds/forest.xml unless named), as the host reads it.</summary>
+        public static protocol.BattleSeedData ServerSeed(string seedName = "forest.xml")
         {
-            using (FileStream stream = File.OpenRead(Path.Combine(DataDir, "seeds", "forest.xml")))
+            using (FileStream stream = File.OpenRead(Path.Combine(DataDir, "seeds", seedName)))
                 return (protocol.BattleSeedData)new XmlSerializer(typeof(protocol.BattleSeedData)).Deserialize(stream);
         }
 
-        public static LSLocalFramework Start(bool predict = false, string dataDir = null)
+        /// <summary>
+        /// Starts a battle from a shipped seed (or the given server seed), with the library's class
+        /// factory unless another is given (the host's).
+        /// </summary>
+        public static LSLocalFramework Start(bool predict = false, string dataDir = null, protocol.BattleSeedData serverSeed = null, LSClassFactory factory = null)
         {
             DataLayer.DataPath = dataDir ?? DataDir;
-            LSBattleSeedData seed = LSBattleHelper.ConstructBattleSeed(ServerSeed());
+            LSBattleSeedData seed = LSBattleHelper.ConstructBattleSeed(serverSeed ?? ServerSeed());
             UnityEngine.Time.deltaTime = (float)libLockstep.Config.FRAME_TIME;
-            LSClassFactory.Instance = new LSClassFactory();
+            LSClassFactory.Instance = factory ?? new LSClassFactory();
             LSGame game = new LSGame();
             game.BattleSeedData = seed;
             game.gameLogManager = new GameLogManager(game);

@@ -1,0 +1,213 @@
+using System;
+using System.IO;
+using System.Reflection;
+using GameData;
+using Xunit;
+
+namespace BattleLogic.Tests
+{
+    /// <summary>
+    /// The scene flow copy (2301, data/seeds/scene_flow.xml): stage 23011's two parts and waves, its
+    /// pit, crate and door to stage 23012, run with the host's class factory (its ground pick loader
+    /// reads the parts' pick grids).
+    /// </summary>
+    public class SceneFlowTests
+    {
+        /// <summary>
+        /// The ground pick loader is a process-wide singleton made by the first class factory that
+        /// asks for it; a test of another battle may have made the library's own (no grids).
+        /// </summary>
+        private static void UseHostPickLoader()
+        {
+            typeof(LSSingleton<LSGroundPickLoader>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
+
+        private static LSLocalFramework Start(protocol.BattleSeedData seed = null, string dataDir = null)
+        {
+            UseHostPickLoader();
+            return Battle.Start(dataDir: dataDir, serverSeed: seed ?? Battle.ServerSeed("scene_flow.xml"), factory: new Host.HostClassFactory());
+        }
+
+        /// <summary>The client's scenario panels, which the player reads and closes.</summary>
+        private readonly Host.HostScenarioUI m_scenarioUI = new Host.HostScenarioUI();
+
+        private void Run(LSLocalFramework framework, int frames)
+        {
+            for (int i = 0; i < frames; i++)
+            {
+                Battle.RunTo(framework, framework.game.GameModel.CurFrameIndex + 1);
+                m_scenarioUI.Update(framework.game);
+            }
+        }
+
+        /// <summary>Runs through the opening scenario until the hero has entered stage 23011.</summary>
+        private void RunToEntered(LSLocalFramework framework)
+        {
+            LSGame game = framework.game;
+            for (int i = 0; i < 300 && (game.scenarioManager.IsScenarioActive() || Hero(game).Behavior.StateEntrance.GetCurrentChildStateID() != LSEntityEntranceStateType.Ready); i++)
+                Run(framework, 1);
+            Assert.Equal(new LSVector(-50000, 0, 0), Hero(game).Transform.Pos);
+        }
+
+        private static LSEntity Hero(LSGame game)
+        {
+            return game.Main_EntityWorld.EntityCollection.Player[0];
+        }
+
+        /// <summary>Kills the monster as a hit from the hero does (its death goes out as LSMonsterDead).</summary>
+        private static void Kill(LSGame game, int buddyID)
+        {
+            LSEntity monster = game.Main_EntityWorld.EntityManager.GetEntity(buddyID, LSEntityKind.Monster);
+            Assert.NotNull(monster);
+            monster.Attribute.DoAttackHurt(monster.Attribute.GetHp(), Hero(game));
+        }
+
+        private static LSJumpPointBehavior Door(LSGame game)
+        {
+            return (LSJumpPointBehavior)game.Main_EntityWorld.EntityCollection.JumpPoints[0].Behavior;
+        }
+
+        /// <summary>
+        /// The shipped seed and script through the host: the opening scenario ends, part 1's two
+        /// waves fall and part 2 follows, the hero steps into and out of the pit, breaks the crate,
+        /// the door opens, a cart takes the hero through it to stage 23012, whose imp's death wins.
+        /// </summary>
+        [Fact]
+        public void ShippedScriptClearsStageOneAndWinsInStageTwo()
+        {
+            UseHostPickLoader();
+            TextWriter console = Console.Out;
+            StringWriter output = new StringWriter();
+            Console.SetOut(output);
+            try
+            {
+                Host.Program.Main(new[] { Path.Combine(Battle.DataDir, "seeds", "scene_flow.xml"), Path.Combine(Battle.DataDir, "commands", "scene_flow.txt") });
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            string text = output.ToString();
+            string[] expected =
+            {
+                "scenario ends", "monster 230112 (52301) appears", "stage 23011 part 2", "acting Pit_Enter", "acting Pit_Exit",
+                "jumppoint 1 (52304) opens", "brokenitem 230115 (52303) dies", "entrance HeroWaitLeave/Vehicle",
+                "vehicle 0 (52305) appears", "stage 23012 part 1", "monster 230121 (52301) dies", "game over: True, result: win",
+            };
+            int at = 0;
+            foreach (string line in expected)
+            {
+                int found = text.IndexOf(line, at, StringComparison.Ordinal);
+                Assert.True(found >= 0, "missing, or out of order: " + line + "\n" + text);
+                at = found;
+            }
+        }
+
+        /// <summary>
+        /// Part 1 cleared, the left walk bound opens onto part 2 (x grows toward the screen's left)
+        /// while the right one follows the rearmost hero, so a second hero left behind stays inside
+        /// it; part 2's wave comes only once a hero has crossed into part 2 (x &gt;= 0).
+        /// </summary>
+        [Fact]
+        public void PartTransitionOpensTheNextPartAndKeepsTheRearmostHeroInBounds()
+        {
+            protocol.BattleSeedData seed = Battle.ServerSeed("scene_flow.xml");
+            protocol.PlayerSeedData second = Battle.ServerSeed("scene_flow.xml").players[0];
+            second.player_guid = 10002;
+            second.seat_index = 1;
+            second.is_robot = 1;
+            second.buddys[0].buddy_guid = 2;
+            seed.players.Add(second);
+            LSLocalFramework framework = Start(seed);
+            LSGame game = framework.game;
+            RunToEntered(framework);
+            LSEntity behind = game.Main_EntityWorld.EntityCollection.Player[1];
+            behind.Transform.SetPos(new LSVector(-40000, 0, 0), false);
+            Kill(game, 230111);
+            Run(framework, 2);
+            Kill(game, 230112);
+            Run(framework, 2);
+            Assert.Equal(2, game.CurScene.CurPartID);
+
+            LSEntity hero = Hero(game);
+            hero.Transform.SetPos(new LSVector(-5000, 0, 0), false);
+            Run(framework, 2);
+            Assert.Null(game.Main_EntityWorld.EntityManager.GetEntity(230113, LSEntityKind.Monster));
+            Assert.True(game.GroundPickManager.PointInBoundLR(30000), "part 2 is not open");
+            hero.Transform.SetPos(new LSVector(5000, 0, 0), false);
+            Run(framework, 2);
+            Assert.NotNull(game.Main_EntityWorld.EntityManager.GetEntity(230113, LSEntityKind.Monster));
+            Assert.True(game.GroundPickManager.PointInBoundLR(behind.Transform.Pos.x), "the hero left behind is out of the walk bound");
+        }
+
+        /// <summary>
+        /// A part passed when its second wave is born (PassConditions CurMonsterBatch = 2): the part
+        /// changes as the wave comes, before it is killed (the spawner tells each wave's birth).
+        /// </summary>
+        [Fact]
+        public void PartPassedWhenItsSecondWaveIsBorn()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "sceneflow-" + Guid.NewGuid().ToString("N"));
+            CopyDirectory(Battle.DataDir, dir);
+            string part = Path.Combine(dir, "Map", "SceneFlow", "SceneFlow_23011_1.xml");
+            File.WriteAllText(part, File.ReadAllText(part).Replace("<dictStageBatch>", "<PassConditions><i key=\"2\" value=\"2\" /></PassConditions><dictStageBatch>"));
+            try
+            {
+                LSLocalFramework framework = Start(dataDir: dir);
+                LSGame game = framework.game;
+                RunToEntered(framework);
+                Assert.Equal(1, game.CurScene.CurPartID);
+                Kill(game, 230111);
+                Run(framework, 2);
+                LSEntity wave2 = game.Main_EntityWorld.EntityManager.GetEntity(230112, LSEntityKind.Monster);
+                Assert.True(wave2 != null && wave2.Attribute.IsAlive, "wave 2 did not come");
+                Assert.Equal(2, game.CurScene.CurPartID);
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        /// <summary>
+        /// The door opens only when every must-kill monster of the stage is dead (the deaths reach
+        /// it as 165); a hero on the closed door stays, on the open one it goes through (183) into
+        /// the door's stage.
+        /// </summary>
+        [Fact]
+        public void DoorOpensOnTheLastKillAndTakesTheHeroToTheNextStage()
+        {
+            LSLocalFramework framework = Start();
+            LSGame game = framework.game;
+            RunToEntered(framework);
+            Kill(game, 230111);
+            Run(framework, 2);
+            Kill(game, 230112);
+            Run(framework, 2);
+            Hero(game).Transform.SetPos(new LSVector(5000, 0, 0), false);
+            Run(framework, 2);
+
+            Hero(game).Transform.SetPos(new LSVector(50000, 0, 0), false);
+            Run(framework, 30);
+            Assert.False(Door(game).IsOpen, "the door opened with a must-kill monster alive");
+            Assert.Equal(23011, game.CurScene.SceneID);
+            Assert.Equal(LSEntityEntranceStateType.Ready, Hero(game).Behavior.StateEntrance.GetCurrentChildStateID());
+
+            Kill(game, 230113);
+            Run(framework, 2);
+            Assert.True(Door(game).IsOpen, "the door did not open on the last kill");
+            for (int i = 0; i < 300 && game.CurScene.SceneID == 23011; i++)
+                Run(framework, 1);
+            Assert.Equal(23012, game.CurScene.SceneID);
+        }
+
+        private static void CopyDirectory(string from, string to)
+        {
+            foreach (string dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
+                Directory.CreateDirectory(dir.Replace(from, to));
+            Directory.CreateDirectory(to);
+            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+                File.Copy(file, file.Replace(from, to));
+        }
+    }
+}
