@@ -96,14 +96,15 @@ namespace Host
         }
 
         /// <summary>
-        /// The state worth showing: the scene objects' main state and acting, the hero's entrance state and the
-        /// hero's states that scene objects put it in; null for the rest (walking, fighting).
+        /// The state worth showing: the scene objects' main state and acting, the heroes' and monsters'
+        /// entrance states and the hero's states that scene objects put it in; null for the rest
+        /// (walking, fighting).
         /// </summary>
         private static string State(LSEntity entity)
         {
             if (entity.Behavior == null || entity.Behavior.StateMain == null)
                 return null;
-            if (entity.IsCharacter)
+            if (entity.IsCharacter || entity.IsMonster)
             {
                 string text = null;
                 for (LSState entrance = entity.Behavior.StateEntrance; entrance != null && entrance.CurSubState != null && entrance.GetSubStateID() > 0; entrance = entrance.CurSubState)
@@ -114,8 +115,6 @@ namespace Host
                     text = (text != null ? text + ", " : "") + "state " + main;
                 return text;
             }
-            if (entity.IsMonster)
-                return null;
             int id = entity.Behavior.StateMain.GetSubStateID();
             string state = "state " + (id >= (int)CommonEntityState.Vehicle_Enter ? ((CommonEntityState)id).ToString()
                 : id == (int)GameData.LSEntityStateType.Idle ? "Idle" : ((GameData.LSEntityStateType)id).ToString());

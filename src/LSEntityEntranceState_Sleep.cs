@@ -5,7 +5,7 @@ namespace BattleLogic
 {
     /// <summary>
     /// Entrance step Sleep: the entity plays its sleep acting until a living hero of another camp
-    /// comes within its sight (AttrID.SIGHT, 0 sees all), then plays its wake-up acting; at the
+    /// comes within its sight (AttrID.role_sight, 0 sees all), then plays its wake-up acting; at the
     /// end of it (at once without one) the step is done.
     /// parameter[0], [1]: the sleep and wake-up acting ids.
     /// </summary>
@@ -65,7 +65,7 @@ namespace BattleLogic
 
         private bool HeroInSight()
         {
-            long sight = Parent.Attribute.GetAttr(AttrID.SIGHT);
+            long sight = Parent.Attribute.GetAttr(AttrID.role_sight);
             var players = Parent.EntityWorld.EntityCollection.Player;
             for (int i = 0; i < players.Count; i++)
             {

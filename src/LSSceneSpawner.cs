@@ -89,6 +89,8 @@ namespace BattleLogic
                 return null;
             game.AddEntity(entity);
             entity.ProcessMsg(LSGameMessages.IGM_Borning, MsgDispatchDir.SELF_TO_LOWER);
+            // One placed with an entrance (ObjInfo.listBornParam) plays it now.
+            entity.ProcessMsg((int)DgMsgID.ActiveMonsterEnter);
             if (OnEntitySpawnered != null)
                 OnEntitySpawnered(entity);
             return entity;

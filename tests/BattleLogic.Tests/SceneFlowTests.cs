@@ -62,9 +62,9 @@ namespace BattleLogic.Tests
             monster.Attribute.DoAttackHurt(monster.Attribute.GetHp(), Hero(game));
         }
 
-        private static LSJumpPointBehavior Door(LSGame game)
+        private static LSJumpPointBehavior Door(LSGame game, long doorID)
         {
-            return (LSJumpPointBehavior)game.Main_EntityWorld.EntityCollection.JumpPoints[0].Behavior;
+            return (LSJumpPointBehavior)game.Main_EntityWorld.EntityCollection.JumpPoints.Find(e => e.BuddyID == doorID).Behavior;
         }
 
         /// <summary>
@@ -170,9 +170,9 @@ namespace BattleLogic.Tests
         }
 
         /// <summary>
-        /// The door opens only when every must-kill monster of the stage is dead (the deaths reach
-        /// it as 165); a hero on the closed door stays, on the open one it goes through (183) into
-        /// the door's stage.
+        /// The doors open only when every must-kill monster of the stage is dead (the deaths reach
+        /// them as 165); a hero on a closed door stays, on the open door 2 it sinks into the ground
+        /// (its exit) and goes through (183) into the door's stage.
         /// </summary>
         [Fact]
         public void DoorOpensOnTheLastKillAndTakesTheHeroToTheNextStage()
@@ -187,17 +187,22 @@ namespace BattleLogic.Tests
             Hero(game).Transform.SetPos(new LSVector(5000, 0, 0), false);
             Run(framework, 2);
 
-            Hero(game).Transform.SetPos(new LSVector(50000, 0, 0), false);
+            Hero(game).Transform.SetPos(new LSVector(57000, 0, -6000), false);
             Run(framework, 30);
-            Assert.False(Door(game).IsOpen, "the door opened with a must-kill monster alive");
+            Assert.False(Door(game, 2).IsOpen, "the door opened with a must-kill monster alive");
             Assert.Equal(23011, game.CurScene.SceneID);
             Assert.Equal(LSEntityEntranceStateType.Ready, Hero(game).Behavior.StateEntrance.GetCurrentChildStateID());
 
             Kill(game, 230113);
             Run(framework, 2);
-            Assert.True(Door(game).IsOpen, "the door did not open on the last kill");
+            Assert.True(Door(game, 1).IsOpen && Door(game, 2).IsOpen, "the doors did not open on the last kill");
+            long deepest = 0;
             for (int i = 0; i < 300 && game.CurScene.SceneID == 23011; i++)
+            {
                 Run(framework, 1);
+                deepest = Math.Min(deepest, Hero(game).Transform.Pos.y);
+            }
+            Assert.True(deepest < -2000, "the hero did not sink through door 2");
             Assert.Equal(23012, game.CurScene.SceneID);
         }
 
