@@ -51,7 +51,11 @@ namespace BattleLogic
         public bool IsCurEntityInUse;
         /// <summary>Hero of a watcher, not of a fighter.</summary>
         public bool IsWatchEntity;
-        public bool BrokenCanMove;
+        /// <summary>
+        /// Whether a push may move on (LSEntityState_PushItemMove): true unless a check-push item
+        /// reports something standing in the way (LSBrokenEntityTriggerCheck).
+        /// </summary>
+        public bool BrokenCanMove = true;
         /// <summary>Frames the other side was predicted ahead; recorded with predict compare data.</summary>
         public int OtherPredictTime;
         public bool bPredict_Visual_Log;
@@ -520,7 +524,7 @@ namespace BattleLogic
             IsAllyCamp = false;
             IsRobot = false;
             NeedKill = false;
-            BrokenCanMove = false;
+            BrokenCanMove = true;
             bVisual = true;
             m_nBoxingIndex = 0;
             m_bBoxingThrow = false;

@@ -320,8 +320,12 @@ namespace GameData
         SIGHT = 5104,
         AID_IGNORE_BLOCK_RATE = 5105,
         FIVE_ELE_SHIELD = 5106,
-        AID_COVER_WIDTH = 5107,
-        AID_COVER_LENGTH = 5108,
+        /// <summary>
+        /// The area a breakable item's trigger covers on the ground (LSBrokenEntityTriggerCheck):
+        /// the template's trigger area, kept as role_trigger_x and role_trigger_y.
+        /// </summary>
+        AID_COVER_WIDTH = role_trigger_x,
+        AID_COVER_LENGTH = role_trigger_y,
         AttrID_PassiveTriggerParam = 5109,
         LJumpAttackDownSpeed = 5110,
         LJumpAttackDownGravity = 5111,

@@ -49,6 +49,21 @@ namespace BattleLogic.Tests
             Assert.Equal(new LSVector(-50000, 0, 0), Hero(game).Transform.Pos);
         }
 
+        /// <summary>Starts stage 23011, kills part 1's waves and puts the hero into part 2, whose wave comes.</summary>
+        private LSLocalFramework StartInPartTwo()
+        {
+            LSLocalFramework framework = Start();
+            LSGame game = framework.game;
+            RunToEntered(framework);
+            Kill(game, 230111);
+            Run(framework, 2);
+            Kill(game, 230112);
+            Run(framework, 2);
+            Hero(game).Transform.SetPos(new LSVector(5000, 0, 0), false);
+            Run(framework, 2);
+            return framework;
+        }
+
         private static LSEntity Hero(LSGame game)
         {
             return game.Main_EntityWorld.EntityCollection.Player[0];
@@ -177,15 +192,8 @@ namespace BattleLogic.Tests
         [Fact]
         public void DoorOpensOnTheLastKillAndTakesTheHeroToTheNextStage()
         {
-            LSLocalFramework framework = Start();
+            LSLocalFramework framework = StartInPartTwo();
             LSGame game = framework.game;
-            RunToEntered(framework);
-            Kill(game, 230111);
-            Run(framework, 2);
-            Kill(game, 230112);
-            Run(framework, 2);
-            Hero(game).Transform.SetPos(new LSVector(5000, 0, 0), false);
-            Run(framework, 2);
 
             Hero(game).Transform.SetPos(new LSVector(57000, 0, -6000), false);
             Run(framework, 30);
@@ -204,6 +212,34 @@ namespace BattleLogic.Tests
             }
             Assert.True(deepest < -2000, "the hero did not sink through door 2");
             Assert.Equal(23012, game.CurScene.SceneID);
+        }
+
+        /// <summary>
+        /// A hero walking into the push crate's trigger area (the template's trigger area) from its
+        /// +x side and pressing the push key pushes it toward -x until its push limit (10000), and
+        /// the push finishes there.
+        /// </summary>
+        [Fact]
+        public void PushCrateIsPushedToItsLimit()
+        {
+            LSLocalFramework framework = StartInPartTwo();
+            LSGame game = framework.game;
+            Kill(game, 230113);
+            Hero(game).Transform.SetPos(new LSVector(27500, 0, 6000), false);
+            Run(framework, 2);
+            Battle.Stick(framework, 359, game.GameModel.CurFrameIndex + 1);
+            Run(framework, 5);
+            Command push = new Command();
+            push.type = (uint)EntityActorCommandType.KEYBOARD_EVENT;
+            push.input = (ushort)InputKeyDefine.F2;
+            push.ExecuteFrameIndex = game.GameModel.CurFrameIndex + 1;
+            framework.InputCommand(push);
+            Run(framework, 3);
+            Assert.Equal(LSEntityStateType.ST_BROKEN_ITEM_TRIGGER_PUSH_MOVE, Hero(game).Behavior.GetCurrentChildStateID());
+            Run(framework, 90);
+            LSEntity crate = game.Main_EntityWorld.EntityManager.GetEntity(230116, LSEntityKind.BrokenItem);
+            Assert.InRange(crate.Transform.Pos.x, 14000, 15500);
+            Assert.NotEqual(LSEntityStateType.ST_BROKEN_ITEM_TRIGGER_PUSH_MOVE, Hero(game).Behavior.GetCurrentChildStateID());
         }
 
         private static void CopyDirectory(string from, string to)
