@@ -16,7 +16,7 @@ namespace BattleLogic
             /// LSPVMSceneLogic.RefreshPlayer sends it by this name, as LSDelegateStatic.cs:129 sends the
             /// bare 20; LSHeroEntranceMainState registers it.
             /// </summary>
-            Trigger_SceneChange = GameData.LSEntityMsg.INFORMATION_ENTRANCE_REQUEST,
+            Trigger_SceneChange = 20,
             Trigger_StopSearchDropItem = 181003,
             Trigger_CopyOverShow,
             Trigger_CloseShow,

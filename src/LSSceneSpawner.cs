@@ -4,9 +4,10 @@ using GameData;
 namespace BattleLogic
 {
     /// <summary>
-    /// Spawns a scene part's placed entities batch by batch. Refresh spawns one batch; when every
-    /// entity of the batch that must be killed is dead, the part's next batch follows, and after
-    /// the last one OnCurPartMonsCleared is raised once.
+    /// Spawns a scene part's placed entities batch by batch. Refresh spawns one batch and tells
+    /// that the batch is born (OtherMonsterBorn, BATTLEWAVE_ENTER); when every entity of the batch
+    /// that must be killed is dead, the wave has finished (BATTLEWAVE_FINISH), the part's next
+    /// batch follows, and after the last one OnCurPartMonsCleared is raised once.
     /// </summary>
     public class LSSceneSpawner : LSBase
     {
@@ -60,6 +61,10 @@ namespace BattleLogic
                 if (kv.Value.bNeedKilled)
                     lstNeedKill.Add(entity);
             }
+            // The part transition counts the batches born for a part's CurMonsterBatch pass condition;
+            // the stage's scenario triggers hear a wave enter (ONSTAGEENTER).
+            Broadcast(DgMsgID.OtherMonsterBorn, batchID);
+            Broadcast<object, object, DgMsgID>(DgMsgID.BATTLEWAVE_ENTER, partID, batchID, DgMsgID.BATTLEWAVE_ENTER);
         }
 
         /// <summary>
@@ -84,6 +89,8 @@ namespace BattleLogic
                 return null;
             game.AddEntity(entity);
             entity.ProcessMsg(LSGameMessages.IGM_Borning, MsgDispatchDir.SELF_TO_LOWER);
+            // One placed with an entrance (ObjInfo.listBornParam) plays it now.
+            entity.ProcessMsg((int)DgMsgID.ActiveMonsterEnter);
             if (OnEntitySpawnered != null)
                 OnEntitySpawnered(entity);
             return entity;
@@ -100,6 +107,8 @@ namespace BattleLogic
                     return;
             }
 
+            // The stage's scenario triggers hear the wave finish (ONSTAGEWAVE).
+            Broadcast<object, object, DgMsgID>(DgMsgID.BATTLEWAVE_FINISH, curPartID, curBatchID, DgMsgID.BATTLEWAVE_FINISH);
             int nextBatch = GetNextBatchID();
             if (nextBatch >= 0)
             {

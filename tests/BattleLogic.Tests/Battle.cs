@@ -42,14 +42,14 @@ namespace BattleLogic.Tests
         }
 
         /// <summary>
-        /// Starts a shipped battle (data/seeds/&lt;seedName&gt;.xml); frameworkFor makes another framework
-        /// than the local one (the relay client's).
+        /// Starts a shipped battle (data/seeds/&lt;seedName&gt;.xml, or the given server seed); frameworkFor
+        /// makes another framework than the local one (the relay client's).
         /// </summary>
         public static LSLocalFramework Start(bool predict = false, string dataDir = null, string seedName = "forest",
-            Func<LSGame, LSLocalFramework> frameworkFor = null)
+            Func<LSGame, LSLocalFramework> frameworkFor = null, protocol.BattleSeedData serverSeed = null)
         {
             DataLayer.DataPath = dataDir ?? DataDir;
-            LSBattleSeedData seed = LSBattleHelper.ConstructBattleSeed(ServerSeed(seedName));
+            LSBattleSeedData seed = LSBattleHelper.ConstructBattleSeed(serverSeed ?? ServerSeed(seedName));
             UnityEngine.Time.deltaTime = (float)libLockstep.Config.FRAME_TIME;
             LSClassFactory.Instance = new Host.HostClassFactory();
             LSGame game = new LSGame();
