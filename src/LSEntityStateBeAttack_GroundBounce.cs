@@ -78,7 +78,8 @@ namespace BattleLogic
             if (parameter.Length >= 4)
             {
                 // The order of slots 2 and 3 tells which layout is used: (attacker id, hitBack) or
-                // (hitBack, owner id).
+                // (hitBack, owner id); a hit passes the owner id only when the attacker has one (five
+                // entries, as the other reactions read it), else slot 3 is the damage data.
                 if (parameter[2].GetType() == typeof(long))
                 {
                     data.AttackerNetID = (long)parameter[2];
@@ -88,7 +89,8 @@ namespace BattleLogic
                 else if (parameter[2].GetType() == typeof(bool))
                 {
                     hitBack = (bool)parameter[2];
-                    data.AttackerOwnerNetID = (long)parameter[3];
+                    if (parameter.Length == 5)
+                        data.AttackerOwnerNetID = (long)parameter[3];
                 }
             }
 
