@@ -95,6 +95,10 @@ namespace BattleLogic
 
             PlayBehitActingAnim("Lay_01", false, hitBack);
 
+            // The push slides to a stop on the ground drag, as in the other ground reactions.
+            if (curActing.beHitActingData != null && !curActing.beHitActingData.m_bnotSlide)
+                Parent.Transform.StartSliding(curActing.beHitActingData.m_nGroundDrag * 10000 / Config.FRAME_RATE);
+
             // DoLay is sent down the state tree before DoActBegin applies the acting.
             Parent.ProcessMsg((int)EntityMessage.EntityCommand_DoLay, MsgDispatchDir.DownDown);
 
