@@ -76,6 +76,22 @@ namespace BattleLogic
             // 受击与死亡: BeHit plays a standing be-hit acting; Dead is where DoDead sends a killed monster
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.BeHit, this));
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.Dead, this));
+            // 受击反应: the states a be-hit acting names (BeHitEntityActing.ParseEntityState: Throw, BackSpecial,
+            // Lay, SmashDown, GroundBounce, ParrySuc, beHitActing; LayCommon and BounceCommon after a landing),
+            // the land hits of NotHitFly / NotBeatOff monsters (LSBehavior.GetHitState), and where the reactions
+            // go on to (BackSpecial to BeBlow, Lay to StandUp, Idle in the air to Fall)
+            AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.BeBlow, this));
+            AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.BeThrow, this));
+            AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.BeHitSpecial, this));
+            AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.BeHitKneel, this));
+            AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.BeSmashDown, this));
+            AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.GroundBounce, this));
+            AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.ParrySuc, this));
+            AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.BeHitActing, this));
+            AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.LSES_BEHIT_LAND_NOT_HIT_FLY, this));
+            AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.LSES_BEHIT_LAND_NOT_HIT_FLY_AND_NOT_HIT_OFF, this));
+            AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.Fall, this));
+            AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.StandUp, this));
             // 眩晕: DoDizzyAction (a stun) sends the monster here
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.Dizzy, this));
             //特殊死亡
