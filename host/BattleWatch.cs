@@ -11,7 +11,8 @@ namespace Host
     /// the acting (and animation) it plays, its copy items, the items lying on the ground or its auto fight
     /// change, with its position and HP; each missile and launcher with its flight state and position while
     /// it is in the world and the frame it is gone; each HP change of the other entities; and the buffs an
-    /// entity carries with what they act on; where each AI's intention stands and a boss's rage.
+    /// entity carries with what they act on; where each AI's intention stands and a boss's rage; and the hit
+    /// reactions of the other entities, stage by stage, up to the state they go on to.
     /// It also stands for the client's auto-fight button.
     /// </summary>
     public class BattleWatch
@@ -24,6 +25,7 @@ namespace Host
         private readonly Dictionary<long, long> m_hp = new Dictionary<long, long>();
         private readonly Dictionary<long, string> m_buffs = new Dictionary<long, string>();
         private readonly Dictionary<long, string> m_ai = new Dictionary<long, string>();
+        private readonly Dictionary<long, string> m_reactions = new Dictionary<long, string>();
 
         /// <summary>
         /// The client's auto-fight button: it asks for auto fight on when it is off and off when it is
@@ -56,6 +58,7 @@ namespace Host
                 }
                 else if (entity != hero && entity.Attribute != null)
                 {
+                    WatchReaction(entity, frame);
                     long hp = entity.Attribute.GetHp();
                     long last;
                     if (m_hp.TryGetValue(entity.BuddyID, out last) && last != hp)
@@ -91,6 +94,34 @@ namespace Host
                 Console.WriteLine("[frame {0}] hero {1} at {2} HP {3}/{4}", frame, seen,
                     hero.Transform.Pos, hero.Attribute.GetHp(), hero.Attribute.GetMaxHP());
             }
+        }
+
+        /// <summary>
+        /// From the frame another entity is hit into a reaction (a be-attack state), a line whenever its state or
+        /// the stage of its acting changes, up to and including the state it goes on to when the reaction is over
+        /// (idle, or its death and revive).
+        /// </summary>
+        private void WatchReaction(LSEntity entity, int frame)
+        {
+            LSState state = entity.Behavior != null && entity.Behavior.StateMain != null ? entity.Behavior.StateMain.CurSubState : null;
+            if (state == null)
+                return;
+            bool inReaction = state is LSEntityState_BaseBeAttack || state is LSEntityState_StandUp || state is LSEntityState_Death;
+            string last;
+            m_reactions.TryGetValue(entity.BuddyID, out last);
+            if (!inReaction && last == null)
+                return;
+            EntityActing acting = entity.BehaviorData.CurActing;
+            string seen = string.Format("state {0} (id {1}) acting {2}", state.GetType().Name, state.StateID,
+                acting != null && !acting.IsFinish ? acting.ActingName + "/" + acting.CurAnimationName : "-");
+            if (seen == last)
+                return;
+            Console.WriteLine("[frame {0}] {1} {2} {3} at {4} HP {5}/{6}", frame, (LSEntityKind)entity.Kind, entity.BuddyID, seen,
+                entity.Transform.Pos, entity.Attribute.GetHp(), entity.Attribute.GetMaxHP());
+            if (inReaction)
+                m_reactions[entity.BuddyID] = seen;
+            else
+                m_reactions.Remove(entity.BuddyID);
         }
 
         /// <summary>
