@@ -130,7 +130,7 @@ namespace BattleLogic
                 m_dictPendingCommands.Remove(frame);
                 for (int i = 0; i < listCmd.Count; i++)
                 {
-                    game.Main_EntityWorld.CommandManager.InputCommand(listCmd[i], listCmd[i].seatIndex);
+                    game.Main_EntityWorld.CommandManager.InputCommand(listCmd[i], seed.selfSeatid);
                 }
             }
 
@@ -162,10 +162,10 @@ namespace BattleLogic
                     for (int i = 0; i < listCmd.Count; i++)
                     {
                         List<Command> seatCmds;
-                        if (!dictCommands.TryGetValue(listCmd[i].seatIndex, out seatCmds))
+                        if (!dictCommands.TryGetValue(seed.selfSeatid, out seatCmds))
                         {
                             seatCmds = new List<Command>();
-                            dictCommands.Add(listCmd[i].seatIndex, seatCmds);
+                            dictCommands.Add(seed.selfSeatid, seatCmds);
                         }
                         seatCmds.Add(listCmd[i]);
                     }
@@ -215,7 +215,8 @@ namespace BattleLogic
 
         /// <summary>
         /// Queues the command from the local seat for its ExecuteFrameIndex, or for the next frame
-        /// when that one has passed; a predicting game queues it for the predict world too.
+        /// when that one has passed; it reaches the local seat's command handlers (its own seatIndex is
+        /// what the command carries, e.g. the team mate a revive command is for); a predicting game queues it for the predict world too.
         /// Unless mustInputCmd, it is dropped while the game takes no input.
         /// With no relay, priority and sending at once change nothing.
         /// </summary>
@@ -228,7 +229,6 @@ namespace BattleLogic
             if (cmd.ExecuteFrameIndex > frame)
                 frame = cmd.ExecuteFrameIndex;
             cmd.ExecuteFrameIndex = frame;
-            cmd.seatIndex = (byte)seed.selfSeatid;
 
             List<Command> listCmd;
             if (!m_dictPendingCommands.TryGetValue(frame, out listCmd))
