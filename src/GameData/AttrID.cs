@@ -362,7 +362,6 @@ namespace GameData
         CcurHP = role_hp,
         HP = role_hp,
         HP_CURR = role_hp,
-        Hp = role_hp,
         attrCurLife = role_hp,
         attr_hp = role_hp,
         hpCur = role_hp,
@@ -377,6 +376,11 @@ namespace GameData
         MAXHP = role_hp_max,
         MaxHP = role_hp_max,
         MaxHp = role_hp_max,
+        /// <summary>
+        /// The full HP a revive restores (LSTeamReviveComp: all of it for a paid revive, 30% for a team mate's),
+        /// its only readers: the maximum.
+        /// </summary>
+        Hp = role_hp_max,
         attr_hp_max = role_hp_max,
         attr_max_hp = role_hp_max,
         curMaxHP = role_hp_max,
