@@ -16,7 +16,12 @@ namespace BattleLogic
         /// A hero has entered (LSTeamScene_Ready): the bare 19 of LSDelegateStatic.cs:122.
         /// </summary>
         public const int MSG_LSENTITYWORLD_HERO_ENTER_FINISHED = (int)DgMsgID.HeroEnterFinished;
-        public const int MSG_LSENTITY_BORN_START = 173004;
+        /// <summary>
+        /// A hero is put at the entrance of a team copy's stage (LSTeamSceneLogic.OnRefreshPlayerEnter, with the
+        /// EntranceParam), as the other scene logics send Trigger_SceneChange (the bare 20): the hero's entrance
+        /// main state hears it and tells the ready state it has entered.
+        /// </summary>
+        public const int MSG_LSENTITY_BORN_START = GameData.LSEntityMsg.INFORMATION_ENTRANCE_REQUEST;
         public const int MSG_LSSTATE_ENDSHOWING_END = 173005;
         /// <summary>
         /// The slow camera ended (LSTSportsCopyMainState): LSCopyState_SlowCamera.cs:120 throws it up as

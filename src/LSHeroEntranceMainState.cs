@@ -38,11 +38,14 @@ namespace BattleLogic
         /// <summary>
         /// The scene logic has put the hero on the stage's entrance (LSPVMSceneLogic.RefreshPlayer):
         /// the hero has no scripted walk-in, so it is ready at once and tells the scene's ready
-        /// state that it has entered (DgMsgID.HeroEnterFinished with its player guid).
+        /// state that it has entered (DgMsgID.HeroEnterFinished with its player guid). A team copy holds the hero
+        /// in EST_PVM_WAIT while it enters (LSTeamSceneLogic.OnRefreshPlayerEnter); entered, it stands in Idle.
         /// </summary>
         private void OnSceneChange(EntranceParam entrance)
         {
             GotoSubState((int)LSEntityEntranceStateType.Ready);
+            if (Parent.Behavior.StateMain.GetCurrentChildStateID() == LSEntityStateType.EST_PVM_WAIT)
+                Parent.Behavior.StateMain.GotoSubState((int)LSEntityStateType.Idle);
             game.ProcessGameMsg<long>(Parent.EntityWorld, (int)DgMsgID.HeroEnterFinished, Parent.PlayerGUID);
         }
 
