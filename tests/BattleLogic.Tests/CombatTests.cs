@@ -1,0 +1,121 @@
+using System.Collections.Generic;
+using GameData;
+using Xunit;
+
+namespace BattleLogic.Tests
+{
+    /// <summary>
+    /// Hit reactions and revive on the shipped seeds reactions.xml, team_revive.xml and moba_revive.xml, with the
+    /// inputs of their command scripts.
+    /// </summary>
+    public class CombatTests
+    {
+        /// <summary>
+        /// The hero hits the monster with Throw, Lay, SmashDown, GroundBounce and BackSpecial and the monster hits the
+        /// hero with the same (a monster has no owner, so its GroundBounce hit is the four-entry one): each runs on
+        /// its state, lies down, stands up and is back in Idle, and the Lay hit slides to a stop.
+        /// </summary>
+        [Fact]
+        public void ReactionsRunOnHeroAndMonsterAndReturnToIdle()
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "reactions");
+            LSGame game = framework.game;
+            Battle.RunTo(framework, 1);
+            LSEntity hero = game.Main_EntityWorld.EntitySelf;
+            LSEntity monster = Battle.Entity(game, 51802);
+            framework.InputCommand(Battle.Press(InputKeyDefine.Attack, 20));
+            Battle.Stick(framework, 180, 100);
+            Battle.Stick(framework, -1, 134);
+            framework.InputCommand(Battle.Press(InputKeyDefine.Q, 140));
+            framework.InputCommand(Battle.Press(InputKeyDefine.W, 180));
+            Battle.Stick(framework, 180, 232);
+            Battle.Stick(framework, -1, 246);
+            framework.InputCommand(Battle.Press(InputKeyDefine.E, 250));
+            framework.InputCommand(Battle.Press(InputKeyDefine.R, 330));
+            Battle.Stick(framework, 180, 530);
+            Battle.Stick(framework, -1, 566);
+            Battle.Stick(framework, 180, 690);
+            Battle.Stick(framework, -1, 706);
+
+            List<string> heroSeen = new List<string>();
+            List<string> monsterSeen = new List<string>();
+            long layHitX = 0, layIdleX = 0;
+            for (int frame = 2; frame <= 900; frame++)
+            {
+                Battle.RunTo(framework, frame);
+                Record(heroSeen, hero);
+                Record(monsterSeen, monster);
+                if (frame == 149)
+                    layHitX = monster.Transform.Pos.x;
+                if (frame == 175)
+                    layIdleX = monster.Transform.Pos.x;
+            }
+
+            string[] expected =
+            {
+                "Idle",
+                "LSEntityStateBeAttack_Throw", "LSEntityStateBeAttack_Lay", "LSEntityState_StandUp", "Idle",
+                "LSEntityStateBeAttack_Lay", "LSEntityState_StandUp", "Idle",
+                "LSEntityStateBeAttack_SmashDown", "LSEntityStateBeAttack_Lay", "LSEntityState_StandUp", "Idle",
+                "LSEntityStateBeAttack_GroundBounce", "LSEntityStateBeAttack_Lay", "LSEntityState_StandUp", "Idle",
+                "LSEntityStateBeAttack_BackSpecial", "Idle",
+            };
+            Assert.Equal(expected, monsterSeen);
+            Assert.Equal(expected, heroSeen);
+            Assert.True(layIdleX - layHitX < 5000, "the Lay hit slid on from " + layHitX + " to " + layIdleX);
+        }
+
+        /// <summary>Records the entity's reaction states and Idle, each once while it lasts (other states are left out).</summary>
+        private static void Record(List<string> seen, LSEntity entity)
+        {
+            LSState state = entity.Behavior.StateMain.CurSubState;
+            string name = state is LSEntityState_Idle ? "Idle"
+                : state is LSEntityState_BaseBeAttack || state is LSEntityState_StandUp ? state.GetType().Name : null;
+            if (name != null && (seen.Count == 0 || seen[seen.Count - 1] != name))
+                seen.Add(name);
+        }
+
+        /// <summary>
+        /// In the team copy the team mate killed waits in the revive sub-state 52, and the own hero's F6 beside its
+        /// soul revives it (the command reaches the rescuer with the mate's seat) with 30% of its maximum HP; in the
+        /// moba copy the hero killed is revived by its revive component after the countdown, with full HP, at its
+        /// camp's birth point.
+        /// </summary>
+        [Fact]
+        public void KilledHeroIsRevivedByTeamMateOrCountdown()
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "team_revive");
+            LSGame game = framework.game;
+            Battle.RunTo(framework, 1);
+            LSEntity mate = game.Main_EntityWorld.PlayerTeamManager.GetTeamBySeatInAllyTeams(1).CurEntity;
+            Battle.Stick(framework, 180, 240);
+            Battle.Stick(framework, -1, 268);
+            Command f6 = new Command();
+            f6.type = (uint)EntityActorCommandType.KEYBOARD_EVENT;
+            f6.input = (ushort)InputKeyDefine.F6;
+            f6.isKeyPress = true;
+            f6.ExecuteFrameIndex = 275;
+            framework.InputCommand(f6);
+
+            Battle.RunTo(framework, 270);
+            Assert.IsType<LSEntityState_WaitRevive>(mate.Behavior.StateMain.CurSubState);
+            Assert.Equal((int)LSEntityStateType.Dead_DelayRevive, mate.Behavior.StateMain.CurSubState.StateID);
+            Battle.RunTo(framework, 300);
+            Assert.IsType<LSEntityState_ReviveTeamMate>(game.Main_EntityWorld.EntitySelf.Behavior.StateMain.CurSubState);
+            Battle.RunTo(framework, 400);
+            Assert.True(mate.Attribute.IsAlive);
+            Assert.Equal(mate.Attribute.GetMaxHP() * 30 / 100, mate.Attribute.GetHp());
+            Assert.IsType<LSEntityState_PoseIdle>(mate.Behavior.StateMain.CurSubState);
+
+            framework = Battle.Start(seedName: "moba_revive");
+            Battle.RunTo(framework, 100);
+            LSEntity hero = framework.game.Main_EntityWorld.EntitySelf;
+            Assert.False(hero.Attribute.IsAlive);
+            Battle.RunTo(framework, 200);
+            Assert.True(hero.Attribute.IsAlive);
+            Assert.Equal(hero.Attribute.GetMaxHP(), hero.Attribute.GetHp());
+            Assert.Equal(-30000, hero.Transform.Pos.x);
+            Assert.IsType<LSEntityState_Idle>(hero.Behavior.StateMain.CurSubState);
+        }
+    }
+}
