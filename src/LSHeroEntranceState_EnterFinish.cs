@@ -5,7 +5,9 @@ namespace BattleLogic
     /// <summary>
     /// A hero has entered the scene (HeroEnterFinish): the local player's input, which a vehicle
     /// entrance or exit turned off (LSHeroEntranceState_Vehicle), is on again, the scene's ready
-    /// state is told (DgMsgID.HeroEnterFinished with the player guid) and the hero waits in Ready.
+    /// state is told (DgMsgID.HeroEnterFinished with the player guid) and the hero waits in Ready. A team
+    /// copy holds the hero in EST_PVM_WAIT while it enters (LSTeamSceneLogic.OnRefreshPlayerEnter);
+    /// entered, it stands in Idle.
     /// </summary>
     [Snapshot]
     public class LSHeroEntranceState_EnterFinish : LSEntityEntranceState
@@ -24,6 +26,8 @@ namespace BattleLogic
             base.OnStateBegin(parameter);
             if (Parent.IsLocalPlayer)
                 game.EntranceInputState = true;
+            if (Parent.Behavior.StateMain.GetCurrentChildStateID() == GameData.LSEntityStateType.EST_PVM_WAIT)
+                Parent.Behavior.StateMain.GotoSubState((int)GameData.LSEntityStateType.Idle);
             game.ProcessGameMsg<long>(Parent.EntityWorld, (int)DgMsgID.HeroEnterFinished, Parent.PlayerGUID);
             GotoBrotherState((int)LSEntityEntranceStateType.Ready);
         }
