@@ -24,6 +24,11 @@ namespace Host
         private readonly Dictionary<long, long> m_hp = new Dictionary<long, long>();
         private readonly Dictionary<long, string> m_buffs = new Dictionary<long, string>();
         private readonly Dictionary<long, string> m_ai = new Dictionary<long, string>();
+        private string m_conditions;
+        private LSGame m_listening;
+        private int m_score;
+        private int m_clockSeconds = -1;
+        private readonly Dictionary<int, string> m_events = new Dictionary<int, string>();
 
         /// <summary>
         /// The client's auto-fight button: it asks for auto fight on when it is off and off when it is
@@ -74,6 +79,7 @@ namespace Host
             }
             WatchBuffs(game);
             WatchAI(game);
+            WatchCopy(game, hero);
         }
 
         private void WatchHero(LSGame game, LSEntity hero, int frame)
@@ -149,6 +155,84 @@ namespace Host
                     path = (path == null ? "" : path + "/") + (LSAI_State)state.StateID;
                 TraceChange(game, entity.BuddyID, "AI of " + entity.BuddyID, path);
             }
+        }
+
+        /// <summary>
+        /// What the copy keeps count of, when it changes: the counters its extra win and lose conditions
+        /// read (hits the own hero took, copy items picked up, buff layers the hero gained, required
+        /// kills by template, enemy entities killed), the seconds left on a fight clock that has a limit,
+        /// the own hero's score, and each stage event of the current stage as it opens, completes or fails.
+        /// </summary>
+        private void WatchCopy(LSGame game, LSEntity hero)
+        {
+            int frame = game.GameModel.CurFrameIndex;
+            if (m_listening != game)
+            {
+                // The copy checks its extra conditions right after a counter changed (and clears them
+                // once it has a result): the counters are printed at that moment too.
+                m_listening = game;
+                game.GameMessenger.AddListener(DgMsgID.DGMSG_CopyConditionEnabled, () => PrintConditions(game, "checked"));
+            }
+            PrintConditions(game, null);
+            if (game.MatchFightTimer != null && game.MatchFightTimer.HasInTime() && game.MatchFightTimer.GetRemainingTime() > 0)
+            {
+                int seconds = (int)Math.Ceiling(game.MatchFightTimer.GetRemainingTimeToSecond());
+                if (seconds != m_clockSeconds && (m_clockSeconds < 0 || seconds % 5 == 0))
+                    Console.WriteLine("[frame {0}] fight clock: {1} s left", frame, seconds);
+                m_clockSeconds = seconds;
+            }
+            else if (m_clockSeconds > 0 && game.MatchFightTimer != null && game.MatchFightTimer.GetRemainingTime() <= 0)
+            {
+                Console.WriteLine("[frame {0}] fight clock: time over", frame);
+                m_clockSeconds = 0;
+            }
+            if (hero != null && game.ScoreManager != null)
+            {
+                int score = game.ScoreManager.GetPlayerGameScore(hero.PlayerGUID);
+                if (score != m_score)
+                {
+                    Console.WriteLine("[frame {0}] score {1} -> {2} ({3:+#;-#;0})", frame, m_score, score, score - m_score);
+                    m_score = score;
+                }
+            }
+            List<Tableload.StrucCTblGameEvent> rows = game.CurScene != null && game.GameEventManager != null ?
+                Tableload.tablemgr.Instance.g_oTblGameEvent.Get(game.CurScene.SceneID) : null;
+            for (int i = 0; rows != null && i < rows.Count; i++)
+            {
+                GameEvent gameEvent = game.GameEventManager.GetGameEvent(rows[i].m_nEventID);
+                if (gameEvent == null)
+                    continue;
+                string state = gameEvent.isComplete ? "complete" : gameEvent.isFailure ? "failed" : "open";
+                string last;
+                if (m_events.TryGetValue(gameEvent.eventID, out last) && last == state)
+                    continue;
+                m_events[gameEvent.eventID] = state;
+                Console.WriteLine("[frame {0}] stage event {1} ({2} {3}, {4} s): {5}", frame, gameEvent.eventID, gameEvent.eventType,
+                    gameEvent.eventParam, gameEvent.limitTime, state);
+            }
+        }
+
+        private void PrintConditions(LSGame game, string checkedNow)
+        {
+            LSCopyOverCondition over = game.getCopyOverCondition();
+            if (over == null)
+                return;
+            string counters = string.Format("be-hit {0}, items picked {{{1}}}, buff layers {{{2}}}, kills {{{3}}}, enemy entities dead [{4}]",
+                over.beHitNum, Join(over.dictGetItem), Join(over.beHitBuff), Join(over.dictDeadMonster), string.Join(",", over.lstDeadEntity));
+            bool cleared = over.beHitNum == 0 && over.dictGetItem.Count == 0 && over.beHitBuff.Count == 0 && over.dictDeadMonster.Count == 0 &&
+                over.lstDeadEntity.Count == 0;
+            if (checkedNow == null && (counters == m_conditions || (cleared && m_conditions != null)))
+                return;
+            m_conditions = counters;
+            Console.WriteLine("[frame {0}] copy conditions{1}: {2}", game.GameModel.CurFrameIndex, checkedNow != null ? " " + checkedNow : "", counters);
+        }
+
+        private static string Join(Dictionary<int, int> counts)
+        {
+            List<string> parts = new List<string>();
+            foreach (KeyValuePair<int, int> pair in counts)
+                parts.Add(pair.Key + ":" + pair.Value);
+            return string.Join(",", parts);
         }
 
         private void TraceChange(LSGame game, long key, string what, string now)

@@ -353,11 +353,14 @@ namespace BattleLogic
         /// <summary>
         /// A handler registered with other argument types (for example MsgCallback&lt;object&gt;
         /// for a message sent with a string) runs when each argument fits its parameter;
-        /// otherwise it is skipped.
+        /// otherwise it is skipped. A message whose arguments are sent packed in one object[]
+        /// (the fight clock's `new object[0]` for none) runs a handler that takes them one by one.
         /// </summary>
         private bool RunLoose(Delegate handler, params object[] args)
         {
             System.Reflection.ParameterInfo[] ps = handler.Method.GetParameters();
+            if (args.Length == 1 && args[0] is object[] packed && !(ps.Length == 1 && ps[0].ParameterType.IsInstanceOfType(packed)))
+                args = packed;
             if (ps.Length != args.Length)
                 return false;
             for (int i = 0; i < ps.Length; i++)

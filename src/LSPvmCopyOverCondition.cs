@@ -39,7 +39,7 @@ namespace BattleLogic
             RegisterMsg<LSEntity>((int)DgMsgID.DGMSG_EntityBrokenKilledObject, OnBrokenKilled);
             RegisterMsg<LSEntity, int>((int)DgMsgID.DGMSG_SelfBuffLayerChange, OnBuffLayerAdd);
             RegisterMsg<LSEntity, LSEntity>((int)DgMsgID.DGMSG_BeingAttacked, OnEntityBeAttack);
-            RegisterMsg<BattleCopyItem>(MsgType.CopyPickItemCommit, OnPickCopyItem);
+            RegisterMsg<BattleCopyItem, long>(MsgType.CopyPickItemCommit, OnPickCopyItem);
             RegisterMsg((int)DgMsgID.DGMSG_CopyPveTimeOver, OnTimeOver);
             RegisterMsg((int)DgMsgID.DGMSG_EntityLeave, CheckTimeOverState);
         }
@@ -336,9 +336,11 @@ namespace BattleLogic
                 });
             }
 
+            // The stage's doors (LSSceneJumpPointSpawner) count the hit too.
+            SetDoEventReturnFlag(false);
         }
 
-        public void OnPickCopyItem(BattleCopyItem itemdata)
+        public void OnPickCopyItem(BattleCopyItem itemdata, long playerId)
         {
             if (dictGetItem.ContainsKey(itemdata.m_nItemID))
             {
@@ -352,6 +354,8 @@ namespace BattleLogic
             {
                 CopyExtraConditonType.GetItemNum
             });
+            // The stage's doors (LSSceneJumpPointSpawner) count the pick-up too.
+            SetDoEventReturnFlag(false);
         }
 
         public void OnPitKilled(LSEntity pit, LSEntity killer)

@@ -57,6 +57,7 @@ namespace GameData
             bAutoUse = row.m_bAutoUse;
             touch_autoPickup = row.m_bTouchAutoPickup;
             m_strPickUpShowName = row.m_strPickUpShowName;
+            pickUpScore = row.m_nPickUpScore;
         }
 
         /// <summary>The value of an attribute of the item; 0 when it has none.</summary>

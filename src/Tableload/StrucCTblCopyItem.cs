@@ -19,5 +19,7 @@ namespace Tableload
         public bool m_bTouchAutoPickup;
         /// <summary>The acting a hero plays to pick it up (LSEntityState_PickupItem).</summary>
         public string m_strPickUpShowName;
+        /// <summary>The score a player gets for picking it up (LSGameScoreManager).</summary>
+        public int m_nPickUpScore;
     }
 }
