@@ -336,7 +336,12 @@ public enum DgMsgID
     /// 0x50000102.
     /// </summary>
     PickupCopyItem = PlayerPickupItem,
-    PitActiveComplete = 10204,
+    /// <summary>
+    /// A pit's stage event (GameEvent_PitComplete) completed: it tells each of its pits so (WorldMsgID
+    /// PER_T7_EVENT_ENTITY_HIDDEN, to the pit itself), and the pit's hit state (LSPitState_BeAttack) waits
+    /// for it under this name to play its success acting and stay complete.
+    /// </summary>
+    PitActiveComplete = BattleLogic.WorldMsgID.PER_T7_EVENT_ENTITY_HIDDEN,
     /// <summary>
     /// A player picked up a copy item (item, player id): LSUseItemComp.PickUpSucces sends it by this name,
     /// LSSceneJumpPointSpawner.cs:40 registers the bare 0x50000102.
