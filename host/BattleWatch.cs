@@ -11,7 +11,8 @@ namespace Host
     /// the acting (and animation) it plays, its copy items, the items lying on the ground or its auto fight
     /// change, with its position and HP; each missile and launcher with its flight state and position while
     /// it is in the world and the frame it is gone; each HP change of the other entities; and the buffs an
-    /// entity carries with what they act on; where each AI's intention stands and a boss's rage.
+    /// entity carries with what they act on; where each AI's intention stands and a boss's rage; the copy's
+    /// condition counters, its fight clock, the own hero's score and the stage events.
     /// It also stands for the client's auto-fight button.
     /// </summary>
     public class BattleWatch
