@@ -27,6 +27,10 @@ namespace Host
         private readonly Dictionary<long, string> m_ai = new Dictionary<long, string>();
         private readonly Dictionary<long, string> m_heroState = new Dictionary<long, string>();
         private readonly Dictionary<long, LSVector> m_heroPos = new Dictionary<long, LSVector>();
+        private Memento m_lastVerdict;
+        private bool m_clockRunning;
+        private int m_sent;
+        private bool m_pushHooked;
 
         /// <summary>
         /// The client's auto-fight button: it asks for auto fight on when it is off and off when it is
@@ -78,6 +82,76 @@ namespace Host
             }
             WatchBuffs(game);
             WatchAI(game);
+            WatchModeStates(game);
+        }
+
+        /// <summary>
+        /// The copy's and the scene's state machines (ready, countdown, fight, round over, end showing,
+        /// score ...) as the path of their current states' classes, when it changes, and the fight
+        /// clock when it starts or stops (with the frames left).
+        /// </summary>
+        private void WatchModeStates(LSGame game)
+        {
+            LSGameLogicMgr logic = game.gameLogicMgr;
+            if (logic == null)
+                return;
+            TraceChange(game, long.MinValue, "copy", StatePath(logic.copyLogic));
+            TraceChange(game, long.MinValue + 1, "scene", StatePath(logic.sceneLogic));
+            WatchVerdicts(game);
+            LSMatchFightTimer timer = game.MatchFightTimer;
+            if (timer != null && timer.HasInTime() != m_clockRunning)
+            {
+                m_clockRunning = timer.HasInTime();
+                Console.WriteLine("[frame {0}] fight clock {1}, {2} s left", game.GameModel.CurFrameIndex, m_clockRunning ? "runs" : "stops",
+                    timer.GetRemainingTime() / libLockstep.Config.FRAME_RATE);
+            }
+        }
+
+        /// <summary>
+        /// Each result the mode's judge gives (the fight record keeps them), each call the client sends
+        /// to a server and each notice a server pushes back.
+        /// </summary>
+        private void WatchVerdicts(LSGame game)
+        {
+            Memento latest = game.Main_EntityWorld.MatchFightRecord.m_mementoTaker.GetLatestMemento();
+            if (latest != null && latest != m_lastVerdict)
+            {
+                m_lastVerdict = latest;
+                sFightResult r = latest.getFightResult();
+                Console.WriteLine("[frame {0}] judge: {1}, {2} win, winner {3}, loser {4}, replacer {5}, {6}", game.GameModel.CurFrameIndex,
+                    r.reson, r.allyWin ? "ally" : "enemy", Who(r.winner), Who(r.loser), Who(r.replacer), r.allOver ? "all over" : "not over");
+            }
+            for (; m_sent < RpcNet.Instance.Sent.Count; m_sent++)
+                Console.WriteLine("[frame {0}] client sends {1}.{2} ({3})", game.GameModel.CurFrameIndex, RpcNet.Instance.Sent[m_sent].service,
+                    RpcNet.Instance.Sent[m_sent].method, RpcNet.Instance.Sent[m_sent].request != null ? RpcNet.Instance.Sent[m_sent].request.GetType().Name : "-");
+            if (!m_pushHooked)
+            {
+                m_pushHooked = true;
+                RpcNet.Instance.OnPush += notice => Console.WriteLine("[frame {0}] server pushes {1}{2}", game.GameModel.CurFrameIndex,
+                    notice.GetType().Name, notice is protocol.G2CGetScoreNtf ? ": " + (((protocol.G2CGetScoreNtf)notice).reserved == 1 ? "win" : "lose") : "");
+            }
+        }
+
+        private static string Who(LSEntity entity)
+        {
+            return entity == null ? "-" : string.Format("{0} (player {1}, camp {2})", entity.BuddyID, entity.PlayerGUID, entity.Camp);
+        }
+
+        /// <summary>The path of the current states of a copy or scene logic's state machine.</summary>
+        private static string StatePath(object modeLogic)
+        {
+            if (modeLogic == null)
+                return "-";
+            LSState state = null;
+            foreach (System.Reflection.FieldInfo field in modeLogic.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
+            {
+                if (typeof(LSState).IsAssignableFrom(field.FieldType))
+                    state = field.GetValue(modeLogic) as LSState ?? state;
+            }
+            string path = null;
+            for (state = state != null ? state.GetSubState() : null; state != null; state = state.GetSubState())
+                path = (path == null ? "" : path + "/") + state.GetType().Name;
+            return path ?? "-";
         }
 
         private void WatchHero(LSGame game, LSEntity hero, int frame)

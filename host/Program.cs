@@ -50,7 +50,8 @@ namespace Host
             int frameLimit = args.Length > 2 ? int.Parse(args[2]) : lastFrame + TAIL_FRAMES;
 
             DataLayer.DataPath = Path.GetDirectoryName(Path.GetDirectoryName(seedPath));
-            LSBattleSeedData seed = LoadSeed(seedPath);
+            protocol.BattleSeedData serverSeed;
+            LSBattleSeedData seed = LoadSeed(seedPath, out serverSeed);
             Console.WriteLine("seed {0}: copy {1}, first scene {2}, {3} player(s); data {4}",
                 Path.GetFileName(seedPath), seed.copyID, seed.firstSceneID, seed.listPlayerSeeds.Count, DataLayer.DataPath);
 
@@ -62,6 +63,7 @@ namespace Host
             game.gameLogManager = new GameLogManager(game);
             game.GuideManager = new LSGuideManager(game);
             game.InitGameDelegate((CopyAndSceneType)seed.type);
+            LSDelegateContainer_Pvp.Attach(game, serverSeed);
             game.Init();
 
             bool over = false;
@@ -107,12 +109,12 @@ namespace Host
         /// The seed file holds the server's battle seed (protocol.BattleSeedData) as XML; the client
         /// turns it into the battle's seed.
         /// </summary>
-        private static LSBattleSeedData LoadSeed(string path)
+        private static LSBattleSeedData LoadSeed(string path, out protocol.BattleSeedData serverSeed)
         {
             XmlSerializer serializer = new XmlSerializer(typeof(protocol.BattleSeedData));
             using (FileStream stream = File.OpenRead(path))
             {
-                protocol.BattleSeedData serverSeed = (protocol.BattleSeedData)serializer.Deserialize(stream);
+                serverSeed = (protocol.BattleSeedData)serializer.Deserialize(stream);
                 return LSBattleHelper.ConstructBattleSeed(serverSeed);
             }
         }

@@ -249,6 +249,7 @@ namespace BattleLogic
                 case CopyAndSceneType.pvp:
                 case CopyAndSceneType.offlinepk:
                 case CopyAndSceneType.kof:
+                case CopyAndSceneType.prelim:
                 case CopyAndSceneType.moba:
                 case CopyAndSceneType.tsports:
                 case CopyAndSceneType.free_fight:

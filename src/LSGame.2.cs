@@ -2178,6 +2178,18 @@ namespace BattleLogic
         }
 
         /// <summary>
+        /// A message sent with its arguments as a list (LSDelegateStatic's fight clock sends 221/222 with
+        /// an empty one): an empty list is the message with no argument, as the handlers take it.
+        /// </summary>
+        public void ProcessGameMsg(LSEntityWorld entityWorld, int msgId, object[] args)
+        {
+            if (args == null || args.Length == 0)
+                ProcessGameMsg(entityWorld, msgId);
+            else
+                ProcessGameMsg<object[]>(entityWorld, msgId, args);
+        }
+
+        /// <summary>
         /// A message id given as uint is the same id.
         /// </summary>
         public void ProcessGameMsg<T, U>(LSEntityWorld entityWorld, uint msgId, T arg1, U arg2)

@@ -197,6 +197,15 @@ namespace BattleLogic
         }
 
         /// <summary>
+        /// The battle server's score notice (G-》C 战斗结算信息) as the client receives it: kept until
+        /// the next frame's check below turns it into ServerPushScoreMessage and ServerBattleWin.
+        /// </summary>
+        public void OnGetScoreNtf(G2CGetScoreNtf ntf)
+        {
+            cacheNtf = ntf;
+        }
+
+        /// <summary>
         /// 战斗结束检查是否有服务器推送消息（G-》C 战斗结算信息）
         /// </summary>
         private void CheckHasCacheGetScore()

@@ -12,14 +12,18 @@ namespace GameData
         public List<sCopyInfo> listPvpCopy = new List<sCopyInfo>();
         public List<Mobalanguage_GameEvent> listGameEventTips = new List<Mobalanguage_GameEvent>();
 
-        /// <summary>The PvM copy with this id; false when there is none.</summary>
+        /// <summary>
+        /// The copy with this id, in the list its type names: a PvM copy in listPvmCopy, a PvP-family
+        /// copy (pvp, kof, moba, ...) in listPvpCopy. Copy ids are unique over both lists, so the list
+        /// it stands in is its type's. False when there is none.
+        /// </summary>
         public bool GetPvmCopyInfo(int copyID, out sCopyInfo info)
         {
-            info = Find(listPvmCopy, copyID);
+            info = Find(listPvmCopy, copyID) ?? Find(listPvpCopy, copyID);
             return info != null;
         }
 
-        /// <summary>The PvM copy with this id; copy ids are unique over groups, so the group is not needed.</summary>
+        /// <summary>The copy with this id (as above); copy ids are unique over groups, so the group is not needed.</summary>
         public bool GetPvmCopyInfo(int groupID, int copyID, out sCopyInfo info)
         {
             return GetPvmCopyInfo(copyID, out info);

@@ -1,13 +1,13 @@
 // Stand-in for the generated client stub of the battle server's service (C2GBattleService): each
-// call is recorded by RpcNet and never answered.
+// call is recorded by RpcNet and handed to the battle server stand-in if one is connected.
 using System;
 using ProtoBuf;
 
 namespace protocol
 {
     /// <summary>
-    /// Calls to the battle server. The last argument, where given, is the typed answer callback;
-    /// the stand-in never answers.
+    /// Calls to the battle server. The last argument, where given, is the typed answer callback,
+    /// which the stand-in never calls: a connected battle server answers with pushes (RpcNet.Push).
     /// </summary>
     public class C2GBattleService
     {

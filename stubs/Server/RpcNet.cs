@@ -1,5 +1,7 @@
 // Stand-in for the game client's RPC network singleton (RpcNet) and its service stubs. No server is
-// reached: nothing is connected, calls are recorded in Sent and never answered.
+// reached over a network: calls are recorded in Sent; a server stand-in the start connects (the
+// battle server, stubs/Server/BattleServer.cs) takes the calls sent to it and pushes its notices back
+// to the handlers the client registered; with none connected nothing answers.
 using System;
 using System.Collections.Generic;
 using net;
@@ -7,8 +9,10 @@ using net.Controller;
 using protocol;
 
 /// <summary>
-/// The client's connection to the game's servers, standing alone: IsConnect is always false, the
-/// service stubs take every request, record it in Sent and answer nothing.
+/// The client's connection to the game's servers, standing alone: the service stubs take every
+/// request and record it in Sent. A server is connected only when a stand-in for it is (Connect);
+/// it gets the calls sent to its kind of server and answers with pushes (Push), which go to the
+/// client's push handlers (OnPush). Nothing is connected at the start.
 /// </summary>
 public class RpcNet
 {
@@ -27,15 +31,47 @@ public class RpcNet
     /// <summary>Every call sent, in order.</summary>
     public readonly List<RpcRecord> Sent = new List<RpcRecord>();
 
-    /// <summary>Whether the battle connection is up; never, here.</summary>
+    /// <summary>Whether the battle connection is up: while a battle server stand-in is connected.</summary>
     public bool bConnectBattle;
+
+    /// <summary>The connected server stand-ins by kind of server, each with what takes its calls (method, request).</summary>
+    private readonly Dictionary<ServerType, Action<string, ProtoBuf.IExtensible>> m_servers = new Dictionary<ServerType, Action<string, ProtoBuf.IExtensible>>();
+
+    /// <summary>The client's handlers of the notices servers push.</summary>
+    public event Action<ProtoBuf.IExtensible> OnPush;
 
     /// <summary>Set by the battle when pings stop coming back.</summary>
     public bool PingTimeOut { get; set; }
 
     public bool IsConnect(ServerType server = ServerType.GW)
     {
-        return false;
+        return m_servers.ContainsKey(server);
+    }
+
+    /// <summary>
+    /// Connects a server stand-in of that kind: the calls sent to that server go to onCall. The
+    /// battle server also brings up the battle connection.
+    /// </summary>
+    public void Connect(ServerType server, Action<string, ProtoBuf.IExtensible> onCall)
+    {
+        m_servers[server] = onCall;
+        if (server == ServerType.BATTLE)
+            bConnectBattle = true;
+    }
+
+    /// <summary>Drops every connection and push handler (a battle's end).</summary>
+    public void Disconnect()
+    {
+        m_servers.Clear();
+        bConnectBattle = false;
+        OnPush = null;
+    }
+
+    /// <summary>A notice a connected server pushes to the client.</summary>
+    public void Push(ProtoBuf.IExtensible notice)
+    {
+        if (OnPush != null)
+            OnPush(notice);
     }
 
     /// <summary>Last ping to the server in milliseconds; 0 with no server.</summary>
@@ -60,6 +96,10 @@ public class RpcNet
 
     internal void Record(string service, string method, RpcCall call, ProtoBuf.IExtensible request)
     {
-        Sent.Add(new RpcRecord { service = service, method = method, server = call == null ? ServerType.GW : call.server, request = request });
+        ServerType server = call == null ? ServerType.GW : call.server;
+        Sent.Add(new RpcRecord { service = service, method = method, server = server, request = request });
+        Action<string, ProtoBuf.IExtensible> onCall;
+        if (m_servers.TryGetValue(server, out onCall))
+            onCall(method, request);
     }
 }
