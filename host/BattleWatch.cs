@@ -31,6 +31,7 @@ namespace Host
         private bool m_clockRunning;
         private int m_sent;
         private bool m_pushHooked;
+        private bool m_mobaHooked;
 
         /// <summary>
         /// The client's auto-fight button: it asks for auto fight on when it is off and off when it is
@@ -122,14 +123,43 @@ namespace Host
                     r.reson, r.allyWin ? "ally" : "enemy", Who(r.winner), Who(r.loser), Who(r.replacer), r.allOver ? "all over" : "not over");
             }
             for (; m_sent < RpcNet.Instance.Sent.Count; m_sent++)
-                Console.WriteLine("[frame {0}] client sends {1}.{2} ({3})", game.GameModel.CurFrameIndex, RpcNet.Instance.Sent[m_sent].service,
-                    RpcNet.Instance.Sent[m_sent].method, RpcNet.Instance.Sent[m_sent].request != null ? RpcNet.Instance.Sent[m_sent].request.GetType().Name : "-");
+            {
+                RpcRecord call = RpcNet.Instance.Sent[m_sent];
+                Console.WriteLine("[frame {0}] client sends {1}.{2} ({3})", game.GameModel.CurFrameIndex, call.service, call.method,
+                    call.request != null ? call.request.GetType().Name : "-");
+                protocol.C2GBattleInfoRequest report = call.request as protocol.C2GBattleInfoRequest;
+                for (int i = 0; report != null && report.battle_log != null && i < report.battle_log.moba3v3_log.Count; i++)
+                {
+                    protocol.Moba3v3Log log = report.battle_log.moba3v3_log[i];
+                    Console.WriteLine("    moba log: player {0} kills {1} deaths {2} towers {3} score {4}{5}", log.player_id, log.kill_count,
+                        log.dead_count, log.break_towers, log.fight_score, log.is_mvp == 1 ? " (mvp)" : "");
+                }
+            }
+            WatchMoba(game);
             if (!m_pushHooked)
             {
                 m_pushHooked = true;
                 RpcNet.Instance.OnPush += notice => Console.WriteLine("[frame {0}] server pushes {1}{2}", game.GameModel.CurFrameIndex,
                     notice.GetType().Name, notice is protocol.G2CGetScoreNtf ? ": " + (((protocol.G2CGetScoreNtf)notice).reserved == 1 ? "win" : "lose") : "");
             }
+        }
+
+        /// <summary>
+        /// What a moba battle shows its players: each kill notice (the kill type as the copy counts
+        /// it: 1 first blood, 2 a kill, 8 a tower, 9 the main tower ...), each hero's level up and the
+        /// own hero's revive countdown.
+        /// </summary>
+        private void WatchMoba(LSGame game)
+        {
+            LSDelegate_Moba moba = game.GameDelegate as LSDelegate_Moba;
+            if (moba == null || m_mobaHooked)
+                return;
+            m_mobaHooked = true;
+            moba.OnBuddyBeKilledMsg += (dead, killer, killType, voice, camp) => Console.WriteLine("[frame {0}] kill notice: {1} killed {2}, kill type {3}",
+                game.GameModel.CurFrameIndex, Who(killer), Who(dead), killType);
+            moba.OnMobaBuddyUpgradeEvent += hero => Console.WriteLine("[frame {0}] hero {1} reaches level {2}", game.GameModel.CurFrameIndex,
+                Who(hero), hero.MobaUpgradeAttr.Level);
+            moba.OnShowMobaPlayerRevivePanel += wait => Console.WriteLine("[frame {0}] own hero revives in {1} s", game.GameModel.CurFrameIndex, wait);
         }
 
         private static string Who(LSEntity entity)

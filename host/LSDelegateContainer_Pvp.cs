@@ -76,6 +76,10 @@ namespace Host
             gameDelegate.OnEndFightClock += EndFightClock;
             gameDelegate.OnHandleFightResult += OnHandleFightResult;
             SetPlayerAIHook(true);
+            if (gameDelegate is LSDelegate_Kof)
+                ((LSDelegate_Kof)gameDelegate).OnChangePlayerEntity += ChangePlayerEntity;
+            if (gameDelegate is LSDelegate_Moba)
+                gameDelegate.OnGameOver += OnMobaGameOver;
             RpcNet.Instance.OnPush += OnPush;
         }
 
@@ -85,6 +89,10 @@ namespace Host
             gameDelegate.OnEndFightClock -= EndFightClock;
             gameDelegate.OnHandleFightResult -= OnHandleFightResult;
             SetPlayerAIHook(false);
+            if (gameDelegate is LSDelegate_Kof)
+                ((LSDelegate_Kof)gameDelegate).OnChangePlayerEntity -= ChangePlayerEntity;
+            if (gameDelegate is LSDelegate_Moba)
+                gameDelegate.OnGameOver -= OnMobaGameOver;
             RpcNet.Instance.OnPush -= OnPush;
         }
 
@@ -137,6 +145,10 @@ namespace Host
         /// </summary>
         private void SetPlayerAI(bool enable)
         {
+            // A moba fight starts here (LSMobaScene_Normal): the game server's fight-start notice,
+            // which its game events wait for, reaches the battle with it.
+            if (enable && gameDelegate is LSDelegate_Moba)
+                game.ProcessGameMsg(null, (int)eMsgID.eMsg_GS_NTF_Moba_FIGHT_START);
             LogicCommand cmd = new LogicCommand();
             cmd.commandType = LogicCommandType.Set_Player_AI;
             cmd.args = new object[] { enable };
@@ -166,6 +178,28 @@ namespace Host
                 game.ProcessGameMsg<FFGameOverType>(null, (int)GameData.GMsgID.GMSG_T3_FREEFIGHT_GAMEOVER, type);
             }
             game.delegateStatic.OnSendBattleInfo();
+        }
+
+        /// <summary>
+        /// A moba match is decided by its own over condition (a tower falls, or the clock): the game
+        /// server's fight-over notice reaches the battle and the client reports the match, with
+        /// each player's moba log (LocalMoba3v3Log), to the battle server.
+        /// </summary>
+        private void OnMobaGameOver(LSGame.GameOverResult result)
+        {
+            game.ProcessGameMsg(null, (int)eMsgID.eMsg_GS_NTF_Moba_FIGHT_OVER);
+            game.delegateStatic.OnSendBattleInfo();
+        }
+
+        /// <summary>
+        /// Between two kof rounds, behind the closed curtain: the loser's player fights on with the
+        /// replacer the judge named (its next living hero), which the round ready then brings in.
+        /// </summary>
+        private void ChangePlayerEntity()
+        {
+            sFightResult result = game.Main_EntityWorld.MatchFightRecord.GetLatestFightResult();
+            if (result.loser != null && result.replacer != null)
+                result.loser.SwitchBrother.SwitchToBrotherTrue(result.replacer, false, true, false);
         }
 
         /// <summary>A notice the battle server pushed: the score notice goes to the fight record.</summary>

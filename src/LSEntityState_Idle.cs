@@ -41,6 +41,9 @@ namespace BattleLogic
 
         protected override void OnStateInit()
         {
+            // The idle time counts in the entity's behaviour data from the first update, also for a
+            // sub-class whose begin does not run this one's (the pit's idle).
+            this.behaviorDataState = BehaviorData.BehaviorDataState;
             RegisterMsg<InputKeyDefine>((int)MsgType.KeyDown, OnKeyDown);
         }
 

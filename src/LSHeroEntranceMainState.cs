@@ -38,12 +38,13 @@ namespace BattleLogic
         /// <summary>
         /// The scene logic has put the hero on the stage's entrance (LSPVMSceneLogic.RefreshPlayer):
         /// the hero has no scripted walk-in, so it is ready at once and tells the scene's ready
-        /// state that it has entered (DgMsgID.HeroEnterFinished with its player guid).
+        /// state that it has entered (DgMsgID.HeroEnterFinished with its buddy id, as a direct entry
+        /// tells it, LSDelegateStatic.ActiveEntityEnter; the kof round ready waits for its replacer's).
         /// </summary>
         private void OnSceneChange(EntranceParam entrance)
         {
             GotoSubState((int)LSEntityEntranceStateType.Ready);
-            game.ProcessGameMsg<long>(Parent.EntityWorld, (int)DgMsgID.HeroEnterFinished, Parent.PlayerGUID);
+            game.ProcessGameMsg<long>(Parent.EntityWorld, (int)DgMsgID.HeroEnterFinished, Parent.BuddyID);
         }
 
         public override void Overwrite(LSState other)

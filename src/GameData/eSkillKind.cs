@@ -41,7 +41,11 @@ namespace GameData
         EXTRA_BASIC = 33,
         STATK = 34,
         CIRCLESTATK = 35,
-        NORMAL = 36,
+        /// <summary>
+        /// The normal attack: the damage code's name (a pit's damage, the skill-damage immunity) for
+        /// the kind the skill table gives it, SK_ATTACK.
+        /// </summary>
+        NORMAL = SK_ATTACK,
         GEM = 37,
         JUMP = 38,
         PUT = 39,

@@ -13,8 +13,9 @@ namespace protocol
     /// The battle server of one match. Connect plugs it into RpcNet as the battle server; a report
     /// then comes back as a pushed G2CGetScoreNtf for the connected player. The winning side is read
     /// from the report: in the modes whose report carries the PvP outcome (pvp_info), the camp of a
-    /// player reported as winner; otherwise the side whose heroes are not all down and that has the
-    /// larger share of its heroes' HP left (equal shares: the lower sum of player ids).
+    /// player reported as winner; in a moba, the camp that broke more towers (then more kills over
+    /// deaths); otherwise the side whose heroes are not all down and that has the larger share of its
+    /// heroes' HP left (equal shares: the lower sum of player ids).
     /// </summary>
     public class BattleServer
     {
@@ -58,6 +59,8 @@ namespace protocol
                         return CampOf(player.player_id);
                 }
             }
+            if (report.battle_log != null && report.battle_log.moba3v3_log.Count > 0)
+                return MobaWinningCamp(report.battle_log.moba3v3_log);
             // Each camp's heroes: HP left, HP in all, whether any stands, the sum of its player ids.
             Dictionary<int, long[]> camps = new Dictionary<int, long[]>();
             foreach (BattleReportInfo player in report.report_info_list)
@@ -84,6 +87,38 @@ namespace protocol
                     best = camp.Key;
                     bestSide = camp.Value;
                 }
+            }
+            return best;
+        }
+
+        /// <summary>
+        /// A moba match by its players' logs: the camp that broke more towers, then the one with more
+        /// kills over deaths; on a full tie the lower camp.
+        /// </summary>
+        private int MobaWinningCamp(List<Moba3v3Log> logs)
+        {
+            Dictionary<int, long[]> camps = new Dictionary<int, long[]>();
+            foreach (Moba3v3Log log in logs)
+            {
+                int camp = CampOf(log.player_id);
+                long[] side;
+                if (!camps.TryGetValue(camp, out side))
+                    camps[camp] = side = new long[2];
+                side[0] += log.break_towers;
+                side[1] += log.kill_count - log.dead_count;
+            }
+            int best = -1;
+            foreach (KeyValuePair<int, long[]> camp in camps)
+            {
+                if (best < 0)
+                {
+                    best = camp.Key;
+                    continue;
+                }
+                long[] b = camps[best];
+                long[] a = camp.Value;
+                if (a[0] > b[0] || (a[0] == b[0] && (a[1] > b[1] || (a[1] == b[1] && camp.Key < best))))
+                    best = camp.Key;
             }
             return best;
         }
