@@ -15,6 +15,8 @@ namespace Host
     public class LSDelegateContainer_Pvp : LSDelegateContainer
     {
         private readonly protocol.BattleServer m_server;
+        /// <summary>The free fight players whose back show the client has played.</summary>
+        private readonly System.Collections.Generic.HashSet<long> m_backShown = new System.Collections.Generic.HashSet<long>();
 
         private LSDelegateContainer_Pvp(LSGame game, protocol.BattleServer server)
             : base(game, game.GameDelegate, game.seedType)
@@ -96,8 +98,20 @@ namespace Host
             RpcNet.Instance.OnPush -= OnPush;
         }
 
+        /// <summary>
+        /// Each lockstep frame: in a free fight's ready, a player holding its back pose (LST_BACK_LOOP)
+        /// has its back show played by the client, which then tells the battle it is over
+        /// (GMSG_T3_SNG_ACTION_OVER with the player's guid), once a player.
+        /// </summary>
         public override void OnUpdate()
         {
+            if (!(gameDelegate is LSDelegate_FreeFight || gameDelegate is LSDelegate_FreeFight_2v2))
+                return;
+            foreach (LSEntity player in game.Main_EntityWorld.EntityCollection.Player)
+            {
+                if (player.Behavior.StateMain.GetSubStateID() == LSStateID.LST_BACK_LOOP && m_backShown.Add(player.PlayerGUID))
+                    game.ProcessGameMsg<long>(null, (int)GameData.GMsgID.GMSG_T3_SNG_ACTION_OVER, player.PlayerGUID);
+            }
         }
 
         public override void OnEnd()
