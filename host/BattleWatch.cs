@@ -22,8 +22,8 @@ namespace Host
 
         private string m_lastSeen;
         private readonly Dictionary<long, string> m_missiles = new Dictionary<long, string>();
-        private readonly Dictionary<long, long> m_hp = new Dictionary<long, long>();
-        private readonly Dictionary<long, string> m_buffs = new Dictionary<long, string>();
+        private readonly Dictionary<LSEntity, long> m_hp = new Dictionary<LSEntity, long>();
+        private readonly Dictionary<LSEntity, string> m_buffs = new Dictionary<LSEntity, string>();
         private readonly Dictionary<long, string> m_ai = new Dictionary<long, string>();
         private readonly Dictionary<long, string> m_heroState = new Dictionary<long, string>();
         private readonly Dictionary<long, LSVector> m_heroPos = new Dictionary<long, LSVector>();
@@ -67,10 +67,10 @@ namespace Host
                 {
                     long hp = entity.Attribute.GetHp();
                     long last;
-                    if (m_hp.TryGetValue(entity.BuddyID, out last) && last != hp)
+                    if (m_hp.TryGetValue(entity, out last) && last != hp)
                         Console.WriteLine("[frame {0}] entity {1} template {2}: HP {3} -> {4}/{5} ({6:+#;-#;0})", frame, entity.BuddyID,
                             entity.TemplateID, last, hp, entity.Attribute.GetMaxHP(), hp - last);
-                    m_hp[entity.BuddyID] = hp;
+                    m_hp[entity] = hp;
                 }
             }
             foreach (long id in new List<long>(m_missiles.Keys))
@@ -87,14 +87,14 @@ namespace Host
         }
 
         /// <summary>
-        /// The copy's and the scene's state machines (ready, countdown, fight, round over, end showing,
-        /// score ...) as the path of their current states' classes, when it changes, and the fight
-        /// clock when it starts or stops (with the frames left).
+        /// In a PvP-family battle: the copy's and the scene's state machines (ready, countdown, fight,
+        /// round over, end showing, score ...) as the path of their current states' classes, when it
+        /// changes, and the fight clock when it starts or stops (with the seconds left).
         /// </summary>
         private void WatchModeStates(LSGame game)
         {
             LSGameLogicMgr logic = game.gameLogicMgr;
-            if (logic == null)
+            if (logic == null || !LSDelegateContainer_Pvp.IsPvpFamily(game.seedType))
                 return;
             TraceChange(game, long.MinValue, "copy", StatePath(logic.copyLogic));
             TraceChange(game, long.MinValue + 1, "scene", StatePath(logic.sceneLogic));
@@ -212,7 +212,7 @@ namespace Host
                 if (entity.Attribute == null || entity.BuffsCompData == null)
                     continue;
                 string previous;
-                m_buffs.TryGetValue(entity.BuddyID, out previous);
+                m_buffs.TryGetValue(entity, out previous);
                 List<string> buffs = new List<string>();
                 foreach (LSBuffInstanceData buff in entity.BuffsCompData.m_listBuffData)
                     buffs.Add(buff.buffId.ToString());
@@ -226,7 +226,7 @@ namespace Host
                     entity.LsSkill != null && entity.LsSkill.ComponentData.Silence);
                 if (line == previous)
                     continue;
-                m_buffs[entity.BuddyID] = line;
+                m_buffs[entity] = line;
                 Console.WriteLine("[frame {0}] {1} {2}: {3}", game.GameModel.CurFrameIndex, (LSEntityKind)entity.Kind, entity.BuddyID, line);
             }
         }

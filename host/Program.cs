@@ -78,6 +78,8 @@ namespace Host
             int maxUpdates = frameLimit + TAIL_FRAMES;
             int next = 0;
             BattleWatch watch = new BattleWatch();
+            SceneWatch sceneWatch = new SceneWatch();
+            HostScenarioUI scenarioUI = new HostScenarioUI();
             for (int updates = 0; !over && game.GameModel.CurFrameIndex < frameLimit && updates < maxUpdates; updates++)
             {
                 // Hands over the commands due on the frame the next update runs.
@@ -99,6 +101,8 @@ namespace Host
                 framework.Update();
                 framework.LateUpdate();
                 watch.Frame(game);
+                sceneWatch.Update(game);
+                scenarioUI.Update(game);
             }
 
             PrintResult(game, over, result);

@@ -34,6 +34,9 @@ namespace BattleLogic
         private Dictionary<LSEntity, List<LSGroundPickInfo>> m_dicGroundEntity = new Dictionary<LSEntity, List<LSGroundPickInfo>>();
 
         private bool m_bBoundEnable = false;
+        /// <summary>
+        /// The walk bound's smaller and larger x.
+        /// </summary>
         private long m_nBoundLeft = long.MinValue;
         private long m_nBoundRight = long.MaxValue;
 
@@ -129,22 +132,23 @@ namespace BattleLogic
         #region bounds
 
         /// <summary>
-        /// Sets the walk bound in x and whether it applies.
+        /// Sets the walk bound in x and whether it applies. x grows toward the screen's left, so a
+        /// part's left bound is its larger x (PartInfo.nWalkBoundLeft); the bound is kept as its
+        /// smaller and larger x, whichever order it comes in.
         /// </summary>
         public void SetBoundMode(int left, int right, bool enable)
         {
-            m_nBoundLeft = left;
-            m_nBoundRight = right;
+            SetBoundVCute(left, right);
             m_bBoundEnable = enable;
         }
 
         /// <summary>
-        /// Cuts the walk bound in x to a scene part.
+        /// Cuts the walk bound in x to a scene part (left and right as in SetBoundMode).
         /// </summary>
         public void SetBoundVCute(int left, int right)
         {
-            m_nBoundLeft = left;
-            m_nBoundRight = right;
+            m_nBoundLeft = System.Math.Min(left, right);
+            m_nBoundRight = System.Math.Max(left, right);
         }
 
         public bool PointInBoundLR(long x)
@@ -456,10 +460,13 @@ namespace BattleLogic
         }
 
         /// <summary>
-        /// Adds (or, with add false, takes away) a blocker over the area around the point.
+        /// Adds (or, with add false, takes away) a blocker over the area around the point; an
+        /// entity whose block area is empty (a pit you step into) blocks nothing.
         /// </summary>
         public void AddBlocker(LSVector pos, int sizeX, int sizeY, bool add)
         {
+            if (sizeX <= 0 || sizeY <= 0)
+                return;
             ForArea(pos, sizeX, sizeY, (ix, iy) =>
             {
                 int key = iy * m_nWidth + ix;

@@ -12,7 +12,9 @@ namespace BattleLogic
         /// sends it to the target as LSEntityMessage.CMD_BE_DAMAGE.
         /// </summary>
         public const int GotHit = LSEntityMessage.CMD_BE_DAMAGE;
-        public const int EnAndExSOOk = 163002;
-        public const int EnAndExSFail = 163003;
+        /// <summary>An entrance step is done: the steps send it as DgMsgID.ActionOk.</summary>
+        public const int EnAndExSOOk = (int)DgMsgID.ActionOk;
+        /// <summary>An entrance step failed: the steps send it as DgMsgID.ActionFail.</summary>
+        public const int EnAndExSFail = (int)DgMsgID.ActionFail;
     }
 }

@@ -7,11 +7,10 @@ namespace GameData
     public static class LSEntityMsg
     {
         /// <summary>
-        /// An entity is told to enter by an entrance (EntranceParam): LSDelegateStatic.cs:129 sends the
-        /// bare 20 after placing a hero at the entrance's start, the door nodes (AnimProcessEnterDoorNode*)
-        /// send it by this name.
+        /// A hero is asked to leave through a door (EntranceParam of the door's exit): the door nodes
+        /// (AnimProcessEnterDoorNode*) send it, LSHeroEntranceMainState plays it in HeroWaitLeave.
         /// </summary>
-        public const int INFORMATION_ENTRANCE_REQUEST = 20;
+        public const int INFORMATION_ENTRANCE_REQUEST = 136000;
         /// <summary>
         /// A key pressed, for the state the entity is in (InputKeyDefine; LSEntityState_StandUp): the
         /// message the idle state registers as MsgType.KeyDown.

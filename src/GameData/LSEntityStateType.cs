@@ -191,10 +191,12 @@ namespace GameData
         ParrySuc,
         Perform,
         PickDropEntity,
-        PitActive,
-        PitChange,
-        PitDead,
-        PlayerEntrance,
+        /// <summary>A hit pit (LSPitBehavior.OnPitBeAttack): the pit main state registers it as Wakeup (LSPitStateType.BeAttack).</summary>
+        PitActive = Wakeup,
+        PitChange = 163,
+        /// <summary>A dead pit (LSPitBehavior.DoDead): the pit main state registers it as BossDead (LSPitStateType.Dead).</summary>
+        PitDead = BossDead,
+        PlayerEntrance = 165,
         PlayerWatcherActing,
         Player_AfterSkill,
         Player_Die,

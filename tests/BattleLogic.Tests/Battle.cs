@@ -41,10 +41,15 @@ namespace BattleLogic.Tests
                 return (protocol.BattleSeedData)new XmlSerializer(typeof(protocol.BattleSeedData)).Deserialize(stream);
         }
 
-        public static LSLocalFramework Start(bool predict = false, string dataDir = null, string seedName = "forest")
+        /// <summary>
+        /// Starts a shipped battle (data/seeds/&lt;seedName&gt;.xml, or the given server seed); frameworkFor
+        /// makes another framework than the local one (the relay client's).
+        /// </summary>
+        public static LSLocalFramework Start(bool predict = false, string dataDir = null, string seedName = "forest",
+            Func<LSGame, LSLocalFramework> frameworkFor = null, protocol.BattleSeedData serverSeed = null)
         {
             DataLayer.DataPath = dataDir ?? DataDir;
-            LSBattleSeedData seed = LSBattleHelper.ConstructBattleSeed(ServerSeed(seedName));
+            LSBattleSeedData seed = LSBattleHelper.ConstructBattleSeed(serverSeed ?? ServerSeed(seedName));
             UnityEngine.Time.deltaTime = (float)libLockstep.Config.FRAME_TIME;
             LSClassFactory.Instance = new Host.HostClassFactory();
             LSGame game = new LSGame();
@@ -55,7 +60,7 @@ namespace BattleLogic.Tests
             game.Init();
             if (predict)
                 game.StartPredict();
-            LSLocalFramework framework = new LSLocalFramework(game);
+            LSLocalFramework framework = frameworkFor != null ? frameworkFor(game) : new LSLocalFramework(game);
             game.lsFramework = framework;
             framework.Init(seed);
             return framework;
