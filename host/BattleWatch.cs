@@ -12,7 +12,9 @@ namespace Host
     /// change, with its position and HP; each missile and launcher with its flight state and position while
     /// it is in the world and the frame it is gone; each HP change of the other entities; and the buffs an
     /// entity carries with what they act on; another hero's state and acting, and each hero's position on
-    /// each frame it moves while not walking; where each AI's intention stands and a boss's rage.
+    /// each frame it moves while not walking; where each AI's intention stands and a boss's rage; in a
+    /// PvP-family battle the mode's copy and scene states, the fight clock, each judged result, each server
+    /// call and push, and a moba's kill notices, level ups and revive countdown.
     /// It also stands for the client's auto-fight button.
     /// </summary>
     public class BattleWatch
