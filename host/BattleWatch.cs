@@ -14,7 +14,9 @@ namespace Host
     /// entity carries with what they act on; another hero's state and acting, and each hero's position on
     /// each frame it moves while not walking; where each AI's intention stands and a boss's rage; the hit
     /// reactions of the other entities, stage by stage, up to the state they go on to; the copy's condition
-    /// counters, its fight clock, the own hero's score and the stage events.
+    /// counters, its fight clock, the own hero's score and the stage events; in a PvP-family battle the
+    /// mode's copy and scene states, the fight clock, each judged result, each server call and push, and a
+    /// moba's kill notices, level ups and revive countdown.
     /// It also stands for the client's auto-fight button.
     /// </summary>
     public class BattleWatch
@@ -35,6 +37,11 @@ namespace Host
         private int m_score;
         private int m_clockSeconds = -1;
         private readonly Dictionary<int, string> m_events = new Dictionary<int, string>();
+        private Memento m_lastVerdict;
+        private bool m_clockRunning;
+        private int m_sent;
+        private bool m_pushHooked;
+        private bool m_mobaHooked;
 
         /// <summary>
         /// The client's auto-fight button: it asks for auto fight on when it is off and off when it is
@@ -88,6 +95,105 @@ namespace Host
             WatchBuffs(game);
             WatchAI(game);
             WatchCopy(game, hero);
+            WatchModeStates(game);
+        }
+
+        /// <summary>
+        /// In a PvP-family battle: the copy's and the scene's state machines (ready, countdown, fight,
+        /// round over, end showing, score ...) as the path of their current states' classes, when it
+        /// changes, and the fight clock when it starts or stops (with the seconds left).
+        /// </summary>
+        private void WatchModeStates(LSGame game)
+        {
+            LSGameLogicMgr logic = game.gameLogicMgr;
+            if (logic == null || !LSDelegateContainer_Pvp.IsPvpFamily(game.seedType))
+                return;
+            TraceChange(game, long.MinValue, "copy", StatePath(logic.copyLogic));
+            TraceChange(game, long.MinValue + 1, "scene", StatePath(logic.sceneLogic));
+            WatchVerdicts(game);
+            LSMatchFightTimer timer = game.MatchFightTimer;
+            if (timer != null && timer.HasInTime() != m_clockRunning)
+            {
+                m_clockRunning = timer.HasInTime();
+                Console.WriteLine("[frame {0}] fight clock {1}, {2} s left", game.GameModel.CurFrameIndex, m_clockRunning ? "runs" : "stops",
+                    timer.GetRemainingTime() / libLockstep.Config.FRAME_RATE);
+            }
+        }
+
+        /// <summary>
+        /// Each result the mode's judge gives (the fight record keeps them), each call the client sends
+        /// to a server and each notice a server pushes back.
+        /// </summary>
+        private void WatchVerdicts(LSGame game)
+        {
+            Memento latest = game.Main_EntityWorld.MatchFightRecord.m_mementoTaker.GetLatestMemento();
+            if (latest != null && latest != m_lastVerdict)
+            {
+                m_lastVerdict = latest;
+                sFightResult r = latest.getFightResult();
+                Console.WriteLine("[frame {0}] judge: {1}, {2} win, winner {3}, loser {4}, replacer {5}, {6}", game.GameModel.CurFrameIndex,
+                    r.reson, r.allyWin ? "ally" : "enemy", Who(r.winner), Who(r.loser), Who(r.replacer), r.allOver ? "all over" : "not over");
+            }
+            for (; m_sent < RpcNet.Instance.Sent.Count; m_sent++)
+            {
+                RpcRecord call = RpcNet.Instance.Sent[m_sent];
+                Console.WriteLine("[frame {0}] client sends {1}.{2} ({3})", game.GameModel.CurFrameIndex, call.service, call.method,
+                    call.request != null ? call.request.GetType().Name : "-");
+                protocol.C2GBattleInfoRequest report = call.request as protocol.C2GBattleInfoRequest;
+                for (int i = 0; report != null && report.battle_log != null && i < report.battle_log.moba3v3_log.Count; i++)
+                {
+                    protocol.Moba3v3Log log = report.battle_log.moba3v3_log[i];
+                    Console.WriteLine("    moba log: player {0} kills {1} deaths {2} towers {3} score {4}{5}", log.player_id, log.kill_count,
+                        log.dead_count, log.break_towers, log.fight_score, log.is_mvp == 1 ? " (mvp)" : "");
+                }
+            }
+            WatchMoba(game);
+            if (!m_pushHooked)
+            {
+                m_pushHooked = true;
+                RpcNet.Instance.OnPush += notice => Console.WriteLine("[frame {0}] server pushes {1}{2}", game.GameModel.CurFrameIndex,
+                    notice.GetType().Name, notice is protocol.G2CGetScoreNtf ? ": " + (((protocol.G2CGetScoreNtf)notice).reserved == 1 ? "win" : "lose") : "");
+            }
+        }
+
+        /// <summary>
+        /// What a moba battle shows its players: each kill notice (the kill type as the copy counts
+        /// it: 1 first blood, 2 a kill, 8 a tower, 9 the main tower ...), each hero's level up and the
+        /// own hero's revive countdown.
+        /// </summary>
+        private void WatchMoba(LSGame game)
+        {
+            LSDelegate_Moba moba = game.GameDelegate as LSDelegate_Moba;
+            if (moba == null || m_mobaHooked)
+                return;
+            m_mobaHooked = true;
+            moba.OnBuddyBeKilledMsg += (dead, killer, killType, voice, camp) => Console.WriteLine("[frame {0}] kill notice: {1} killed {2}, kill type {3}",
+                game.GameModel.CurFrameIndex, Who(killer), Who(dead), killType);
+            moba.OnMobaBuddyUpgradeEvent += hero => Console.WriteLine("[frame {0}] hero {1} reaches level {2}", game.GameModel.CurFrameIndex,
+                Who(hero), hero.MobaUpgradeAttr.Level);
+            moba.OnShowMobaPlayerRevivePanel += wait => Console.WriteLine("[frame {0}] own hero revives in {1} s", game.GameModel.CurFrameIndex, wait);
+        }
+
+        private static string Who(LSEntity entity)
+        {
+            return entity == null ? "-" : string.Format("{0} (player {1}, camp {2})", entity.BuddyID, entity.PlayerGUID, entity.Camp);
+        }
+
+        /// <summary>The path of the current states of a copy or scene logic's state machine.</summary>
+        private static string StatePath(object modeLogic)
+        {
+            if (modeLogic == null)
+                return "-";
+            LSState state = null;
+            foreach (System.Reflection.FieldInfo field in modeLogic.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
+            {
+                if (typeof(LSState).IsAssignableFrom(field.FieldType))
+                    state = field.GetValue(modeLogic) as LSState ?? state;
+            }
+            string path = null;
+            for (state = state != null ? state.GetSubState() : null; state != null; state = state.GetSubState())
+                path = (path == null ? "" : path + "/") + state.GetType().Name;
+            return path ?? "-";
         }
 
         private void WatchHero(LSGame game, LSEntity hero, int frame)

@@ -51,7 +51,7 @@ namespace BattleLogic
         /// <summary>
         /// The scene logic has put the hero on the stage's entrance (LSPVMSceneLogic.RefreshPlayer):
         /// the hero plays the entrance (HeroWaitEnter) and, entered (HeroEnterFinish), tells the
-        /// scene's ready state (DgMsgID.HeroEnterFinished with its player guid).
+        /// scene's ready state (DgMsgID.HeroEnterFinished with its buddy id).
         /// </summary>
         private void OnSceneChange(EntranceParam entrance)
         {

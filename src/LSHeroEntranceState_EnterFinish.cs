@@ -5,9 +5,10 @@ namespace BattleLogic
     /// <summary>
     /// A hero has entered the scene (HeroEnterFinish): the local player's input, which a vehicle
     /// entrance or exit turned off (LSHeroEntranceState_Vehicle), is on again, the scene's ready
-    /// state is told (DgMsgID.HeroEnterFinished with the player guid) and the hero waits in Ready. A team
-    /// copy holds the hero in EST_PVM_WAIT while it enters (LSTeamSceneLogic.OnRefreshPlayerEnter);
-    /// entered, it stands in Idle.
+    /// state is told (DgMsgID.HeroEnterFinished with the buddy id, as a direct entry tells it,
+    /// LSDelegateStatic.ActiveEntityEnter; the kof round ready waits for its replacer's) and the hero
+    /// waits in Ready. A team copy holds the hero in EST_PVM_WAIT while it enters
+    /// (LSTeamSceneLogic.OnRefreshPlayerEnter); entered, it stands in Idle.
     /// </summary>
     [Snapshot]
     public class LSHeroEntranceState_EnterFinish : LSEntityEntranceState
@@ -28,7 +29,7 @@ namespace BattleLogic
                 game.EntranceInputState = true;
             if (Parent.Behavior.StateMain.GetCurrentChildStateID() == GameData.LSEntityStateType.EST_PVM_WAIT)
                 Parent.Behavior.StateMain.GotoSubState((int)GameData.LSEntityStateType.Idle);
-            game.ProcessGameMsg<long>(Parent.EntityWorld, (int)DgMsgID.HeroEnterFinished, Parent.PlayerGUID);
+            game.ProcessGameMsg<long>(Parent.EntityWorld, (int)DgMsgID.HeroEnterFinished, Parent.BuddyID);
             GotoBrotherState((int)LSEntityEntranceStateType.Ready);
         }
 
