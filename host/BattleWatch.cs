@@ -78,6 +78,32 @@ namespace Host
             }
             WatchBuffs(game);
             WatchAI(game);
+            WatchCopyAndScene(game);
+        }
+
+        /// <summary>
+        /// The copy logic's and the scene logic's state machines, as the client's battle panels follow them:
+        /// a line when the path of states from the main state down changes, e.g. "copy LSPvmCopyMainState/LSPvmCopyState_Normal".
+        /// </summary>
+        private void WatchCopyAndScene(LSGame game)
+        {
+            if (game.gameLogicMgr == null)
+                return;
+            TraceChange(game, long.MinValue, "copy", StatePath(game.gameLogicMgr.copyLogic, "copyState"));
+            TraceChange(game, long.MinValue + 1, "scene", StatePath(game.gameLogicMgr.sceneLogic, "state"));
+        }
+
+        private static string StatePath(object logic, string field)
+        {
+            System.Reflection.FieldInfo info = logic == null ? null
+                : logic.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            LSState state = info != null ? info.GetValue(logic) as LSState : null;
+            if (state == null)
+                return "-";
+            string path = state.GetType().Name;
+            for (state = state.CurSubState; state != null; state = state.CurSubState)
+                path += "/" + state.GetType().Name;
+            return path;
         }
 
         private void WatchHero(LSGame game, LSEntity hero, int frame)
@@ -187,6 +213,32 @@ namespace Host
                     Console.WriteLine("[frame {0}] hero {1}: state {2}, at {3}", frame, hero.TemplateID, state, pos);
                 m_heroState[hero.BuddyID] = state;
                 m_heroPos[hero.BuddyID] = pos;
+            }
+        }
+
+        /// <summary>
+        /// What the battle sent to the servers (the server stand-in's record, RpcNet.Instance.Sent), one
+        /// line a call with the request's fields: numbers and texts as they are, a list as its count.
+        /// </summary>
+        public static void PrintServerRecord()
+        {
+            Console.WriteLine("---- sent to the servers: {0} call(s) ----", RpcNet.Instance.Sent.Count);
+            foreach (RpcRecord record in RpcNet.Instance.Sent)
+            {
+                StringBuilder fields = new StringBuilder();
+                if (record.request != null)
+                {
+                    foreach (System.Reflection.FieldInfo field in record.request.GetType().GetFields())
+                    {
+                        object value = field.GetValue(record.request);
+                        if (value is System.Collections.ICollection)
+                            value = "[" + ((System.Collections.ICollection)value).Count + "]";
+                        else if (value != null && !(value is string) && !value.GetType().IsPrimitive)
+                            continue;
+                        fields.AppendFormat(" {0}={1}", field.Name, value);
+                    }
+                }
+                Console.WriteLine("{0}.{1} -> {2}:{3}", record.service, record.method, record.server, fields);
             }
         }
 

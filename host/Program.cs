@@ -62,6 +62,7 @@ namespace Host
             game.gameLogManager = new GameLogManager(game);
             game.GuideManager = new LSGuideManager(game);
             game.InitGameDelegate((CopyAndSceneType)seed.type);
+            ClientDelegates.Set(game);
             game.Init();
 
             bool over = false;
@@ -129,6 +130,7 @@ namespace Host
                     entity.Transform != null ? entity.Transform.Pos.ToString() : "-");
             }
             Console.WriteLine("game over: {0}, result: {1}", over, result);
+            BattleWatch.PrintServerRecord();
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
-// Stand-in for the game client's RPC network singleton (RpcNet) and its service stubs. No server is
-// reached: nothing is connected, calls are recorded in Sent and never answered.
+// Stand-in for the game client's RPC network singleton (RpcNet) and its service stubs. It stands for a
+// client connected to the game's servers: every server says it is connected, calls are recorded in Sent
+// (in order) and never answered; no network is used.
 using System;
 using System.Collections.Generic;
 using net;
@@ -7,8 +8,9 @@ using net.Controller;
 using protocol;
 
 /// <summary>
-/// The client's connection to the game's servers, standing alone: IsConnect is always false, the
-/// service stubs take every request, record it in Sent and answer nothing.
+/// The client's connection to the game's servers, standing for a connected one: IsConnect says every
+/// server is connected and the battle connection is up, the service stubs take every request, record it
+/// in Sent and answer nothing.
 /// </summary>
 public class RpcNet
 {
@@ -27,15 +29,16 @@ public class RpcNet
     /// <summary>Every call sent, in order.</summary>
     public readonly List<RpcRecord> Sent = new List<RpcRecord>();
 
-    /// <summary>Whether the battle connection is up; never, here.</summary>
-    public bool bConnectBattle;
+    /// <summary>Whether the battle connection is up; it is, as the client has joined the battle.</summary>
+    public bool bConnectBattle = true;
 
     /// <summary>Set by the battle when pings stop coming back.</summary>
     public bool PingTimeOut { get; set; }
 
+    /// <summary>Whether the client is connected to the server; it is, to each of them.</summary>
     public bool IsConnect(ServerType server = ServerType.GW)
     {
-        return false;
+        return true;
     }
 
     /// <summary>Last ping to the server in milliseconds; 0 with no server.</summary>
