@@ -69,6 +69,8 @@ namespace Host
             LSGame.GameOverResult result = LSGame.GameOverResult.none;
             game.GameDelegate.OnGameOver += r => { over = true; result = r; };
 
+            SceneWatch sceneWatch = new SceneWatch();
+            HostScenarioUI scenarioUI = new HostScenarioUI();
             LSLocalFramework framework = new LSLocalFramework(game);
             game.lsFramework = framework;
             framework.Init(seed);
@@ -98,6 +100,8 @@ namespace Host
                 framework.Update();
                 framework.LateUpdate();
                 watch.Frame(game);
+                sceneWatch.Update(game);
+                scenarioUI.Update(game);
             }
 
             PrintResult(game, over, result);

@@ -14,6 +14,6 @@ namespace BattleLogic
         /// A hero is given the entrance of a new stage (LSPracticeSceneLogic, LSPromotionSceneLogic
         /// RefreshPlayer), as LSPVMSceneLogic sends Trigger_SceneChange: the bare 20.
         /// </summary>
-        public const int LSGameMessage_SceneChange = GameData.LSEntityMsg.INFORMATION_ENTRANCE_REQUEST;
+        public const int LSGameMessage_SceneChange = (int)LSGameState.LSGameEngineTrigger.Trigger_SceneChange;
     }
 }

@@ -37,16 +37,22 @@ namespace BattleLogic.Tests
         /// <summary>A shipped seed, data/seeds/&lt;name&gt;.xml (forest.xml by default), as the host reads it.</summary>
         public static protocol.BattleSeedData ServerSeed(string name = "forest")
         {
-            using (FileStream stream = File.OpenRead(Path.Combine(DataDir, "seeds", name + ".xml")))
+            string file = name.EndsWith(".xml") ? name : name + ".xml";
+            using (FileStream stream = File.OpenRead(Path.Combine(DataDir, "seeds", file)))
                 return (protocol.BattleSeedData)new XmlSerializer(typeof(protocol.BattleSeedData)).Deserialize(stream);
         }
 
-        public static LSLocalFramework Start(bool predict = false, string dataDir = null, string seedName = "forest")
+        /// <summary>
+        /// Starts a battle from a shipped seed (or the given server seed) with the host's class factory
+        /// unless another is given.
+        /// </summary>
+        public static LSLocalFramework Start(bool predict = false, string dataDir = null, string seedName = "forest",
+            protocol.BattleSeedData serverSeed = null, LSClassFactory factory = null)
         {
             DataLayer.DataPath = dataDir ?? DataDir;
-            LSBattleSeedData seed = LSBattleHelper.ConstructBattleSeed(ServerSeed(seedName));
+            LSBattleSeedData seed = LSBattleHelper.ConstructBattleSeed(serverSeed ?? ServerSeed(seedName));
             UnityEngine.Time.deltaTime = (float)libLockstep.Config.FRAME_TIME;
-            LSClassFactory.Instance = new Host.HostClassFactory();
+            LSClassFactory.Instance = factory ?? new Host.HostClassFactory();
             LSGame game = new LSGame();
             game.BattleSeedData = seed;
             game.gameLogManager = new GameLogManager(game);
