@@ -29,7 +29,11 @@ namespace BattleLogic
         /// argument): the bare 175.
         /// </summary>
         public const int LSMSG_QTE_PVE_GAMEOVER = (int)DgMsgID.GameOver;
-        public const int LSMSG_ResetSceneBegin = 148008;
+        /// <summary>
+        /// A hero put at the start of a stage's entrance is given the entrance (EntranceParam;
+        /// LSStandAloneSceneLogic.RefreshPlayer), as LSPVMSceneLogic sends Trigger_SceneChange: the bare 20.
+        /// </summary>
+        public const int LSMSG_ResetSceneBegin = (int)LSGameState.LSGameEngineTrigger.Trigger_SceneChange;
         public const int LSMSG_BEHAVIOR_WIN = 148009;
         public const int MSG_TYPE_READY_GO = 148010;
         /// <summary>

@@ -135,6 +135,9 @@ namespace BattleLogic
                 case LSSceneStateType.SST_MOBA_NORMAL:
                     state = new LSMobaScene_Normal(game,(int)type, parent);
                     break;
+                case LSSceneStateType.SST_IDLE:
+                    state = new LSStandAloneScene_Idle(game, (int)type, parent);
+                    break;
 				
             }
             return state;

@@ -20,6 +20,9 @@ namespace BattleLogic
             // 正常
             AddSubState(LSSceneStateFactory.CreateState(game, LSSceneStateType.SST_NORMAL, this));
 
+            // 空闲
+            AddSubState(LSSceneStateFactory.CreateState(game, LSSceneStateType.SST_IDLE, this));
+
             // The substates must be added before base init so the base can initialize them.
             base.OnStateInit();
 
