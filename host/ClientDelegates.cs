@@ -1,21 +1,42 @@
+using System;
 using System.Collections.Generic;
 using BattleLogic;
+using GameData;
 
 namespace Host
 {
     /// <summary>
     /// The game client's handlers of the game delegate's hooks (LSGameDelegate and its mode
     /// subclasses), as far as they act on the battle: the client sets them before the battle starts
-    /// and the battle calls them. What a handler shows (panels, clocks on screen) is left out.
+    /// and the battle calls them. What a handler only shows (panels, clocks on screen) is left out;
+    /// a panel that closes by itself closes after its time (Update, once a frame). It also stands
+    /// for the practice panel's button that switches the targets' AI (MONSTER_AI).
     /// </summary>
-    public static class ClientDelegates
+    public class ClientDelegates
     {
+        /// <summary>The script word that presses the practice panel's target AI button.</summary>
+        public const string MONSTER_AI = "MonsterAI";
+
+        /// <summary>Frames the newbie copy's name stays on screen.</summary>
+        private const int COPY_NAME_FRAMES = 30;
+
+        private readonly LSGame m_game;
+        /// <summary>Things the client's panels do later: the frame and the action.</summary>
+        private readonly List<KeyValuePair<int, Action>> m_later = new List<KeyValuePair<int, Action>>();
+        private bool m_monsterAiStopped;
+
+        private ClientDelegates(LSGame game)
+        {
+            m_game = game;
+        }
+
         /// <summary>
         /// Sets the hooks the client sets for the game's mode (game.GameDelegate, made by
         /// InitGameDelegate): the fight clock and the settlement for every mode, and the mode's own.
         /// </summary>
-        public static void Set(LSGame game)
+        public static ClientDelegates Set(LSGame game)
         {
+            ClientDelegates client = new ClientDelegates(game);
             LSGameDelegate gameDelegate = game.GameDelegate;
             // The fight clock on screen starts with the battle's own clock (LSDelegateStatic).
             gameDelegate.OnBeginFightClock += () => game.delegateStatic.BeginTimeClock();
@@ -25,16 +46,53 @@ namespace Host
 
             LSDelegate_Practice practice = gameDelegate as LSDelegate_Practice;
             if (practice != null)
-                practice.OnStopMonsterAi += stop => StopMonsterAi(game, stop);
+                practice.OnStopMonsterAi += client.StopMonsterAi;
+
+            // The team copy's robots fight by their AI when the copy runs (the robot AI switch): a
+            // logic command for the next frame sets the players' AI (LSCommandManager, Set_Player_AI).
+            LSDelegate_Team team = gameDelegate as LSDelegate_Team;
+            if (team != null)
+                team.OnEnableRobotAI += enable => client.SetPlayerAI(enable);
+
+            LSDelegate_NewBie newbie = gameDelegate as LSDelegate_NewBie;
+            if (newbie != null)
+                client.SetNewbie(newbie);
+            return client;
+        }
+
+        /// <summary>Runs what the client's panels do on this frame.</summary>
+        public void Update()
+        {
+            int frame = m_game.GameModel.CurFrameIndex;
+            for (int i = 0; i < m_later.Count; i++)
+            {
+                if (m_later[i].Key > frame)
+                    continue;
+                Action action = m_later[i].Value;
+                m_later.RemoveAt(i--);
+                action();
+            }
+        }
+
+        /// <summary>
+        /// The practice panel's button: the targets' AI goes on when it is stopped and off when it
+        /// runs (the client's OnStopMonsterAi handler does it, as when the battle calls it).
+        /// </summary>
+        public void PressMonsterAi()
+        {
+            LSDelegate_Practice practice = m_game.GameDelegate as LSDelegate_Practice;
+            if (practice != null && practice.OnStopMonsterAi != null)
+                practice.OnStopMonsterAi(!m_monsterAiStopped);
         }
 
         /// <summary>
         /// The practice court's targets stand still while stopped: their AI is paused and their
         /// behaviour tree is off, as a practice target is made (LSPracticleChangeTarget).
         /// </summary>
-        private static void StopMonsterAi(LSGame game, bool stop)
+        private void StopMonsterAi(bool stop)
         {
-            List<LSEntity> monsters = game.Main_EntityWorld.EntityCollection.Monsters;
+            m_monsterAiStopped = stop;
+            List<LSEntity> monsters = m_game.Main_EntityWorld.EntityCollection.Monsters;
             for (int i = 0; i < monsters.Count; i++)
             {
                 monsters[i].AISystem.Pause = stop;
@@ -42,6 +100,54 @@ namespace Host
                 if (tree != null)
                     tree.SetEnable(!stop);
             }
+        }
+
+        private void SetPlayerAI(bool enable)
+        {
+            libLockstep.LogicCommand cmd = new libLockstep.LogicCommand();
+            cmd.ExecuteFrameIndex = m_game.GameModel.CurFrameIndex + 1;
+            cmd.commandType = LogicCommandType.Set_Player_AI;
+            cmd.args = new object[] { enable };
+            m_game.ProcessGameMsg<libLockstep.LogicCommand>(null, LSConstValue.MSG_LSENTITYWORLD_ADD_LOGIC_CMD, cmd);
+        }
+
+        /// <summary>
+        /// The newbie copy's panels lead it from one show to the next: the scene states and copy
+        /// states it goes to come from the client (FrameMsgType.FT_GOTO_SCENE_STATE and
+        /// FT_GOTO_COPY_STATE with the state id). Once its NPCs are in, the copy name shows; when
+        /// the name is gone the story is told; when no story plays the boat hits; when the boat
+        /// scene is over the room loads; the loaded room is the next scene, where the heroes get
+        /// ready and the copy runs; when the stage is over (after its pause) the battle is passed.
+        /// </summary>
+        private void SetNewbie(LSDelegate_NewBie newbie)
+        {
+            newbie.OnAllNpcLoadFinish += () => GotoScene(LSSceneStateType.SST_NEWBIE_COPYNAME);
+            newbie.OnNewbie_ShowCopyName += () => Later(COPY_NAME_FRAMES,
+                () => m_game.GameMessenger.Broadcast(DgMsgID.DM_FIGHT_COPYNAME_END));
+            newbie.OnNewbie_CopyNameEnd += () => GotoScene(LSSceneStateType.SST_NEWBIE_STORYTELL);
+            newbie.OnNewbie_BeginBoatHitScenario += () => GotoScene(LSSceneStateType.SST_NEWBIE_BOATHIT);
+            newbie.OnNewbie_OnEnterRoomLoadingState += () => GotoCopy(LSCopyStateType.CST_PVM_ROOMLOADING);
+            newbie.OnNewbie_GoToNextScene += () =>
+            {
+                GotoScene(LSSceneStateType.SST_NEWBIE_READY);
+                GotoCopy(LSCopyStateType.CST_NEWBIE_NORMAL);
+            };
+            newbie.OnNewbie_StageOk += () => m_game.GameOver(LSGame.GameOverResult.win);
+        }
+
+        private void GotoScene(LSSceneStateType state)
+        {
+            m_game.ProcessGameMsg<int, object[]>(null, FrameMsgType.FT_GOTO_SCENE_STATE, (int)state, null);
+        }
+
+        private void GotoCopy(LSCopyStateType state)
+        {
+            m_game.ProcessGameMsg<int, object[]>(null, FrameMsgType.FT_GOTO_COPY_STATE, (int)state, null);
+        }
+
+        private void Later(int frames, Action action)
+        {
+            m_later.Add(new KeyValuePair<int, Action>(m_game.GameModel.CurFrameIndex + frames, action));
         }
     }
 }

@@ -16,7 +16,8 @@ namespace Host
     /// Usage: Host &lt;seed file&gt; &lt;command script&gt; [frame limit]
     /// A script line is "&lt;frame&gt; &lt;key&gt;", the key an InputKeyDefine name: IV_JOYSTICK_UP, _DOWN,
     /// _LEFT and _RIGHT hold the joystick that way, None lets it go, AutoFight presses the client's
-    /// auto-fight button (BattleWatch), any other key is pressed;
+    /// auto-fight button (BattleWatch), MonsterAI the practice panel's target AI button (ClientDelegates),
+    /// any other key is pressed;
     /// "&lt;frame&gt; &lt;key&gt; up" lets the key go (a charge skill's key is held until then).
     /// Blank lines and lines starting with # are skipped.
     /// </summary>
@@ -30,7 +31,7 @@ namespace Host
             public Command cmd;
             /// <summary>Whether the line moves or lets go of the joystick.</summary>
             public bool isJoystick;
-            /// <summary>Whether the line presses the auto-fight button.</summary>
+            /// <summary>Whether the line presses a client button (auto fight, the practice targets' AI).</summary>
             public bool isAutoFight;
         }
 
@@ -62,7 +63,7 @@ namespace Host
             game.gameLogManager = new GameLogManager(game);
             game.GuideManager = new LSGuideManager(game);
             game.InitGameDelegate((CopyAndSceneType)seed.type);
-            ClientDelegates.Set(game);
+            ClientDelegates client = ClientDelegates.Set(game);
             game.Init();
 
             bool over = false;
@@ -87,7 +88,10 @@ namespace Host
                     Console.WriteLine("[frame {0}] input {1}", script[next].frame, script[next].key);
                     if (script[next].isAutoFight)
                     {
-                        BattleWatch.PressAutoFight(game);
+                        if (script[next].key == ClientDelegates.MONSTER_AI)
+                            client.PressMonsterAi();
+                        else
+                            BattleWatch.PressAutoFight(game);
                         next++;
                         continue;
                     }
@@ -100,6 +104,7 @@ namespace Host
                 framework.Update();
                 framework.LateUpdate();
                 watch.Frame(game);
+                client.Update();
                 sceneWatch.Update(game);
                 scenarioUI.Update(game);
             }
@@ -150,7 +155,7 @@ namespace Host
                 if (text.Length == 0 || text.StartsWith("#"))
                     continue;
                 string[] parts = text.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-                if (parts.Length == 2 && parts[1] == BattleWatch.AUTO_FIGHT)
+                if (parts.Length == 2 && (parts[1] == BattleWatch.AUTO_FIGHT || parts[1] == ClientDelegates.MONSTER_AI))
                 {
                     lines.Add(new ScriptLine { frame = int.Parse(parts[0]), key = parts[1], isAutoFight = true });
                     continue;

@@ -11,7 +11,11 @@ namespace BattleLogic
         /// newbie copy uses sends as CopyWinBossKilled.
         /// </summary>
         public const int FM_PVM_OVER = (int)DgMsgID.GameOver;
-        public const int FM_ENTER = 124001;
+        /// <summary>
+        /// A hero put at the start of a stage's entrance is given the entrance (EntranceParam;
+        /// LSNewbieSceneLogic.RefreshPlayer), as LSPVMSceneLogic sends Trigger_SceneChange: the bare 20.
+        /// </summary>
+        public const int FM_ENTER = (int)LSGameState.LSGameEngineTrigger.Trigger_SceneChange;
         public const int FM_STOP_ALL_AI = 124002;
         /// <summary>
         /// A hero has entered (LSMobaScene_Ready): the bare 19 of LSDelegateStatic.cs:122.

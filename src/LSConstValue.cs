@@ -16,7 +16,11 @@ namespace BattleLogic
         /// A hero has entered (LSTeamScene_Ready): the bare 19 of LSDelegateStatic.cs:122.
         /// </summary>
         public const int MSG_LSENTITYWORLD_HERO_ENTER_FINISHED = (int)DgMsgID.HeroEnterFinished;
-        public const int MSG_LSENTITY_BORN_START = 173004;
+        /// <summary>
+        /// A hero put at the start of a stage's entrance is given the entrance (EntranceParam;
+        /// LSTeamSceneLogic.OnRefreshPlayerEnter), as LSPVMSceneLogic sends Trigger_SceneChange: the bare 20.
+        /// </summary>
+        public const int MSG_LSENTITY_BORN_START = (int)LSGameState.LSGameEngineTrigger.Trigger_SceneChange;
         public const int MSG_LSSTATE_ENDSHOWING_END = 173005;
         /// <summary>
         /// The slow camera ended (LSTSportsCopyMainState): LSCopyState_SlowCamera.cs:120 throws it up as

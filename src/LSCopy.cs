@@ -241,6 +241,7 @@ namespace BattleLogic
                 case CopyAndSceneType.guildChallenge:
                 case CopyAndSceneType.challenge_gold_protectMonk:
                 case CopyAndSceneType.practice:
+                case CopyAndSceneType.promotion:
                 case CopyAndSceneType.abyss:
                 case CopyAndSceneType.boss_war:
                     sceneDirInfo.GetPvmCopyInfo(this.grounpID, this.copyID, out result);

@@ -51,7 +51,11 @@ namespace BattleLogic
         /// </summary>
         CST_IDLE = CST_TEAM_NORMAL,
         CST_PVM_SLOW = CST_SLOWCAMERA,
-        CST_PVM_END = CST_ENDSHOWING,
+        /// <summary>
+        /// Where the team copy ends (LSTeamCopyMainState goes there after its slow camera, its enemy break
+        /// and its end showing): its score.
+        /// </summary>
+        CST_PVM_END = CST_TEAM_SCORE,
         /// <summary>
         /// The KOF round-over state goes on to the KOF score.
         /// </summary>

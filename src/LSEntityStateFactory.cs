@@ -215,6 +215,9 @@ namespace BattleLogic
                 case (LSEntityStateType)CommonEntityState.Vehicle_Leave:
                     return new LSVehicleState_Leave(game, id, parent);
 
+                // A hero waiting in place until its entrance is done.
+                case LSEntityStateType.EST_PVM_WAIT:
+                    return new LSEntityState_PvmWait(game, id, parent);
                 default:
                     return new LSEntityState(game, id, parent);
             }

@@ -1,9 +1,10 @@
 namespace BattleLogic
 {
     /// <summary>
-    /// Practice copy state with no behaviour of its own.
+    /// Practice copy state with no behaviour of its own: the practice copy ends as the PvM copy
+    /// does (its copy logic keeps the PvM over condition), through the PvM copy's states.
     /// </summary>
-    public class LSPracticeCopyMainState : LSState
+    public class LSPracticeCopyMainState : LSPvmCopyMainState
     {
         public LSPracticeCopyMainState(LSGame game, int stateid, LSState parent)
             : base(game, stateid, parent)

@@ -8,6 +8,7 @@ namespace BattleLogic
 	internal class LSPromotionCopyLogic : LSCopyLogic
 	{
 		private LSState copyState;
+		private LSPvmCopyOverCondition copyOverCondition;
 
 		public LSPromotionCopyLogic(LSGame game) : base(game)
 		{
@@ -19,10 +20,17 @@ namespace BattleLogic
 			copyState = new LSPromotionCopyMainState(game, 1, null);
 			copyState.Init();
 			PlugInMsgPipe(copyState);
+
+			// A promotion copy is a PvM copy: it is won and lost as the PvM copies are.
+			copyOverCondition = new LSPvmCopyOverCondition(game, copyID, 1);
+			PlugInMsgPipe(copyOverCondition);
+
+			game.GameDelegate.OnSceneActived += OnSceneActived;
 		}
 
 		public override void Deactive()
 		{
+			game.GameDelegate.OnSceneActived -= OnSceneActived;
 		}
 
 		public override void UpdateLockstep()
@@ -31,11 +39,16 @@ namespace BattleLogic
 			{
 				copyState.Update();
 			}
+
+			if(copyOverCondition != null)
+			{
+				copyOverCondition.UpdateLockstep();
+			}
 		}
 
 		public void OnSceneActived(int sceneID, LSScene activeScene)
 		{
-
+			copyOverCondition.ActiveScene(sceneID);
 		}
 	}
 }

@@ -2,7 +2,8 @@ namespace BattleLogic
 {
 	/// <summary>
 	/// Root copy state for promotion mode: normal, score and slow-camera sub-states. It starts in
-	/// normal.
+	/// normal; when the copy is over (its over condition's DgMsgID.GameOver) the slow camera plays
+	/// and its end goes to the score.
 	/// </summary>
 	public class LSPromotionCopyMainState : LSState
 	{
@@ -23,6 +24,15 @@ namespace BattleLogic
 			SetSubState(LSStateName.StatePromotionCopyNormal, null);
 			
 			RegisterMsg(FFMsgDefine.MSG_ID_SLOWCAMERAEND, OnSlowCameraEnd);
+			RegisterMsg<LSEntity, LSEntity>((int)DgMsgID.GameOver, OnGameOver);
+		}
+
+		/// <summary>
+		/// The copy is won (the dead boss and its killer, or none): the slow camera plays.
+		/// </summary>
+		public void OnGameOver(LSEntity deadBoss, LSEntity attacker)
+		{
+			GotoSubState((int)LSCopyStateType.CST_SLOWCAMERA, deadBoss, attacker);
 		}
 
 		protected override void OnStateBegin(object[] parameter)
@@ -42,6 +52,7 @@ namespace BattleLogic
 		
 		public void OnSlowCameraEnd()
 		{
+			GotoSubState(LSCopyStateType.CST_PROMOTION_SCORE);
 		}
 
 		public override void Overwrite(LSState other)

@@ -1,7 +1,9 @@
 namespace BattleLogic
 {
 	/// <summary>
-	/// Root scene state for promotion mode: adds ready and normal sub-states and starts in normal.
+	/// Root scene state for promotion mode: adds ready and normal sub-states and starts in ready,
+	/// which brings the heroes in and, counted down, goes to its brother state 15: the promotion's
+	/// normal state is registered under that id too.
 	/// </summary>
 	public class LSPromotionSceneMainState : LSState
 	{
@@ -14,9 +16,10 @@ namespace BattleLogic
 		{
 			AddSubState(LSSceneStateFactory.CreateState(game, LSSceneStateType.SST_PROMOTION_READY, this));
 			AddSubState(LSSceneStateFactory.CreateState(game, LSSceneStateType.SST_PROMOTION_NORMAL, this));
+			AddSubState(LSSceneStateFactory.CreateState(game, LSSceneStateType.SST_PVP_NORMAL, this));
 
 			base.OnStateInit();
-			SetSubState(LSStateName.StatePromotionSceneNormal, null);
+			SetSubState((int)LSSceneStateType.SST_PROMOTION_READY, null);
 		}
 
 		protected override void OnStateBegin(object[] parameter)

@@ -118,9 +118,14 @@ namespace BattleLogic
 			GotoSubState(LSStateName.StatePvmCopyScore);
 		}
 
+		/// <summary>
+		/// The message goes on to the scene, whose jump points open the doors waiting for the next
+		/// round (LSSceneJumpPointSpawner registers it too).
+		/// </summary>
 		public void OnGotoWaitNextState()
 		{
 			GotoSubState(LSStateName.StatePvmCopyWaitNext);
+			SetDoEventReturnFlag(false);
 		}
 
 		/// <summary>

@@ -225,6 +225,11 @@ namespace BattleLogic
                     {
                         GoToScore(true, eMonster, attacker);
                     }
+                    else
+                    {
+                        // A boss is down while the copy goes on: the copy shows its break.
+                        game.ProcessGameMsg<LSEntity>(null, FFMsgDefine.MSG_ID_BOSSENEMYBREAK, eMonster);
+                    }
                 }
                 else
                 {
@@ -234,6 +239,12 @@ namespace BattleLogic
                     {
                         GoToScore(true);
                     }
+                }
+                // A stage before the key stage that is cleared and has a door for the next round
+                // waits for it: the copy goes to its wait-next state and that door opens.
+                if (!curScene.isKey && curScene.lstAliveKillMonsters.Count == 0 && DataLayer.Instance.doorData.HasWaitNextDoor(sceneID))
+                {
+                    game.ProcessGameMsg(null, FFMsgDefine.MSG_ID_PVM_ENEMY_NEXTROUND);
                 }
             }
             else

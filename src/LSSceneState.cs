@@ -100,7 +100,11 @@ namespace BattleLogic
                     state = new LSFreeFightScene_Ready(game, (int)type, parent);
                     break;
                 case LSSceneStateType.SST_PVP_NORMAL:
-                    state = new LSPVPScene_Normal(game, (int)type, parent);
+                    // The promotion's ready state goes on to 15 (SST_PVP_NORMAL): its own normal state.
+                    if (parent is LSPromotionSceneMainState)
+                        state = new LSPromotionScene_Normal(game, (int)type, parent);
+                    else
+                        state = new LSPVPScene_Normal(game, (int)type, parent);
                     break;
                 case LSSceneStateType.SST_TSPORTS_NORMAL:
                     state = new LSTSportsScene_Normal(game, (int)type, parent);

@@ -17,6 +17,7 @@ namespace BattleLogic
             base.OnStateInit();
             // Registered after base init so the base registrations exist first.
             RegisterMsg<LSEntity>((int)LSMsgType.LSMSG_BEHAVIOR_DEAD, PlayerDeadEnd);
+            RegisterMsg<LSEntity, LSEntity>((int)LSMsgType.LSMSG_BEHAVIOR_DEAD, PlayerDeadEnd);
 
             RegisterMsg((int)LSMsgType.LSMsg_Pause_Revive, PauseAllRevive);
             RegisterMsg((int)LSMsgType.LSMsg_Resume_Revive, ResumeAllRevive);
@@ -110,6 +111,17 @@ namespace BattleLogic
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Two-argument overload matching the hero's death message as the hero sends it (the hero
+        /// and its killer, LSPlayerBehavior); the killer plays no part. The death goes on to the
+        /// copy's over condition, which counts the dead heroes.
+        /// </summary>
+        public void PlayerDeadEnd(LSEntity entity, LSEntity killer)
+        {
+            PlayerDeadEnd(entity);
+            SetDoEventReturnFlag(false);
         }
 
         /// <summary>

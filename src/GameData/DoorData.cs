@@ -29,6 +29,26 @@ namespace GameData
             return info;
         }
 
+        /// <summary>
+        /// True when a door of the stage opens once the stage waits for the next round
+        /// (DoorOpenCond.PVM_GAMEOVER_WAIT_NEXT).
+        /// </summary>
+        public bool HasWaitNextDoor(int sceneID)
+        {
+            SceneDoors doors;
+            if (!dictScene.TryGetValue(sceneID, out doors))
+                return false;
+            foreach (DoorInfo door in doors.dictDoor.Values)
+            {
+                foreach (DoorOpenCondition condition in door.ListDoorOpenCondition)
+                {
+                    if (condition.eConditionType == DoorOpenCond.PVM_GAMEOVER_WAIT_NEXT)
+                        return true;
+                }
+            }
+            return false;
+        }
+
         /// <summary>True when the stage has an AI door; info is that door.</summary>
         public bool IsAIDoor(int sceneID, out DoorInfo info)
         {
