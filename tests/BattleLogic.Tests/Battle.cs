@@ -47,7 +47,7 @@ namespace BattleLogic.Tests
         /// unless another is given.
         /// </summary>
         public static LSLocalFramework Start(bool predict = false, string dataDir = null, string seedName = "forest",
-            protocol.BattleSeedData serverSeed = null, LSClassFactory factory = null)
+            protocol.BattleSeedData serverSeed = null, LSClassFactory factory = null, Action<LSGame> client = null)
         {
             DataLayer.DataPath = dataDir ?? DataDir;
             LSBattleSeedData seed = LSBattleHelper.ConstructBattleSeed(serverSeed ?? ServerSeed(seedName));
@@ -58,6 +58,9 @@ namespace BattleLogic.Tests
             game.gameLogManager = new GameLogManager(game);
             game.GuideManager = new LSGuideManager(game);
             game.InitGameDelegate((CopyAndSceneType)seed.type);
+            // The client's hooks on the game delegate, set before the battle starts (host ClientDelegates).
+            if (client != null)
+                client(game);
             game.Init();
             if (predict)
                 game.StartPredict();
