@@ -103,8 +103,8 @@ namespace Host
                 }
                 framework.Update();
                 framework.LateUpdate();
-                watch.Frame(game);
                 client.Update();
+                watch.Frame(game);
                 sceneWatch.Update(game);
                 scenarioUI.Update(game);
             }
