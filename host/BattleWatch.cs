@@ -99,17 +99,20 @@ namespace Host
         }
 
         /// <summary>
-        /// In a PvP-family battle: the copy's and the scene's state machines (ready, countdown, fight,
-        /// round over, end showing, score ...) as the path of their current states' classes, when it
-        /// changes, and the fight clock when it starts or stops (with the seconds left).
+        /// The copy's and the scene's state machines (ready, countdown, fight, round over, end showing,
+        /// score ...) as the path of their current states' classes, when it changes, as the client's
+        /// battle panels follow them; in a PvP-family battle also the judged results, the server calls
+        /// and the fight clock when it starts or stops (with the seconds left).
         /// </summary>
         private void WatchModeStates(LSGame game)
         {
             LSGameLogicMgr logic = game.gameLogicMgr;
-            if (logic == null || !LSDelegateContainer_Pvp.IsPvpFamily(game.seedType))
+            if (logic == null)
                 return;
             TraceChange(game, long.MinValue, "copy", StatePath(logic.copyLogic));
             TraceChange(game, long.MinValue + 1, "scene", StatePath(logic.sceneLogic));
+            if (!LSDelegateContainer_Pvp.IsPvpFamily(game.seedType))
+                return;
             WatchVerdicts(game);
             LSMatchFightTimer timer = game.MatchFightTimer;
             if (timer != null && timer.HasInTime() != m_clockRunning)
@@ -409,6 +412,32 @@ namespace Host
                     Console.WriteLine("[frame {0}] hero {1}: state {2}, at {3}", frame, hero.TemplateID, state, pos);
                 m_heroState[hero.BuddyID] = state;
                 m_heroPos[hero.BuddyID] = pos;
+            }
+        }
+
+        /// <summary>
+        /// What the battle sent to the servers (the server stand-in's record, RpcNet.Instance.Sent), one
+        /// line a call with the request's fields: numbers and texts as they are, a list as its count.
+        /// </summary>
+        public static void PrintServerRecord()
+        {
+            Console.WriteLine("---- sent to the servers: {0} call(s) ----", RpcNet.Instance.Sent.Count);
+            foreach (RpcRecord record in RpcNet.Instance.Sent)
+            {
+                StringBuilder fields = new StringBuilder();
+                if (record.request != null)
+                {
+                    foreach (System.Reflection.FieldInfo field in record.request.GetType().GetFields())
+                    {
+                        object value = field.GetValue(record.request);
+                        if (value is System.Collections.ICollection)
+                            value = "[" + ((System.Collections.ICollection)value).Count + "]";
+                        else if (value != null && !(value is string) && !value.GetType().IsPrimitive)
+                            continue;
+                        fields.AppendFormat(" {0}={1}", field.Name, value);
+                    }
+                }
+                Console.WriteLine("{0}.{1} -> {2}:{3}", record.service, record.method, record.server, fields);
             }
         }
 

@@ -21,7 +21,8 @@ namespace Host
     /// there, as the server allows it; the relay client writes its log files into it.
     /// A script line is "&lt;frame&gt; &lt;key&gt;", the key an InputKeyDefine name: IV_JOYSTICK_UP, _DOWN,
     /// _LEFT and _RIGHT hold the joystick that way, None lets it go, AutoFight presses the client's
-    /// auto-fight button (BattleWatch), any other key is pressed;
+    /// auto-fight button (BattleWatch), MonsterAI the practice panel's target AI button (ClientDelegates),
+    /// any other key is pressed;
     /// "&lt;frame&gt; &lt;key&gt; up" lets the key go (a charge skill's key is held until then).
     /// Blank lines and lines starting with # are skipped.
     /// </summary>
@@ -35,7 +36,7 @@ namespace Host
             public Command cmd;
             /// <summary>Whether the line moves or lets go of the joystick.</summary>
             public bool isJoystick;
-            /// <summary>Whether the line presses the auto-fight button.</summary>
+            /// <summary>Whether the line presses a client button (auto fight, the practice targets' AI).</summary>
             public bool isAutoFight;
         }
 
@@ -87,7 +88,8 @@ namespace Host
             game.gameLogManager = new GameLogManager(game);
             game.GuideManager = new LSGuideManager(game);
             game.InitGameDelegate((CopyAndSceneType)seed.type);
-            LSDelegateContainer_Pvp.Attach(game, serverSeed);
+            // The client's hooks: a PvP-family mode's container, or the PvE modes' handlers.
+            ClientDelegates client = LSDelegateContainer_Pvp.Attach(game, serverSeed) == null ? ClientDelegates.Set(game) : null;
             game.Init();
 
             bool over = false;
@@ -137,7 +139,13 @@ namespace Host
                         Console.WriteLine("[frame {0}] input {1}", script[next].frame, script[next].key);
                     if (script[next].isAutoFight)
                     {
-                        BattleWatch.PressAutoFight(game);
+                        if (script[next].key == ClientDelegates.MONSTER_AI)
+                        {
+                            if (client != null)
+                                client.PressMonsterAi();
+                        }
+                        else
+                            BattleWatch.PressAutoFight(game);
                         next++;
                         continue;
                     }
@@ -149,6 +157,8 @@ namespace Host
                 }
                 framework.Update();
                 framework.LateUpdate();
+                if (client != null)
+                    client.Update();
                 watch.Frame(game);
                 sceneWatch.Update(game);
                 scenarioUI.Update(game);
@@ -188,6 +198,7 @@ namespace Host
                     entity.Transform != null ? entity.Transform.Pos.ToString() : "-");
             }
             Console.WriteLine("game over: {0}, result: {1}", over, result);
+            BattleWatch.PrintServerRecord();
         }
 
         /// <summary>
@@ -203,7 +214,7 @@ namespace Host
                 if (text.Length == 0 || text.StartsWith("#"))
                     continue;
                 string[] parts = text.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-                if (parts.Length == 2 && parts[1] == BattleWatch.AUTO_FIGHT)
+                if (parts.Length == 2 && (parts[1] == BattleWatch.AUTO_FIGHT || parts[1] == ClientDelegates.MONSTER_AI))
                 {
                     lines.Add(new ScriptLine { frame = int.Parse(parts[0]), key = parts[1], isAutoFight = true });
                     continue;

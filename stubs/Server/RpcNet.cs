@@ -1,7 +1,8 @@
-// Stand-in for the game client's RPC network singleton (RpcNet) and its service stubs. No server is
-// reached over a network: calls are recorded in Sent; a server stand-in the start connects (the
-// battle server, stubs/Server/BattleServer.cs) takes the calls sent to it and pushes its notices back
-// to the handlers the client registered; with none connected nothing answers.
+// Stand-in for the game client's RPC network singleton (RpcNet) and its service stubs. It stands for a
+// client connected to the game's servers: every server says it is connected and calls are recorded in Sent
+// (in order); no network is used. A server stand-in the start connects (the battle server,
+// stubs/Server/BattleServer.cs) takes the calls sent to it and pushes its notices back to the handlers the
+// client registered; the other calls are never answered.
 using System;
 using System.Collections.Generic;
 using net;
@@ -9,10 +10,11 @@ using net.Controller;
 using protocol;
 
 /// <summary>
-/// The client's connection to the game's servers, standing alone: the service stubs take every
-/// request and record it in Sent. A server is connected only when a stand-in for it is (Connect);
-/// it gets the calls sent to its kind of server and answers with pushes (Push), which go to the
-/// client's push handlers (OnPush). Nothing is connected at the start.
+/// The client's connection to the game's servers, standing for a connected one: IsConnect says every
+/// server is connected and the battle connection is up; the service stubs take every request and record
+/// it in Sent. A server stand-in the start connects (Connect) gets the calls sent to its kind of server
+/// and answers with pushes (Push), which go to the client's push handlers (OnPush); other calls are not
+/// answered.
 /// </summary>
 public class RpcNet
 {
@@ -31,8 +33,8 @@ public class RpcNet
     /// <summary>Every call sent, in order.</summary>
     public readonly List<RpcRecord> Sent = new List<RpcRecord>();
 
-    /// <summary>Whether the battle connection is up: while a battle server stand-in is connected.</summary>
-    public bool bConnectBattle;
+    /// <summary>Whether the battle connection is up; it is, as the client has joined the battle.</summary>
+    public bool bConnectBattle = true;
 
     /// <summary>The connected server stand-ins by kind of server, each with what takes its calls (method, request).</summary>
     private readonly Dictionary<ServerType, Action<string, ProtoBuf.IExtensible>> m_servers = new Dictionary<ServerType, Action<string, ProtoBuf.IExtensible>>();
@@ -43,27 +45,24 @@ public class RpcNet
     /// <summary>Set by the battle when pings stop coming back.</summary>
     public bool PingTimeOut { get; set; }
 
+    /// <summary>Whether the client is connected to the server; it is, to each of them.</summary>
     public bool IsConnect(ServerType server = ServerType.GW)
     {
-        return m_servers.ContainsKey(server);
+        return true;
     }
 
     /// <summary>
-    /// Connects a server stand-in of that kind: the calls sent to that server go to onCall. The
-    /// battle server also brings up the battle connection.
+    /// Connects a server stand-in of that kind: the calls sent to that server go to onCall.
     /// </summary>
     public void Connect(ServerType server, Action<string, ProtoBuf.IExtensible> onCall)
     {
         m_servers[server] = onCall;
-        if (server == ServerType.BATTLE)
-            bConnectBattle = true;
     }
 
-    /// <summary>Drops every connection and push handler (a battle's end).</summary>
+    /// <summary>Drops the server stand-ins and the push handlers (a battle's end).</summary>
     public void Disconnect()
     {
         m_servers.Clear();
-        bConnectBattle = false;
         OnPush = null;
     }
 

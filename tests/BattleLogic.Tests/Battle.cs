@@ -42,11 +42,13 @@ namespace BattleLogic.Tests
         }
 
         /// <summary>
-        /// Starts a shipped battle (data/seeds/&lt;seedName&gt;.xml, or the given server seed); frameworkFor
-        /// makes another framework than the local one (the relay client's).
+        /// Starts a shipped battle (data/seeds/&lt;seedName&gt;.xml, or the given server seed) with the host's
+        /// class factory; frameworkFor makes another framework than the local one (the relay client's),
+        /// client sets the client's hooks on the game delegate.
         /// </summary>
         public static LSLocalFramework Start(bool predict = false, string dataDir = null, string seedName = "forest",
-            Func<LSGame, LSLocalFramework> frameworkFor = null, protocol.BattleSeedData serverSeed = null)
+            Func<LSGame, LSLocalFramework> frameworkFor = null, protocol.BattleSeedData serverSeed = null,
+            Action<LSGame> client = null)
         {
             DataLayer.DataPath = dataDir ?? DataDir;
             LSBattleSeedData seed = LSBattleHelper.ConstructBattleSeed(serverSeed ?? ServerSeed(seedName));
@@ -57,6 +59,9 @@ namespace BattleLogic.Tests
             game.gameLogManager = new GameLogManager(game);
             game.GuideManager = new LSGuideManager(game);
             game.InitGameDelegate((CopyAndSceneType)seed.type);
+            // The client's hooks on the game delegate, set before the battle starts (host ClientDelegates).
+            if (client != null)
+                client(game);
             game.Init();
             if (predict)
                 game.StartPredict();
