@@ -25,6 +25,8 @@ namespace BattleLogic
             PlugInMsgPipe(state);
 
             this.InitData(obj);
+            // A newly made pit reads its template as a pooled one does (InitOnGetFromPool).
+            ParseData();
         }
 
         public override void InitBehaviorData()
