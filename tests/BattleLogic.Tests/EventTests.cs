@@ -110,6 +110,16 @@ namespace BattleLogic.Tests
             Assert.False(Battle.Entity(framework.game, 20001).Attribute.IsAlive, "the monster lives");
         }
 
+        /// <summary>The push key as the host sends it: a keyboard key, which no input event sends.</summary>
+        private static Command PushKey(int frame)
+        {
+            Command cmd = new Command();
+            cmd.type = (uint)EntityActorCommandType.KEYBOARD_EVENT;
+            cmd.input = (ushort)InputKeyDefine.F2;
+            cmd.ExecuteFrameIndex = frame;
+            return cmd;
+        }
+
         /// <summary>
         /// Runs a shipped command script (data/commands/&lt;name&gt;.txt) as the host does, until the frame or the
         /// game's end, and gives the result.
@@ -125,8 +135,10 @@ namespace BattleLogic.Tests
                     continue;
                 RunUntil(framework, int.Parse(parts[0]) - 1, ref result);
                 int at = int.Parse(parts[0]);
-                if (parts[1] == "IV_JOYSTICK_RIGHT" || parts[1] == "None")
-                    Battle.Stick(framework, (short)(parts[1] == "None" ? -1 : 180), at);
+                if (parts[1] == "IV_JOYSTICK_RIGHT" || parts[1] == "IV_JOYSTICK_LEFT" || parts[1] == "None")
+                    Battle.Stick(framework, (short)(parts[1] == "None" ? -1 : parts[1] == "IV_JOYSTICK_LEFT" ? 359 : 180), at);
+                else if (parts[1] == "F2")
+                    framework.InputCommand(PushKey(at));
                 else
                     framework.InputCommand(Battle.Press(Enum.Parse<InputKeyDefine>(parts[1]), at));
             }
