@@ -110,6 +110,50 @@ namespace BattleLogic.Tests
             Assert.False(Battle.Entity(framework.game, 20001).Attribute.IsAlive, "the monster lives");
         }
 
+        /// <summary>
+        /// The events stage's script: the hero's first attack hits the pit, which one hit activates; once its hit
+        /// acting ends the pit reports itself active and the PitActive event completes (frame 23). Then the hero
+        /// walks to the crate and pushes it (F2) toward -x past its push limit (3000): the push's end reports the
+        /// crate pushed and the BrokenComplete event completes (frame 53), both well before their 8 s limit.
+        /// </summary>
+        [Fact]
+        public void PitAndCrateEventsCompleteFromThePitAndTheCrate()
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "events_stage");
+            LSGameEventManager events = framework.game.GameEventManager;
+
+            Run(framework, "events_stage", 22);
+            Assert.False(events.CheckEventComplete(2601), "the pit's event completed before its hit acting ended");
+            Run(framework, "events_stage", 23);
+            Assert.True(events.CheckEventComplete(2601), "the hit pit did not complete its event");
+            Assert.False(events.CheckEventComplete(2602));
+
+            Run(framework, "events_stage", 60);
+            Assert.True(events.CheckEventComplete(2602), "the pushed crate did not complete its event");
+            LSEntity crate = framework.game.Main_EntityWorld.EntityManager.GetEntity(260413, LSEntityKind.BrokenItem);
+            Assert.InRange(crate.Transform.Pos.x, -20500, -20000);
+            Assert.False(events.CheckEventFailure(2601) || events.CheckEventFailure(2602));
+        }
+
+        /// <summary>
+        /// A push the hero gives up (it turns toward +x, away from the crate) reports the crate not pushed: the
+        /// crate's event stays open and fails at its 8 s limit.
+        /// </summary>
+        [Fact]
+        public void GivenUpPushLeavesTheCrateEventToFail()
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "events_stage");
+            LSGameEventManager events = framework.game.GameEventManager;
+            Run(framework, "events_stage", 45);
+            Battle.Stick(framework, 180, 46);
+
+            Run(framework, "events_stage", 239);
+            Assert.False(events.CheckEventComplete(2602) || events.CheckEventFailure(2602));
+            Run(framework, "events_stage", 240);
+            Assert.True(events.CheckEventFailure(2602), "the crate's event did not fail at its limit");
+            Assert.False(events.CheckEventComplete(2602));
+        }
+
         /// <summary>The push key as the host sends it: a keyboard key, which no input event sends.</summary>
         private static Command PushKey(int frame)
         {
