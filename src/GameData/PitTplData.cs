@@ -4,10 +4,8 @@ namespace GameData
 {
     /// <summary>
     /// The template of a pit (trap or mechanism): how it activates, its stats, HUD and state changes.
-    /// A pit is a breakable thing to the damage code, which reads a pit target's template as a
-    /// BrokenTplData (bCanBeHit: whether hits reach it at all).
     /// </summary>
-    public class PitTplData : BrokenTplData
+    public class PitTplData : EntityTplData
     {
         public bool bCanNotbeAttack;
         public double dAttackDelay;
