@@ -28,9 +28,9 @@ namespace BattleLogic
             data.nOrgAllDamage = context.nOrgAllDamage;
             data.bNoticeWaring = false;
             data.iconBeReplace = buffTemp.bIconBeReplace;
-            // nMaxFrame and nIntervalFrame are not set in this method, so they hold their defaults
-            // here. With those defaults this makes the buff untimed and permanent, and leaves the
-            // interval off.
+            // nMaxFrame is not set in this method, so it holds its default here: this makes the
+            // buff untimed and permanent. The tick interval is the template's (0 leaves it off).
+            data.nIntervalFrame = buffTemp.nIntervalFrame;
             if (data.nMaxFrame == 0)
             {
                 data.bNotTime = true;

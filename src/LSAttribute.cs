@@ -3405,8 +3405,8 @@ namespace BattleLogic
 		/// 改变当前血量值
 		/// </summary>
 		/// <param name="nHp">N hp.</param>
-		/// <param name="bAdd">If set to <c>true</c> b add.</param>
-		public void ChangeCurHp(long nHp, bool bAdd = false)
+		/// <param name="bAdd">If set to <c>true</c> (the default, as the heal effects that leave it out mean) b add.</param>
+		public void ChangeCurHp(long nHp, bool bAdd = true)
 		{
 			// Adding is capped at the maximum, and the heal effect is broadcast only for health
 			// actually gained. Subtracting only stops at 0. No death handling runs here.

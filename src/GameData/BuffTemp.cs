@@ -33,6 +33,8 @@ namespace GameData
         public eBuffKind ebuffKind;
         public eUseType eTypeUse;
         public DurationValue rvDuration;
+        /// <summary>Frames between two ticks of the effect components (BuffInstance.nIntervalFrame); 0 for none.</summary>
+        public int nIntervalFrame;
         public int nDefaultAdd;
         public int nMaxAdd;
         public bool bActiveImmediately;
@@ -61,8 +63,8 @@ namespace GameData
 
         /// <summary>
         /// The template of a table buff as its effect components read it (BuffInstance.buffTempData):
-        /// id, kind, duration, layers and the effect fields m_strAttributeEff and nMissileID. The
-        /// attributes, effects, sounds and UI of the buff are left out: the buff's systems
+        /// id, kind, duration, tick interval, layers and the effect fields m_strAttributeEff and
+        /// nMissileID. The attributes, effects, sounds and UI of the buff are left out: the buff's systems
         /// (LSBuffBaseAttrSystem, LSBuffEffectVisualSystem, LSBuffUIVisualSystem) apply those.
         /// </summary>
         public static BuffTemp FromTemplate(BuffTemplate template)
@@ -72,6 +74,7 @@ namespace GameData
             temp.ebuffKind = template.ebuffKind;
             temp.rvDuration = new DurationValue();
             temp.rvDuration.nValue = new FrameCast(template.DurationTime * LSDefine.LS_THOUSAND_RATE / LSDefine.LS_FRAME_RATE);
+            temp.nIntervalFrame = template.IntervalTime;
             temp.nDefaultAdd = template.nDefaultAdd;
             temp.nMaxAdd = template.nMaxAdd;
             temp.bActiveImmediately = true;
@@ -106,6 +109,7 @@ namespace GameData
             ebuffKind = other.ebuffKind;
             eTypeUse = other.eTypeUse;
             rvDuration = other.rvDuration;
+            nIntervalFrame = other.nIntervalFrame;
             nDefaultAdd = other.nDefaultAdd;
             nMaxAdd = other.nMaxAdd;
             bActiveImmediately = other.bActiveImmediately;

@@ -14,6 +14,12 @@ namespace GameData
         public eBuffAttachMode buffAttachMode;
         /// <summary>Duration in frames.</summary>
         public int DurationTime;
+        /// <summary>
+        /// Frames between two ticks of the buff's effect components (LSBuffFactory.CreateBuff's
+        /// BuffInstance.nIntervalFrame): the per-second LSBuff_* effects and the missile buff act on
+        /// each tick; 0 for none.
+        /// </summary>
+        public int IntervalTime;
         /// <summary>Layers a new buff starts with.</summary>
         public int nDefaultAdd;
         public int nMaxAdd;
