@@ -5,7 +5,7 @@ using Xunit;
 namespace BattleLogic.Tests
 {
     /// <summary>
-    /// Buffs of each family (data/Table/BuffTemplateData.xml 319001..319007) and the battle conditions
+    /// Buffs of each family (data/Table/BuffTemplateData.xml 319001..319009) and the battle conditions
     /// that drive them.
     /// </summary>
     public class BuffTests
@@ -106,6 +106,34 @@ namespace BattleLogic.Tests
                 hp = monster.Attribute.GetHp();
             }
             Assert.Equal(new[] { 32, 62, 92 }, ticks);
+        }
+
+        /// <summary>
+        /// A buff's effect components tick at its template's interval (IntervalTime 30) while it lasts
+        /// (100 frames): the per-second heal adds its 40 HP on entry and on each tick, the missile buff
+        /// launches its missile on each tick.
+        /// </summary>
+        [Fact]
+        public void EffectComponentsTickAtTheTemplateInterval()
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "buffs");
+            Battle.RunTo(framework, 1);
+            LSEntity hero = Battle.Entity(framework.game, 10001);
+            List<int> launches = new List<int>();
+            hero.MissileLauncher.OnLaunchMissile = missile => launches.Add(framework.game.GameModel.CurFrameIndex);
+            hero.BuffSystem.AddBuffSelf(319008);
+            hero.BuffSystem.AddBuffSelf(319009);
+            List<int> heals = new List<int>();
+            long hp = hero.Attribute.GetHp();
+            for (int frame = 2; frame <= 150; frame++)
+            {
+                Battle.RunTo(framework, frame);
+                if (hero.Attribute.GetHp() == hp + 40)
+                    heals.Add(frame);
+                hp = hero.Attribute.GetHp();
+            }
+            Assert.Equal(new[] { 2, 31, 61, 91 }, heals);
+            Assert.Equal(new[] { 31, 61, 91 }, launches);
         }
 
         /// <summary>A Normal condition acts once, on entry (the stun starts); the buff's end ends the action.</summary>
