@@ -12,17 +12,20 @@ namespace Host
     /// change, with its position and HP; each missile and launcher with its flight state and position while
     /// it is in the world and the frame it is gone; each HP change of the other entities; and the buffs an
     /// entity carries with what they act on; another hero's state and acting, and each hero's position on
-    /// each frame it moves while not walking; where each AI's intention stands and a boss's rage; the hit
-    /// reactions of the other entities, stage by stage, up to the state they go on to; the copy's condition
+    /// each frame it moves while not walking; where each AI's intention stands and a boss's rage; the unite
+    /// skill panel's invite, pair cast and timeout; the hit reactions of the other entities, stage by stage,
+    /// up to the state they go on to; the copy's condition
     /// counters, its fight clock, the own hero's score and the stage events; in a PvP-family battle the
     /// mode's copy and scene states, the fight clock, each judged result, each server call and push, and a
     /// moba's kill notices, level ups and revive countdown.
-    /// It also stands for the client's auto-fight button.
+    /// It also stands for the client's auto-fight and unite skill buttons.
     /// </summary>
     public class BattleWatch
     {
         /// <summary>The script word that presses the auto-fight button.</summary>
         public const string AUTO_FIGHT = "AutoFight";
+        /// <summary>The script word that presses the unite skill button (of the seat after it, else the own hero's).</summary>
+        public const string UNITE = "Unite";
 
         private string m_lastSeen;
         private readonly Dictionary<long, string> m_missiles = new Dictionary<long, string>();
@@ -53,6 +56,25 @@ namespace Host
             if (hero == null || hero.PlayerAutoFightComp == null)
                 return;
             hero.PlayerAutoFightComp.OnSendCmd((ushort)(hero.PlayerAutoFightComp.AutoFight ? 0 : 1));
+        }
+
+        /// <summary>
+        /// The unite skill button of the player in a seat (-1: the own hero; another seat: a team mate's client, whose press
+        /// comes in with the frame): a logic command for the next frame asks the camp's unite skill manager
+        /// (LSUniteSkillManager.ReqUniteSkill) for the player's current hero, the first asker inviting and
+        /// the next one joining.
+        /// </summary>
+        public static void PressUnite(LSGame game, int seatIndex)
+        {
+            LogicCommand cmd = new LogicCommand();
+            cmd.ExecuteFrameIndex = game.GameModel.CurFrameIndex + 1;
+            cmd.onCallback = (world, args) =>
+            {
+                LSEntity hero = seatIndex < 0 ? world.EntitySelf : world.PlayerTeamManager.GetTeamBySeatIndex(seatIndex).CurEntity;
+                if (hero != null)
+                    world.CampUniteSkillManager[(eCampKind)hero.Camp].ReqUniteSkill(hero);
+            };
+            game.ProcessGameMsg<LogicCommand>(null, LSConstValue.MSG_LSENTITYWORLD_ADD_LOGIC_CMD, cmd);
         }
 
         public void Frame(LSGame game)
@@ -317,6 +339,13 @@ namespace Host
                 // once it has a result): the counters are printed at that moment too.
                 m_listening = game;
                 game.GameMessenger.AddListener(DgMsgID.DGMSG_CopyConditionEnabled, () => PrintConditions(game, "checked"));
+                // What the client's unite skill panel shows: an invite, the pair casting, the invite timed out.
+                game.GameMessenger.AddListener<LSEntity>(DgMsgID.KingUniteBeginHasPlayer, e => Console.WriteLine(
+                    "[frame {0}] unite: {1} invites (wait skill)", game.GameModel.CurFrameIndex, e.TemplateID));
+                game.GameMessenger.AddListener<LSEntity, LSEntity>(DgMsgID.KingUniteBegin, (main, sub) => Console.WriteLine(
+                    "[frame {0}] unite: {1} casts the main skill, {2} the sub skill", game.GameModel.CurFrameIndex, main.TemplateID, sub.TemplateID));
+                game.GameMessenger.AddListener(DgMsgID.KingUniteBeginTimeOut, () => Console.WriteLine(
+                    "[frame {0}] unite: the invite timed out", game.GameModel.CurFrameIndex));
             }
             PrintConditions(game, null);
             if (game.MatchFightTimer != null && game.MatchFightTimer.HasInTime() && game.MatchFightTimer.GetRemainingTime() > 0)

@@ -22,6 +22,7 @@ namespace Host
     /// A script line is "&lt;frame&gt; &lt;key&gt;", the key an InputKeyDefine name: IV_JOYSTICK_UP, _DOWN,
     /// _LEFT and _RIGHT hold the joystick that way, None lets it go, AutoFight presses the client's
     /// auto-fight button (BattleWatch), MonsterAI the practice panel's target AI button (ClientDelegates),
+    /// "Unite [seat]" the unite skill button of the seat's player (BattleWatch; the own seat when none is given),
     /// any other key is pressed;
     /// "&lt;frame&gt; &lt;key&gt; up" lets the key go (a charge skill's key is held until then).
     /// Blank lines and lines starting with # are skipped.
@@ -36,8 +37,10 @@ namespace Host
             public Command cmd;
             /// <summary>Whether the line moves or lets go of the joystick.</summary>
             public bool isJoystick;
-            /// <summary>Whether the line presses a client button (auto fight, the practice targets' AI).</summary>
+            /// <summary>Whether the line presses a client button (auto fight, the practice targets' AI, unite).</summary>
             public bool isAutoFight;
+            /// <summary>The seat whose unite skill button a Unite line presses.</summary>
+            public int seat;
         }
 
         /// <summary>Frames the battle runs past the last scripted command when no limit is given.</summary>
@@ -139,7 +142,9 @@ namespace Host
                         Console.WriteLine("[frame {0}] input {1}", script[next].frame, script[next].key);
                     if (script[next].isAutoFight)
                     {
-                        if (script[next].key == ClientDelegates.MONSTER_AI)
+                        if (script[next].key == BattleWatch.UNITE)
+                            BattleWatch.PressUnite(game, script[next].seat);
+                        else if (script[next].key == ClientDelegates.MONSTER_AI)
                         {
                             if (client != null)
                                 client.PressMonsterAi();
@@ -217,6 +222,12 @@ namespace Host
                 if (parts.Length == 2 && (parts[1] == BattleWatch.AUTO_FIGHT || parts[1] == ClientDelegates.MONSTER_AI))
                 {
                     lines.Add(new ScriptLine { frame = int.Parse(parts[0]), key = parts[1], isAutoFight = true });
+                    continue;
+                }
+                if ((parts.Length == 2 || parts.Length == 3) && parts[1] == BattleWatch.UNITE)
+                {
+                    int seat = parts.Length == 3 ? int.Parse(parts[2]) : -1;
+                    lines.Add(new ScriptLine { frame = int.Parse(parts[0]), key = parts[1], isAutoFight = true, seat = seat });
                     continue;
                 }
                 InputKeyDefine key;
