@@ -5,9 +5,8 @@ namespace BattleLogic
     /// <summary>
     /// A hero waiting in place (EST_PVM_WAIT): the team scene puts its heroes in it at the start of
     /// a stage's entrance (LSTeamSceneLogic.OnRefreshPlayerEnter) and the team-sports end showing its
-    /// winners and losers. The hero stands in its idle acting and takes no keys; once its entrance
-    /// is done (its entrance state machine waits in Ready, as LSHeroEntranceMainState leaves it when
-    /// the hero has entered) it is back in Idle.
+    /// winners and losers. The hero stands in its idle acting and takes no keys; a hero held here while
+    /// it enters is back in Idle when its entrance finishes (LSHeroEntranceState_EnterFinish).
     /// </summary>
     [DeepCopy.Snapshot]
     public class LSEntityState_PvmWait : LSEntityState
@@ -30,14 +29,6 @@ namespace BattleLogic
         /// <summary>The idle acting loops; its end does not leave the wait.</summary>
         public override void OnActingNormalEnd(string strName)
         {
-        }
-
-        protected override void OnUpdate()
-        {
-            base.OnUpdate();
-            LSState entrance = Behavior.StateEntrance;
-            if (entrance != null && entrance.CurSubState != null && entrance.CurSubState.StateID == (int)LSEntityEntranceStateType.Ready)
-                GotoBrotherState((int)LSEntityStateType.Idle);
         }
 
         public override void Overwrite(LSState other)

@@ -7,7 +7,8 @@ namespace BattleLogic
     /// entrance or exit turned off (LSHeroEntranceState_Vehicle), is on again, the scene's ready
     /// state is told (DgMsgID.HeroEnterFinished with the buddy id, as a direct entry tells it,
     /// LSDelegateStatic.ActiveEntityEnter; the kof round ready waits for its replacer's) and the hero
-    /// waits in Ready.
+    /// waits in Ready. A hero held in EST_PVM_WAIT while it entered (a team copy's stage,
+    /// LSTeamSceneLogic.OnRefreshPlayerEnter) stands in Idle again.
     /// </summary>
     [Snapshot]
     public class LSHeroEntranceState_EnterFinish : LSEntityEntranceState
@@ -26,6 +27,8 @@ namespace BattleLogic
             base.OnStateBegin(parameter);
             if (Parent.IsLocalPlayer)
                 game.EntranceInputState = true;
+            if (Parent.Behavior.StateMain.GetCurrentChildStateID() == GameData.LSEntityStateType.EST_PVM_WAIT)
+                Parent.Behavior.StateMain.GotoSubState((int)GameData.LSEntityStateType.Idle);
             game.ProcessGameMsg<long>(Parent.EntityWorld, (int)DgMsgID.HeroEnterFinished, Parent.BuddyID);
             GotoBrotherState((int)LSEntityEntranceStateType.Ready);
         }

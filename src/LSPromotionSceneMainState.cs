@@ -16,7 +16,7 @@ namespace BattleLogic
 		{
 			AddSubState(LSSceneStateFactory.CreateState(game, LSSceneStateType.SST_PROMOTION_READY, this));
 			AddSubState(LSSceneStateFactory.CreateState(game, LSSceneStateType.SST_PROMOTION_NORMAL, this));
-			AddSubState(LSSceneStateFactory.CreateState(game, LSSceneStateType.SST_PVP_NORMAL, this));
+			AddSubState(new LSPromotionScene_Normal(game, (int)LSSceneStateType.SST_PVP_NORMAL, this));
 
 			base.OnStateInit();
 			SetSubState((int)LSSceneStateType.SST_PROMOTION_READY, null);

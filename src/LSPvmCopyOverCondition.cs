@@ -39,6 +39,7 @@ namespace BattleLogic
             RegisterMsg<LSEntity>((int)DgMsgID.DGMSG_EntityBrokenKilledObject, OnBrokenKilled);
             RegisterMsg<LSEntity, int>((int)DgMsgID.DGMSG_SelfBuffLayerChange, OnBuffLayerAdd);
             RegisterMsg<LSEntity, LSEntity>((int)DgMsgID.DGMSG_BeingAttacked, OnEntityBeAttack);
+            RegisterMsg<BattleCopyItem>(MsgType.CopyPickItemCommit, OnPickCopyItem);
             RegisterMsg<BattleCopyItem, long>(MsgType.CopyPickItemCommit, OnPickCopyItem);
             RegisterMsg((int)DgMsgID.DGMSG_CopyPveTimeOver, OnTimeOver);
             RegisterMsg((int)DgMsgID.DGMSG_EntityLeave, CheckTimeOverState);
@@ -353,7 +354,15 @@ namespace BattleLogic
             SetDoEventReturnFlag(false);
         }
 
+        /// <summary>
+        /// The pick-up as LSUseItemComp sends it, with the picker's player id: counted as the item alone.
+        /// </summary>
         public void OnPickCopyItem(BattleCopyItem itemdata, long playerId)
+        {
+            OnPickCopyItem(itemdata);
+        }
+
+        public void OnPickCopyItem(BattleCopyItem itemdata)
         {
             if (dictGetItem.ContainsKey(itemdata.m_nItemID))
             {

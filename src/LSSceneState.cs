@@ -100,11 +100,7 @@ namespace BattleLogic
                     state = new LSFreeFightScene_Ready(game, (int)type, parent);
                     break;
                 case LSSceneStateType.SST_PVP_NORMAL:
-                    // The promotion's ready state goes on to 15 (SST_PVP_NORMAL): its own normal state.
-                    if (parent is LSPromotionSceneMainState)
-                        state = new LSPromotionScene_Normal(game, (int)type, parent);
-                    else
-                        state = new LSPVPScene_Normal(game, (int)type, parent);
+                    state = new LSPVPScene_Normal(game, (int)type, parent);
                     break;
                 case LSSceneStateType.SST_TSPORTS_NORMAL:
                     state = new LSTSportsScene_Normal(game, (int)type, parent);

@@ -31,8 +31,8 @@ namespace BattleLogic
         /// </summary>
         public const int KEY_DOWN = KeyDown;
         /// <summary>
-        /// A player picked up a copy item, registered by LSPvmCopyOverCondition with the item only: the
-        /// bare 0x50000102, which is sent with the item and the player id.
+        /// A player picked up a copy item (item, player id): the bare 0x50000102, registered by
+        /// LSPvmCopyOverCondition.
         /// </summary>
         public const int CopyPickItemCommit = (int)DgMsgID.PlayerPickupItem;
         public const int CopyClearBossHp = 161009;

@@ -13,9 +13,10 @@ namespace GameData
         public List<Mobalanguage_GameEvent> listGameEventTips = new List<Mobalanguage_GameEvent>();
 
         /// <summary>
-        /// The copy with this id, in the list its type names: a PvM copy in listPvmCopy, a PvP-family
-        /// copy (pvp, kof, moba, ...) in listPvpCopy. Copy ids are unique over both lists, so the list
-        /// it stands in is its type's. False when there is none.
+        /// The copy with this id, looked for in both lists, PvM first: the callers that look a copy up
+        /// by id whatever its kind (the scene preload, the fight timer, the entity world, the moba over
+        /// condition) find a PvP-family copy (pvp, kof, moba, ...) in listPvpCopy too. Copy ids are
+        /// unique over both lists. False when there is none.
         /// </summary>
         public bool GetPvmCopyInfo(int copyID, out sCopyInfo info)
         {
@@ -38,11 +39,7 @@ namespace GameData
         /// <summary>The copy with this id, PvM first, then PvP.</summary>
         public bool GetAllCopyInfo(int groupID, int copyID, ref sCopyInfo info)
         {
-            if (GetPvmCopyInfo(copyID, out info))
-            {
-                return true;
-            }
-            return GetPVPCopyInfo(groupID, copyID, ref info);
+            return GetPvmCopyInfo(copyID, out info);
         }
 
         public Mobalanguage_GameEvent GetGameEventTips(string eventType)

@@ -166,17 +166,8 @@ namespace BattleLogic.Tests
         {
             protocol.BattleSeedData serverSeed = Battle.ServerSeed("kof");
             serverSeed.type = (int)CopyAndSceneType.prelim;
-            DataLayer.DataPath = Battle.DataDir;
-            LSBattleSeedData seed = LSBattleHelper.ConstructBattleSeed(serverSeed);
-            game = new LSGame();
-            game.BattleSeedData = seed;
-            game.gameLogManager = new GameLogManager(game);
-            game.GuideManager = new LSGuideManager(game);
-            game.InitGameDelegate(CopyAndSceneType.prelim);
-            game.Init();
-            LSLocalFramework framework = new LSLocalFramework(game);
-            game.lsFramework = framework;
-            framework.Init(seed);
+            LSLocalFramework framework = Battle.Start(serverSeed: serverSeed);
+            game = framework.game;
             Battle.RunTo(framework, 2);
             Assert.Equal("Arena", game.CurCopy.GetCopyInfoData().strCopyName);
             Assert.Equal("LSKofSceneLogic", game.gameLogicMgr.sceneLogic.GetType().Name);
