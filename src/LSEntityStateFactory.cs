@@ -150,6 +150,8 @@ namespace BattleLogic
                     return new LSMissileState_Bounding(game, id, parent);
                 case LSEntityStateType.MissileDelayEffect:
                     return new LSMissileState_Stretch(game, id, parent);
+                case (LSEntityStateType)StateTypeObserver.LSMovingMissileStateEvent_DroppingBomb:
+                    return new LSMissileState_DroppingBomb(game, id, parent);
                 case LSEntityStateType.MissileLauncherEveryState:
                     return new LSMissileLauncherState_Idle(game, id, parent);
                 case LSEntityStateType.MissileLauncherMove:

@@ -22,6 +22,8 @@ namespace BattleLogic{
             AddSubState(LSEntityStateFactory.CreateState(game,LSEntityStateType.MissileAimFly, this));
             AddSubState(LSEntityStateFactory.CreateState(game,LSEntityStateType.MissileBouncingFly, this));
             AddSubState(LSEntityStateFactory.CreateState(game,LSEntityStateType.MissileDelayEffect, this));
+            // The landing with a follow-up missile the flight goes to (eDropResult.NewMissile).
+            AddSubState(LSEntityStateFactory.CreateState(game,(LSEntityStateType)StateTypeObserver.LSMovingMissileStateEvent_DroppingBomb, this));
 
             // Base initialization runs only after all sub-states are registered.
             base.OnStateInit();

@@ -1,7 +1,7 @@
 namespace BattleLogic
 {
     /// <summary>
-    /// States a flying missile moves on to: exploding is the missile hit-action state; dropping a bomb has an id no missile registers.
+    /// States a flying missile moves on to: exploding is the missile hit-action state; dropping a bomb (its landing with a follow-up missile) is LSMissileState_DroppingBomb.
     /// </summary>
     public enum StateTypeObserver
     {

@@ -125,6 +125,33 @@ namespace BattleLogic.Tests
         }
 
         /// <summary>
+        /// A missile whose drop result is a follow-up missile (G's bomb 62112) explodes where it lands, in
+        /// state 1110 (the flight's DroppingBomb), and no longer flies or hits; its GROUND entry's follow-up
+        /// 62113 starts at the landing point and hurts the dummy.
+        /// </summary>
+        [Fact]
+        public void BombLandsIntoDroppingBombAndItsFollowUpHits()
+        {
+            LSLocalFramework framework;
+            LSEntity bomb = Fire("missiles", InputKeyDefine.G, 62112, out framework);
+            LSEntity dummy = Battle.Entity(framework.game, Dummy);
+            int end = framework.game.GameModel.CurFrameIndex + 40;
+            while (bomb.Behavior.StateMain.CurSubState is LSMissileState_Flying && framework.game.GameModel.CurFrameIndex < end)
+                Battle.RunTo(framework, framework.game.GameModel.CurFrameIndex + 1);
+
+            Assert.IsType<LSMissileState_DroppingBomb>(bomb.Behavior.StateMain.CurSubState);
+            LSEntity followUp = Battle.Entity(framework.game, 62113);
+            Assert.NotNull(followUp);
+            Assert.Equal(bomb.Transform.Pos.x, followUp.Transform.Pos.x);
+            LSVector landed = bomb.Transform.Pos;
+            Assert.Null(RunUntil(framework, 62113, true, 10));
+            Assert.Equal(landed, bomb.Transform.Pos);
+            Assert.Same(bomb, Battle.Entity(framework.game, 62112));
+            // skill 121011: damage weight 22000 of the hero's attack 300 against defence 50
+            Assert.Equal(565, dummy.Attribute.GetMaxHP() - dummy.Attribute.GetHp());
+        }
+
+        /// <summary>
         /// Each state a missile's or launcher's states go to is registered in its main state with its
         /// class: the aim, bound and stretch flights, the explosion the auto-aim flight names as 91,
         /// and the launcher states 1100-1102.
