@@ -34,5 +34,7 @@ namespace BattleLogic
         KEY_DODGE5 = 23,
         KEY_T = 24,
         KEY_F_HEAL_FRAME = 25,
+        /// <summary>The key a key-controlled launcher listens for (InputKeyDefine.KeyB, LSMissileLauncher.OnKeyDown).</summary>
+        KEY_B = 26,
     }
 }

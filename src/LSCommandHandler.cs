@@ -488,6 +488,9 @@ namespace BattleLogic
 			    case (int) EntityActorPlayerEvent.KEY_F_HEAL_FRAME:
 				    input2 = InputKeyDefine.KEY_F_HEAL_FRAME;
 				    break;		
+			    case (int) EntityActorPlayerEvent.KEY_B:
+				    input2 = InputKeyDefine.KeyB;
+				    break;
 			    
 			    default                       : break;
 		    }

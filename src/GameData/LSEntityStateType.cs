@@ -149,8 +149,7 @@ namespace GameData
         LSES_BEHIT_LAND_NOT_HIT_FLY,
         LSES_BEHIT_LAND_NOT_HIT_FLY_AND_NOT_HIT_OFF,
         LSES_LOCK,
-        LSES_MISSILE_AUTO_AIM,
-        LSES_MISSILE_SELECT_LOCK,
+        LSES_MISSILE_SELECT_LOCK = 125,
         LSES_MOVE_RUN_BACK,
         LSES_MOVE_TO,
         LSES_MOVE_WALK_TO,
@@ -272,6 +271,11 @@ namespace GameData
         EST_WakeUp = StandUp,
         EST_Walk = Walk,
         LSES_MOVE_WALK = Walk,
+        /// <summary>
+        /// A launcher aiming at its target (LSBehavior.IsInMissileAutoAimState, asked of a launcher that
+        /// reaches something, LSCollisionManager): the launcher main state registers it as MissileLauncherPursue.
+        /// </summary>
+        LSES_MISSILE_AUTO_AIM = MissileLauncherPursue,
         /// <summary>The straight flight a missile's idle state goes to: the missile main state registers it as MSMove.</summary>
         MissileFly = MSMove,
         /// <summary>

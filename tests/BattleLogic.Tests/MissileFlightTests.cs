@@ -82,24 +82,28 @@ namespace BattleLogic.Tests
         }
 
         /// <summary>
-        /// A launcher's hit reaches its flight state (the hit message the damage justicer sends a
-        /// missile), and the hurt is its owner's: Q's flying launcher 62105 hurts the dummy by its
-        /// skill's damage, like the hero's own missiles do, and its hit result destroys it before
-        /// its flight time ends.
+        /// A launcher that reaches the dummy ends long before its flight time, and the hurt is its owner's
+        /// (the skill's damage, like the hero's own missiles): Q's flying launcher 62105 hurts by its hit
+        /// (the hit message the damage justicer sends a missile reaches its flight state), whose result
+        /// destroys it (skill 121005: weight 14000 of the hero's attack 300 against defence 50); E's aiming
+        /// launcher 62116 stops its aim (the collision's auto-aim stop to a launcher in its aim state) and
+        /// only the child it launches there hurts (skill 121014: weight 25000).
         /// </summary>
-        [Fact]
-        public void FlyingLauncherHitHurtsForTheHeroAndDestroysIt()
+        [Theory]
+        [InlineData("launchers", InputKeyDefine.Q, 62105, typeof(LSMissileLauncherState_Flying), 359)]
+        [InlineData("launchers_keyed", InputKeyDefine.E, 62116, typeof(LSMissileLauncherState_AutoAim), 642)]
+        public void LauncherEndsOnReachingTheDummyAndHurtsForTheHero(string seed, InputKeyDefine key, int template, System.Type flight, int damage)
         {
             LSLocalFramework framework;
-            LSEntity launcher = Fire("launchers", InputKeyDefine.Q, 62105, out framework);
+            LSEntity launcher = Fire(seed, key, template, out framework);
             LSEntity dummy = Battle.Entity(framework.game, Dummy);
-            Assert.IsType<LSMissileLauncherState_Flying>(launcher.Behavior.StateMain.CurSubState);
+            Assert.IsType(flight, launcher.Behavior.StateMain.CurSubState);
             int launched = framework.game.GameModel.CurFrameIndex;
 
-            Assert.Null(RunUntil(framework, 62105, true, 60));
-            Assert.True(framework.game.GameModel.CurFrameIndex - launched < 30, "the launcher was not destroyed by its hit");
-            // skill 121005: damage weight 14000 of the hero's attack 300 against defence 50
-            Assert.Equal(359, dummy.Attribute.GetMaxHP() - dummy.Attribute.GetHp());
+            Assert.Null(RunUntil(framework, template, true, 70));
+            Assert.True(framework.game.GameModel.CurFrameIndex - launched < 30, "the launcher did not end on reaching the dummy");
+            Battle.RunTo(framework, framework.game.GameModel.CurFrameIndex + 3);
+            Assert.Equal(damage, dummy.Attribute.GetMaxHP() - dummy.Attribute.GetHp());
         }
 
         /// <summary>
@@ -149,6 +153,34 @@ namespace BattleLogic.Tests
             Assert.Same(bomb, Battle.Entity(framework.game, 62112));
             // skill 121011: damage weight 22000 of the hero's attack 300 against defence 50
             Assert.Equal(565, dummy.Attribute.GetMaxHP() - dummy.Attribute.GetHp());
+        }
+
+        /// <summary>
+        /// A player's KeyB press reaches a key-controlled launcher (its command's key, handed on by the command
+        /// handler): W's Zhanglingjian launcher 62115 does nothing until pressed; each press puts it over the
+        /// dummy and launches its child there, and the second press ends it.
+        /// </summary>
+        [Fact]
+        public void KeyBStepsTheZhanglingjianLauncher()
+        {
+            LSLocalFramework framework;
+            LSEntity launcher = Fire("launchers_keyed", InputKeyDefine.W, 62115, out framework);
+            LSEntity dummy = Battle.Entity(framework.game, Dummy);
+            int frame = framework.game.GameModel.CurFrameIndex;
+            Battle.RunTo(framework, frame + 5);
+            Assert.IsType<LSMissileLauncherState_Zhanglingjian>(launcher.Behavior.StateMain.CurSubState);
+            Assert.Equal(dummy.Attribute.GetMaxHP(), dummy.Attribute.GetHp());
+
+            framework.InputCommand(Battle.Press(InputKeyDefine.KeyB, frame + 6));
+            Battle.RunTo(framework, frame + 8);
+            Assert.Equal(dummy.Transform.Pos.x, launcher.Transform.Pos.x);
+            long hurt = dummy.Attribute.GetMaxHP() - dummy.Attribute.GetHp();
+            Assert.True(hurt > 0, "the press launched no child onto the dummy");
+            Assert.Same(launcher, Battle.Entity(framework.game, 62115));
+
+            framework.InputCommand(Battle.Press(InputKeyDefine.KeyB, frame + 12));
+            Assert.Null(RunUntil(framework, 62115, true, 10));
+            Assert.Equal(2 * hurt, dummy.Attribute.GetMaxHP() - dummy.Attribute.GetHp());
         }
 
         /// <summary>
