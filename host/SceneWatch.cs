@@ -107,8 +107,15 @@ namespace Host
             if (entity.IsCharacter || entity.IsMonster)
             {
                 string text = null;
+                LSEntityEntranceStateType step = LSEntityEntranceStateType.None;
                 for (LSState entrance = entity.Behavior.StateEntrance; entrance != null && entrance.CurSubState != null && entrance.GetSubStateID() > 0; entrance = entrance.CurSubState)
-                    text = (text == null ? "entrance " : text + "/") + (LSEntityEntranceStateType)entrance.GetSubStateID();
+                {
+                    step = (LSEntityEntranceStateType)entrance.GetSubStateID();
+                    text = (text == null ? "entrance " : text + "/") + step;
+                }
+                // A sleeping entrance shows its sleep and wake-up actings.
+                if (step == LSEntityEntranceStateType.Sleep && entity.BehaviorData.CurActing != null)
+                    text += ", acting " + entity.BehaviorData.CurActing.ActingName;
                 GameData.LSEntityStateType main = entity.Behavior.GetCurrentChildStateID();
                 if (main == GameData.LSEntityStateType.Slink || main == GameData.LSEntityStateType.JumpIn
                     || main == GameData.LSEntityStateType.JumpOut)

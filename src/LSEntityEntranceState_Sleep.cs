@@ -6,7 +6,8 @@ namespace BattleLogic
     /// <summary>
     /// Entrance step Sleep: the entity plays its sleep acting until a living hero of another camp
     /// comes within its sight (AttrID.role_sight, 0 sees all), then plays its wake-up acting; at the
-    /// end of it (at once without one) the step is done.
+    /// end of it (at once without one) the step is done. The heroes are placed after the monsters of
+    /// a stage's start, so a sleeper there takes a delay of a frame (EntranceParam.delayTime).
     /// parameter[0], [1]: the sleep and wake-up acting ids.
     /// </summary>
     [Snapshot]
@@ -40,6 +41,18 @@ namespace BattleLogic
         protected override void OnUpdate()
         {
             base.OnUpdate();
+            // An acting's end is told to the main state alone (LSBehavior.OnActingNormalEnd), so the
+            // step watches its wake-up acting itself.
+            if (m_bWaking)
+            {
+                BattleEntityActing cur = BehaviorData.CurActing;
+                if (cur == null || cur.ActingName != m_strWakeUpAct || cur.bIsActingEnd)
+                {
+                    m_bWaking = false;
+                    EntranceStepDone(true);
+                }
+                return;
+            }
             if (!m_bSleeping || !HeroInSight())
                 return;
             m_bSleeping = false;
@@ -51,16 +64,6 @@ namespace BattleLogic
             }
             m_bWaking = true;
             Behavior.PlayAct(acting, false, 0, false);
-        }
-
-        public override void OnActingNormalEnd(string ActingName)
-        {
-            base.OnActingNormalEnd(ActingName);
-            if (m_bWaking && ActingName == m_strWakeUpAct)
-            {
-                m_bWaking = false;
-                EntranceStepDone(true);
-            }
         }
 
         private bool HeroInSight()

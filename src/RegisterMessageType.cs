@@ -6,7 +6,11 @@ namespace BattleLogic
     /// </summary>
     public static class RegisterMessageType
     {
-        public const int CActEntNow = 163000;
+        /// <summary>
+        /// A commander's entrance is to start now (LSCommanderEntranceMainState.OnAcitveMonsEnter): the entrance
+        /// activation a placed monster gets, sent as DgMsgID.ActiveMonsterEnter (LSSceneSpawner).
+        /// </summary>
+        public const int CActEntNow = (int)DgMsgID.ActiveMonsterEnter;
         /// <summary>
         /// The entity took damage (final damage), registered by LSBossSpecialState: LSDamageJusticer.cs:731
         /// sends it to the target as LSEntityMessage.CMD_BE_DAMAGE.

@@ -242,6 +242,36 @@ namespace BattleLogic.Tests
             Assert.NotEqual(LSEntityStateType.ST_BROKEN_ITEM_TRIGGER_PUSH_MOVE, Hero(game).Behavior.GetCurrentChildStateID());
         }
 
+        /// <summary>
+        /// The entrances copy (2302, data/seeds/scene_entrances.xml): the soldier-matrix captain's commander
+        /// entrance starts on the activation a placed monster gets, drops it and, done, takes it off the field;
+        /// the sleeper sleeps until the hero comes within its sight, and its entrance is done when its wake-up
+        /// acting ends, not before.
+        /// </summary>
+        [Fact]
+        public void CommanderAndSleepingEntrancesRunToTheirEnd()
+        {
+            UseHostPickLoader();
+            LSLocalFramework framework = Battle.Start(seedName: "scene_entrances");
+            LSGame game = framework.game;
+            Run(framework, 5);
+            LSEntity captain = game.Main_EntityWorld.EntityManager.GetEntity(230211, LSEntityKind.Monster);
+            Assert.IsType<LSCommanderEntranceState_Active>(captain.Behavior.StateEntrance.CurSubState);
+            Run(framework, 20);
+            Assert.False(captain.Attribute.IsAlive, "the captain's entrance did not end");
+
+            LSEntity sleeper = game.Main_EntityWorld.EntityManager.GetEntity(230212, LSEntityKind.Monster);
+            LSEntityEntranceState enter = (LSEntityEntranceState)sleeper.Behavior.StateEntrance.CurSubState;
+            Assert.Equal(LSEntityEntranceStateType.Sleep, enter.GetCurrentChildStateID());
+            Hero(game).Transform.SetPos(new LSVector(-9000, 0, 0), false);
+            Run(framework, 2);
+            Assert.Equal("WakeUp", sleeper.BehaviorData.CurActing.ActingName);
+            Run(framework, 10);
+            Assert.Equal(LSEntityEntranceStateType.Sleep, enter.GetCurrentChildStateID());
+            Run(framework, 10);
+            Assert.Equal(LSEntityEntranceStateType.MonsWaitEnter, sleeper.Behavior.StateEntrance.GetCurrentChildStateID());
+        }
+
         private static void CopyDirectory(string from, string to)
         {
             foreach (string dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
