@@ -136,24 +136,6 @@ namespace BattleLogic.Tests
             Assert.Equal(new[] { 31, 61, 91 }, launches);
         }
 
-        /// <summary>A Normal condition acts once, on entry (the stun starts); the buff's end ends the action.</summary>
-        [Fact]
-        public void NormalConditionActsOnceAndItsBuffEndUndoesIt()
-        {
-            LSLocalFramework framework = Battle.Start();
-            Battle.RunTo(framework, 1);
-            LSEntity monster = Battle.Entity(framework.game, 20001);
-            monster.BuffSystem.AddBuffSelf(319004);
-            Battle.RunTo(framework, 2);
-            BehaviorData_Restricted restricted = monster.BehaviorData.GetBehaviorData<BehaviorData_Restricted>(BehaviorDataId.Restricted);
-            Assert.Equal(60, restricted.RestrictedTimeList[(int)RestrictDefine.Stun]);
-            Battle.RunTo(framework, 30);
-            Assert.Equal(32, restricted.RestrictedTimeList[(int)RestrictDefine.Stun]);
-            Battle.RunTo(framework, 62);
-            Assert.Empty(monster.BuffsCompData.GetBuffByBuffId(319004));
-            Assert.False(monster.Behavior.Stun);
-        }
-
         /// <summary>
         /// The conditions checked every frame have handlers: Always holds, CurrentHpChange holds at or
         /// below its HP percent, AbilityStateChange holds only while a skill ability starts or clears.

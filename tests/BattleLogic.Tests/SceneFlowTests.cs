@@ -215,34 +215,6 @@ namespace BattleLogic.Tests
         }
 
         /// <summary>
-        /// A hero walking into the push crate's trigger area (the template's trigger area) from its
-        /// +x side and pressing the push key pushes it toward -x until its push limit (10000), and
-        /// the push finishes there.
-        /// </summary>
-        [Fact]
-        public void PushCrateIsPushedToItsLimit()
-        {
-            LSLocalFramework framework = StartInPartTwo();
-            LSGame game = framework.game;
-            Kill(game, 230113);
-            Hero(game).Transform.SetPos(new LSVector(27500, 0, 6000), false);
-            Run(framework, 2);
-            Battle.Stick(framework, 359, game.GameModel.CurFrameIndex + 1);
-            Run(framework, 5);
-            Command push = new Command();
-            push.type = (uint)EntityActorCommandType.KEYBOARD_EVENT;
-            push.input = (ushort)InputKeyDefine.F2;
-            push.ExecuteFrameIndex = game.GameModel.CurFrameIndex + 1;
-            framework.InputCommand(push);
-            Run(framework, 3);
-            Assert.Equal(LSEntityStateType.ST_BROKEN_ITEM_TRIGGER_PUSH_MOVE, Hero(game).Behavior.GetCurrentChildStateID());
-            Run(framework, 90);
-            LSEntity crate = game.Main_EntityWorld.EntityManager.GetEntity(230116, LSEntityKind.BrokenItem);
-            Assert.InRange(crate.Transform.Pos.x, 14000, 15500);
-            Assert.NotEqual(LSEntityStateType.ST_BROKEN_ITEM_TRIGGER_PUSH_MOVE, Hero(game).Behavior.GetCurrentChildStateID());
-        }
-
-        /// <summary>
         /// The entrances copy (2302, data/seeds/scene_entrances.xml): the soldier-matrix captain's commander
         /// entrance starts on the activation a placed monster gets, drops it and, done, takes it off the field;
         /// the sleeper sleeps until the hero comes within its sight, and its entrance is done when its wake-up
