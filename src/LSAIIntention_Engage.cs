@@ -32,6 +32,8 @@ namespace BattleLogic
             AddSubState(LSAIStateFactory.CreateState(game, LSAI_State.LSAI_OPENING_ACTION_STRIKE, this));
             // The combo strike goes on to the assault, its brother.
             AddSubState(LSAIStateFactory.CreateState(game, LSAI_State.LSAI_ASSAULT, this));
+            // The approach's taunt.
+            AddSubState(LSAIStateFactory.CreateState(game, LSAI_State.LSAI_PROVOKE, this));
             base.OnStateInit();
         }
 

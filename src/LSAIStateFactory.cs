@@ -55,6 +55,8 @@ namespace BattleLogic
                 case LSAI_State.LSAI_OPENING_ACTION_STRIKE:
                     // The opening action is the AI system's combo.
                     return new LSAIIntention_ComboStrike(game, id, parent);
+                case LSAI_State.LSAI_PROVOKE:
+                    return new LSAIIntention_Provoke(game, id, parent);
                 default:
                     return new LSAIState(game, id, parent);
             }

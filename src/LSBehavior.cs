@@ -1715,6 +1715,10 @@ namespace BattleLogic
                 // point this throws. An unknown name leaves the current acting as it was.
                 if (BehaviorData.entityTplData.dictActing.TryGetValue(actName, out act))
                 {
+                    // After a hit the current acting is the hit acting, which reads an acting's
+                    // state as a hit (BeHit): the acting asked for plays on an acting of its own.
+                    if (BehaviorData.CurActing is BeHitEntityActing)
+                        BehaviorData.CurActing = new BattleEntityActing(Parent, game);
                     BehaviorData.CurActing.ResetData(act, false);
                 }
             }

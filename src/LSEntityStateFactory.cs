@@ -75,6 +75,9 @@ namespace BattleLogic
                     return new LSEntityState_WatchIdle(game, id, parent);
                 case LSEntityStateType.Action:
                     return new LSEntityState_BuffActing(game, id, parent);
+                // An acting LSBehavior.DoAction plays (a scenario act, a taunt).
+                case LSEntityStateType.SkillAction:
+                    return new LSEntityState_SkillAction(game, id, parent);
 
                 // Hit reactions
                 case LSEntityStateType.BeAttackNormal:

@@ -72,6 +72,8 @@ namespace BattleLogic
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.DragProvoke, this));
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.DestWarpSkill, this));
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.DestWarp_Skill_MoveTo, this));
+            // 表演: an acting LSBehavior.DoAction plays (a boss's taunt, Tiaoxin_01)
+            AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.SkillAction, this));
 
             // 受击与死亡: BeHit plays a standing be-hit acting; Dead is where DoDead sends a killed monster
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.BeHit, this));

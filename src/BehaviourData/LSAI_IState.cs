@@ -1,8 +1,8 @@
 namespace BehaviourData
 {
     /// <summary>
-    /// AI intention states by behaviour name; the ones the intention states register carry their
-    /// LSAI_State ids, the others (Provoke, PlayerDestroys) have ids no state registers.
+    /// AI intention states by behaviour name, with the LSAI_State ids of the states that register
+    /// them.
     /// </summary>
     public enum LSAI_IState
     {
@@ -19,7 +19,7 @@ namespace BehaviourData
         CombatInPosition = (int)GameData.LSAI_State.LSAI_OPPORTUNITY_STRIKE,
         PrepareAssault = (int)GameData.LSAI_State.PrepareAssault,
         Assault = (int)GameData.LSAI_State.LSAI_ASSAULT,
-        Provoke = 1200,
-        PlayerDestroys = 1202,
+        Provoke = (int)GameData.LSAI_State.LSAI_PROVOKE,
+        PlayerDestroys = (int)GameData.LSAI_State.LSAI_PLAYER_DESTROYS,
     }
 }

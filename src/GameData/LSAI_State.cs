@@ -39,5 +39,10 @@ namespace GameData
         /// The attack state Engage enters; the same state as LSAI_ATTACK.
         /// </summary>
         LSAI_Engage_Attack = LSAI_ATTACK,
+
+        /// <summary>The taunt an approach ends in (LSAIIntention_Provoke, a sub-state of Engage).</summary>
+        LSAI_PROVOKE = 1200,
+        /// <summary>A player's AI destroying the bomb it targets (LSAIIntention_PlayerDestroys, an intention state).</summary>
+        LSAI_PLAYER_DESTROYS = 1202,
     }
 }
