@@ -57,6 +57,8 @@ namespace BattleLogic
             AddSubState(LSAIStateFactory.CreateState(game, LSAI_State.LSAI_DEAD, this));
             AddSubState(LSAIStateFactory.CreateState(game, LSAI_State.LSAI_PARRY, this));
             AddSubState(LSAIStateFactory.CreateState(game, LSAI_State.LSAI_SLEEP, this));
+            // The assault of a player whose target is a bomb goes here.
+            AddSubState(LSAIStateFactory.CreateState(game, LSAI_State.LSAI_PLAYER_DESTROYS, this));
             base.OnStateInit();
             // Idle is the initial sub-state. It must be set after the sub-states have been added.
             SetSubState((int)LSAI_State.LSAI_IDLE, null);

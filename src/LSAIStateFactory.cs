@@ -9,7 +9,7 @@ namespace BattleLogic
     {
         /// <summary>
         /// Ids without an intention class of their own (patrol, return, standby, wander, guard,
-        /// dead, wait-for-trigger and the assault steps) get a plain LSAIState under their id,
+        /// dead, wait-for-trigger) get a plain LSAIState under their id,
         /// so the owning state can still register and enter them.
         /// </summary>
         public static LSState CreateState(LSGame game, LSAI_State type, LSState parent)
@@ -57,6 +57,17 @@ namespace BattleLogic
                     return new LSAIIntention_ComboStrike(game, id, parent);
                 case LSAI_State.LSAI_PROVOKE:
                     return new LSAIIntention_Provoke(game, id, parent);
+                case LSAI_State.LSAI_PLAYER_DESTROYS:
+                    return new LSAIIntention_PlayerDestroys(game, id, parent);
+                // The assault's steps (LSAIIntention_Assault registers them).
+                case LSAI_State.PrepareAssault:
+                    return new LSAIIntention_PrepareAssault(game, id, parent);
+                case LSAI_State.OppoAssault:
+                    return new LSAIIntention_OppoAssault(game, id, parent);
+                case LSAI_State.OppoAssault_Dash:
+                    return new LSAIIntention_OppoAssault_Dash(game, id, parent);
+                case LSAI_State.BackAttack:
+                    return new LSAIIntention_BackAttack(game, id, parent);
                 default:
                     return new LSAIState(game, id, parent);
             }

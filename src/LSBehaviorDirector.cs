@@ -10,7 +10,8 @@ namespace BattleLogic
     /// found through the buddy table's AI behaviour id, or the entity's behaviour id attribute)
     /// are keyed by behaviour name ("default", "pvp", "berserk" …); the current behaviour gives a
     /// weighted prime skill list and a weighted opportunity (powerful) skill list, each
-    /// configured as "skillid;probability|skillid;probability".
+    /// configured as "skillid;probability|skillid;probability", and the combos that follow prime
+    /// skills ("primeskillid;skillid,skillid|...").
     /// </summary>
     [Snapshot]
     public class LSBehaviorDirector : LSLogicComponent
@@ -21,6 +22,8 @@ namespace BattleLogic
         private int m_nBehaviorId;
         private List<BehaviorActionData> _primeActionData = new List<BehaviorActionData>();
         private List<BehaviorActionData> _oppoActionData = new List<BehaviorActionData>();
+        /// <summary>The skills that follow a prime skill, by prime skill id.</summary>
+        private Dictionary<int, List<int>> _comboData = new Dictionary<int, List<int>>();
         [IgnoreSnapshot]
         private List<int> m_listTemp = new List<int>();
 
@@ -50,6 +53,7 @@ namespace BattleLogic
             m_nBehaviorId = 0;
             _primeActionData.Clear();
             _oppoActionData.Clear();
+            _comboData.Clear();
         }
 
         /// <summary>Switches to the named behaviour of the same rows.</summary>
@@ -87,6 +91,7 @@ namespace BattleLogic
         {
             _primeActionData.Clear();
             _oppoActionData.Clear();
+            _comboData.Clear();
             if (m_nBehaviorId == 0)
                 return;
             List<Tableload.StrucCTblBTBehavior> rows = tablemgr.Instance.g_oTblBTBehavior.Get(m_nBehaviorId);
@@ -98,6 +103,7 @@ namespace BattleLogic
                 {
                     ParseActions(row.m_strPrimeSkills, _primeActionData);
                     ParseActions(row.m_strPowerfulSkills, _oppoActionData);
+                    ParseCombos(row.m_strComboSkills, _comboData);
                     return;
                 }
             }
@@ -120,6 +126,29 @@ namespace BattleLogic
                 data.Probability = e.Length > 1 && float.TryParse(e[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out probability)
                     ? (int)(probability * 100) : 100;
                 list.Add(data);
+            }
+        }
+
+        /// <summary>"primeskillid;skillid,skillid|...": the skills after each prime skill, in order.</summary>
+        private static void ParseCombos(string config, Dictionary<int, List<int>> combos)
+        {
+            if (string.IsNullOrEmpty(config))
+                return;
+            string[] elems = config.Replace("\"", "").Split('|');
+            for (int i = 0; i < elems.Length; i++)
+            {
+                string[] e = elems[i].Split(';');
+                int primeSkillId;
+                if (e.Length < 2 || !int.TryParse(e[0], out primeSkillId))
+                    continue;
+                List<int> skills = new List<int>();
+                foreach (string skill in e[1].Split(','))
+                {
+                    int skillId;
+                    if (int.TryParse(skill, out skillId))
+                        skills.Add(skillId);
+                }
+                combos[primeSkillId] = skills;
             }
         }
 
@@ -192,10 +221,16 @@ namespace BattleLogic
             return GlobleDefine.SKL_INVALID;
         }
 
-        /// <summary>The table behaviours configure no combos after a prime skill: always null.</summary>
+        /// <summary>
+        /// The combo the current behaviour configures after this prime skill (a new one each time,
+        /// played from its first skill), or null when it configures none.
+        /// </summary>
         public BehaviorComboData CheckComboAction(int primeSkillId)
         {
-            return null;
+            List<int> skills;
+            if (!_comboData.TryGetValue(primeSkillId, out skills) || skills.Count == 0)
+                return null;
+            return new BehaviorComboData(skills);
         }
 
         /// <summary>The table behaviours configure no skill for being knocked down: always false.</summary>
@@ -236,6 +271,9 @@ namespace BattleLogic
                 _primeActionData.AddRange(src._primeActionData);
                 _oppoActionData.Clear();
                 _oppoActionData.AddRange(src._oppoActionData);
+                _comboData.Clear();
+                foreach (var combo in src._comboData)
+                    _comboData.Add(combo.Key, new List<int>(combo.Value));
             }
             base.Overwrite(other);
         }

@@ -8,5 +8,10 @@ namespace Tableload
         public string m_strBehavior;
         public string m_strPowerfulSkills;
         public string m_strPrimeSkills;
+        /// <summary>
+        /// The combos after prime skills, "primeskillid;skillid,skillid|...": the skills that
+        /// follow the prime skill, in order (LSBehaviorDirector.CheckComboAction).
+        /// </summary>
+        public string m_strComboSkills;
     }
 }
