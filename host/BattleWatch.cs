@@ -32,6 +32,7 @@ namespace Host
         private readonly Dictionary<long, string> m_heroState = new Dictionary<long, string>();
         private readonly Dictionary<long, LSVector> m_heroPos = new Dictionary<long, LSVector>();
         private readonly Dictionary<LSEntity, string> m_reactions = new Dictionary<LSEntity, string>();
+        private readonly HashSet<LSEntity> m_inActingState = new HashSet<LSEntity>();
         private string m_conditions;
         private LSGame m_listening;
         private int m_score;
@@ -280,7 +281,8 @@ namespace Host
         /// <summary>
         /// Prints where the intention AI of each entity whose AI is on stands, when that changes:
         /// the intention's states from the top, e.g. "LSAI_ENGAGE/LSAI_APPROACH" (a script shows
-        /// its class name); and a living boss's rage state when it changes.
+        /// its class name); a living boss's rage state when it changes; and an entity entering and
+        /// leaving the acting state (a taunt).
         /// </summary>
         private void WatchAI(LSGame game)
         {
@@ -291,6 +293,7 @@ namespace Host
                 LSBossSpecialState rage = behavior != null ? behavior.StateBossSpecial : null;
                 if (rage != null && rage.CurSubState != null && entity.Attribute.IsAlive)
                     TraceChange(game, -entity.BuddyID, "rage of " + entity.BuddyID, ((LSEntityStateType)rage.CurSubState.StateID).ToString());
+                WatchActingState(game, entity);
                 LSAISystem ai = entity.AISystem;
                 if (ai == null || !ai.GetEnableAI() || ai.IntentionState == null)
                     continue;
@@ -299,6 +302,30 @@ namespace Host
                 for (state = state.GetSubState(); state != null; state = state.GetSubState())
                     path = (path == null ? "" : path + "/") + (LSAI_State)state.StateID;
                 TraceChange(game, entity.BuddyID, "AI of " + entity.BuddyID, path);
+            }
+        }
+
+        /// <summary>
+        /// An acting LSBehavior.DoAction plays in the acting state (SkillAction: a taunt): a line when the
+        /// entity enters it, with the acting, and one when it leaves it.
+        /// </summary>
+        private void WatchActingState(LSGame game, LSEntity entity)
+        {
+            LSState state = entity.Behavior != null && entity.Behavior.StateMain != null ? entity.Behavior.StateMain.CurSubState : null;
+            bool inActing = state is LSEntityState_SkillAction;
+            if (inActing == m_inActingState.Contains(entity))
+                return;
+            if (inActing)
+            {
+                m_inActingState.Add(entity);
+                Console.WriteLine("[frame {0}] {1} {2} acting state SkillAction, acting {3}", game.GameModel.CurFrameIndex,
+                    (LSEntityKind)entity.Kind, entity.BuddyID, entity.BehaviorData.CurActing.ActingName);
+            }
+            else
+            {
+                m_inActingState.Remove(entity);
+                Console.WriteLine("[frame {0}] {1} {2} leaves the acting state for {3}", game.GameModel.CurFrameIndex,
+                    (LSEntityKind)entity.Kind, entity.BuddyID, state != null ? state.GetType().Name : "-");
             }
         }
 
