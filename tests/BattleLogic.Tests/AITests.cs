@@ -6,7 +6,8 @@ namespace BattleLogic.Tests
     /// <summary>
     /// The AI: a monster's intention AI (data/seeds/ai_intention.xml: monster 52201 without a tree,
     /// monster 52203 whose attack switches it to a script), the hero's AI as auto fight switches
-    /// it on, the boss's tree and rage and the scene trees (data/seeds/ai_boss.xml).
+    /// it on, the boss's tree and rage and the scene trees (data/seeds/ai_boss.xml); the taunt and
+    /// the assault with its combo (data/seeds/ai_assault.xml: monster 52204, boss 52205).
     /// </summary>
     public class AITests
     {
@@ -188,6 +189,88 @@ namespace BattleLogic.Tests
                 Assert.NotEqual(lastSide, side);
                 lastSide = side;
             }
+        }
+
+        /// <summary>
+        /// The assault copy: the monster whose AI kind provokes taunts at the end of its approach (in
+        /// the acting state), then assaults (dash, strike) and plays the combo its behaviour
+        /// configures after its prime skill; the boss's tree taunts too; the scene agent counts the
+        /// hits the hero took from the monster's template and the skills the hero used.
+        /// </summary>
+        [Fact]
+        public void MonsterTauntsThenAssaultsWithItsCombo()
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "ai_assault");
+            Battle.RunTo(framework, 1);
+            LSEntity monster = Battle.Entity(framework.game, 52204);
+            LSEntity boss = Battle.Entity(framework.game, 52205);
+            framework.InputCommand(Battle.Press(InputKeyDefine.Attack, 210));
+            System.Collections.Generic.HashSet<int> states = new System.Collections.Generic.HashSet<int>();
+            bool monsterTaunted = false, bossTaunted = false;
+            for (int frame = 2; frame <= 240; frame++)
+            {
+                Battle.RunTo(framework, frame);
+                for (LSState state = monster.AISystem.IntentionState.GetSubState(); state != null; state = state.GetSubState())
+                    states.Add(state.StateID);
+                monsterTaunted |= monster.Behavior.StateMain.CurSubState is LSEntityState_SkillAction;
+                bossTaunted |= boss.Behavior.StateMain.CurSubState is LSEntityState_SkillAction;
+            }
+
+            Assert.True(monsterTaunted && bossTaunted, "the monster or the boss never taunted");
+            foreach (LSAI_State state in new[] { LSAI_State.LSAI_PROVOKE, LSAI_State.LSAI_ASSAULT, LSAI_State.OppoAssault_Dash,
+                LSAI_State.OppoAssault, LSAI_State.LSAI_OPENING_ACTION_STRIKE })
+                Assert.Contains((int)state, states);
+            SceneAgent scene = framework.game.gameLogicMgr.sceneLogic.AISceneBehavior.g_Agent;
+            Assert.True(scene.GetPlayerBeHitTimesByPit(52204) >= 3, "hits from the monster: " + scene.GetPlayerBeHitTimesByPit(52204));
+            Assert.Equal(1, scene.GetPlayerUseSkillTimes());
+        }
+
+        /// <summary>The assault's first step goes by the target's distance: too close it backs off, far off it dashes, in the prime skill's range it strikes.</summary>
+        [Fact]
+        public void PrepareAssaultGoesByTheTargetsDistance()
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "ai_assault");
+            Battle.RunTo(framework, 2);
+            LSEntity monster = Battle.Entity(framework.game, 52204);
+            LSEntity hero = Battle.Entity(framework.game, 10001);
+            monster.AISystem.SetTarget(hero);
+            monster.AISystem.IntentionState.GotoSubState((int)LSAI_State.LSAI_ENGAGE);
+            LSState engage = monster.AISystem.IntentionState.GetSubState();
+            foreach (var step in new[] { (500, LSAI_State.BackAttack), (20000, LSAI_State.OppoAssault_Dash), (4500, LSAI_State.OppoAssault) })
+            {
+                monster.Transform.SetPos(hero.Transform.Pos + new LSVector(step.Item1, 0, 0), false);
+                engage.GotoSubState((int)LSAI_State.LSAI_ASSAULT);
+                Assert.Equal((int)step.Item2, engage.GetSubState().GetSubStateID());
+            }
+        }
+
+        /// <summary>
+        /// An acting of the template played through DoAction after a hit (the hit acting is the current
+        /// one) runs in the acting state, tells its end and stands the entity again; the director's
+        /// combo after a prime skill is a new one each time and ends; other skills have none.
+        /// </summary>
+        [Fact]
+        public void TauntAfterAHitAndTheComboAfterAPrimeSkill()
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "ai_assault");
+            Battle.RunTo(framework, 2);
+            LSEntity monster = Battle.Entity(framework.game, 52204);
+            monster.AISystem.SetEnableAI(false);
+            monster.Behavior.PlayBehitActingAnim("Back_01", monster.BehaviorData.GetBeHitActing("Back"), false);
+            string ended = null;
+            monster.Behavior.DoAction("Tiaoxin_01", true, (id, name) => ended = id == monster.BuddyID ? name : null);
+            Assert.IsType<LSEntityState_SkillAction>(monster.Behavior.StateMain.CurSubState);
+            Battle.RunTo(framework, 40);
+            Assert.Equal("Tiaoxin_01", ended);
+            Assert.Equal(LSEntityStateType.Idle, monster.Behavior.StateMain.GetCurrentChildStateID());
+
+            for (int i = 0; i < 2; i++)
+            {
+                BehaviorComboData combo = monster.Director.CheckComboAction(122002);
+                Assert.Equal(new[] { 122003, 122003, GlobleDefine.SKL_INVALID },
+                    new[] { combo.GetCurComboSkillID(), combo.GetCurComboSkillID(), combo.GetCurComboSkillID() });
+            }
+            Assert.Null(monster.Director.CheckComboAction(122003));
         }
     }
 }
