@@ -615,6 +615,9 @@ namespace BattleLogic
         {
             if (StateMain != null)
                 StateMain.OnAnimateEnd(animName);
+            // An entrance or exit step that plays an acting of its own (the hero's jump down) hears its ends too.
+            if (StateEntrance != null)
+                StateEntrance.OnAnimateEnd(animName);
         }
 
         /// <summary>

@@ -110,6 +110,10 @@ namespace BattleLogic
                 bFall = false;
                 PlayAct("Act4");
             }
+            // The dive falls through the ground (air lock on); once out of sight, as the sink exit, the
+            // leave that runs this step is told it is done (it turns the air lock and ground block back).
+            if (Parent.Transform.EnableAirLock && Parent.Transform.Pos.y < -2000)
+                Parent.ProcessMsg(BuffMsg.msg_ReadyToDie, MsgDispatchDir.DispatchSelf);
             // Stored every frame so the apex check compares against the previous frame's velocity.
             lastVel = Parent.Transform.Vel;
 		}
