@@ -46,6 +46,8 @@ namespace BattleLogic
                     return new LSEntityState_Jump(game, id, parent);
                 case LSEntityStateType.Roll:
                     return new LSEntityState_Roll(game, id, parent);
+                case LSEntityStateType.Behavior_InAir:
+                    return new LSEntityState_InAir(game, id, parent);
                 case LSEntityStateType.ESS_SkillTransform:
                     return new LSEntityState_SkillTransform(game, id, parent);
                 case LSEntityStateType.LockPath:

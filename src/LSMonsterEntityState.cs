@@ -79,7 +79,8 @@ namespace BattleLogic
             // 受击反应: the states a be-hit acting names (BeHitEntityActing.ParseEntityState: Throw, BackSpecial,
             // Lay, SmashDown, GroundBounce, ParrySuc, beHitActing; LayCommon and BounceCommon after a landing),
             // the land hits of NotHitFly / NotBeatOff monsters (LSBehavior.GetHitState), and where the reactions
-            // go on to (BackSpecial to BeBlow, Lay to StandUp, Idle in the air to Fall)
+            // go on to (BackSpecial to BeBlow, Lay to StandUp, Idle in the air and the Fall reaction to the
+            // in-air state)
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.BeBlow, this));
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.BeThrow, this));
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.BeHitSpecial, this));
@@ -91,6 +92,7 @@ namespace BattleLogic
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.LSES_BEHIT_LAND_NOT_HIT_FLY, this));
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.LSES_BEHIT_LAND_NOT_HIT_FLY_AND_NOT_HIT_OFF, this));
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.Fall, this));
+            AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.Behavior_InAir, this));
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.StandUp, this));
             // 眩晕: DoDizzyAction (a stun) sends the monster here
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.Dizzy, this));

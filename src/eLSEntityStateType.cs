@@ -13,7 +13,12 @@ namespace BattleLogic
         Move = (int)LSEntityStateType.Move,
         Attack = (int)LSEntityStateType.Attack,
         Roll = (int)LSEntityStateType.Roll,
-        Fall = (int)LSEntityStateType.Fall,
+        /// <summary>
+        /// Where Idle sends a character still in the air: the in-air state, which falls to the ground
+        /// and stands again (the Fall hit reaction, LSEntityStateType.Fall, needs a hit and goes back to
+        /// Idle without one).
+        /// </summary>
+        Fall = (int)LSEntityStateType.Behavior_InAir,
         MoveControl = (int)LSEntityStateType.MoveControl,
         FreePathMove = (int)LSEntityStateType.FreePathMove,
     }
