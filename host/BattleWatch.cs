@@ -32,6 +32,7 @@ namespace Host
         private readonly Dictionary<long, string> m_heroState = new Dictionary<long, string>();
         private readonly Dictionary<long, LSVector> m_heroPos = new Dictionary<long, LSVector>();
         private readonly Dictionary<LSEntity, string> m_reactions = new Dictionary<LSEntity, string>();
+        private readonly Dictionary<LSEntity, LSTeamReviveComp.State> m_revive = new Dictionary<LSEntity, LSTeamReviveComp.State>();
         private string m_conditions;
         private LSGame m_listening;
         private int m_score;
@@ -53,6 +54,25 @@ namespace Host
             if (hero == null || hero.PlayerAutoFightComp == null)
                 return;
             hero.PlayerAutoFightComp.OnSendCmd((ushort)(hero.PlayerAutoFightComp.AutoFight ? 0 : 1));
+        }
+
+        /// <summary>The script words that press the team revive panel's buttons: revive (paid) and give up.</summary>
+        public const string TEAM_REVIVE = "Revive", TEAM_GIVE_UP = "GiveUp";
+
+        /// <summary>
+        /// The team copy's revive panel (UITeamReviveCtrl), shown to a fallen own hero while its paid revive
+        /// counts down: its revive button sends the gold revive (LSTeamReviveComp.OnSendReviveCmd), its give-up
+        /// button the give-up (OnSendGiveUpCmd), each a lockstep command for the next frame.
+        /// </summary>
+        public static void PressTeamRevive(LSGame game, bool giveUp)
+        {
+            LSEntity hero = game.Main_EntityWorld.EntitySelf;
+            if (hero == null || hero.TeamReviveComp == null)
+                return;
+            if (giveUp)
+                hero.TeamReviveComp.OnSendGiveUpCmd();
+            else
+                hero.TeamReviveComp.OnSendReviveCmd();
         }
 
         public void Frame(LSGame game)
@@ -96,6 +116,25 @@ namespace Host
             WatchAI(game);
             WatchCopy(game, hero);
             WatchModeStates(game);
+            WatchTeamRevive(game);
+        }
+
+        /// <summary>
+        /// In a team copy, each hero's revive step (LSTeamReviveComp: waiting for a team mate's help, the paid
+        /// revive's prompt and countdown, given up) when it changes, with the seconds it has left.
+        /// </summary>
+        private void WatchTeamRevive(LSGame game)
+        {
+            foreach (LSEntity player in game.Main_EntityWorld.EntityCollection.Player)
+            {
+                LSTeamReviveComp.State last;
+                if (player.TeamReviveComp == null || (m_revive.TryGetValue(player, out last) && last == player.TeamReviveComp.compState))
+                    continue;
+                m_revive[player] = player.TeamReviveComp.compState;
+                Console.WriteLine("[frame {0}] team revive of player {1}: {2}{3}", game.GameModel.CurFrameIndex, player.BuddyID,
+                    player.TeamReviveComp.compState, player.TeamReviveComp.compState == LSTeamReviveComp.State.eNone ? "" :
+                    string.Format(", {0} s", player.TeamReviveComp.GetReviveTime()));
+            }
         }
 
         /// <summary>

@@ -22,6 +22,7 @@ namespace Host
     /// A script line is "&lt;frame&gt; &lt;key&gt;", the key an InputKeyDefine name: IV_JOYSTICK_UP, _DOWN,
     /// _LEFT and _RIGHT hold the joystick that way, None lets it go, AutoFight presses the client's
     /// auto-fight button (BattleWatch), MonsterAI the practice panel's target AI button (ClientDelegates),
+    /// Revive and GiveUp the team revive panel's buttons (BattleWatch),
     /// any other key is pressed;
     /// "&lt;frame&gt; &lt;key&gt; up" lets the key go (a charge skill's key is held until then).
     /// Blank lines and lines starting with # are skipped.
@@ -144,6 +145,8 @@ namespace Host
                             if (client != null)
                                 client.PressMonsterAi();
                         }
+                        else if (script[next].key == BattleWatch.TEAM_REVIVE || script[next].key == BattleWatch.TEAM_GIVE_UP)
+                            BattleWatch.PressTeamRevive(game, script[next].key == BattleWatch.TEAM_GIVE_UP);
                         else
                             BattleWatch.PressAutoFight(game);
                         next++;
@@ -214,7 +217,8 @@ namespace Host
                 if (text.Length == 0 || text.StartsWith("#"))
                     continue;
                 string[] parts = text.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-                if (parts.Length == 2 && (parts[1] == BattleWatch.AUTO_FIGHT || parts[1] == ClientDelegates.MONSTER_AI))
+                if (parts.Length == 2 && (parts[1] == BattleWatch.AUTO_FIGHT || parts[1] == ClientDelegates.MONSTER_AI
+                    || parts[1] == BattleWatch.TEAM_REVIVE || parts[1] == BattleWatch.TEAM_GIVE_UP))
                 {
                     lines.Add(new ScriptLine { frame = int.Parse(parts[0]), key = parts[1], isAutoFight = true });
                     continue;

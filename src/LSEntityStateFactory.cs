@@ -65,6 +65,8 @@ namespace BattleLogic
                     return new LSEntityState_WaitRevive(game, id, parent);
                 case LSEntityStateType.Player_Helping:
                     return new LSEntityState_ReviveTeamMate(game, id, parent);
+                case LSEntityStateType.Player_Revive:
+                    return new LSEntityState_PlayerRevive(game, id, parent);
                 case LSEntityStateType.Backlash:
                     return new LSEntityState_Backlash(game, id, parent);
                 case LSEntityStateType.PickDropEntity:
