@@ -128,12 +128,14 @@ namespace Host
             foreach (LSEntity player in game.Main_EntityWorld.EntityCollection.Player)
             {
                 LSTeamReviveComp.State last;
-                if (player.TeamReviveComp == null || (m_revive.TryGetValue(player, out last) && last == player.TeamReviveComp.compState))
+                if (!m_revive.TryGetValue(player, out last))
+                    last = LSTeamReviveComp.State.eNone;
+                if (player.TeamReviveComp == null || last == player.TeamReviveComp.compState)
                     continue;
                 m_revive[player] = player.TeamReviveComp.compState;
+                bool counting = player.TeamReviveComp.compState != LSTeamReviveComp.State.eNone && player.TeamReviveComp.GetReviveTimeFrame() > 0;
                 Console.WriteLine("[frame {0}] team revive of player {1}: {2}{3}", game.GameModel.CurFrameIndex, player.BuddyID,
-                    player.TeamReviveComp.compState, player.TeamReviveComp.compState == LSTeamReviveComp.State.eNone ? "" :
-                    string.Format(", {0} s", player.TeamReviveComp.GetReviveTime()));
+                    player.TeamReviveComp.compState, counting ? string.Format(", {0} s", player.TeamReviveComp.GetReviveTime()) : "");
             }
         }
 
