@@ -460,6 +460,10 @@ namespace BattleLogic
             {
                 if (animationArray[i].symbolName == animName)
                 {
+                    // A start PlayActing left for the next update runs now, so it does not put the
+                    // acting back to its first frame over the stage picked here.
+                    if (isStartPlayActing)
+                        StartPlayActing();
                     curAnimationName = animationArray[i].animationId;
                     curFrameIndex = animationArray[i].startFrame;
                     lastActFrameIndex = curFrameIndex - 1;

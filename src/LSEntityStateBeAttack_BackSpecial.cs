@@ -112,6 +112,14 @@ namespace BattleLogic
             }
             else if (data.CurStep.Equals("Back_03"))
             {
+                // Back_03 ending with the acting: what follows waits for the acting's own end, as the
+                // bounce's last stage does, so the ending acting does not end the one the next state plays.
+                if (Parent.BehaviorData.CurActing.bIsActingEnd && !bIsActingEnd)
+                {
+                    bIsActingEnd = true;
+                    return;
+                }
+                bIsActingEnd = false;
                 if (!Parent.Attribute.IsAlive)
                 {
                     Parent.Behavior.DoDead(DeadType.OwnerDead, Parent.EntityWorld.EntityCollection.GetEntityByBuddyID(data.AttackerOwnerNetID, true));
@@ -122,6 +130,13 @@ namespace BattleLogic
                 }
             }
 
+        }
+
+        public override void OnActingNormalEnd(string ActingName)
+        {
+            base.OnActingNormalEnd(ActingName);
+            if (bIsActingEnd)
+                OnAnimateEnd(data.CurStep);
         }
         
         public override void Overwrite(LSState other)
