@@ -5,15 +5,16 @@ using Xunit;
 namespace BattleLogic.Tests
 {
     /// <summary>
-    /// Hit reactions and revive on the shipped seeds reactions.xml, team_revive.xml and moba_revive.xml, with the
-    /// inputs of their command scripts.
+    /// Hit reactions and revive on the shipped seeds reactions.xml, team_revive.xml, team_revive_self.xml and
+    /// moba_revive.xml, with the inputs of their command scripts.
     /// </summary>
     public class CombatTests
     {
         /// <summary>
         /// The hero hits the monster with Throw, Lay, SmashDown, GroundBounce and BackSpecial and the monster hits the
         /// hero with the same (a monster has no owner, so its GroundBounce hit is the four-entry one): each runs on
-        /// its state, lies down, stands up and is back in Idle, and the Lay hit slides to a stop.
+        /// its state, lies down, stands up and is back in Idle, and the Lay hit slides to a stop. SmashDown hit on the
+        /// ground plays its ground stage, and Idle after BackSpecial plays its idle acting.
         /// </summary>
         [Fact]
         public void ReactionsRunOnHeroAndMonsterAndReturnToIdle()
@@ -49,6 +50,11 @@ namespace BattleLogic.Tests
                     layHitX = monster.Transform.Pos.x;
                 if (frame == 175)
                     layIdleX = monster.Transform.Pos.x;
+                // SmashDown hit on the ground keeps its ground stage, and the Idle after BackSpecial its acting.
+                if (frame == 195)
+                    Assert.Equal("Smash_02", monster.BehaviorData.CurActing.CurSymbolName);
+                if (frame == 353 || frame == 835)
+                    Assert.False((frame == 353 ? monster : hero).BehaviorData.CurActing.IsFinish, "Idle without its acting at " + frame);
             }
 
             string[] expected =
@@ -77,8 +83,9 @@ namespace BattleLogic.Tests
 
         /// <summary>
         /// In the team copy the team mate killed waits in the revive sub-state 52, and the own hero's F6 beside its
-        /// soul revives it (the command reaches the rescuer with the mate's seat) with 30% of its maximum HP; in the
-        /// moba copy the hero killed is revived by its revive component after the countdown, with full HP, at its
+        /// soul revives it (the command reaches the rescuer with the mate's seat) with 30% of its maximum HP; a
+        /// fallen own hero nobody helps gets the paid revive's countdown, and its revive button stands it up with
+        /// full HP where its team mate stands; in the moba copy the hero killed is revived by its revive component after the countdown, with full HP, at its
         /// camp's birth point.
         /// </summary>
         [Fact]
@@ -106,6 +113,19 @@ namespace BattleLogic.Tests
             Assert.True(mate.Attribute.IsAlive);
             Assert.Equal(mate.Attribute.GetMaxHP() * 30 / 100, mate.Attribute.GetHp());
             Assert.IsType<LSEntityState_PoseIdle>(mate.Behavior.StateMain.CurSubState);
+
+            framework = Battle.Start(seedName: "team_revive_self");
+            game = framework.game;
+            LSEntity self = game.Main_EntityWorld.EntitySelf;
+            Battle.RunTo(framework, 559);
+            Assert.Equal(LSTeamReviveComp.State.eGoldReviveDoing, self.TeamReviveComp.compState);
+            Host.BattleWatch.PressTeamRevive(game, false);
+            Battle.RunTo(framework, 561);
+            Assert.IsType<LSEntityState_PlayerRevive>(self.Behavior.StateMain.CurSubState);
+            Battle.RunTo(framework, 600);
+            Assert.IsType<LSEntityState_PoseIdle>(self.Behavior.StateMain.CurSubState);
+            Assert.Equal(self.Attribute.GetMaxHP(), self.Attribute.GetHp());
+            Assert.Equal(-20000, self.Transform.Pos.x);
 
             framework = Battle.Start(seedName: "moba_revive");
             Battle.RunTo(framework, 100);

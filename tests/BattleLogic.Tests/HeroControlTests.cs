@@ -3,7 +3,10 @@ using Xunit;
 
 namespace BattleLogic.Tests
 {
-    /// <summary>Hero control on the shipped seed hero_control.xml: dodge, jump, combo, pick-up with F and auto fight.</summary>
+    /// <summary>
+    /// Hero control on the shipped seeds hero_control.xml (dodge, jump, combo, pick-up with F, auto fight, a fall
+    /// from the air) and jump_down.xml (a leave by jumping down).
+    /// </summary>
     public class HeroControlTests
     {
         /// <summary>
@@ -73,13 +76,14 @@ namespace BattleLogic.Tests
         }
 
         /// <summary>
-        /// A hero leaving by jumping down (BornAction.JumpDown) goes to the jump-down state under its leave step,
-        /// which begins the take-off of its jump acting.
+        /// A hero leaving by jumping down (BornAction.JumpDown; seed jump_down.xml gives it the jump down's speeds)
+        /// goes to the jump-down state under its leave step, which hears its jump acting's ends: it takes off, dives through the ground and, out of sight, ends the
+        /// leave, which puts the air lock back (the hero lands) and stands in Ready.
         /// </summary>
         [Fact]
-        public void JumpDownLeaveStartsTheJump()
+        public void JumpDownLeaveRunsToItsEnd()
         {
-            LSLocalFramework framework = Battle.Start(seedName: "hero_control");
+            LSLocalFramework framework = Battle.Start(seedName: "jump_down");
             Battle.RunTo(framework, 5);
             LSEntity hero = framework.game.Main_EntityWorld.EntitySelf;
             EntranceParam leave = new EntranceParam();
@@ -90,6 +94,33 @@ namespace BattleLogic.Tests
             Assert.IsType<LSEntityState_JumpDown>(hero.Behavior.StateEntrance.CurSubState.CurSubState);
             Assert.Equal("Jump", hero.BehaviorData.CurActing.ActingName);
             Assert.Equal("Act1", hero.BehaviorData.CurActing.CurSymbolName);
+            Battle.RunTo(framework, 20);
+            Assert.True(hero.Transform.Pos.y > 0, "the jump down did not take off");
+            Battle.RunTo(framework, 80);
+            Assert.Equal((int)LSEntityEntranceStateType.Ready, hero.Behavior.StateEntrance.CurSubState.StateID);
+            Assert.False(hero.Transform.EnableAirLock);
+            Assert.Equal(0, hero.Transform.Pos.y);
+        }
+
+        /// <summary>
+        /// A hero that the jump's run lets off in the air and that lets the stick go stands in the air: Idle sends
+        /// it to the in-air state, where it falls, and it stands in Idle once it lands.
+        /// </summary>
+        [Fact]
+        public void HeroLetGoInTheAirFallsAndStands()
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "hero_control");
+            LSEntity hero = framework.game.Main_EntityWorld.EntitySelf;
+            framework.InputCommand(Battle.Press(InputKeyDefine.E, 70));
+            Battle.Stick(framework, 180, 90);
+            Battle.Stick(framework, -1, 94);
+
+            Battle.RunTo(framework, 95);
+            Assert.IsType<LSEntityState_InAir>(hero.Behavior.StateMain.CurSubState);
+            Assert.True(hero.Transform.Pos.y > 0);
+            Battle.RunTo(framework, 110);
+            Assert.IsType<LSEntityState_Idle>(hero.Behavior.StateMain.CurSubState);
+            Assert.Equal(0, hero.Transform.Pos.y);
         }
 
         /// <summary>
