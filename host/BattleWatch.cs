@@ -18,15 +18,9 @@ namespace Host
     /// counters, its fight clock, the own hero's score and the stage events; in a PvP-family battle the
     /// mode's copy and scene states, the fight clock, each judged result, each server call and push, and a
     /// moba's kill notices, level ups and revive countdown.
-    /// It also stands for the client's auto-fight and unite skill buttons.
     /// </summary>
     public class BattleWatch
     {
-        /// <summary>The script word that presses the auto-fight button.</summary>
-        public const string AUTO_FIGHT = "AutoFight";
-        /// <summary>The script word that presses the unite skill button (of the seat after it, else the own hero's).</summary>
-        public const string UNITE = "Unite";
-
         private string m_lastSeen;
         private readonly Dictionary<long, string> m_missiles = new Dictionary<long, string>();
         private readonly Dictionary<LSEntity, long> m_hp = new Dictionary<LSEntity, long>();
@@ -36,6 +30,7 @@ namespace Host
         private readonly Dictionary<long, LSVector> m_heroPos = new Dictionary<long, LSVector>();
         private readonly Dictionary<LSEntity, string> m_reactions = new Dictionary<LSEntity, string>();
         private readonly HashSet<LSEntity> m_inActingState = new HashSet<LSEntity>();
+        private readonly Dictionary<LSEntity, LSTeamReviveComp.State> m_revive = new Dictionary<LSEntity, LSTeamReviveComp.State>();
         private string m_conditions;
         private LSGame m_listening;
         private int m_score;
@@ -46,37 +41,6 @@ namespace Host
         private int m_sent;
         private bool m_pushHooked;
         private bool m_mobaHooked;
-
-        /// <summary>
-        /// The client's auto-fight button: it asks for auto fight on when it is off and off when it is
-        /// on, through LSPlayerAutoFightComp.OnSendCmd (a lockstep command for the next frame).
-        /// </summary>
-        public static void PressAutoFight(LSGame game)
-        {
-            LSEntity hero = game.Main_EntityWorld.EntitySelf;
-            if (hero == null || hero.PlayerAutoFightComp == null)
-                return;
-            hero.PlayerAutoFightComp.OnSendCmd((ushort)(hero.PlayerAutoFightComp.AutoFight ? 0 : 1));
-        }
-
-        /// <summary>
-        /// The unite skill button of the player in a seat (-1: the own hero; another seat: a team mate's client, whose press
-        /// comes in with the frame): a logic command for the next frame asks the camp's unite skill manager
-        /// (LSUniteSkillManager.ReqUniteSkill) for the player's current hero, the first asker inviting and
-        /// the next one joining.
-        /// </summary>
-        public static void PressUnite(LSGame game, int seatIndex)
-        {
-            LogicCommand cmd = new LogicCommand();
-            cmd.ExecuteFrameIndex = game.GameModel.CurFrameIndex + 1;
-            cmd.onCallback = (world, args) =>
-            {
-                LSEntity hero = seatIndex < 0 ? world.EntitySelf : world.PlayerTeamManager.GetTeamBySeatIndex(seatIndex).CurEntity;
-                if (hero != null)
-                    world.CampUniteSkillManager[(eCampKind)hero.Camp].ReqUniteSkill(hero);
-            };
-            game.ProcessGameMsg<LogicCommand>(null, LSConstValue.MSG_LSENTITYWORLD_ADD_LOGIC_CMD, cmd);
-        }
 
         public void Frame(LSGame game)
         {
@@ -119,6 +83,27 @@ namespace Host
             WatchAI(game);
             WatchCopy(game, hero);
             WatchModeStates(game);
+            WatchTeamRevive(game);
+        }
+
+        /// <summary>
+        /// In a team copy, each hero's revive step (LSTeamReviveComp: waiting for a team mate's help, the paid
+        /// revive's prompt and countdown, given up) when it changes, with the seconds it has left.
+        /// </summary>
+        private void WatchTeamRevive(LSGame game)
+        {
+            foreach (LSEntity player in game.Main_EntityWorld.EntityCollection.Player)
+            {
+                LSTeamReviveComp.State last;
+                if (!m_revive.TryGetValue(player, out last))
+                    last = LSTeamReviveComp.State.eNone;
+                if (player.TeamReviveComp == null || last == player.TeamReviveComp.compState)
+                    continue;
+                m_revive[player] = player.TeamReviveComp.compState;
+                bool counting = player.TeamReviveComp.compState != LSTeamReviveComp.State.eNone && player.TeamReviveComp.GetReviveTimeFrame() > 0;
+                Console.WriteLine("[frame {0}] team revive of player {1}: {2}{3}", game.GameModel.CurFrameIndex, player.BuddyID,
+                    player.TeamReviveComp.compState, counting ? string.Format(", {0} s", player.TeamReviveComp.GetReviveTime()) : "");
+            }
         }
 
         /// <summary>

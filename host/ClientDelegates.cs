@@ -10,12 +10,19 @@ namespace Host
     /// subclasses), as far as they act on the battle: the client sets them before the battle starts
     /// and the battle calls them. What a handler only shows (panels, clocks on screen) is left out;
     /// a panel that closes by itself closes after its time (Update, once a frame). It also stands
-    /// for the practice panel's button that switches the targets' AI (MONSTER_AI).
+    /// for the client's buttons a command script presses (Press): auto fight, the practice panel's
+    /// target AI, the unite skill, the team revive panel's revive and give-up.
     /// </summary>
     public class ClientDelegates
     {
         /// <summary>The script word that presses the practice panel's target AI button.</summary>
         public const string MONSTER_AI = "MonsterAI";
+        /// <summary>The script word that presses the auto-fight button.</summary>
+        public const string AUTO_FIGHT = "AutoFight";
+        /// <summary>The script word that presses the unite skill button (of the seat after it, else the own hero's).</summary>
+        public const string UNITE = "Unite";
+        /// <summary>The script words that press the team revive panel's buttons: revive (paid) and give up.</summary>
+        public const string TEAM_REVIVE = "Revive", TEAM_GIVE_UP = "GiveUp";
 
         /// <summary>Frames the newbie copy's name stays on screen.</summary>
         private const int COPY_NAME_FRAMES = 30;
@@ -72,6 +79,78 @@ namespace Host
                 m_later.RemoveAt(i--);
                 action();
             }
+        }
+
+        /// <summary>Whether a script word presses one of the client's buttons.</summary>
+        public static bool IsButton(string word)
+        {
+            return word == AUTO_FIGHT || word == MONSTER_AI || word == UNITE || word == TEAM_REVIVE || word == TEAM_GIVE_UP;
+        }
+
+        /// <summary>
+        /// Presses the button a script word names (seat: the seat whose unite button is pressed, -1
+        /// for the own); the practice panel's button needs the mode's client (null in other modes).
+        /// </summary>
+        public static void Press(LSGame game, ClientDelegates client, string word, int seat)
+        {
+            if (word == UNITE)
+                PressUnite(game, seat);
+            else if (word == MONSTER_AI)
+            {
+                if (client != null)
+                    client.PressMonsterAi();
+            }
+            else if (word == TEAM_REVIVE || word == TEAM_GIVE_UP)
+                PressTeamRevive(game, word == TEAM_GIVE_UP);
+            else
+                PressAutoFight(game);
+        }
+
+        /// <summary>
+        /// The client's auto-fight button: it asks for auto fight on when it is off and off when it is
+        /// on, through LSPlayerAutoFightComp.OnSendCmd (a lockstep command for the next frame).
+        /// </summary>
+        public static void PressAutoFight(LSGame game)
+        {
+            LSEntity hero = game.Main_EntityWorld.EntitySelf;
+            if (hero == null || hero.PlayerAutoFightComp == null)
+                return;
+            hero.PlayerAutoFightComp.OnSendCmd((ushort)(hero.PlayerAutoFightComp.AutoFight ? 0 : 1));
+        }
+
+        /// <summary>
+        /// The unite skill button of the player in a seat (-1: the own hero; another seat: a team mate's client, whose press
+        /// comes in with the frame): a logic command for the next frame asks the camp's unite skill manager
+        /// (LSUniteSkillManager.ReqUniteSkill) for the player's current hero, the first asker inviting and
+        /// the next one joining.
+        /// </summary>
+        public static void PressUnite(LSGame game, int seatIndex)
+        {
+            LogicCommand cmd = new LogicCommand();
+            cmd.ExecuteFrameIndex = game.GameModel.CurFrameIndex + 1;
+            cmd.onCallback = (world, args) =>
+            {
+                LSEntity hero = seatIndex < 0 ? world.EntitySelf : world.PlayerTeamManager.GetTeamBySeatIndex(seatIndex).CurEntity;
+                if (hero != null)
+                    world.CampUniteSkillManager[(eCampKind)hero.Camp].ReqUniteSkill(hero);
+            };
+            game.ProcessGameMsg<LogicCommand>(null, LSConstValue.MSG_LSENTITYWORLD_ADD_LOGIC_CMD, cmd);
+        }
+
+        /// <summary>
+        /// The team copy's revive panel (UITeamReviveCtrl), shown to a fallen own hero while its paid revive
+        /// counts down: its revive button sends the gold revive (LSTeamReviveComp.OnSendReviveCmd), its give-up
+        /// button the give-up (OnSendGiveUpCmd), each a lockstep command for the next frame.
+        /// </summary>
+        public static void PressTeamRevive(LSGame game, bool giveUp)
+        {
+            LSEntity hero = game.Main_EntityWorld.EntitySelf;
+            if (hero == null || hero.TeamReviveComp == null)
+                return;
+            if (giveUp)
+                hero.TeamReviveComp.OnSendGiveUpCmd();
+            else
+                hero.TeamReviveComp.OnSendReviveCmd();
         }
 
         /// <summary>

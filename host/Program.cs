@@ -21,8 +21,9 @@ namespace Host
     /// there, as the server allows it; the relay client writes its log files into it.
     /// A script line is "&lt;frame&gt; &lt;key&gt;", the key an InputKeyDefine name: IV_JOYSTICK_UP, _DOWN,
     /// _LEFT and _RIGHT hold the joystick that way, None lets it go, AutoFight presses the client's
-    /// auto-fight button (BattleWatch), MonsterAI the practice panel's target AI button (ClientDelegates),
-    /// "Unite [seat]" the unite skill button of the seat's player (BattleWatch; the own seat when none is given),
+    /// auto-fight button, MonsterAI the practice panel's target AI button,
+    /// "Unite [seat]" the unite skill button of the seat's player (the own seat when none is given),
+    /// Revive and GiveUp the team revive panel's buttons (all ClientDelegates.Press),
     /// any other key is pressed;
     /// "&lt;frame&gt; &lt;key&gt; up" lets the key go (a charge skill's key is held until then).
     /// Blank lines and lines starting with # are skipped.
@@ -37,8 +38,8 @@ namespace Host
             public Command cmd;
             /// <summary>Whether the line moves or lets go of the joystick.</summary>
             public bool isJoystick;
-            /// <summary>Whether the line presses a client button (auto fight, the practice targets' AI, unite).</summary>
-            public bool isAutoFight;
+            /// <summary>Whether the line presses a client button (ClientDelegates.IsButton).</summary>
+            public bool isButton;
             /// <summary>The seat whose unite skill button a Unite line presses.</summary>
             public int seat;
         }
@@ -140,17 +141,9 @@ namespace Host
                             script[next].frame, script[next].key, game.GameModel.CurFrameIndex, game.GameModel.PredictFrameIndex);
                     else
                         Console.WriteLine("[frame {0}] input {1}", script[next].frame, script[next].key);
-                    if (script[next].isAutoFight)
+                    if (script[next].isButton)
                     {
-                        if (script[next].key == BattleWatch.UNITE)
-                            BattleWatch.PressUnite(game, script[next].seat);
-                        else if (script[next].key == ClientDelegates.MONSTER_AI)
-                        {
-                            if (client != null)
-                                client.PressMonsterAi();
-                        }
-                        else
-                            BattleWatch.PressAutoFight(game);
+                        ClientDelegates.Press(game, client, script[next].key, script[next].seat);
                         next++;
                         continue;
                     }
@@ -219,15 +212,10 @@ namespace Host
                 if (text.Length == 0 || text.StartsWith("#"))
                     continue;
                 string[] parts = text.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-                if (parts.Length == 2 && (parts[1] == BattleWatch.AUTO_FIGHT || parts[1] == ClientDelegates.MONSTER_AI))
-                {
-                    lines.Add(new ScriptLine { frame = int.Parse(parts[0]), key = parts[1], isAutoFight = true });
-                    continue;
-                }
-                if ((parts.Length == 2 || parts.Length == 3) && parts[1] == BattleWatch.UNITE)
+                if ((parts.Length == 2 || (parts.Length == 3 && parts[1] == ClientDelegates.UNITE)) && ClientDelegates.IsButton(parts[1]))
                 {
                     int seat = parts.Length == 3 ? int.Parse(parts[2]) : -1;
-                    lines.Add(new ScriptLine { frame = int.Parse(parts[0]), key = parts[1], isAutoFight = true, seat = seat });
+                    lines.Add(new ScriptLine { frame = int.Parse(parts[0]), key = parts[1], isButton = true, seat = seat });
                     continue;
                 }
                 InputKeyDefine key;

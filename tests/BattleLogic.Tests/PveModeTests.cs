@@ -67,7 +67,7 @@ namespace BattleLogic.Tests
 
         private static Action<Run> AutoFight()
         {
-            return run => Host.BattleWatch.PressAutoFight(run.Game);
+            return run => Host.ClientDelegates.PressAutoFight(run.Game);
         }
 
         /// <summary>The run was won and went through each of the states.</summary>
