@@ -513,6 +513,9 @@ namespace BattleLogic
                 if (OwnsData(i) && EntityComponentDataArr[i] != null)
                     EntityComponentDataArr[i].ResetOnRecycleByPool();
             }
+            // A pooled entity stands for no one: what still holds it (a launcher's missile list, a
+            // released hit entry) is skipped by a rollback, as SnapshotHelper skips BuddyID 0.
+            BuddyID = 0;
             objInfo = null;
             EntityGroup = null;
             Owner = null;

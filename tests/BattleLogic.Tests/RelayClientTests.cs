@@ -87,6 +87,39 @@ namespace BattleLogic.Tests
         }
 
         /// <summary>
+        /// A missile that hit and is gone (back in the entity pool) is still held by its launcher's
+        /// list; the rollbacks after it, once the next missile (Q) flies, skip it, and the relay
+        /// client's dummy has the local run's HP.
+        /// </summary>
+        [Fact]
+        public void RollbacksAfterAMissileIsGoneSkipIt()
+        {
+            long[] hp = new long[2];
+            int rollbacks = 0;
+            for (int run = 0; run < 2; run++)
+            {
+                net.LocalRelay<Command> relay = run == 0 ? null : new net.LocalRelay<Command>(4);
+                LSLocalFramework framework = relay == null ? Battle.Start(seedName: "missiles")
+                    : Battle.Start(seedName: "missiles", frameworkFor: game => new LSRelayFramework(game, relay));
+                LSGame game = framework.game;
+                game.GameMessenger.AddListener<LSEntityWorld>(DgMsgID.PredictCreateEnd, world => { if (game.GameModel.CurFrameIndex > 70) rollbacks++; });
+                for (int i = 0; i < 200 && game.GameModel.CurFrameIndex < 100; i++)
+                {
+                    // W, the straight missile, on frame 10 (it hits the dummy on 22 and is gone on 23), Q on 70.
+                    int next = (relay != null ? relay.ClosedFrame : game.GameModel.CurFrameIndex) + 1;
+                    if (next == 10 || next == 70)
+                        framework.InputCommand(Battle.Press(next == 10 ? InputKeyDefine.W : InputKeyDefine.Q, next));
+                    framework.Update();
+                    framework.LateUpdate();
+                }
+                hp[run] = Battle.Entity(game, 52101).Attribute.GetHp();
+            }
+            Assert.True(hp[0] < 20000, "the missile did not hit");
+            Assert.Equal(hp[0], hp[1]);
+            Assert.True(rollbacks > 0, "no rollback once Q flew");
+        }
+
+        /// <summary>
         /// The predict world's monster dying (its three-argument death message) ends nothing: the
         /// copy does not count it and the game goes on; the main world's monster dying wins.
         /// </summary>
