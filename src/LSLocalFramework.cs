@@ -17,9 +17,9 @@ namespace BattleLogic
     public class LSLocalFramework : LSFramework
     {
         /// <summary>
-        /// Queued commands by the frame they run on, earliest first.
+        /// Queued commands by the frame they run on, earliest first, each with the seat it came from.
         /// </summary>
-        private SortedDictionary<int, List<Command>> m_dictPendingCommands = new SortedDictionary<int, List<Command>>();
+        private SortedDictionary<int, List<KeyValuePair<int, Command>>> m_dictPendingCommands = new SortedDictionary<int, List<KeyValuePair<int, Command>>>();
         /// <summary>
         /// The same commands by frame for the predict world, which reaches their frames first.
         /// </summary>
@@ -141,13 +141,13 @@ namespace BattleLogic
             int frame = game.GameModel.CurFrameIndex;
             game.GameModel.FRAME_NO = (uint)frame;
 
-            List<Command> listCmd;
+            List<KeyValuePair<int, Command>> listCmd;
             if (m_dictPendingCommands.TryGetValue(frame, out listCmd))
             {
                 m_dictPendingCommands.Remove(frame);
                 for (int i = 0; i < listCmd.Count; i++)
                 {
-                    game.Main_EntityWorld.CommandManager.InputCommand(listCmd[i], seed.selfSeatid);
+                    game.Main_EntityWorld.CommandManager.InputCommand(listCmd[i].Value, listCmd[i].Key);
                 }
             }
 
@@ -270,21 +270,21 @@ namespace BattleLogic
         /// </summary>
         protected virtual void SendCommand(Command cmd)
         {
-            QueueCommand(cmd);
+            QueueCommand(seed.selfSeatid, cmd);
         }
 
         /// <summary>
-        /// Queues a command for the main world on its ExecuteFrameIndex.
+        /// Queues a command from a seat for the main world on its ExecuteFrameIndex.
         /// </summary>
-        protected void QueueCommand(Command cmd)
+        protected void QueueCommand(int seat, Command cmd)
         {
-            List<Command> listCmd;
+            List<KeyValuePair<int, Command>> listCmd;
             if (!m_dictPendingCommands.TryGetValue(cmd.ExecuteFrameIndex, out listCmd))
             {
-                listCmd = new List<Command>();
+                listCmd = new List<KeyValuePair<int, Command>>();
                 m_dictPendingCommands.Add(cmd.ExecuteFrameIndex, listCmd);
             }
-            listCmd.Add(cmd);
+            listCmd.Add(new KeyValuePair<int, Command>(seat, cmd));
         }
 
         private void OnGameOver(LSGame.GameOverResult result)

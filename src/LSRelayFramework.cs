@@ -77,8 +77,7 @@ namespace BattleLogic
                 {
                     Command cmd = frame.commands[i].Value;
                     cmd.ExecuteFrameIndex = frame.frameNo;
-                    cmd.seatIndex = (byte)frame.commands[i].Key;
-                    QueueCommand(cmd);
+                    QueueCommand(frame.commands[i].Key, cmd);
                 }
                 base.UpdateFrameTime();
             }
@@ -101,13 +100,14 @@ namespace BattleLogic
         }
 
         /// <summary>
-        /// The seat's command goes to the relay, asking for its ExecuteFrameIndex, stamped with the
-        /// time it is sent (the network status measures the ping from it when it comes back).
+        /// The seat's command goes to the relay from this seat (its own seatIndex stays the seat it
+        /// is for), asking for its ExecuteFrameIndex, stamped with the time it is sent (the network
+        /// status measures the ping from it when it comes back).
         /// </summary>
         protected override void SendCommand(Command cmd)
         {
             cmd.sendCmdTime = LSGame.CurSysTime;
-            m_relay.Send(cmd.seatIndex, cmd.ExecuteFrameIndex, cmd);
+            m_relay.Send(seed.selfSeatid, cmd.ExecuteFrameIndex, cmd);
         }
 
         /// <summary>
