@@ -103,7 +103,7 @@ namespace BattleLogic
                 behaviac.EBTStatus status = behaviac.EBTStatus.BT_RUNNING;
 
                 // The tree is executed repeatedly within one lockstep tick until it leaves
-                // BT_RUNNING; a tree that never finishes would block this loop.
+                // BT_RUNNING; the runtime steps a running tree once a frame, so the loop ends.
                 while (status == behaviac.EBTStatus.BT_RUNNING)
                 {
                     behaviac.Workspace.Instance.FrameSinceStartup++;

@@ -236,7 +236,8 @@ namespace BattleLogic
 
         /// <summary>
         /// Ticks the tree repeatedly until it stops returning BT_RUNNING, advancing the frame
-        /// counter each pass; a tree that always stays running never exits this loop.
+        /// counter each pass; the runtime steps a running tree once a frame of its world, so a tree
+        /// that stays running leaves the loop after that step (BT_INVALID on the next tick).
         /// </summary>
         private void UpdateLoop()
         {

@@ -15,7 +15,7 @@ namespace behaviac
         private readonly Dictionary<string, BehaviorTask> m_trees = new Dictionary<string, BehaviorTask>();
         private BehaviorTask m_currentTree;
         /// <summary>
-        /// The lockstep frame in which the current tree last stayed running, or -1.
+        /// The frame of the agent's world (WorldFrame) in which the current tree last stayed running, or -1.
         /// </summary>
         private int m_runningFrame = -1;
 
@@ -56,20 +56,35 @@ namespace behaviac
         /// <summary>
         /// Ticks the current tree once. A tree that finished (success or failure) starts again from
         /// its root on the next tick; BT_INVALID when no tree is current. A tree that stays running
-        /// (a wait, a skill) goes on one step a lockstep frame: ticked again in the frame it stayed
-        /// running in, it does not run and gives BT_INVALID, so a wait counts frames, however
+        /// (a wait, a skill) goes on one step a frame of its own world: ticked again in the frame it
+        /// stayed running in, it does not run and gives BT_INVALID, so a wait counts frames, however
         /// often its owner ticks.
         /// </summary>
         public EBTStatus btexec()
         {
             if (m_currentTree == null)
                 return EBTStatus.BT_INVALID;
-            int frame = Workspace.Instance.LockstepFrame;
+            int frame = WorldFrame();
             if (m_runningFrame == frame)
                 return EBTStatus.BT_INVALID;
             EBTStatus status = m_currentTree.Exec(this);
             m_runningFrame = status == EBTStatus.BT_RUNNING ? frame : -1;
             return status;
+        }
+
+        /// <summary>
+        /// The frame of the world the tree runs in: its entity's world (a predicted copy's tree steps
+        /// on each frame the predict world runs, again after a rollback), else the battle's main
+        /// world (a scene's tree); an agent bound to neither counts the Workspace's lockstep frames.
+        /// </summary>
+        private int WorldFrame()
+        {
+            BaseAgent agent = this as BaseAgent;
+            if (agent != null && agent.curEntity != null && agent.curEntity.EntityWorld != null)
+                return agent.curEntity.EntityWorld.GetFrameIndex();
+            if (agent != null && agent.curGame != null && agent.curGame.Main_EntityWorld != null)
+                return agent.curGame.Main_EntityWorld.GetFrameIndex();
+            return Workspace.Instance.LockstepFrame;
         }
 
         public void btunloadall()

@@ -44,7 +44,8 @@ namespace behaviac
         public int FrameSinceStartup { get; set; }
 
         /// <summary>
-        /// Lockstep frames so far: Update, which the game calls once a lockstep frame, counts them.
+        /// Lockstep frames so far: Update, which the game calls once a lockstep frame, counts them;
+        /// only an agent bound to no world steps by them (Agent.btexec).
         /// </summary>
         internal int LockstepFrame { get; private set; }
 
@@ -76,7 +77,7 @@ namespace behaviac
         /// <summary>
         /// Every agent in the battle is ticked by its owner (LSBehaviorTree, LSAISceneBehavior)
         /// with btexec, so executing agents here as well would tick each tree twice a frame; here
-        /// a new lockstep frame begins, in which a running tree may go on one step.
+        /// a new lockstep frame is counted (a tree bound to a world steps by that world's frames).
         /// </summary>
         public void Update()
         {
