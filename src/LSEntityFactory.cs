@@ -1043,6 +1043,9 @@ namespace BattleLogic
             entity.AddComponent<LSPreload>(null);
 
             entity.AddComponent<LSWarnEffComp>(null);
+            // An NPC is mirrored in the predict world (its spawner asks for it), whose rollback
+            // records every entity through its predict handler, as the other kinds carry.
+            entity.AddComponent<LSPredictHandler>(null);
 
             if (init)
             {
