@@ -15,7 +15,8 @@ namespace Host
         private int m_sceneID = -1;
         private int m_partID = -1;
         private bool m_scenario;
-        private readonly HashSet<LSEntity> m_entities = new HashSet<LSEntity>();
+        /// <summary>The watched entities in the world, each with its name as it came (one gone back to the pool has no id).</summary>
+        private readonly Dictionary<LSEntity, string> m_entities = new Dictionary<LSEntity, string>();
         private readonly Dictionary<LSEntity, string> m_states = new Dictionary<LSEntity, string>();
         private readonly HashSet<LSEntity> m_dead = new HashSet<LSEntity>();
         private readonly HashSet<LSEntity> m_open = new HashSet<LSEntity>();
@@ -45,8 +46,9 @@ namespace Host
                 if (!IsWatched(kind))
                     continue;
                 seen.Add(entity);
-                if (m_entities.Add(entity))
+                if (!m_entities.ContainsKey(entity))
                 {
+                    m_entities.Add(entity, Name(entity));
                     Print(frame, "{0} appears at {1}", Name(entity), entity.Transform.Pos);
                 }
                 if (entity.Attribute != null && entity.Attribute.IsDead && m_dead.Add(entity))
@@ -67,14 +69,14 @@ namespace Host
                     Print(frame, "{0} opens", Name(entity));
             }
             List<LSEntity> gone = new List<LSEntity>();
-            foreach (LSEntity entity in m_entities)
+            foreach (LSEntity entity in m_entities.Keys)
             {
                 if (!seen.Contains(entity))
                     gone.Add(entity);
             }
             foreach (LSEntity entity in gone)
             {
-                Print(frame, "{0} leaves the world", Name(entity));
+                Print(frame, "{0} leaves the world", m_entities[entity]);
                 m_entities.Remove(entity);
                 m_states.Remove(entity);
                 m_dead.Remove(entity);
