@@ -584,7 +584,8 @@ namespace BattleLogic
                     return;
                 for (int i = 0; i < onCell.Count; i++)
                 {
-                    if (onCell[i] != entity && !list.Contains(onCell[i]))
+                    // Both worlds lay their entities on the one grid; only the entity's own world's count.
+                    if (onCell[i] != entity && onCell[i].EntityWorld == entity.EntityWorld && !list.Contains(onCell[i]))
                         list.Add(onCell[i]);
                 }
             });
