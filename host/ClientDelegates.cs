@@ -59,7 +59,7 @@ namespace Host
             // logic command for the next frame sets the players' AI (LSCommandManager, Set_Player_AI).
             LSDelegate_Team team = gameDelegate as LSDelegate_Team;
             if (team != null)
-                team.OnEnableRobotAI += enable => client.SetPlayerAI(enable);
+                team.OnEnableRobotAI += enable => SetPlayerAI(game, enable);
 
             LSDelegate_NewBie newbie = gameDelegate as LSDelegate_NewBie;
             if (newbie != null)
@@ -181,13 +181,17 @@ namespace Host
             }
         }
 
-        private void SetPlayerAI(bool enable)
+        /// <summary>
+        /// The client's player AI switch (a robot's AI in a team copy, the players' in the PvP modes): a
+        /// logic command for the next frame sets the players' AI (LSCommandManager, Set_Player_AI).
+        /// </summary>
+        public static void SetPlayerAI(LSGame game, bool enable)
         {
             libLockstep.LogicCommand cmd = new libLockstep.LogicCommand();
-            cmd.ExecuteFrameIndex = m_game.GameModel.CurFrameIndex + 1;
+            cmd.ExecuteFrameIndex = game.GameModel.CurFrameIndex + 1;
             cmd.commandType = LogicCommandType.Set_Player_AI;
             cmd.args = new object[] { enable };
-            m_game.ProcessGameMsg<libLockstep.LogicCommand>(null, LSConstValue.MSG_LSENTITYWORLD_ADD_LOGIC_CMD, cmd);
+            game.ProcessGameMsg<libLockstep.LogicCommand>(null, LSConstValue.MSG_LSENTITYWORLD_ADD_LOGIC_CMD, cmd);
         }
 
         /// <summary>

@@ -14,14 +14,12 @@ namespace Host
     /// </summary>
     public class LSDelegateContainer_Pvp : LSDelegateContainer
     {
-        private readonly protocol.BattleServer m_server;
         /// <summary>The free fight players whose back show the client has played.</summary>
         private readonly System.Collections.Generic.HashSet<long> m_backShown = new System.Collections.Generic.HashSet<long>();
 
-        private LSDelegateContainer_Pvp(LSGame game, protocol.BattleServer server)
+        private LSDelegateContainer_Pvp(LSGame game)
             : base(game, game.GameDelegate, game.seedType)
         {
-            m_server = server;
         }
 
         /// <summary>
@@ -43,7 +41,7 @@ namespace Host
             protocol.BattleServer server = new protocol.BattleServer(serverSeed, self);
             server.Connect();
             game.seedType = (CopyAndSceneType)serverSeed.type;
-            LSDelegateContainer_Pvp container = new LSDelegateContainer_Pvp(game, server);
+            LSDelegateContainer_Pvp container = new LSDelegateContainer_Pvp(game);
             container.RegisterEvents();
             game.delegateContainer = container;
             return container;
@@ -65,11 +63,6 @@ namespace Host
                     return true;
             }
             return false;
-        }
-
-        public protocol.BattleServer Server
-        {
-            get { return m_server; }
         }
 
         public override void RegisterEvents()
@@ -163,11 +156,7 @@ namespace Host
             // which its game events wait for, reaches the battle with it.
             if (enable && gameDelegate is LSDelegate_Moba)
                 game.ProcessGameMsg(null, (int)eMsgID.eMsg_GS_NTF_Moba_FIGHT_START);
-            LogicCommand cmd = new LogicCommand();
-            cmd.commandType = LogicCommandType.Set_Player_AI;
-            cmd.args = new object[] { enable };
-            cmd.ExecuteFrameIndex = game.GameModel.CurFrameIndex + 1;
-            game.ProcessGameMsg<LogicCommand>((int)DgMsgID.OnLogicCommand, cmd);
+            ClientDelegates.SetPlayerAI(game, enable);
         }
 
         /// <summary>

@@ -22,8 +22,6 @@ namespace protocol
         private readonly BattleSeedData m_match;
         private readonly long m_playerGuid;
 
-        /// <summary>Every notice pushed, in order.</summary>
-        public readonly List<G2CGetScoreNtf> Pushed = new List<G2CGetScoreNtf>();
 
         public BattleServer(BattleSeedData match, long playerGuid)
         {
@@ -43,7 +41,6 @@ namespace protocol
                 return;
             G2CGetScoreNtf notice = new G2CGetScoreNtf();
             notice.reserved = CampOf(m_playerGuid) == WinningCamp(report) ? 1 : 0;
-            Pushed.Add(notice);
             RpcNet.Instance.Push(notice);
         }
 

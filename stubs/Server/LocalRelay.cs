@@ -9,7 +9,7 @@ namespace net
     /// <summary>
     /// The relay of one room. Each Tick closes the next frame with the commands that asked for it
     /// (or for an earlier frame, already closed) and puts it on its way back; a frame is received
-    /// LatencyFrames ticks after it was closed, frames in order.
+    /// a set number of ticks (the latency) after it was closed, frames in order.
     /// </summary>
     public class LocalRelay<TCommand>
     {
@@ -31,12 +31,6 @@ namespace net
         public LocalRelay(int latencyFrames)
         {
             m_latencyFrames = latencyFrames < 0 ? 0 : latencyFrames;
-        }
-
-        /// <summary>Ticks between the relay closing a frame and the client receiving it.</summary>
-        public int LatencyFrames
-        {
-            get { return m_latencyFrames; }
         }
 
         /// <summary>The last frame the relay has closed; the next Tick closes the one after.</summary>
