@@ -1,3 +1,4 @@
+using System;
 using ProtoBuf;
 
 namespace cs_relay
@@ -6,6 +7,7 @@ namespace cs_relay
     /// A frame of the relay server's lockstep stream (client to server). The battle only prints and
     /// serialises it, so it carries no fields the code reads.
     /// </summary>
+    [Serializable]
     [ProtoContract]
     public class CSFrame : IExtensible
     {

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using ProtoBuf;
 
@@ -6,6 +7,7 @@ namespace protocol
     /// <summary>
     /// The accessories a player shows.
     /// </summary>
+    [Serializable]
     [ProtoContract]
     public class AccessoryInfo : IExtensible
     {

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using ProtoBuf;
 
@@ -6,6 +7,7 @@ namespace protocol
     /// <summary>
     /// One attribute value of a hero (attribute id and value).
     /// </summary>
+    [Serializable]
     [ProtoContract]
     public class BattlePropItem : IExtensible
     {

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using ProtoBuf;
 
@@ -6,6 +7,7 @@ namespace protocol
     /// <summary>
     /// A buff a hero carries into the battle.
     /// </summary>
+    [Serializable]
     [ProtoContract]
     public class BuddyBuffItem : IExtensible
     {

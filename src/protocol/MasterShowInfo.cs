@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using ProtoBuf;
 
@@ -6,6 +7,7 @@ namespace protocol
     /// <summary>
     /// What other players see of a player (title).
     /// </summary>
+    [Serializable]
     [ProtoContract]
     public class MasterShowInfo : IExtensible
     {

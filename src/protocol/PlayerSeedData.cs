@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using ProtoBuf;
 
@@ -6,6 +7,7 @@ namespace protocol
     /// <summary>
     /// One player of a battle seed, with the heroes (buddys) the player brings.
     /// </summary>
+    [Serializable]
     [ProtoContract]
     public class PlayerSeedData : IExtensible
     {

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using ProtoBuf;
 
@@ -6,6 +7,7 @@ namespace protocol
     /// <summary>
     /// A skill of a hero with its level and cool-down.
     /// </summary>
+    [Serializable]
     [ProtoContract]
     public class SkillItem : IExtensible
     {

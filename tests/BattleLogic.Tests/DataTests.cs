@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using GameData;
 using Tableload;
 using Xunit;
@@ -104,6 +105,23 @@ namespace BattleLogic.Tests
             Assert.Equal(1000, hero.cur_hp_percent);
             Assert.Equal(1, hero.teamId);
             Assert.Contains(hero.props, p => p.id == 1204 && p.value == 5000);
+        }
+
+        /// <summary>The framework turns the forest and pvp seeds and a relay frame into bytes (BinaryFormatter); the forest seed's bytes read back to its copy, players and heroes.</summary>
+        [Fact]
+        public void SeedAndFrameSerialize()
+        {
+            LSLocalFramework framework = Battle.Start();
+            Assert.NotEmpty(framework.SerializeBattleSeed(LSBattleHelper.ConstructBattleSeed(Battle.ServerSeed("pvp"))));
+            Assert.NotEmpty(framework.SerializeCSFrame(new cs_relay.CSFrame()));
+
+            byte[] bytes = framework.SerializeBattleSeed(framework.game.BattleSeedData);
+#pragma warning disable SYSLIB0011
+            LSBattleSeedData seed = (LSBattleSeedData)new BinaryFormatter().Deserialize(new MemoryStream(bytes));
+#pragma warning restore SYSLIB0011
+            Assert.Equal(1001, seed.copyID);
+            Assert.Equal(10001, Assert.Single(seed.lstPlayersFromServer).player_guid);
+            Assert.Equal(10001, Assert.Single(seed.lsLocalPlayerSeedData.lstHeros).templateID);
         }
     }
 }
