@@ -60,9 +60,10 @@ namespace BattleLogic
 
         protected override void OnStateInit()
         {
-            // If no AI or berserk data is found, no sub-states are added and no hit handler is
-            // registered, so the boss never rages.
-            if (!InitData()) return;
+            // If no AI or berserk data is found, rage is off, no sub-states are added and no hit
+            // handler is registered, so the boss never rages.
+            HasBerserk = InitData();
+            if (!HasBerserk) return;
 
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.BossSpNormal, this));
             AddSubState(LSEntityStateFactory.CreateState(game, LSEntityStateType.BossSpBerserk, this));

@@ -7,7 +7,7 @@ namespace BattleLogic.Tests
     /// The AI: a monster's intention AI (data/seeds/ai_intention.xml: monster 52201 without a tree,
     /// monster 52203 whose attack switches it to a script), the hero's AI as auto fight switches
     /// it on, the boss's tree and rage and the scene trees (data/seeds/ai_boss.xml); the taunt and
-    /// the assault with its combo (data/seeds/ai_assault.xml: monster 52204, boss 52205).
+    /// the assault with its combo (data/seeds/ai_assault.xml: monster 52204, boss 52205 without a rage row).
     /// </summary>
     public class AITests
     {
@@ -165,6 +165,25 @@ namespace BattleLogic.Tests
             Assert.True(game.gameLogicMgr.sceneLogic.AISceneBehavior.g_Agent.bBossStateChange, "the scene tree never changed the boss's stage");
             Assert.Equal(1500, fastest);
             Assert.Equal(LSGame.GameOverResult.win, result);
+        }
+
+        /// <summary>A boss without a rage row (52205) has its rage off: it fights (uses its attack) and never rages.</summary>
+        [Fact]
+        public void BossWithoutRageDataFightsWithoutRaging()
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "ai_assault");
+            Battle.RunTo(framework, 1);
+            LSEntity boss = Battle.Entity(framework.game, 52205);
+            LSBossSpecialState rage = boss.GetEntityComponentData<LSBehaviorComponentData>(ComponentDataType.LSBehaviorComponentData).StateBossSpecial;
+            bool struck = false;
+            for (int frame = 2; frame <= 360; frame++)
+            {
+                Battle.RunTo(framework, frame);
+                struck |= boss.LsSkill.UsingSkillID == 200101;
+                Assert.False(rage._isBerserk, "the boss raged at frame " + frame);
+            }
+            Assert.False(rage.HasBerserk);
+            Assert.True(struck, "the boss never attacked");
         }
 
         /// <summary>A wander point lies within its range of the entity; a random point around the target lies between the two radii (units), on the other side each time.</summary>
