@@ -21,7 +21,8 @@ namespace behaviac
 
         /// <summary>
         /// Loads the tree through the Workspace and makes this agent's task for it. False when the
-        /// file is missing or the tree was made for an agent type this agent is not.
+        /// file is missing or names what the meta lacks, or the tree was made for an agent type
+        /// this agent is not.
         /// </summary>
         public bool btload(string relativePath)
         {

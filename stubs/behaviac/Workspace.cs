@@ -50,7 +50,8 @@ namespace behaviac
         internal int LockstepFrame { get; private set; }
 
         /// <summary>
-        /// Loads the tree ahead of the agents that will run it; false when its file is missing.
+        /// Loads the tree ahead of the agents that will run it; false when its file is missing or
+        /// names a node, method or property the agent's meta lacks.
         /// </summary>
         public bool LoadBehaviorTree(string relativePath)
         {
@@ -69,7 +70,16 @@ namespace behaviac
                 LSLog.LogError("behaviac: no tree file " + path + ".xml");
                 return null;
             }
-            tree = BehaviorNode.LoadTree(path, bytes);
+            try
+            {
+                tree = BehaviorNode.LoadTree(path, bytes);
+            }
+            catch (System.FormatException e)
+            {
+                // A tree naming what the agent's meta lacks fails to load, as a missing file does.
+                LSLog.LogError(e.Message);
+                return null;
+            }
             m_trees[relativePath] = tree;
             return tree;
         }
