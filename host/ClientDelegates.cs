@@ -89,16 +89,17 @@ namespace Host
 
         /// <summary>
         /// Presses the button a script word names (seat: the seat whose unite button is pressed, -1
-        /// for the own); the practice panel's button needs the mode's client (null in other modes).
+        /// for the own; frame: the client's next frame, the one its commands go into); the practice
+        /// panel's button needs the mode's client (null in other modes).
         /// </summary>
-        public static void Press(LSGame game, ClientDelegates client, string word, int seat)
+        public static void Press(LSGame game, ClientDelegates client, string word, int seat, int frame)
         {
             if (word == UNITE)
                 PressUnite(game, seat);
             else if (word == MONSTER_AI)
             {
                 if (client != null)
-                    client.PressMonsterAi();
+                    client.PressMonsterAi(frame);
             }
             else if (word == TEAM_REVIVE || word == TEAM_GIVE_UP)
                 PressTeamRevive(game, word == TEAM_GIVE_UP);
@@ -155,23 +156,35 @@ namespace Host
 
         /// <summary>
         /// The practice panel's button: the targets' AI goes on when it is stopped and off when it
-        /// runs (the client's OnStopMonsterAi handler does it, as when the battle calls it).
+        /// runs, as the client's OnStopMonsterAi handler does when the battle calls it, by a logic
+        /// command for the client's next frame (in each world that runs that frame; as the relay
+        /// client, the frame the relay closes next, which the main world runs later).
         /// </summary>
-        public void PressMonsterAi()
+        public void PressMonsterAi(int frame)
         {
-            LSDelegate_Practice practice = m_game.GameDelegate as LSDelegate_Practice;
-            if (practice != null && practice.OnStopMonsterAi != null)
-                practice.OnStopMonsterAi(!m_monsterAiStopped);
+            if (!(m_game.GameDelegate is LSDelegate_Practice))
+                return;
+            bool stop = m_monsterAiStopped = !m_monsterAiStopped;
+            LogicCommand cmd = new LogicCommand();
+            cmd.ExecuteFrameIndex = frame;
+            cmd.onCallback = (world, args) => StopMonsterAi(world, stop);
+            m_game.ProcessGameMsg<LogicCommand>(null, LSConstValue.MSG_LSENTITYWORLD_ADD_LOGIC_CMD, cmd);
+        }
+
+        /// <summary>The client's OnStopMonsterAi handler, as the battle calls it (the hero enters the court): the main world's targets.</summary>
+        private void StopMonsterAi(bool stop)
+        {
+            m_monsterAiStopped = stop;
+            StopMonsterAi(m_game.Main_EntityWorld, stop);
         }
 
         /// <summary>
         /// The practice court's targets stand still while stopped: their AI is paused and their
         /// behaviour tree is off, as a practice target is made (LSPracticleChangeTarget).
         /// </summary>
-        private void StopMonsterAi(bool stop)
+        private static void StopMonsterAi(LSEntityWorld world, bool stop)
         {
-            m_monsterAiStopped = stop;
-            List<LSEntity> monsters = m_game.Main_EntityWorld.EntityCollection.Monsters;
+            List<LSEntity> monsters = world.EntityCollection.Monsters;
             for (int i = 0; i < monsters.Count; i++)
             {
                 monsters[i].AISystem.Pause = stop;

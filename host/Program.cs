@@ -143,7 +143,7 @@ namespace Host
                         Console.WriteLine("[frame {0}] input {1}", script[next].frame, script[next].key);
                     if (script[next].isButton)
                     {
-                        ClientDelegates.Press(game, client, script[next].key, script[next].seat);
+                        ClientDelegates.Press(game, client, script[next].key, script[next].seat, sendFrame + 1);
                         next++;
                         continue;
                     }

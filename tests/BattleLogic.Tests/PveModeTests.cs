@@ -96,11 +96,19 @@ namespace BattleLogic.Tests
                 (190, r => r.Game.lsFramework.InputCommand(Battle.Press(InputKeyDefine.Attack, 190))),
                 (220, r => r.Game.lsFramework.InputCommand(Battle.Press(InputKeyDefine.Attack, 220))),
                 (250, r => r.Game.lsFramework.InputCommand(Battle.Press(InputKeyDefine.Attack, 250))),
-                (300, r => r.Client.PressMonsterAi()));
+                (300, r => r.Client.PressMonsterAi(300)));
             AssertWonThrough(run, "LSPVMScene_Normal", "LSCopyState_PauseAction", "LSPvmCopyState_Score");
             Assert.Equal(1, run.MinMonsterHp);
             Assert.DoesNotContain("CopyEntityDead", Sent());
             Assert.Contains("CopyBattleInfo", Sent());
+        }
+
+        /// <summary>The battle has its seed's type from its start in every PvE mode (the practice court's, team copies' and pvm rules read it).</summary>
+        [Fact]
+        public void PveBattlesHaveTheirSeedsTypeFromTheStart()
+        {
+            foreach (var mode in new[] { ("practice", CopyAndSceneType.practice), ("team", CopyAndSceneType.team_normal), ("forest", CopyAndSceneType.pvm) })
+                Assert.Equal(mode.Item2, Battle.Start(seedName: mode.Item1, client: game => Host.ClientDelegates.Set(game)).game.seedType);
         }
 
         [Fact]
