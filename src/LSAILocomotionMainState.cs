@@ -79,6 +79,7 @@ namespace BattleLogic
         {
             base.OnStateInit();
             RegisterMsg<FindPathResult>(MsgType.FindPathResult, OnMoveEnd);
+            RegisterMsg(MessageID.ON_AI_DISABLE, OnAIDisable);
         }
 
         public void AddWalkEvent(int eventType, LSVector dest, LSPace pace, int delay, bool faceTarget = false)
@@ -238,6 +239,20 @@ namespace BattleLogic
             LSAISystem system = AISystem;
             if (system != null && system.IntentionState != null)
                 system.IntentionState.ProcessMsg<FindPathResult>(MsgType.MGT_STATE_INTENTION_STEPEND, result);
+        }
+
+        /// <summary>
+        /// The AI is switched off (LSAISystem.SetEnableAI): its events are dropped, as LSAISystem.Reset drops them, and a
+        /// walk it started is left through the path move's Idle message, so the player's stick takes over; the
+        /// intention hears the message after this (it sleeps).
+        /// </summary>
+        public void OnAIDisable()
+        {
+            bool walking = m_bWalking;
+            Reset();
+            if (walking)
+                Parent.Behavior.StateMain.ProcessMsg(MsgType.Idle);
+            SetDoEventReturnFlag(false);
         }
 
         /// <summary>

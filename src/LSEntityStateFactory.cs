@@ -27,7 +27,6 @@ namespace BattleLogic
                 case LSEntityStateType.PoseIdle:
                     return new LSEntityState_PoseIdle(game, id, parent);
                 case LSEntityStateType.Move:
-                case LSEntityStateType.Run:
                     return new LSEntityState_Move(game, id, parent);
                 // The states a skill runs in; LSSkillLogicSystem holds a skill logic for each.
                 case LSEntityStateType.MoveSkill_Run:

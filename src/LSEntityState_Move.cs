@@ -45,6 +45,18 @@ namespace BattleLogic
         }
 
         /// <summary>
+        /// The keys as Idle takes them: Attack and Dodge leave the run (a skill key goes to the skill, which may be
+        /// used while running, its template's m_bRunningUse).
+        /// </summary>
+        public override void OnKeyDown(InputKeyDefine input)
+        {
+            if (InputKeyDefine.Attack == input)
+                GotoBrotherState((int)eLSEntityStateType.Attack);
+            else if (InputKeyDefine.Dodge == input)
+                GotoBrotherState((int)eLSEntityStateType.Roll);
+        }
+
+        /// <summary>
         /// A new stick direction turns the run; a released stick (zero) or a halted entity stops it.
         /// </summary>
         public override void DirectInput(LSVector dir, bool bIsRun)

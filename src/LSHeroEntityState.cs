@@ -16,7 +16,6 @@ namespace BattleLogic
         {
             LSEntityStateType.Idle,
             LSEntityStateType.Walk,
-            LSEntityStateType.Run,
             LSEntityStateType.Move,
             LSEntityStateType.Jump,
             LSEntityStateType.Roll,

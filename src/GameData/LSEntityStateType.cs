@@ -213,8 +213,12 @@ namespace GameData
         Revive,
         Roll,
         Rotate,
-        Run,
-        SLOW,
+        /// <summary>
+        /// The run the stick holds (LSEntityState_Move): Idle goes to it as Move, the first commit also as Run,
+        /// LSES_MOVE_RUN, STATE_RUN and EST_Run (a skill's running use), so they share Move's value.
+        /// </summary>
+        Run = Move,
+        SLOW = Rotate + 2,
         SST_SHOW_DEFEAT,
         SST_SHOW_WIN,
         STATE_PUSHITEM_Idle,

@@ -5,7 +5,7 @@ namespace BattleLogic.Tests
 {
     /// <summary>
     /// Hero control on the shipped seeds hero_control.xml (dodge, jump, combo, pick-up with F, auto fight, a fall
-    /// from the air) and jump_down.xml (a leave by jumping down).
+    /// from the air, keys while running) and jump_down.xml (a leave by jumping down).
     /// </summary>
     public class HeroControlTests
     {
@@ -73,6 +73,57 @@ namespace BattleLogic.Tests
             Battle.RunTo(framework, 262);
             Assert.True(hero.PlayerAutoFightComp.AutoFight);
             Assert.True(hero.AISystem.GetEnableAI());
+        }
+
+        /// <summary>
+        /// A hero running with the stick held (Move, which the first commit also names Run, LSES_MOVE_RUN, STATE_RUN and
+        /// EST_Run) takes the keys: Attack uses the normal attack (its template lets it run, m_bRunningUse), Dodge rolls
+        /// and Q uses its skill; after each the held stick runs it again. Switching auto fight off while the AI walks
+        /// the hero ends that walk, so the stick moves it at once.
+        /// </summary>
+        [Fact]
+        public void RunningHeroAttacksDodgesAndUsesQ()
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "hero_control");
+            LSEntity hero = framework.game.Main_EntityWorld.EntitySelf;
+            Battle.Stick(framework, 180, 20);
+            framework.InputCommand(Battle.Press(InputKeyDefine.Attack, 25));
+            framework.InputCommand(Battle.Press(InputKeyDefine.Dodge, 55));
+            framework.InputCommand(Battle.Press(InputKeyDefine.Q, 75));
+
+            Battle.RunTo(framework, 25);
+            Assert.Equal("Attack_1701_1", hero.BehaviorData.CurActing.ActingName);
+            Battle.RunTo(framework, 54);
+            Assert.IsType<LSEntityState_Move>(hero.Behavior.StateMain.CurSubState);
+            Battle.RunTo(framework, 55);
+            Assert.IsType<LSEntityState_Roll>(hero.Behavior.StateMain.CurSubState);
+            Battle.RunTo(framework, 75);
+            Assert.Equal("Skill_01", hero.BehaviorData.CurActing.ActingName);
+        }
+
+        /// <summary>
+        /// Auto fight switched off while its AI walks the hero (LSEntityState_MoveTo) ends that walk: the hero stands
+        /// where it is and the stick moves it at once.
+        /// </summary>
+        [Fact]
+        public void AutoFightOffEndsTheAIWalk()
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "hero_control");
+            LSEntity hero = framework.game.Main_EntityWorld.EntitySelf;
+            Battle.RunTo(framework, 5);
+            Host.ClientDelegates.PressAutoFight(framework.game);
+            Battle.RunTo(framework, 8);
+            Assert.IsType<LSEntityState_MoveTo>(hero.Behavior.StateMain.CurSubState);
+
+            Host.ClientDelegates.PressAutoFight(framework.game);
+            Battle.RunTo(framework, 9);
+            Assert.IsType<LSEntityState_Idle>(hero.Behavior.StateMain.CurSubState);
+            long stopped = hero.Transform.Pos.x;
+            Battle.RunTo(framework, 15);
+            Assert.Equal(stopped, hero.Transform.Pos.x);
+            Battle.Stick(framework, 180, 16);
+            Battle.RunTo(framework, 16);
+            Assert.IsType<LSEntityState_Move>(hero.Behavior.StateMain.CurSubState);
         }
 
         /// <summary>
