@@ -62,7 +62,7 @@ namespace BattleLogic
                 {
                     Parent.TeamReviveComp.OnSendHelpReviveSuccess(m_Target);
                 }
-                Parent.Behavior.StateMain.GotoSubState((int)LSEntityStateType.PoseIdle);
+                Parent.Behavior.StateMain.GotoSubState((int)LSEntityStateType.Idle);
             }
         }
 

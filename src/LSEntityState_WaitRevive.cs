@@ -73,14 +73,15 @@ namespace BattleLogic
 
         }
         /// <summary>
-        /// When the get-up acting ends after a successful revive, the entity returns to PoseIdle.
+        /// When the get-up acting ends after a successful revive, the entity stands in Idle, back in play (PoseIdle
+        /// takes no input).
         /// </summary>
         public override void OnActingNormalEnd(string ActingName)
         {
             base.OnActingNormalEnd(ActingName);
             if (curState == eReviveState.eReviveSuccess)
             {
-                Parent.Behavior.StateMain.GotoSubState((int)LSEntityStateType.PoseIdle);
+                Parent.Behavior.StateMain.GotoSubState((int)LSEntityStateType.Idle);
             }
         }
 

@@ -83,9 +83,10 @@ namespace BattleLogic.Tests
 
         /// <summary>
         /// In the team copy the team mate killed waits in the revive sub-state 52, and the own hero's F6 beside its
-        /// soul revives it (the command reaches the rescuer with the mate's seat) with 30% of its maximum HP; a
-        /// fallen own hero nobody helps gets the paid revive's countdown, and its revive button stands it up with
-        /// full HP where its team mate stands; in the moba copy the hero killed is revived by its revive component after the countdown, with full HP, at its
+        /// soul revives it (the command reaches the rescuer with the mate's seat) with 30% of its maximum HP; both
+        /// stand in Idle after the revive, back in play (the mate walks and attacks on its seat's commands); a
+        /// fallen own hero nobody helps gets the paid revive's countdown, and its revive button stands it up in Idle
+        /// with full HP where its team mate stands; in the moba copy the hero killed is revived by its revive component after the countdown, with full HP, at its
         /// camp's birth point.
         /// </summary>
         [Fact]
@@ -112,7 +113,14 @@ namespace BattleLogic.Tests
             Battle.RunTo(framework, 400);
             Assert.True(mate.Attribute.IsAlive);
             Assert.Equal(mate.Attribute.GetMaxHP() * 30 / 100, mate.Attribute.GetHp());
-            Assert.IsType<LSEntityState_PoseIdle>(mate.Behavior.StateMain.CurSubState);
+            Assert.IsType<LSEntityState_Idle>(mate.Behavior.StateMain.CurSubState);
+            Assert.IsType<LSEntityState_Idle>(game.Main_EntityWorld.EntitySelf.Behavior.StateMain.CurSubState);
+            game.Main_EntityWorld.CommandManager.InputCommand(Battle.Joystick(180, 401), 1);
+            Battle.RunTo(framework, 401);
+            Assert.IsType<LSEntityState_Move>(mate.Behavior.StateMain.CurSubState);
+            game.Main_EntityWorld.CommandManager.InputCommand(Battle.Press(InputKeyDefine.Attack, 402), 1);
+            Battle.RunTo(framework, 402);
+            Assert.IsType<LSEntityState_Skill>(mate.Behavior.StateMain.CurSubState);
 
             framework = Battle.Start(seedName: "team_revive_self");
             game = framework.game;
@@ -123,7 +131,7 @@ namespace BattleLogic.Tests
             Battle.RunTo(framework, 561);
             Assert.IsType<LSEntityState_PlayerRevive>(self.Behavior.StateMain.CurSubState);
             Battle.RunTo(framework, 600);
-            Assert.IsType<LSEntityState_PoseIdle>(self.Behavior.StateMain.CurSubState);
+            Assert.IsType<LSEntityState_Idle>(self.Behavior.StateMain.CurSubState);
             Assert.Equal(self.Attribute.GetMaxHP(), self.Attribute.GetHp());
             Assert.Equal(-20000, self.Transform.Pos.x);
 
