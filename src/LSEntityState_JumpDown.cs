@@ -55,6 +55,13 @@ namespace BattleLogic
             base.OnStateBegin(parameter);
             paramObj = parameter;
             ExcuteStartJump();
+            // Without a "Jump" acting there is nothing to play: the step ends here, and the leave that runs it is
+            // told it is done as at the dive's end.
+            if (acting == null)
+            {
+                Parent.ProcessMsg(BuffMsg.msg_ReadyToDie, MsgDispatchDir.DispatchSelf);
+                return;
+            }
             //初始动作判定
             //二段跳中；过渡动作的打断（空中状态的触发）
             if (Parent.Transform.InAir)

@@ -5,7 +5,7 @@ namespace BattleLogic.Tests
 {
     /// <summary>
     /// Hero control on the shipped seeds hero_control.xml (dodge, jump, combo, pick-up with F, auto fight, a fall
-    /// from the air, keys while running) and jump_down.xml (a leave by jumping down).
+    /// from the air, keys while running) and jump_down.xml and jump_down_no_jump.xml (a leave by jumping down).
     /// </summary>
     public class HeroControlTests
     {
@@ -135,12 +135,7 @@ namespace BattleLogic.Tests
         public void JumpDownLeaveRunsToItsEnd()
         {
             LSLocalFramework framework = Battle.Start(seedName: "jump_down");
-            Battle.RunTo(framework, 5);
-            LSEntity hero = framework.game.Main_EntityWorld.EntitySelf;
-            EntranceParam leave = new EntranceParam();
-            leave.actBorn = BornAction.JumpDown;
-            hero.Behavior.StateEntrance.GotoSubState((int)LSEntityEntranceStateType.HeroWaitLeave, leave);
-            Battle.RunTo(framework, 7);
+            LSEntity hero = LeaveByJumpingDown(framework);
 
             Assert.IsType<LSEntityState_JumpDown>(hero.Behavior.StateEntrance.CurSubState.CurSubState);
             Assert.Equal("Jump", hero.BehaviorData.CurActing.ActingName);
@@ -151,6 +146,30 @@ namespace BattleLogic.Tests
             Assert.Equal((int)LSEntityEntranceStateType.Ready, hero.Behavior.StateEntrance.CurSubState.StateID);
             Assert.False(hero.Transform.EnableAirLock);
             Assert.Equal(0, hero.Transform.Pos.y);
+        }
+
+        /// <summary>
+        /// A hero without a "Jump" acting (hero 10001, seed jump_down_no_jump.xml) that leaves by jumping down has
+        /// nothing to play: the jump-down step ends at once and the leave stands it in Ready.
+        /// </summary>
+        [Fact]
+        public void JumpDownLeaveWithoutJumpActingEnds()
+        {
+            LSEntity hero = LeaveByJumpingDown(Battle.Start(seedName: "jump_down_no_jump"));
+
+            Assert.Equal((int)LSEntityEntranceStateType.Ready, hero.Behavior.StateEntrance.CurSubState.StateID);
+        }
+
+        /// <summary>Sends the own hero on its leave by jumping down at frame 5 and runs to frame 7.</summary>
+        private static LSEntity LeaveByJumpingDown(LSLocalFramework framework)
+        {
+            Battle.RunTo(framework, 5);
+            LSEntity hero = framework.game.Main_EntityWorld.EntitySelf;
+            EntranceParam leave = new EntranceParam();
+            leave.actBorn = BornAction.JumpDown;
+            hero.Behavior.StateEntrance.GotoSubState((int)LSEntityEntranceStateType.HeroWaitLeave, leave);
+            Battle.RunTo(framework, 7);
+            return hero;
         }
 
         /// <summary>
