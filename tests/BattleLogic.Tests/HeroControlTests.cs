@@ -5,7 +5,7 @@ namespace BattleLogic.Tests
 {
     /// <summary>
     /// Hero control on the shipped seeds hero_control.xml (dodge, jump, combo, pick-up with F, auto fight, a fall
-    /// from the air) and jump_down.xml (a leave by jumping down).
+    /// from the air, keys while running) and jump_down.xml and jump_down_no_jump.xml (a leave by jumping down).
     /// </summary>
     public class HeroControlTests
     {
@@ -76,6 +76,57 @@ namespace BattleLogic.Tests
         }
 
         /// <summary>
+        /// A hero running with the stick held (Move, which the first commit also names Run, LSES_MOVE_RUN, STATE_RUN and
+        /// EST_Run) takes the keys: Attack uses the normal attack (its template lets it run, m_bRunningUse), Dodge rolls
+        /// and Q uses its skill; after each the held stick runs it again. Switching auto fight off while the AI walks
+        /// the hero ends that walk, so the stick moves it at once.
+        /// </summary>
+        [Fact]
+        public void RunningHeroAttacksDodgesAndUsesQ()
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "hero_control");
+            LSEntity hero = framework.game.Main_EntityWorld.EntitySelf;
+            Battle.Stick(framework, 180, 20);
+            framework.InputCommand(Battle.Press(InputKeyDefine.Attack, 25));
+            framework.InputCommand(Battle.Press(InputKeyDefine.Dodge, 55));
+            framework.InputCommand(Battle.Press(InputKeyDefine.Q, 75));
+
+            Battle.RunTo(framework, 25);
+            Assert.Equal("Attack_1701_1", hero.BehaviorData.CurActing.ActingName);
+            Battle.RunTo(framework, 54);
+            Assert.IsType<LSEntityState_Move>(hero.Behavior.StateMain.CurSubState);
+            Battle.RunTo(framework, 55);
+            Assert.IsType<LSEntityState_Roll>(hero.Behavior.StateMain.CurSubState);
+            Battle.RunTo(framework, 75);
+            Assert.Equal("Skill_01", hero.BehaviorData.CurActing.ActingName);
+        }
+
+        /// <summary>
+        /// Auto fight switched off while its AI walks the hero (LSEntityState_MoveTo) ends that walk: the hero stands
+        /// where it is and the stick moves it at once.
+        /// </summary>
+        [Fact]
+        public void AutoFightOffEndsTheAIWalk()
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "hero_control");
+            LSEntity hero = framework.game.Main_EntityWorld.EntitySelf;
+            Battle.RunTo(framework, 5);
+            Host.ClientDelegates.PressAutoFight(framework.game);
+            Battle.RunTo(framework, 8);
+            Assert.IsType<LSEntityState_MoveTo>(hero.Behavior.StateMain.CurSubState);
+
+            Host.ClientDelegates.PressAutoFight(framework.game);
+            Battle.RunTo(framework, 9);
+            Assert.IsType<LSEntityState_Idle>(hero.Behavior.StateMain.CurSubState);
+            long stopped = hero.Transform.Pos.x;
+            Battle.RunTo(framework, 15);
+            Assert.Equal(stopped, hero.Transform.Pos.x);
+            Battle.Stick(framework, 180, 16);
+            Battle.RunTo(framework, 16);
+            Assert.IsType<LSEntityState_Move>(hero.Behavior.StateMain.CurSubState);
+        }
+
+        /// <summary>
         /// A hero leaving by jumping down (BornAction.JumpDown; seed jump_down.xml gives it the jump down's speeds)
         /// goes to the jump-down state under its leave step, which hears its jump acting's ends: it takes off, dives through the ground and, out of sight, ends the
         /// leave, which puts the air lock back (the hero lands) and stands in Ready.
@@ -84,12 +135,7 @@ namespace BattleLogic.Tests
         public void JumpDownLeaveRunsToItsEnd()
         {
             LSLocalFramework framework = Battle.Start(seedName: "jump_down");
-            Battle.RunTo(framework, 5);
-            LSEntity hero = framework.game.Main_EntityWorld.EntitySelf;
-            EntranceParam leave = new EntranceParam();
-            leave.actBorn = BornAction.JumpDown;
-            hero.Behavior.StateEntrance.GotoSubState((int)LSEntityEntranceStateType.HeroWaitLeave, leave);
-            Battle.RunTo(framework, 7);
+            LSEntity hero = LeaveByJumpingDown(framework);
 
             Assert.IsType<LSEntityState_JumpDown>(hero.Behavior.StateEntrance.CurSubState.CurSubState);
             Assert.Equal("Jump", hero.BehaviorData.CurActing.ActingName);
@@ -100,6 +146,30 @@ namespace BattleLogic.Tests
             Assert.Equal((int)LSEntityEntranceStateType.Ready, hero.Behavior.StateEntrance.CurSubState.StateID);
             Assert.False(hero.Transform.EnableAirLock);
             Assert.Equal(0, hero.Transform.Pos.y);
+        }
+
+        /// <summary>
+        /// A hero without a "Jump" acting (hero 10001, seed jump_down_no_jump.xml) that leaves by jumping down has
+        /// nothing to play: the jump-down step ends at once and the leave stands it in Ready.
+        /// </summary>
+        [Fact]
+        public void JumpDownLeaveWithoutJumpActingEnds()
+        {
+            LSEntity hero = LeaveByJumpingDown(Battle.Start(seedName: "jump_down_no_jump"));
+
+            Assert.Equal((int)LSEntityEntranceStateType.Ready, hero.Behavior.StateEntrance.CurSubState.StateID);
+        }
+
+        /// <summary>Sends the own hero on its leave by jumping down at frame 5 and runs to frame 7.</summary>
+        private static LSEntity LeaveByJumpingDown(LSLocalFramework framework)
+        {
+            Battle.RunTo(framework, 5);
+            LSEntity hero = framework.game.Main_EntityWorld.EntitySelf;
+            EntranceParam leave = new EntranceParam();
+            leave.actBorn = BornAction.JumpDown;
+            hero.Behavior.StateEntrance.GotoSubState((int)LSEntityEntranceStateType.HeroWaitLeave, leave);
+            Battle.RunTo(framework, 7);
+            return hero;
         }
 
         /// <summary>
