@@ -25,6 +25,15 @@ namespace Host
             init.bFaceRight = Parent.Transform.FaceRight;
             return EffectManager.Instance().ActiveEffect(effectParam.strEffectID, Parent, ref init);
         }
+
+        /// <summary>
+        /// An effect the logic puts on the entity itself (a parasitic launcher's on its host), played
+        /// the same way.
+        /// </summary>
+        public override LSEffect PlayEffect(ref SEffectPlay effectPlay)
+        {
+            return PlayEffect(new EffectPlayParam { strEffectID = effectPlay.strEffectID, RelatePos = effectPlay.RelatePos, bFollow = effectPlay.bFollow });
+        }
     }
 
     /// <summary>

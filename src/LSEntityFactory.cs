@@ -939,6 +939,8 @@ namespace BattleLogic
                     behavior.MissileLaunch = missileLaunch;
                     behavior.TriggerSkillID = param.TriggerSkillID;
                     behavior.MissileParam = param;
+                    // A parasitic launcher rides the entity it is launched onto (its lock target).
+                    behavior.ParasiticHost = param.transLockTarget;
 
                     // Launchers start in the CrateFly sub-state rather than Moving.
                     behavior.StateMain.GotoSubState((int)MissileState.CrateFly);
