@@ -318,15 +318,17 @@ namespace BattleLogic
         }
 
         /// <summary>
-        /// Looked up live from the team manager on every read, so it is never part of this
-        /// component's state. It needs a team registered for Parent.PlayerGUID.
+        /// Looked up live on every read, so it is never part of this component's state: the pair of
+        /// a brother unite from the team manager (LSPlayerTeam.DoUniteSkill), else the pair of a camp
+        /// unite from the camp's manager (LSUniteSkillManager). It needs a team registered for
+        /// Parent.PlayerGUID.
         /// </summary>
         public LSEntity MainUnite
         {
             get
             {
                 return Parent.EntityWorld.PlayerTeamManager.
-                    GetPlayerTeam(Parent.PlayerGUID).teamUniteSkill.m_UseMainSkillPlayer;
+                    GetPlayerTeam(Parent.PlayerGUID).teamUniteSkill.m_UseMainSkillPlayer ?? CampUnite.m_UseMainSkillPlayer;
             }
         }
         public LSEntity SubUnite
@@ -334,7 +336,15 @@ namespace BattleLogic
             get
             {
                 return Parent.EntityWorld.PlayerTeamManager.
-                    GetPlayerTeam(Parent.PlayerGUID).teamUniteSkill.m_UseSubSkillPlayer;
+                    GetPlayerTeam(Parent.PlayerGUID).teamUniteSkill.m_UseSubSkillPlayer ?? CampUnite.m_UseSubSkillPlayer;
+            }
+        }
+        /// <summary>The unite skill manager of the entity's camp, which holds a camp unite's pair.</summary>
+        public LSUniteSkillManager CampUnite
+        {
+            get
+            {
+                return Parent.EntityWorld.CampUniteSkillManager[(eCampKind)Parent.Camp];
             }
         }
         /// <summary>

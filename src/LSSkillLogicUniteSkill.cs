@@ -116,6 +116,10 @@ namespace BattleLogic
 
 			// 广播技能结束消息
 			Broadcast(DgMsgID.TeamUniteSkillEnd);
+			// The message names no caster and reaches both worlds, so the sub caster of a camp unite
+			// reports to its own camp's manager, which frees the pair once the main caster has too.
+			if (SkillLogicComponent.CampUnite.m_UseSubSkillPlayer == Parent)
+				SkillLogicComponent.CampUnite.SubPlayerFinish();
 		}
 
 
@@ -266,6 +270,9 @@ namespace BattleLogic
 			Broadcast(DgMsgID.TeamUniteSkillEnd);
 			// The partner is released after the end message is broadcast.
 			UnPartnerUnite();
+			// As the sub caster does: the pair is freed only after the partner is released.
+			if (SkillLogicComponent.CampUnite.m_UseMainSkillPlayer == Parent)
+				SkillLogicComponent.CampUnite.MainPlayerFinish();
 		}
 
 		//override 简单属性

@@ -157,5 +157,33 @@ namespace BattleLogic.Tests
             Assert.Equal((LSEntityStateType.Skill_Run_SkillSummonedEntity_Tick, "S20_SummonAfter"), seen[0]);
             Assert.Equal((LSEntityStateType.Idle, "Idle"), seen[seen.Count - 1]);
         }
+
+        /// <summary>
+        /// The camp unite of two players (data/seeds/skills_camp_unite.xml): seat 0 invites and seat 1 joins, then
+        /// the other way round. The inviter casts the main skill; both skills end in Idle, the main skill's end
+        /// finding its partner in the camp's manager, and their ends free the manager for the next pair.
+        /// </summary>
+        [Fact]
+        public void CampUniteCastsBothWaysOneAfterTheOther()
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "skills_camp_unite");
+            Battle.RunTo(framework, 1);
+            LSEntity hero = Battle.Entity(framework.game, HERO);
+            LSEntity mate = Battle.Entity(framework.game, 52003);
+            LSUniteSkillManager camp = framework.game.Main_EntityWorld.CampUniteSkillManager[(eCampKind)hero.Camp];
+            foreach ((LSEntity main, LSEntity sub) in new[] { (hero, mate), (mate, hero) })
+            {
+                int frame = framework.game.GameModel.CurFrameIndex;
+                camp.ReqUniteSkill(main);
+                Battle.RunTo(framework, frame + 15);
+                camp.ReqUniteSkill(sub);
+                Assert.Same(main, camp.m_UseMainSkillPlayer);
+                Assert.Equal(LSEntityStateType.Skill_unite_main, main.Behavior.StateMain.GetCurrentChildStateID());
+                Battle.RunTo(framework, frame + 60);
+                Assert.Null(camp.m_UseMainSkillPlayer);
+                Assert.Equal(LSEntityStateType.Idle, main.Behavior.StateMain.GetCurrentChildStateID());
+                Assert.Equal(LSEntityStateType.Idle, sub.Behavior.StateMain.GetCurrentChildStateID());
+            }
+        }
     }
 }
