@@ -138,9 +138,9 @@ namespace Host
                 {
                     if (relay != null)
                         Console.WriteLine("[frame {0}] input {1} (sent to the relay; main world at frame {2}, predict world at {3})",
-                            script[next].frame, script[next].key, game.GameModel.CurFrameIndex, game.GameModel.PredictFrameIndex);
+                            script[next].frame, script[next].key + (script[next].isButton && script[next].seat >= 0 ? " " + script[next].seat : ""), game.GameModel.CurFrameIndex, game.GameModel.PredictFrameIndex);
                     else
-                        Console.WriteLine("[frame {0}] input {1}", script[next].frame, script[next].key);
+                        Console.WriteLine("[frame {0}] input {1}", script[next].frame, script[next].key + (script[next].isButton && script[next].seat >= 0 ? " " + script[next].seat : ""));
                     if (script[next].isButton)
                     {
                         ClientDelegates.Press(game, client, script[next].key, script[next].seat);
