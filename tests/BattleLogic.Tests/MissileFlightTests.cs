@@ -129,6 +129,24 @@ namespace BattleLogic.Tests
         }
 
         /// <summary>
+        /// G's parasitic launcher 62110 rides the dummy it is launched onto (its lock target): moved, the
+        /// dummy takes the launcher along.
+        /// </summary>
+        [Fact]
+        public void ParasiticLauncherFollowsItsHost()
+        {
+            LSLocalFramework framework;
+            LSEntity launcher = Fire("launchers", InputKeyDefine.G, 62110, out framework);
+            LSEntity dummy = Battle.Entity(framework.game, Dummy);
+            Assert.IsType<LSMissileLauncherState_Parasitic>(launcher.Behavior.StateMain.CurSubState);
+            dummy.Transform.SetPos(new LSVector(5000, 0, 0), true);
+            Battle.RunTo(framework, framework.game.GameModel.CurFrameIndex + 1);
+
+            Assert.Equal(5000, launcher.Transform.Pos.x);
+            Assert.Equal(0, launcher.Transform.Pos.y);
+        }
+
+        /// <summary>
         /// A missile whose drop result is a follow-up missile (G's bomb 62112) explodes where it lands, in
         /// state 1110 (the flight's DroppingBomb), and no longer flies or hits; its GROUND entry's follow-up
         /// 62113 starts at the landing point and hurts the dummy.
