@@ -3,7 +3,7 @@ using Xunit;
 
 namespace BattleLogic.Tests
 {
-    /// <summary>The hero's W skill (100103, hotkey slot 2) launches missile 30001, which flies straight at the monster, hurts it on hit and is gone.</summary>
+    /// <summary>Turned to the monster, the hero's W skill (100103, hotkey slot 2) launches missile 30001, which flies straight ahead at the monster, hurts it on hit and is gone.</summary>
     public class MissileTests
     {
         [Fact]
@@ -13,11 +13,13 @@ namespace BattleLogic.Tests
             Battle.RunTo(framework, 1);
             LSEntity hero = Battle.Entity(framework.game, 10001);
             LSEntity monster = Battle.Entity(framework.game, 20001);
-            framework.InputCommand(Battle.Press(InputKeyDefine.W, 10));
+            framework.InputCommand(Battle.Joystick(180, 10));
+            framework.InputCommand(Battle.Joystick(-1, 14));
+            framework.InputCommand(Battle.Press(InputKeyDefine.W, 21));
 
             LSEntity missile = null;
             long launchX = 0;
-            for (int frame = 11; frame <= 40 && missile == null; frame++)
+            for (int frame = 22; frame <= 50 && missile == null; frame++)
             {
                 Battle.RunTo(framework, frame);
                 missile = Battle.Entity(framework.game, 30001);

@@ -105,10 +105,13 @@ namespace BattleLogic.Tests
                 game.GameMessenger.AddListener<LSEntityWorld>(DgMsgID.PredictCreateEnd, world => { if (game.GameModel.CurFrameIndex > 70) rollbacks++; });
                 for (int i = 0; i < 200 && game.GameModel.CurFrameIndex < 100; i++)
                 {
-                    // W, the straight missile, on frame 10 (it hits the dummy on 22 and is gone on 23), Q on 70.
+                    // A step right (10-14) turns the hero to the dummy; W, the straight missile, on frame 30 (it hits the
+                    // dummy on 41 and is gone on 42), Q on 70.
                     int next = (relay != null ? relay.ClosedFrame : game.GameModel.CurFrameIndex) + 1;
-                    if (next == 10 || next == 70)
-                        framework.InputCommand(Battle.Press(next == 10 ? InputKeyDefine.W : InputKeyDefine.Q, next));
+                    if (next == 10 || next == 14)
+                        framework.InputCommand(Battle.Joystick((short)(next == 10 ? 180 : -1), next));
+                    if (next == 30 || next == 70)
+                        framework.InputCommand(Battle.Press(next == 30 ? InputKeyDefine.W : InputKeyDefine.Q, next));
                     framework.Update();
                     framework.LateUpdate();
                 }
