@@ -95,7 +95,7 @@ namespace Host
         public static void Press(LSGame game, ClientDelegates client, string word, int seat, int frame)
         {
             if (word == UNITE)
-                PressUnite(game, seat);
+                PressUnite(game, seat, frame);
             else if (word == MONSTER_AI)
             {
                 if (client != null)
@@ -121,14 +121,14 @@ namespace Host
 
         /// <summary>
         /// The unite skill button of the player in a seat (-1: the own hero; another seat: a team mate's client, whose press
-        /// comes in with the frame): a logic command for the next frame asks the camp's unite skill manager
+        /// comes in with the frame): a logic command for the client's next frame asks the camp's unite skill manager
         /// (LSUniteSkillManager.ReqUniteSkill) for the player's current hero, the first asker inviting and
         /// the next one joining.
         /// </summary>
-        public static void PressUnite(LSGame game, int seatIndex)
+        public static void PressUnite(LSGame game, int seatIndex, int frame)
         {
             LogicCommand cmd = new LogicCommand();
-            cmd.ExecuteFrameIndex = game.GameModel.CurFrameIndex + 1;
+            cmd.ExecuteFrameIndex = frame;
             cmd.onCallback = (world, args) =>
             {
                 LSEntity hero = seatIndex < 0 ? world.EntitySelf : world.PlayerTeamManager.GetTeamBySeatIndex(seatIndex).CurEntity;
