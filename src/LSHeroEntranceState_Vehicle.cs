@@ -58,8 +58,10 @@ namespace BattleLogic
                 objInfo.nTemplateID = m_entranceParam.vehicleID;
                 objInfo.vecPos = Parent.Transform.Pos;
                 // The vehicle is created by logic with NoCreate and added to the world by hand
-                // just below.
+                // just below. Each world makes its own; the world's next id (the same in both)
+                // lets a rollback match the predict world's vehicle to the main world's.
                 vehicleEntity = LSEntityFactory.CreateVehicle(Parent.EntityWorld, objInfo, PredictCreateOption.NoCreate);
+                vehicleEntity.BuddyID = Parent.EntityWorld.m_GuidMaker.GUID;
                 vehicleEntity.bVisual = Parent.bVisual;    //同步人物visual模式
                 Parent.EntityWorld.AddEntity(vehicleEntity);
                 if (vehicleEntity.VehicleComponent != null)

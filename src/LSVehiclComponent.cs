@@ -287,6 +287,7 @@ namespace BattleLogic
                     this.m_vehicleBehavior.Overwrite(p.m_vehicleBehavior);
                 }
 
+                this.driver = SnapshotHelper.Overwrite_LSEntity(this.driver, p.driver);
                 this.m_isCatchDriver = p.m_isCatchDriver;
                 this.mIsEnter = p.mIsEnter;
                 this.mUpHeight = mUpHeight.Overwrite(p.mUpHeight);

@@ -107,7 +107,7 @@ namespace BattleLogic.Tests
             {
                 "scenario ends", "monster 230112 (52301) appears", "stage 23011 part 2", "acting Pit_Enter", "acting Pit_Exit",
                 "jumppoint 1 (52304) opens", "brokenitem 230115 (52303) dies", "entrance HeroWaitLeave/Vehicle",
-                "vehicle 0 (52305) appears", "stage 23012 part 1", "monster 230121 (52301) dies", "game over: True, result: win",
+                "vehicle -1 (52305) appears", "stage 23012 part 1", "monster 230121 (52301) dies", "game over: True, result: win",
             };
             int at = 0;
             foreach (string line in expected)
