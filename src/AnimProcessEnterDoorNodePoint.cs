@@ -41,6 +41,9 @@ namespace BattleLogic
 
     private void OnEntranceDone(LSEntity entity)
     {
+      // Both worlds' heroes tell of their entrances on the one messenger; only this node's own hero ends it.
+      if (entity != mEntity)
+        return;
       End();
     }
   }

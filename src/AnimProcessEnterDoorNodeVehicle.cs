@@ -42,6 +42,9 @@ namespace BattleLogic
 
     private void OnEntranceDone(LSEntity entity)
     {
+      // Both worlds' heroes tell of their vehicles' leaves on the one messenger; only this node's own hero ends it.
+      if (entity != mEntity)
+        return;
       // Invulnerability is only cleared on this message; ending the node any other way leaves it
       // in place.
       mEntity.GodComp.ForceSetGod(false);
