@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using GameData;
 using Xunit;
 
@@ -117,6 +118,44 @@ namespace BattleLogic.Tests
             Assert.True(hp[0] < 20000, "the missile did not hit");
             Assert.Equal(hp[0], hp[1]);
             Assert.True(rollbacks > 0, "no rollback once Q flew");
+        }
+
+        /// <summary>
+        /// The jump-down copy through the host, plain and as the relay client (4 frames late): the predict
+        /// world is rolled back onto the main world after the hero has left by the door's jump down into
+        /// stage 17022, and the main world wins there on the plain run's frame with its HP.
+        /// </summary>
+        [Fact]
+        public void RelayClientWinsAcrossAStageChangeAsThePlainRun()
+        {
+            string plain = RunHost(), relayed = RunHost("--relay", "4");
+            int change = relayed.IndexOf("stage 17022 part 1", StringComparison.Ordinal);
+            Assert.True(change > 0 && relayed.IndexOf("rollback: predict world back", change, StringComparison.Ordinal) > 0, "no rollback after the stage change");
+            Assert.Contains("game over: True, result: win", plain);
+            Assert.Equal(Result(plain), Result(relayed));
+        }
+
+        /// <summary>The host's closing lines: the frame, each entity's HP and the result.</summary>
+        private static string Result(string output)
+        {
+            int at = output.IndexOf("---- result", StringComparison.Ordinal);
+            return output.Substring(at, output.IndexOf("---- sent", at, StringComparison.Ordinal) - at);
+        }
+
+        private static string RunHost(params string[] options)
+        {
+            TextWriter console = Console.Out;
+            StringWriter output = new StringWriter();
+            Console.SetOut(output);
+            try
+            {
+                Host.Program.Main(new[] { Path.Combine(Battle.DataDir, "seeds", "jump_down.xml"), Path.Combine(Battle.DataDir, "commands", "jump_down.txt") }.Concat(options).ToArray());
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return output.ToString();
         }
 
         /// <summary>
