@@ -1023,6 +1023,9 @@ namespace BattleLogic
         public void OnRefreshBoxTransformByActing_opt(ActingAttackBoxLayer boxData)
         {
             OnRefreshBoxTransform_opt(boxData);
+            // The acting plays after this model's Update has placed the boxes, so the box is
+            // placed in the world again before the collision test of this frame.
+            RefreshBoxTransform();
         }
 
         /// <summary>

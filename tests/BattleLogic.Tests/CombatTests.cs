@@ -24,6 +24,8 @@ namespace BattleLogic.Tests
             Battle.RunTo(framework, 1);
             LSEntity hero = game.Main_EntityWorld.EntitySelf;
             LSEntity monster = Battle.Entity(game, 51802);
+            Battle.Stick(framework, 180, 10);
+            Battle.Stick(framework, -1, 11);
             framework.InputCommand(Battle.Press(InputKeyDefine.Attack, 20));
             Battle.Stick(framework, 180, 100);
             Battle.Stick(framework, -1, 134);
@@ -69,6 +71,30 @@ namespace BattleLogic.Tests
             Assert.Equal(expected, monsterSeen);
             Assert.Equal(expected, heroSeen);
             Assert.True(layIdleX - layHitX < 5000, "the Lay hit slid on from " + layHitX + " to " + layIdleX);
+        }
+
+        /// <summary>
+        /// An attack box is tested where its acting puts it on that frame: the entering hero faces away from the
+        /// monster (-x), so its E misses; turned to it by one step, its E and then its R from the same spot, neither
+        /// entity moved between them, both hit.
+        /// </summary>
+        [Fact]
+        public void AttackHitsWhereItsActingPutsTheBox()
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "reactions");
+            Battle.RunTo(framework, 1);
+            LSEntity monster = Battle.Entity(framework.game, 51802);
+            framework.InputCommand(Battle.Press(InputKeyDefine.E, 20));
+            Battle.Stick(framework, 180, 100);
+            Battle.Stick(framework, -1, 101);
+            framework.InputCommand(Battle.Press(InputKeyDefine.E, 110));
+            framework.InputCommand(Battle.Press(InputKeyDefine.R, 290));
+            Battle.RunTo(framework, 100);
+            Assert.Equal(50000, monster.Attribute.GetHp());
+            Battle.RunTo(framework, 280);
+            Assert.Equal(49743, monster.Attribute.GetHp());
+            Battle.RunTo(framework, 320);
+            Assert.Equal(49486, monster.Attribute.GetHp());
         }
 
         /// <summary>Records the entity's reaction states and Idle, each once while it lasts (other states are left out).</summary>
