@@ -322,7 +322,7 @@ namespace BattleLogic
                 if (m_Skill.m_bIsTrickSkill == false && m_levelBaseData.m_SkillUseAgainData == null)
                 {
                     // 逃脱技也无CD，但不卡
-                    if (m_Skill.m_nSort == (int)eSkillSortDef.SSD_ESCAPE_COMBAT)
+                    if (m_Skill.m_nSort == (int)eSkillSort.ESCAPE)
                     {
                         // Escape skills give their CD to the team rather than to themselves. The
                         // config CD is multiplied by the frame rate to get frames.

@@ -5,8 +5,8 @@ using Xunit;
 namespace BattleLogic.Tests
 {
     /// <summary>
-    /// Hit reactions and revive on the shipped seeds reactions.xml, team_revive.xml, team_revive_self.xml and
-    /// moba_revive.xml, with the inputs of their command scripts.
+    /// Hit reactions, cool-downs and revive on the shipped seeds reactions.xml, cooldown.xml, team_revive.xml,
+    /// team_revive_self.xml and moba_revive.xml, with the inputs of their command scripts.
     /// </summary>
     public class CombatTests
     {
@@ -95,6 +95,31 @@ namespace BattleLogic.Tests
             Assert.Equal(49743, monster.Attribute.GetHp());
             Battle.RunTo(framework, 320);
             Assert.Equal(49486, monster.Attribute.GetHp());
+        }
+
+        /// <summary>
+        /// The normal attack (sort 0) rests its own 3 s after each use, so presses 30 frames apart hit every third; the
+        /// escape skill (sort 25, the virtual escape key) instead starts the team's escape cool-down, its level row's
+        /// m_nCD times the frame rate.
+        /// </summary>
+        [Fact]
+        public void NormalAttackWaitsItsCoolDownAndEscapeSkillSharesItsOwn()
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "cooldown");
+            Battle.RunTo(framework, 1);
+            LSEntity hero = framework.game.Main_EntityWorld.EntitySelf;
+            LSEntity monster = Battle.Entity(framework.game, 51802);
+            Battle.Stick(framework, 180, 10);
+            Battle.Stick(framework, -1, 11);
+            foreach (int frame in new[] { 20, 50, 80, 110 })
+                framework.InputCommand(Battle.Press(InputKeyDefine.Attack, frame));
+            Battle.RunTo(framework, 100);
+            Assert.Equal(49743, monster.Attribute.GetHp());
+            Battle.RunTo(framework, 140);
+            Assert.Equal(49486, monster.Attribute.GetHp());
+
+            Assert.True(hero.LsSkill.RequestUseSkill(118007));
+            Assert.Equal(5 * LSDefine.LS_FRAME_RATE, hero.LsSkill.GetSkill(118007).GetCurrCoolDownTime());
         }
 
         /// <summary>Records the entity's reaction states and Idle, each once while it lasts (other states are left out).</summary>
