@@ -359,6 +359,13 @@ namespace BattleLogic
 
         void OnDamagePerSecond(DamagePerSecondParam param)
         {
+            // The buffs name the tick's attacker by its net id (the buff's trigger) and give its power
+            // alone: the attacker is found by that id and the power weighs whole (10000, as an attack
+            // power's nDamageWeight), so the tick is the damage formula's on the buff's value.
+            if (param.attacker == null)
+                param.attacker = EntityWorld.EntityCollection.GetEntityByBuddyID(param.attackerNetID, true);
+            if (param.weight == 0)
+                param.weight = LSDefine.LS_TEN_THOUSAND_RATE;
             OnDamagePerSecond(param.target, param.attacker, param.damageValue, param.weight);
         }
         /// <summary>

@@ -5,7 +5,7 @@ using Xunit;
 namespace BattleLogic.Tests
 {
     /// <summary>
-    /// Buffs of each family (data/Table/BuffTemplateData.xml 319001..319009) and the battle conditions
+    /// Buffs of each family (data/Table/BuffTemplateData.xml 319001..319010) and the battle conditions
     /// that drive them.
     /// </summary>
     public class BuffTests
@@ -87,25 +87,44 @@ namespace BattleLogic.Tests
         [Fact]
         public void IntervalConditionTicksWhileItsBuffLasts()
         {
+            Assert.Equal(new[] { 32, 62, 92 }, HeroBuffHpLosses(319002).ConvertAll(tick => tick.Item1));
+        }
+
+        /// <summary>
+        /// Puts the hero's buff on the Forest monster as the hero's hit adds it, and gives each frame up to 150 on
+        /// which the monster lost HP, with the HP lost.
+        /// </summary>
+        private static List<(int, long)> HeroBuffHpLosses(int buffID)
+        {
             LSLocalFramework framework = Battle.Start();
             Battle.RunTo(framework, 1);
             LSEntity monster = Battle.Entity(framework.game, 20001);
-            // The hero's damage over time, as its hit adds it.
             SBuffAddContext context = SBuffAddContext.New();
-            context.nBuffID = 319002;
+            context.nBuffID = buffID;
             context.nStartFrame = 1;
             context.triggerNetID = Battle.Entity(framework.game, 10001).BuddyID;
             monster.BuffSystem.AddBuff(context);
-            List<int> ticks = new List<int>();
+            List<(int, long)> ticks = new List<(int, long)>();
             long hp = monster.Attribute.GetHp();
             for (int frame = 2; frame <= 150; frame++)
             {
                 Battle.RunTo(framework, frame);
                 if (monster.Attribute.GetHp() < hp)
-                    ticks.Add(frame);
+                    ticks.Add((frame, hp - monster.Attribute.GetHp()));
                 hp = monster.Attribute.GetHp();
             }
-            Assert.Equal(new[] { 32, 62, 92 }, ticks);
+            return ticks;
+        }
+
+        /// <summary>
+        /// A damage per second (319010, effect 16, power 100) hits from the buff's giver, found by its net id, through
+        /// the damage formula on its power, on entry and on each tick while it lasts (100 frames), not 1 a tick.
+        /// </summary>
+        [Fact]
+        public void DamagePerSecondTicksFollowItsValue()
+        {
+            // The formula on power 100 against the Forest monster gives 66, each tick alike.
+            Assert.Equal(new[] { (2, 66L), (31, 66L), (61, 66L), (91, 66L) }, HeroBuffHpLosses(319010));
         }
 
         /// <summary>
