@@ -5,8 +5,8 @@ using Xunit;
 namespace BattleLogic.Tests
 {
     /// <summary>
-    /// Hit reactions and revive on the shipped seeds reactions.xml, team_revive.xml, team_revive_self.xml and
-    /// moba_revive.xml, with the inputs of their command scripts.
+    /// Hit reactions, cool-downs and revive on the shipped seeds reactions.xml, cooldown.xml, team_revive.xml,
+    /// team_revive_self.xml and moba_revive.xml, with the inputs of their command scripts.
     /// </summary>
     public class CombatTests
     {
@@ -24,6 +24,8 @@ namespace BattleLogic.Tests
             Battle.RunTo(framework, 1);
             LSEntity hero = game.Main_EntityWorld.EntitySelf;
             LSEntity monster = Battle.Entity(game, 51802);
+            Battle.Stick(framework, 180, 10);
+            Battle.Stick(framework, -1, 11);
             framework.InputCommand(Battle.Press(InputKeyDefine.Attack, 20));
             Battle.Stick(framework, 180, 100);
             Battle.Stick(framework, -1, 134);
@@ -69,6 +71,55 @@ namespace BattleLogic.Tests
             Assert.Equal(expected, monsterSeen);
             Assert.Equal(expected, heroSeen);
             Assert.True(layIdleX - layHitX < 5000, "the Lay hit slid on from " + layHitX + " to " + layIdleX);
+        }
+
+        /// <summary>
+        /// An attack box is tested where its acting puts it on that frame: the entering hero faces away from the
+        /// monster (-x), so its E misses; turned to it by one step, its E and then its R from the same spot, neither
+        /// entity moved between them, both hit.
+        /// </summary>
+        [Fact]
+        public void AttackHitsWhereItsActingPutsTheBox()
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "reactions");
+            Battle.RunTo(framework, 1);
+            LSEntity monster = Battle.Entity(framework.game, 51802);
+            framework.InputCommand(Battle.Press(InputKeyDefine.E, 20));
+            Battle.Stick(framework, 180, 100);
+            Battle.Stick(framework, -1, 101);
+            framework.InputCommand(Battle.Press(InputKeyDefine.E, 110));
+            framework.InputCommand(Battle.Press(InputKeyDefine.R, 290));
+            Battle.RunTo(framework, 100);
+            Assert.Equal(50000, monster.Attribute.GetHp());
+            Battle.RunTo(framework, 280);
+            Assert.Equal(49743, monster.Attribute.GetHp());
+            Battle.RunTo(framework, 320);
+            Assert.Equal(49486, monster.Attribute.GetHp());
+        }
+
+        /// <summary>
+        /// The normal attack (sort 0) rests its own 3 s after each use, so presses 30 frames apart hit every third; the
+        /// escape skill (sort 25, the virtual escape key) instead starts the team's escape cool-down, its level row's
+        /// m_nCD times the frame rate.
+        /// </summary>
+        [Fact]
+        public void NormalAttackWaitsItsCoolDownAndEscapeSkillSharesItsOwn()
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "cooldown");
+            Battle.RunTo(framework, 1);
+            LSEntity hero = framework.game.Main_EntityWorld.EntitySelf;
+            LSEntity monster = Battle.Entity(framework.game, 51802);
+            Battle.Stick(framework, 180, 10);
+            Battle.Stick(framework, -1, 11);
+            foreach (int frame in new[] { 20, 50, 80, 110 })
+                framework.InputCommand(Battle.Press(InputKeyDefine.Attack, frame));
+            Battle.RunTo(framework, 100);
+            Assert.Equal(49743, monster.Attribute.GetHp());
+            Battle.RunTo(framework, 140);
+            Assert.Equal(49486, monster.Attribute.GetHp());
+
+            Assert.True(hero.LsSkill.RequestUseSkill(118007));
+            Assert.Equal(5 * LSDefine.LS_FRAME_RATE, hero.LsSkill.GetSkill(118007).GetCurrCoolDownTime());
         }
 
         /// <summary>Records the entity's reaction states and Idle, each once while it lasts (other states are left out).</summary>
