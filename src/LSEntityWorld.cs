@@ -245,10 +245,13 @@ namespace BattleLogic
         
         /// <summary>
         /// Hook for subclasses. Overwrite calls it last, after every base field has been copied.
+        /// The camp unite managers stay this world's (IgnoreSnapshot), but their pairs are carried
+        /// over, as a player team carries its brother unite's pair.
         /// </summary>
         public virtual void Overwrite_Custom(LSEntityWorld other)
         {
-
+            foreach (var kv in CampUniteSkillManager)
+                kv.Value.Overwrite(other.CampUniteSkillManager[kv.Key]);
         }
         
         /// <summary>

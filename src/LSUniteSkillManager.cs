@@ -229,6 +229,29 @@ namespace BattleLogic
             }
         }
 
+        /// <summary>Copies the pair, the invite's counter and the finish flags from the other world's manager.</summary>
+        public override void Overwrite(LSBase_Entity other)
+        {
+            if (LSBase.HasOverwrite(this)) return;
+            var o = other as LSUniteSkillManager;
+            m_MainPlayer = SnapshotHelper.Overwrite_LSEntity(m_MainPlayer, o.m_MainPlayer);
+            m_SubPlayer = SnapshotHelper.Overwrite_LSEntity(m_SubPlayer, o.m_SubPlayer);
+            if (o.lsUniteInvateCounter == null)
+            {
+                lsUniteInvateCounter = null;
+            }
+            else
+            {
+                if (lsUniteInvateCounter == null) lsUniteInvateCounter = new GameData.LSCounter();
+                lsUniteInvateCounter.Overwrite(o.lsUniteInvateCounter);
+            }
+            m_UseMainSkillPlayer = SnapshotHelper.Overwrite_LSEntity(m_UseMainSkillPlayer, o.m_UseMainSkillPlayer);
+            m_UseSubSkillPlayer = SnapshotHelper.Overwrite_LSEntity(m_UseSubSkillPlayer, o.m_UseSubSkillPlayer);
+            mainPlayerFinish = o.mainPlayerFinish;
+            subPlayerFinish = o.subPlayerFinish;
+            base.Overwrite(other);
+        }
+
         public GameData.CommonData commonData
         {
             get

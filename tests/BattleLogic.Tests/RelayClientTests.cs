@@ -138,6 +138,29 @@ namespace BattleLogic.Tests
             Assert.Equal(Result(plain), Result(relayed));
         }
 
+        /// <summary>
+        /// A rollback carries the camp's unite pair into the predict world: seat 1's main skill, cast in the main
+        /// world, ends in the overwritten predict world finding its partner there, and the ends free that pair.
+        /// </summary>
+        [Fact]
+        public void RollbackCarriesTheCampUnitePair()
+        {
+            LSLocalFramework framework = Battle.Start(true, seedName: "skills_camp_unite");
+            Battle.RunTo(framework, 1);
+            LSGame game = framework.game;
+            LSEntity hero = Battle.Entity(game, 52001), mate = Battle.Entity(game, 52003);
+            game.Main_EntityWorld.CampUniteSkillManager[(eCampKind)hero.Camp].ReqUniteSkill(mate);
+            Battle.RunTo(framework, 16);
+            game.Main_EntityWorld.CampUniteSkillManager[(eCampKind)hero.Camp].ReqUniteSkill(hero);
+            game.DoRollback_Overwrite(false);
+            LSUniteSkillManager predicted = game.Predict_EntityWorld.CampUniteSkillManager[(eCampKind)hero.Camp];
+            LSEntity predictedMate = game.Predict_EntityWorld.EntityManager.GetEntity(52003);
+            Assert.Same(predictedMate, predicted.m_UseMainSkillPlayer);
+            Battle.RunTo(framework, 60);
+            Assert.Null(predicted.m_UseMainSkillPlayer);
+            Assert.Equal(LSEntityStateType.Idle, predictedMate.Behavior.StateMain.GetCurrentChildStateID());
+        }
+
         /// <summary>The host's closing lines: the frame, each entity's HP and the result.</summary>
         private static string Result(string output)
         {
