@@ -302,8 +302,10 @@ namespace BattleLogic
         {
             bool bTips = false;
             // bTips is set by the data layer; the first-person pickup animation is only shown for
-            // the local player while the game is still running.
-            game.battleDataLayer.mCopyItemDynaData.PicUpCopyMagicItemByPlayer(Parent.PlayerGUID, Parent.BuddyID, itemData, ref bTips);
+            // the local player while the game is still running. The copy items are the game's, not
+            // a world's: the predict world's pick-up, run again after each rollback, adds none.
+            if (!Parent.EntityWorld.IsPredictWorld())
+                game.battleDataLayer.mCopyItemDynaData.PicUpCopyMagicItemByPlayer(Parent.PlayerGUID, Parent.BuddyID, itemData, ref bTips);
 
             if (bTips && Parent.IsLocalPlayer && game.gameResult == LSGame.GameOverResult.none)
             {

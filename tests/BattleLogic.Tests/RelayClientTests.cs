@@ -161,6 +161,39 @@ namespace BattleLogic.Tests
             Assert.Equal(LSEntityStateType.Idle, predictedMate.Behavior.StateMain.GetCurrentChildStateID());
         }
 
+        /// <summary>
+        /// The relay client (4 frames late) picks up the herb of hero_control.txt with F: the predict world's pick-up,
+        /// run again after each rollback, adds nothing to the game's copy items, so the hero holds it once.
+        /// </summary>
+        [Fact]
+        public void RollbacksCountAPickedUpItemOnce()
+        {
+            net.LocalRelay<Command> relay = new net.LocalRelay<Command>(4);
+            LSLocalFramework framework = Battle.Start(seedName: "hero_control", frameworkFor: game => new LSRelayFramework(game, relay));
+            LSGame game = framework.game;
+            Command[] keys = { Battle.Joystick(180, 20), Battle.Joystick(-1, 30), Battle.Press(InputKeyDefine.Dodge, 40),
+                Battle.Press(InputKeyDefine.E, 70), Battle.Joystick(180, 115), Battle.Joystick(-1, 120), Battle.Press(InputKeyDefine.Attack, 130),
+                Battle.Press(InputKeyDefine.Attack, 150), Battle.Press(InputKeyDefine.Q, 190), Battle.Joystick(359, 230),
+                Battle.Joystick(-1, 243), Battle.Press(InputKeyDefine.F, 250) };
+            for (int i = 0, next = 0; game.GameModel.CurFrameIndex < 262 && i < 400; i++)
+            {
+                if (next < keys.Length && keys[next].ExecuteFrameIndex == relay.ClosedFrame + 1)
+                {
+                    if (keys[next].isKeyPress)
+                        framework.InputCommand(keys[next]);
+                    else
+                        Battle.Stick(framework, keys[next].moveAngle, keys[next].ExecuteFrameIndex);
+                    next++;
+                }
+                framework.Update();
+                framework.LateUpdate();
+            }
+            Assert.Empty(game.Main_EntityWorld.EntityCollection.DropedItems);
+            BattleCopyItem herb = game.battleDataLayer.mCopyItemDynaData.GetCopyMagicEquipItemData(game.Main_EntityWorld.EntitySelf.PlayerGUID);
+            Assert.Equal(41701, herb.m_nItemID);
+            Assert.Equal(1, herb.pCount);
+        }
+
         /// <summary>The host's closing lines: the frame, each entity's HP and the result.</summary>
         private static string Result(string output)
         {
