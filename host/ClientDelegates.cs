@@ -109,11 +109,12 @@ namespace Host
 
         /// <summary>
         /// The client's auto-fight button: it asks for auto fight on when it is off and off when it is
-        /// on, through LSPlayerAutoFightComp.OnSendCmd (a lockstep command for the next frame).
+        /// on, through LSPlayerAutoFightComp.OnSendCmd (a lockstep command for the next frame), as the
+        /// hero the client shows has it (Visual_EntityWorld: the predict world's, ahead, as the relay client).
         /// </summary>
         public static void PressAutoFight(LSGame game)
         {
-            LSEntity hero = game.Main_EntityWorld.EntitySelf;
+            LSEntity hero = game.Visual_EntityWorld.EntitySelf;
             if (hero == null || hero.PlayerAutoFightComp == null)
                 return;
             hero.PlayerAutoFightComp.OnSendCmd((ushort)(hero.PlayerAutoFightComp.AutoFight ? 0 : 1));
