@@ -136,11 +136,12 @@ namespace Host
                 int sendFrame = relay != null ? relay.ClosedFrame : game.GameModel.CurFrameIndex;
                 while (next < script.Count && script[next].frame <= sendFrame + 1)
                 {
+                    string input = script[next].key + (script[next].isButton && script[next].seat >= 0 ? " " + script[next].seat : "");
                     if (relay != null)
                         Console.WriteLine("[frame {0}] input {1} (sent to the relay; main world at frame {2}, predict world at {3})",
-                            script[next].frame, script[next].key + (script[next].isButton && script[next].seat >= 0 ? " " + script[next].seat : ""), game.GameModel.CurFrameIndex, game.GameModel.PredictFrameIndex);
+                            script[next].frame, input, game.GameModel.CurFrameIndex, game.GameModel.PredictFrameIndex);
                     else
-                        Console.WriteLine("[frame {0}] input {1}", script[next].frame, script[next].key + (script[next].isButton && script[next].seat >= 0 ? " " + script[next].seat : ""));
+                        Console.WriteLine("[frame {0}] input {1}", script[next].frame, input);
                     if (script[next].isButton)
                     {
                         ClientDelegates.Press(game, client, script[next].key, script[next].seat, sendFrame + 1);
