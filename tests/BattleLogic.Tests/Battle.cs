@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Xml.Serialization;
 using AbstractVisual;
 using BattleLogic;
@@ -69,6 +70,23 @@ namespace BattleLogic.Tests
             game.lsFramework = framework;
             framework.Init(seed);
             return framework;
+        }
+
+        /// <summary>Runs a shipped seed with its script of the same name through the host, with the host's options; what it printed.</summary>
+        public static string RunHost(string name, params string[] options)
+        {
+            TextWriter console = Console.Out;
+            StringWriter output = new StringWriter();
+            Console.SetOut(output);
+            try
+            {
+                Host.Program.Main(new[] { Path.Combine(DataDir, "seeds", name + ".xml"), Path.Combine(DataDir, "commands", name + ".txt") }.Concat(options).ToArray());
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return output.ToString();
         }
 
         /// <summary>Updates the framework until the main world reaches frame (bounded, as the host is).</summary>

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using GameData;
 using Xunit;
 
@@ -131,7 +130,7 @@ namespace BattleLogic.Tests
         [Fact]
         public void RelayClientWinsAcrossAStageChangeAsThePlainRun()
         {
-            string plain = RunHost(), relayed = RunHost("--relay", "4");
+            string plain = Battle.RunHost("jump_down"), relayed = Battle.RunHost("jump_down", "--relay", "4");
             int change = relayed.IndexOf("stage 17022 part 1", StringComparison.Ordinal);
             Assert.True(change > 0 && relayed.IndexOf("rollback: predict world back", change, StringComparison.Ordinal) > 0, "no rollback after the stage change");
             Assert.Contains("game over: True, result: win", plain);
@@ -199,22 +198,6 @@ namespace BattleLogic.Tests
         {
             int at = output.IndexOf("---- result", StringComparison.Ordinal);
             return output.Substring(at, output.IndexOf("---- sent", at, StringComparison.Ordinal) - at);
-        }
-
-        private static string RunHost(params string[] options)
-        {
-            TextWriter console = Console.Out;
-            StringWriter output = new StringWriter();
-            Console.SetOut(output);
-            try
-            {
-                Host.Program.Main(new[] { Path.Combine(Battle.DataDir, "seeds", "jump_down.xml"), Path.Combine(Battle.DataDir, "commands", "jump_down.txt") }.Concat(options).ToArray());
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            return output.ToString();
         }
 
         /// <summary>

@@ -91,18 +91,7 @@ namespace BattleLogic.Tests
         public void ShippedScriptClearsStageOneAndWinsInStageTwo()
         {
             UseHostPickLoader();
-            TextWriter console = Console.Out;
-            StringWriter output = new StringWriter();
-            Console.SetOut(output);
-            try
-            {
-                Host.Program.Main(new[] { Path.Combine(Battle.DataDir, "seeds", "scene_flow.xml"), Path.Combine(Battle.DataDir, "commands", "scene_flow.txt") });
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            string text = output.ToString();
+            string text = Battle.RunHost("scene_flow");
             string[] expected =
             {
                 "scenario ends", "monster 230112 (52301) appears", "stage 23011 part 2", "acting Pit_Enter", "acting Pit_Exit",
