@@ -285,8 +285,9 @@ namespace BattleLogic
         }
 
         /// <summary>
-        /// Formats one hit from the attacker's side. The attack owner, attacker, target and damage
-        /// of the context must all be non-null.
+        /// Formats one hit from the attacker's side. The attack owner, target and damage of the
+        /// context must all be non-null; an attacker that is gone (null, as a rollback copies a hit
+        /// whose missile is back in the pool) prints as null.
         /// </summary>
         public string AttackDataLog(string dataTitle, LSHitContext data)
         {
@@ -296,8 +297,8 @@ namespace BattleLogic
             attackStringBuilder.AppendFormat(dataTitle);
             attackStringBuilder.AppendFormat(" attackerOwnerBuddyID:{0}", data.attackOwner.BuddyID);
             attackStringBuilder.AppendFormat(" attackerOwnerTplID:{0}", data.attackOwner.TemplateID);
-            attackStringBuilder.AppendFormat(" attackerBuddyID:{0}", data.attacker.BuddyID);
-            attackStringBuilder.AppendFormat(" attackerTplID:{0}", data.attacker.TemplateID);
+            attackStringBuilder.AppendFormat(" attackerBuddyID:{0}", data.attacker != null ? data.attacker.BuddyID.ToString() : "null");
+            attackStringBuilder.AppendFormat(" attackerTplID:{0}", data.attacker != null ? data.attacker.TemplateID.ToString() : "null");
             attackStringBuilder.AppendFormat(" targetBuddyID:{0}", data.target.BuddyID);
             attackStringBuilder.AppendFormat(" targetTplID:{0}", data.target.TemplateID);
             attackStringBuilder.AppendFormat(" attackFinalDamage:{0}", data.damage.nFinalDamage);
@@ -334,8 +335,8 @@ namespace BattleLogic
             targetStringBuilder.AppendFormat(" targetTplID:{0}", data.target.TemplateID);
             targetStringBuilder.AppendFormat(" attackerOwnerBuddyID:{0}", data.attackOwner.BuddyID);
             targetStringBuilder.AppendFormat(" attackerOwnerTplID:{0}", data.attackOwner.TemplateID);
-            targetStringBuilder.AppendFormat(" attackerBuddyID:{0}", data.attacker.BuddyID);
-            targetStringBuilder.AppendFormat(" attackerTplID:{0}", data.attacker.TemplateID);
+            targetStringBuilder.AppendFormat(" attackerBuddyID:{0}", data.attacker != null ? data.attacker.BuddyID.ToString() : "null");
+            targetStringBuilder.AppendFormat(" attackerTplID:{0}", data.attacker != null ? data.attacker.TemplateID.ToString() : "null");
             targetStringBuilder.AppendFormat(" attackFinalDamage:{0}", data.damage.nFinalDamage);
             targetStringBuilder.AppendFormat(" SuckBlood:{0}", data.damage.nSuckBlood);
             targetStringBuilder.AppendFormat(" ReboundDamage:{0}", data.damage.nReboundDamage);

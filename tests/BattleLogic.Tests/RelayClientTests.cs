@@ -123,6 +123,34 @@ namespace BattleLogic.Tests
         }
 
         /// <summary>
+        /// With the game's switch in the log folder (libLockstep/config.xml) the relay client's
+        /// predict world frame dumps print W's missile hit, also once a rollback has copied the hit
+        /// after the missile went back to the pool (its attacker gone), and the run goes on.
+        /// </summary>
+        [Fact]
+        public void RelayClientFrameDumpsAMissileHit()
+        {
+            string logs = Path.Combine(Path.GetTempPath(), "relay-dumps-" + Guid.NewGuid().ToString("N"));
+            string basePath = LoggerConfig.FileBasePath;
+            Directory.CreateDirectory(Path.Combine(logs, "libLockstep"));
+            File.WriteAllText(Path.Combine(logs, "libLockstep", "config.xml"), "<?xml version=\"1.0\"?><Config><Debug enable=\"true\"/></Config>");
+            try
+            {
+                Assert.Contains("---- result at frame 60 ----", Battle.RunHost("missiles", "60", "--relay", "4", "--logs", logs));
+                string dump = File.ReadAllText(Directory.GetFiles(logs, "loglockstep_predict_1_*.log", SearchOption.AllDirectories)[0]);
+                Assert.Contains("attackerBuddyID:-1 attackerTplID:30001 targetBuddyID:100001", dump);
+                Assert.Contains("attackerBuddyID:null attackerTplID:null targetBuddyID:100001", dump);
+            }
+            finally
+            {
+                GameLogManager.canLogBySever = false;
+                LoggerConfig.FileBasePath = basePath;
+                if (Directory.Exists(logs))
+                    Directory.Delete(logs, true);
+            }
+        }
+
+        /// <summary>
         /// The jump-down copy through the host, plain and as the relay client (4 frames late): the predict
         /// world is rolled back onto the main world after the hero has left by the door's jump down into
         /// stage 17022, and the main world wins there on the plain run's frame with its HP.
