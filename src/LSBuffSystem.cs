@@ -155,6 +155,8 @@ namespace BattleLogic
                     }
                     if (m_parent.BuffsCompData.m_listBuffData[i].effectBuff != null)
                         m_parent.BuffsCompData.m_listBuffData[i].effectBuff.Enter();
+                    // An entry that kills the owner removes its buffs from this list (DoDead).
+                    if (i >= m_parent.BuffsCompData.m_listBuffData.Count) break;
                 }
                 
                 if (m_parent.BuffsCompData.m_listBuffData[i].ToExit)

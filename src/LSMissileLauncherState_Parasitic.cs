@@ -71,6 +71,7 @@ namespace BattleLogic
             // Duration is in frames; with 30, the children fire on the 30th update after begin.
             parasiticDuring = parasiticData.m_nParasiticDuring;
             accLiveTime = 0;            
+            bLaunchEnd = false;
         }
 
         // 结束

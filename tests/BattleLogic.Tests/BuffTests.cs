@@ -98,12 +98,7 @@ namespace BattleLogic.Tests
         {
             LSLocalFramework framework = Battle.Start();
             Battle.RunTo(framework, 1);
-            LSEntity monster = Battle.Entity(framework.game, 20001);
-            SBuffAddContext context = SBuffAddContext.New();
-            context.nBuffID = buffID;
-            context.nStartFrame = 1;
-            context.triggerNetID = Battle.Entity(framework.game, 10001).BuddyID;
-            monster.BuffSystem.AddBuff(context);
+            LSEntity monster = PutHeroBuff(framework, buffID);
             List<(int, long)> ticks = new List<(int, long)>();
             long hp = monster.Attribute.GetHp();
             for (int frame = 2; frame <= 150; frame++)
@@ -116,6 +111,18 @@ namespace BattleLogic.Tests
             return ticks;
         }
 
+        /// <summary>Puts the hero's buff on the Forest monster as the hero's hit adds it, on frame 1; the monster.</summary>
+        private static LSEntity PutHeroBuff(LSLocalFramework framework, int buffID)
+        {
+            LSEntity monster = Battle.Entity(framework.game, 20001);
+            SBuffAddContext context = SBuffAddContext.New();
+            context.nBuffID = buffID;
+            context.nStartFrame = 1;
+            context.triggerNetID = Battle.Entity(framework.game, 10001).BuddyID;
+            monster.BuffSystem.AddBuff(context);
+            return monster;
+        }
+
         /// <summary>
         /// A damage per second (319010, effect 16, power 100) hits from the buff's giver, found by its net id, through
         /// the damage formula on its power, on entry and on each tick while it lasts (100 frames), not 1 a tick.
@@ -125,6 +132,29 @@ namespace BattleLogic.Tests
         {
             // The formula on power 100 against the Forest monster gives 66, each tick alike.
             Assert.Equal(new[] { (2, 66L), (31, 66L), (61, 66L), (91, 66L) }, HeroBuffHpLosses(319010));
+        }
+
+        /// <summary>
+        /// A damage per second whose entry tick kills the monster (at 11 HP): its death takes the buffs off while
+        /// the buff system enters them, and the battle goes on to the kill's win.
+        /// </summary>
+        [Fact]
+        public void DamagePerSecondKillsOnItsEntryTick()
+        {
+            LSLocalFramework framework = Battle.Start();
+            LSGame.GameOverResult result = LSGame.GameOverResult.none;
+            framework.game.GameDelegate.OnGameOver += r => result = r;
+            Battle.RunTo(framework, 1);
+            LSEntity monster = PutHeroBuff(framework, 319010);
+            monster.Attribute.SetCurHp(11);
+            Battle.RunTo(framework, 2);
+            Assert.True(monster.Attribute.IsDead, "the entry tick did not kill the monster");
+            for (int i = 0; i < 300 && result == LSGame.GameOverResult.none; i++)
+            {
+                framework.Update();
+                framework.LateUpdate();
+            }
+            Assert.Equal(LSGame.GameOverResult.win, result);
         }
 
         /// <summary>

@@ -147,6 +147,26 @@ namespace BattleLogic.Tests
         }
 
         /// <summary>
+        /// A second G's parasitic launcher 62110, taken again from the pool, rides the dummy and launches its
+        /// child there as the first did, and is gone.
+        /// </summary>
+        [Fact]
+        public void SecondParasiticLauncherLaunchesItsChild()
+        {
+            LSLocalFramework framework;
+            Fire("launchers", InputKeyDefine.G, 62110, out framework);
+            LSEntity dummy = Battle.Entity(framework.game, Dummy);
+            Assert.Null(RunUntil(framework, 62110, true, 40));
+            long hurt = dummy.Attribute.GetMaxHP() - dummy.Attribute.GetHp();
+            Assert.True(hurt > 0, "the first launcher's child did not hurt the dummy");
+
+            framework.InputCommand(Battle.Press(InputKeyDefine.G, framework.game.GameModel.CurFrameIndex + 40));
+            Assert.NotNull(RunUntil(framework, 62110, false, 60));
+            Assert.Null(RunUntil(framework, 62110, true, 40));
+            Assert.Equal(2 * hurt, dummy.Attribute.GetMaxHP() - dummy.Attribute.GetHp());
+        }
+
+        /// <summary>
         /// A missile whose drop result is a follow-up missile (G's bomb 62112) explodes where it lands, in
         /// state 1110 (the flight's DroppingBomb), and no longer flies or hits; its GROUND entry's follow-up
         /// 62113 starts at the landing point and hurts the dummy.
