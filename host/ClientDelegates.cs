@@ -30,7 +30,6 @@ namespace Host
         private readonly LSGame m_game;
         /// <summary>Things the client's panels do later: the frame and the action.</summary>
         private readonly List<KeyValuePair<int, Action>> m_later = new List<KeyValuePair<int, Action>>();
-        private bool m_monsterAiStopped;
 
         private ClientDelegates(LSGame game)
         {
@@ -141,13 +140,14 @@ namespace Host
 
         /// <summary>
         /// The team copy's revive panel (UITeamReviveCtrl), shown to a fallen own hero while its paid revive
-        /// counts down: its revive button sends the gold revive (LSTeamReviveComp.OnSendReviveCmd), its give-up
-        /// button the give-up (OnSendGiveUpCmd), each a lockstep command for the next frame.
+        /// counts down (eGoldReviveDoing; at other times there is no button to press): its revive button sends the
+        /// gold revive (LSTeamReviveComp.OnSendReviveCmd), its give-up button the give-up (OnSendGiveUpCmd), each a
+        /// lockstep command for the next frame.
         /// </summary>
         public static void PressTeamRevive(LSGame game, bool giveUp)
         {
             LSEntity hero = game.Main_EntityWorld.EntitySelf;
-            if (hero == null || hero.TeamReviveComp == null)
+            if (hero == null || hero.TeamReviveComp == null || hero.TeamReviveComp.compState != LSTeamReviveComp.State.eGoldReviveDoing)
                 return;
             if (giveUp)
                 hero.TeamReviveComp.OnSendGiveUpCmd();
@@ -157,38 +157,38 @@ namespace Host
 
         /// <summary>
         /// The practice panel's button: the targets' AI goes on when it is stopped and off when it
-        /// runs, as the client's OnStopMonsterAi handler does when the battle calls it, by a logic
-        /// command for the client's next frame (in each world that runs that frame; as the relay
-        /// client, the frame the relay closes next, which the main world runs later).
+        /// runs, as the world has them on the frame the command runs, by a logic command for the
+        /// client's next frame (in each world that runs that frame; as the relay client, the frame
+        /// the relay closes next, which the main world runs later).
         /// </summary>
         public void PressMonsterAi(int frame)
         {
             if (!(m_game.GameDelegate is LSDelegate_Practice))
                 return;
-            bool stop = m_monsterAiStopped = !m_monsterAiStopped;
             LogicCommand cmd = new LogicCommand();
             cmd.ExecuteFrameIndex = frame;
-            cmd.onCallback = (world, args) => StopMonsterAi(world, stop);
+            cmd.onCallback = (world, args) => StopMonsterAi(world, world.EntityCollection.Monsters.TrueForAll(monster => !monster.AISystem.Pause));
             m_game.ProcessGameMsg<LogicCommand>(null, LSConstValue.MSG_LSENTITYWORLD_ADD_LOGIC_CMD, cmd);
         }
 
         /// <summary>The client's OnStopMonsterAi handler, as the battle calls it (the hero enters the court): the main world's targets.</summary>
         private void StopMonsterAi(bool stop)
         {
-            m_monsterAiStopped = stop;
             StopMonsterAi(m_game.Main_EntityWorld, stop);
         }
 
         /// <summary>
         /// The practice court's targets stand still while stopped: their AI is paused and their
-        /// behaviour tree is off, as a practice target is made (LSPracticleChangeTarget).
+        /// behaviour tree is off, as a practice target is made (LSPracticleChangeTarget); a stopped
+        /// target is not paused again (its AI's pauses nest, and one press takes back one).
         /// </summary>
         private static void StopMonsterAi(LSEntityWorld world, bool stop)
         {
             List<LSEntity> monsters = world.EntityCollection.Monsters;
             for (int i = 0; i < monsters.Count; i++)
             {
-                monsters[i].AISystem.Pause = stop;
+                if (monsters[i].AISystem.Pause != stop)
+                    monsters[i].AISystem.Pause = stop;
                 LSBehaviorTree tree = monsters[i].GetComponent<LSBehaviorTree>();
                 if (tree != null)
                     tree.SetEnable(!stop);

@@ -196,5 +196,22 @@ namespace BattleLogic.Tests
             Assert.Equal(-30000, hero.Transform.Pos.x);
             Assert.IsType<LSEntityState_Idle>(hero.Behavior.StateMain.CurSubState);
         }
+
+        /// <summary>
+        /// The revive panel's buttons pressed before the panel shows (the fallen own hero's soul waits for its team mate's
+        /// help) do nothing: the hero stays down and the paid revive counts down when its time comes.
+        /// </summary>
+        [Fact]
+        public void ReviveButtonsPressedBeforeThePanelShowsDoNothing()
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "team_revive_self");
+            LSEntity self = framework.game.Main_EntityWorld.EntitySelf;
+            Battle.RunTo(framework, 300);
+            Host.ClientDelegates.PressTeamRevive(framework.game, false);
+            Host.ClientDelegates.PressTeamRevive(framework.game, true);
+            Battle.RunTo(framework, 559);
+            Assert.False(self.Attribute.IsAlive);
+            Assert.Equal(LSTeamReviveComp.State.eGoldReviveDoing, self.TeamReviveComp.compState);
+        }
     }
 }

@@ -103,6 +103,18 @@ namespace BattleLogic.Tests
             Assert.Contains("CopyBattleInfo", Sent());
         }
 
+        /// <summary>
+        /// The practice panel's button pressed before the hero enters the court (frame 0) stops the running target, and
+        /// the court's stop adds no second pause: the press at 300 turns it on and the drill ends at 492, plain and as
+        /// the relay client (each press decides from the target as the world has it on the frame it runs).
+        /// </summary>
+        [Fact]
+        public void PracticeButtonPressedBeforeTheCourtStopsTheTargetDoesNotKeepItStopped()
+        {
+            foreach (string output in new[] { Battle.RunHost("practice"), Battle.RunHost("practice", "--relay", "4") })
+                Assert.Contains("---- result at frame 492 ----", output);
+        }
+
         /// <summary>The battle has its seed's type from its start in every PvE mode (the practice court's, team copies' and pvm rules read it).</summary>
         [Fact]
         public void PveBattlesHaveTheirSeedsTypeFromTheStart()
