@@ -72,15 +72,19 @@ namespace BattleLogic.Tests
             return framework;
         }
 
-        /// <summary>Runs a shipped seed with its script of the same name through the host, with the host's options; what it printed.</summary>
+        /// <summary>
+        /// Runs a shipped seed with its script of the same name (or, as a README row names a run, "seed script")
+        /// through the host, with the host's options; what it printed.
+        /// </summary>
         public static string RunHost(string name, params string[] options)
         {
+            string[] names = name.Split(' ');
             TextWriter console = Console.Out;
             StringWriter output = new StringWriter();
             Console.SetOut(output);
             try
             {
-                Host.Program.Main(new[] { Path.Combine(DataDir, "seeds", name + ".xml"), Path.Combine(DataDir, "commands", name + ".txt") }.Concat(options).ToArray());
+                Host.Program.Main(new[] { Path.Combine(DataDir, "seeds", names[0] + ".xml"), Path.Combine(DataDir, "commands", names[names.Length - 1] + ".txt") }.Concat(options).ToArray());
             }
             finally
             {

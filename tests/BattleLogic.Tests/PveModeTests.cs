@@ -105,14 +105,15 @@ namespace BattleLogic.Tests
 
         /// <summary>
         /// The practice panel's button pressed before the hero enters the court (frame 0) stops the running target, and
-        /// the court's stop adds no second pause: the press at 300 turns it on and the drill ends at 492, plain and as
-        /// the relay client (each press decides from the target as the world has it on the frame it runs).
+        /// the court's stop adds no second pause: the press at 300 turns it on and the drill ends at 492. As the relay
+        /// client a press at 5, made before the main world has the hero enter, finds the target stopped by the court when
+        /// it runs and turns it on: the drill ends at 225, as the plain run of that script.
         /// </summary>
         [Fact]
         public void PracticeButtonPressedBeforeTheCourtStopsTheTargetDoesNotKeepItStopped()
         {
-            foreach (string output in new[] { Battle.RunHost("practice"), Battle.RunHost("practice", "--relay", "4") })
-                Assert.Contains("---- result at frame 492 ----", output);
+            Assert.Contains("---- result at frame 492 ----", Battle.RunHost("practice"));
+            Assert.Contains("---- result at frame 225 ----", Battle.RunHost("practice practice_early", "--relay", "4"));
         }
 
         /// <summary>The battle has its seed's type from its start in every PvE mode (the practice court's, team copies' and pvm rules read it).</summary>
