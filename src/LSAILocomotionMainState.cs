@@ -216,6 +216,8 @@ namespace BattleLogic
                 pathWay = PathWay.PW_Walk;
             else if (ev.pace == LSPace.Default && LSVector.Magnitude(ev.vecDest - entity.Transform.Pos) <= 5000)
                 pathWay = PathWay.PW_Walk;
+            // A walk that faces its target turns to it here, as EntityAgent.DoMove does; the path move keeps that facing.
+            AISystem.FaceTarget(ev.bFaceTarget);
             if (entity.Behavior.TryFindPath(ev.vecDest, pathWay, !ev.bFaceTarget, PathType.PT_DEFAULT))
                 m_bWalking = true;
             else

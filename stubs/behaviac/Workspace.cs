@@ -50,8 +50,8 @@ namespace behaviac
         internal int LockstepFrame { get; private set; }
 
         /// <summary>
-        /// Loads the tree ahead of the agents that will run it; false when its file is missing or
-        /// names a node, method or property the agent's meta lacks.
+        /// Loads the tree ahead of the agents that will run it; false when its file is missing, can't be
+        /// read (cut short, an unknown operator) or names a node, method or property the agent's meta lacks.
         /// </summary>
         public bool LoadBehaviorTree(string relativePath)
         {
@@ -74,9 +74,10 @@ namespace behaviac
             {
                 tree = BehaviorNode.LoadTree(path, bytes);
             }
-            catch (System.FormatException e)
+            catch (System.Exception e) when (e is System.FormatException || e is System.ArgumentException || e is System.Xml.XmlException)
             {
-                // A tree naming what the agent's meta lacks fails to load, as a missing file does.
+                // A tree naming what the agent's meta lacks, an unknown operator, or a file cut short fails to load, as a
+                // missing file does.
                 LSLog.LogError(e.Message);
                 return null;
             }

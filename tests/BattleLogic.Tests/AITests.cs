@@ -7,7 +7,8 @@ namespace BattleLogic.Tests
     /// The AI: a monster's intention AI (data/seeds/ai_intention.xml: monster 52201 without a tree,
     /// monster 52203 whose attack switches it to a script), the hero's AI as auto fight switches
     /// it on, the boss's tree and rage and the scene trees (data/seeds/ai_boss.xml); the taunt and
-    /// the assault with its combo (data/seeds/ai_assault.xml: monster 52204, boss 52205 without a rage row).
+    /// the assault with its combo (data/seeds/ai_assault.xml: monster 52204, boss 52205 without a rage row); the trees
+    /// that fail to load (data/seeds/ai_boss_bad_tree.xml).
     /// </summary>
     public class AITests
     {
@@ -32,6 +33,50 @@ namespace BattleLogic.Tests
             Assert.Equal((int)LSAI_State.LSAI_ENGAGE, IntentionStateID(monster));
             Assert.True(hero.Attribute.GetHp() < hero.Attribute.GetMaxHP(), "the monster never hit the hero");
             Assert.Equal(monster.BuddyID, hero.Attribute.BeHitData.uiAttackerID);
+        }
+
+        /// <summary>An approach's walk asks to face its target: the monster (facing right) walks in from the hero's right, strikes facing the hero and hits it.</summary>
+        [Fact]
+        public void MonsterWalkingInFromTheRightStrikesFacingTheHero()
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "ai_intention");
+            Battle.RunTo(framework, 1);
+            LSEntity monster = Battle.Entity(framework.game, 52201);
+            LSEntity hero = Battle.Entity(framework.game, 10001);
+            Battle.Entity(framework.game, 52203).AISystem.SetEnableAI(false);
+            monster.Transform.SetPos(hero.Transform.Pos + new LSVector(25000, 0, 0), false);
+            monster.AISystem.SetTarget(hero);
+            monster.AISystem.IntentionState.GotoSubState((int)LSAI_State.LSAI_ENGAGE);
+            monster.AISystem.IntentionState.GetSubState().GotoSubState((int)LSAI_State.LSAI_APPROACH);
+            int frame = 2;
+            for (; frame < 200 && monster.LsSkill.UsingSkillID == GlobleDefine.SKL_INVALID; frame++)
+                Battle.RunTo(framework, frame);
+
+            Assert.True(monster.Transform.Pos.x > hero.Transform.Pos.x, "the monster struck from the hero's left");
+            // FaceRight true faces the negative x (LSTransform.SetFaceRight).
+            Assert.True(monster.Transform.FaceRight, "the monster struck facing away from the hero");
+            for (; frame < 300 && monster.LsSkill.UsingSkillID != GlobleDefine.SKL_INVALID; frame++)
+                Battle.RunTo(framework, frame);
+            Assert.True(hero.Attribute.GetHp() < hero.Attribute.GetMaxHP(), "the strike missed the hero");
+            Assert.Equal(monster.BuddyID, hero.Attribute.BeHitData.uiAttackerID);
+        }
+
+        /// <summary>
+        /// A tree that names a method its agent's meta lacks, compares by an unknown operator or whose file is cut short
+        /// (stage 22022's bosses 52206, 52207, 52208) is a failed load: the boss has no tree to run and stands, and the
+        /// battle goes on.
+        /// </summary>
+        [Fact]
+        public void TreesThatCannotBeReadAreFailedLoads()
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "ai_boss_bad_tree");
+            Battle.RunTo(framework, 60);
+            foreach (int boss in new[] { 52206, 52207, 52208 })
+            {
+                LSEntity entity = Battle.Entity(framework.game, boss);
+                Assert.Equal(behaviac.EBTStatus.BT_INVALID, entity.AIBehaviorTree.g_Agent.btexec());
+                Assert.Equal(LSEntityStateType.Idle, entity.Behavior.StateMain.GetCurrentChildStateID());
+            }
         }
 
         /// <summary>Only a monster without a tree switches its AI on at birth; a tree's monster is run by its tree.</summary>
