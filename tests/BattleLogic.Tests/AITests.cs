@@ -17,15 +17,22 @@ namespace BattleLogic.Tests
             return entity.AISystem.IntentionState.GetSubStateID();
         }
 
+        /// <summary>The intention copy at frame 1 with monster 52203's AI off, so that 52201 alone fights the hero.</summary>
+        private static LSLocalFramework StartWithOneIntentionMonster(out LSEntity monster, out LSEntity hero)
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "ai_intention");
+            Battle.RunTo(framework, 1);
+            monster = Battle.Entity(framework.game, 52201);
+            hero = Battle.Entity(framework.game, 10001);
+            Battle.Entity(framework.game, 52203).AISystem.SetEnableAI(false);
+            return framework;
+        }
+
         /// <summary>The job: the intention monster's AI goes on at birth and it fights through its intentions, engaging the hero and hurting it.</summary>
         [Fact]
         public void IntentionMonsterEngagesAndHitsTheHero()
         {
-            LSLocalFramework framework = Battle.Start(seedName: "ai_intention");
-            Battle.RunTo(framework, 1);
-            LSEntity monster = Battle.Entity(framework.game, 52201);
-            LSEntity hero = Battle.Entity(framework.game, 10001);
-            Battle.Entity(framework.game, 52203).AISystem.SetEnableAI(false);
+            LSLocalFramework framework = StartWithOneIntentionMonster(out LSEntity monster, out LSEntity hero);
             Assert.True(monster.AISystem.GetEnableAI(), "the intention monster's AI is off");
 
             Battle.RunTo(framework, 300);
@@ -39,11 +46,7 @@ namespace BattleLogic.Tests
         [Fact]
         public void MonsterWalkingInFromTheRightStrikesFacingTheHero()
         {
-            LSLocalFramework framework = Battle.Start(seedName: "ai_intention");
-            Battle.RunTo(framework, 1);
-            LSEntity monster = Battle.Entity(framework.game, 52201);
-            LSEntity hero = Battle.Entity(framework.game, 10001);
-            Battle.Entity(framework.game, 52203).AISystem.SetEnableAI(false);
+            LSLocalFramework framework = StartWithOneIntentionMonster(out LSEntity monster, out LSEntity hero);
             monster.Transform.SetPos(hero.Transform.Pos + new LSVector(25000, 0, 0), false);
             monster.AISystem.SetTarget(hero);
             monster.AISystem.IntentionState.GotoSubState((int)LSAI_State.LSAI_ENGAGE);

@@ -55,12 +55,10 @@ namespace BattleLogic.Tests
         {
             Outcome plain = Fight(Battle.Start(), null);
 
-            string logs = Path.Combine(Path.GetTempPath(), "relay-client-" + Guid.NewGuid().ToString("N"));
-            string basePath = LoggerConfig.FileBasePath;
-            LoggerConfig.FileBasePath = logs;
-            GameLogManager.canLogBySever = true;
-            try
+            InLogFolder(logs =>
             {
+                LoggerConfig.FileBasePath = logs;
+                GameLogManager.canLogBySever = true;
                 net.LocalRelay<Command> relay = new net.LocalRelay<Command>(4);
                 LSLocalFramework framework = Battle.Start(frameworkFor: game => new LSRelayFramework(game, relay));
                 Assert.Equal((int)LS_FRAMEWORK_TYPE.LFT_RELAY, framework.game.GameModel.CurFrameworkType);
@@ -76,6 +74,20 @@ namespace BattleLogic.Tests
                 Assert.Contains("[start game]", lagRecord);
                 Assert.Contains("[game over]", lagRecord);
                 Assert.Contains("执行回滚", File.ReadAllText(Directory.GetFiles(logs, "main_state_*.log", SearchOption.AllDirectories)[0]));
+            });
+        }
+
+        /// <summary>
+        /// Runs a test with a new log folder, then puts the logger back (no logging as the server would, its earlier
+        /// base path) and deletes the folder.
+        /// </summary>
+        private static void InLogFolder(Action<string> test)
+        {
+            string logs = Path.Combine(Path.GetTempPath(), "relay-logs-" + Guid.NewGuid().ToString("N"));
+            string basePath = LoggerConfig.FileBasePath;
+            try
+            {
+                test(logs);
             }
             finally
             {
@@ -130,24 +142,15 @@ namespace BattleLogic.Tests
         [Fact]
         public void RelayClientFrameDumpsAMissileHit()
         {
-            string logs = Path.Combine(Path.GetTempPath(), "relay-dumps-" + Guid.NewGuid().ToString("N"));
-            string basePath = LoggerConfig.FileBasePath;
-            Directory.CreateDirectory(Path.Combine(logs, "libLockstep"));
-            File.WriteAllText(Path.Combine(logs, "libLockstep", "config.xml"), "<?xml version=\"1.0\"?><Config><Debug enable=\"true\"/></Config>");
-            try
+            InLogFolder(logs =>
             {
+                Directory.CreateDirectory(Path.Combine(logs, "libLockstep"));
+                File.WriteAllText(Path.Combine(logs, "libLockstep", "config.xml"), "<?xml version=\"1.0\"?><Config><Debug enable=\"true\"/></Config>");
                 Assert.Contains("---- result at frame 60 ----", Battle.RunHost("missiles", "60", "--relay", "4", "--logs", logs));
                 string dump = File.ReadAllText(Directory.GetFiles(logs, "loglockstep_predict_1_*.log", SearchOption.AllDirectories)[0]);
                 Assert.Contains("attackerBuddyID:-1 attackerTplID:30001 targetBuddyID:100001", dump);
                 Assert.Contains("attackerBuddyID:null attackerTplID:null targetBuddyID:100001", dump);
-            }
-            finally
-            {
-                GameLogManager.canLogBySever = false;
-                LoggerConfig.FileBasePath = basePath;
-                if (Directory.Exists(logs))
-                    Directory.Delete(logs, true);
-            }
+            });
         }
 
         /// <summary>
