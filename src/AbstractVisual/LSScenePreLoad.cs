@@ -69,8 +69,7 @@ namespace AbstractVisual
 
             sCopyInfo pveInfo = null;
             SceneDirInfoData sceneData = DataLayer.Instance.sceneDirInfo;
-            // pveInfo stays null when the copy has no PVM entry; later steps use it without a null
-            // check.
+            // pveInfo stays null when the copy has no PVM entry.
             sceneData.GetPvmCopyInfo(game.BattleSeedData.copyID, out pveInfo);
             bool isHaveAllSceneCopy = pveInfo != null && pveInfo.bAllSceneLoad;
             // Same all-scene copy as last time: assets are still loaded, so only the flags are set
@@ -162,8 +161,8 @@ namespace AbstractVisual
                 }
             }
 
-            // This line reads copyInfo even when the check above found it null.
-            if (copyInfo.copyTbl.sceneManagerEntityBuddyId > 0)
+            // The buddy entity data is read only when copyInfo exists.
+            if (copyInfo != null && copyInfo.copyTbl.sceneManagerEntityBuddyId > 0)
                 DataLayer.Instance.entityTempData.ParseMonsterData(copyInfo.copyTbl.sceneManagerEntityBuddyId);
 
             // Player skill data is loaded after monster data, so model data parsed for the stage
@@ -334,6 +333,8 @@ namespace AbstractVisual
         /// <param name="copyInfo"></param>
         private void PreLoadScenarioAsset(sCopyInfo copyInfo)
         {
+            if (copyInfo == null)
+                return;
             //根据PVE关卡
             foreach (int sceneid in copyInfo.dictStage.Keys)
             {
