@@ -192,13 +192,24 @@ namespace BattleLogic
                     kf.m_vecXAxis = LSVector.Lerp(ref a.m_vecXAxis, ref b.m_vecXAxis, delta, total);
                     kf.m_vecYAxis = LSVector.Lerp(ref a.m_vecYAxis, ref b.m_vecYAxis, delta, total);
                 }
+                else
+                {
+                    kf.m_vecRotation = a.m_vecRotation;
+                    kf.m_vecXAxis = a.m_vecXAxis;
+                    kf.m_vecYAxis = a.m_vecYAxis;
+                }
                 kf.m_vecCenter = LSVector.Lerp(ref a.m_vecCenter, ref b.m_vecCenter, delta, total);
                 if (a.m_vecRealScale != b.m_vecRealScale)
                 {
                     kf.m_vecRealScale = LSVector.Lerp(ref a.m_vecRealScale, ref b.m_vecRealScale, delta, total);
                     // The extent is always half the blended real scale; when the scale does not
-                    // change the extent is not recomputed.
+                    // change the keyframe's own scale and extent are used.
                     kf.m_vecExtent = kf.m_vecRealScale / 2L;
+                }
+                else
+                {
+                    kf.m_vecRealScale = a.m_vecRealScale;
+                    kf.m_vecExtent = a.m_vecExtent;
                 }
             }
         }
