@@ -51,11 +51,10 @@ namespace BattleLogic
           AnimProcessNode node = OnParseNode(allTeamEntity, parent, (AnimProcessNodeTypeEnum) int.Parse(typeStr), realPara);
 
           mNodeList.Add(node);
-          // Dictionary.Add throws on a duplicate key, so a proto that has a second valid piece
-          // will throw on it.
-          entityList.Add(entityId, allTeamEntity);
-          parentList.Add(entityId, parent);
-          animNodeList.Add(entityId, node);
+          // Each valid piece overwrites the team's entry, so the last valid piece is the one kept.
+          entityList[entityId] = allTeamEntity;
+          parentList[entityId] = parent;
+          animNodeList[entityId] = node;
         }
       }
     }
