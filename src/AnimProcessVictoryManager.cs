@@ -54,11 +54,11 @@ namespace BattleLogic
                     AnimProcessNode node = OnParseNode(entity, parent, (AnimProcessNodeTypeEnum)int.Parse(type), txtParam);
                     mNodeList.Add(node);
 
-                    // Dictionary.Add throws on a duplicate key, so a proto with more than one node
-                    // for the same buddy fails on its second entry.
-                    entityList.Add(buddyID, entity);
-                    parentList.Add(buddyID, parent);
-                    animNodeList.Add(buddyID, node);
+                    // A proto with more than one node for the same buddy keeps the last entry
+                    // in the maps.
+                    entityList[buddyID] = entity;
+                    parentList[buddyID] = parent;
+                    animNodeList[buddyID] = node;
                 }
             }
         }
