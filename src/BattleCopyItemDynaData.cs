@@ -243,10 +243,9 @@ namespace BattleLogic
                         copyItemArry[list[i].pos_index] = copyItemData;
                         if (list[i].pos_index == list[i].status)
                         {
-                            // The list index i is stored, not pos_index, so the two agree only
-                            // when the list is ordered by position.
-                            EquipItemIndex = (short)i;
-                            selectItemIndex = (short)i;
+                            // The slot position is stored, so list order does not matter.
+                            EquipItemIndex = (short)list[i].pos_index;
+                            selectItemIndex = (short)list[i].pos_index;
                         }
                     }
                 }
@@ -264,9 +263,9 @@ namespace BattleLogic
             if (selectItemIndex < 0)
                 return selectItemIndex;
             short nextIndex = selectItemIndex;
-            // The loop stops one before the start. When selection is 0 it stops at -1, which
-            // nextIndex never reaches, so the loop exits only on a filled slot.
-            while (nextIndex != (selectItemIndex - 1))
+            // The loop ends on a filled slot or once it is back at the start, so the selected
+            // slot itself is checked last.
+            do
             {
                 nextIndex++;
                 if (nextIndex >= copyItemArry.Length)
@@ -277,7 +276,7 @@ namespace BattleLogic
                 {
                     break;
                 }
-            }
+            } while (nextIndex != selectItemIndex);
             return nextIndex;
         }
         public BattleCopyItem GetCopyMagicEquipItemData()
