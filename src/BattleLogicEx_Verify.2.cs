@@ -24,7 +24,7 @@ namespace BattleLogic
         public virtual void VerifyOverwrite(string path, RunTimeConditionActionCell other)
         {
             // When this side is null, only a non-null other is reported; if this side is non-null,
-            // the other side is used without a null check.
+            // a null action on the other side is reported and the condition list goes to the helper.
             if (this.battleConditionsRT == null)
                 { if (other.battleConditionsRT != null) OverwriteManager.PushErrorOverwrite($"{path}-battleConditionsRT", "null", "not null"); }
             else
@@ -37,7 +37,9 @@ namespace BattleLogic
             {
                 // A type mismatch is reported instead of recursing, because the field-by-field
                 // check of one subclass cannot be applied to an instance of another.
-                if (this.battleActionBT.GetType() != other.battleActionBT.GetType()) {
+                if (other.battleActionBT == null) {
+                    OverwriteManager.PushErrorOverwrite($"{path}-battleActionBT", "not null", "null");
+                } else if (this.battleActionBT.GetType() != other.battleActionBT.GetType()) {
                     OverwriteManager.PushErrorOverwrite($"{path}-battleActionBT", "type:" + this.battleActionBT.GetType(), "type:" + other.battleActionBT.GetType());
                 } else {
                     this.battleActionBT.VerifyOverwrite($"{path}-battleActionBT", other.battleActionBT);
@@ -67,9 +69,9 @@ namespace BattleLogic
             { this.battleActionBT = null; }
             else
             {
-                // A plain RunTimeBattleAction is created here even when the source holds a
-                // subclass, so only the base fields are filled for a fresh target.
-                if (this.battleActionBT == null) this.battleActionBT = new RunTimeBattleAction();
+                // The source's own runtime type is created here so that a subclass's Overwrite,
+                // and its extra fields, apply for a fresh target.
+                if (this.battleActionBT == null) this.battleActionBT = Activator.CreateInstance(other.battleActionBT.GetType()) as RunTimeBattleAction;
                 this.battleActionBT.Overwrite(other.battleActionBT);
             }
             // The custom hook runs last, after all generated fields are copied, so it sees the
@@ -101,7 +103,9 @@ namespace BattleLogic
                 { if (other.containerParam != null) OverwriteManager.PushErrorOverwrite($"{path}-containerParam", "null", "not null"); }
             else
             {
-                if (this.containerParam.GetType() != other.containerParam.GetType()) {
+                if (other.containerParam == null) {
+                    OverwriteManager.PushErrorOverwrite($"{path}-containerParam", "not null", "null");
+                } else if (this.containerParam.GetType() != other.containerParam.GetType()) {
                     OverwriteManager.PushErrorOverwrite($"{path}-containerParam", "type:" + this.containerParam.GetType(), "type:" + other.containerParam.GetType());
                 } else {
                     this.containerParam.VerifyOverwrite($"{path}-containerParam", other.containerParam);
@@ -111,7 +115,9 @@ namespace BattleLogic
                 { if (other.actionParam != null) OverwriteManager.PushErrorOverwrite($"{path}-actionParam", "null", "not null"); }
             else
             {
-                if (this.actionParam.GetType() != other.actionParam.GetType()) {
+                if (other.actionParam == null) {
+                    OverwriteManager.PushErrorOverwrite($"{path}-actionParam", "not null", "null");
+                } else if (this.actionParam.GetType() != other.actionParam.GetType()) {
                     OverwriteManager.PushErrorOverwrite($"{path}-actionParam", "type:" + this.actionParam.GetType(), "type:" + other.actionParam.GetType());
                 } else {
                     this.actionParam.VerifyOverwrite($"{path}-actionParam", other.actionParam);
