@@ -72,9 +72,9 @@ namespace BattleLogic
                         // subclass in one snapshot and a different subclass in the other is
                         // reported as a type change. Its fields are then not compared, because
                         // they would not line up.
-                        if (obj[kv.Key].GetType() != other[kv.Key].GetType())
+                        if (obj[kv.Key].GetType() != other[kv.Key]?.GetType())
                         {
-                            OverwriteManager.PushErrorOverwrite($"{path}-Key:{kv.Key}", $"type:{obj[kv.Key].GetType()}", $"type:{other[kv.Key].GetType()}");
+                            OverwriteManager.PushErrorOverwrite($"{path}-Key:{kv.Key}", $"type:{obj[kv.Key].GetType()}", $"type:{other[kv.Key]?.GetType()}");
                         }
                         else
                         {
@@ -230,9 +230,9 @@ namespace BattleLogic
                 }
                 else
                 {
-                    if (obj[i].GetType() != other[i].GetType())
+                    if (obj[i].GetType() != other[i]?.GetType())
                     {
-                        OverwriteManager.PushErrorOverwrite($"{path}-[{i}]", $"type:{obj[i].GetType()}", $"type:{other[i].GetType()}");
+                        OverwriteManager.PushErrorOverwrite($"{path}-[{i}]", $"type:{obj[i].GetType()}", $"type:{other[i]?.GetType()}");
                     }
                     else
                     {
@@ -266,9 +266,9 @@ namespace BattleLogic
                     }
                     else
                     {
-                        if (obj[kv.Key].GetType() != other[kv.Key].GetType())
+                        if (obj[kv.Key].GetType() != other[kv.Key]?.GetType())
                         {
-                            OverwriteManager.PushErrorOverwrite($"{path}-Key:{kv.Key}", $"type:{obj[kv.Key].GetType()}", $"type:{other[kv.Key].GetType()}");
+                            OverwriteManager.PushErrorOverwrite($"{path}-Key:{kv.Key}", $"type:{obj[kv.Key].GetType()}", $"type:{other[kv.Key]?.GetType()}");
                         }
                         else
                         {
@@ -305,9 +305,9 @@ namespace BattleLogic
                 }
                 else
                 {
-                    if (obj[i].GetType() != other[i].GetType())
+                    if (obj[i].GetType() != other[i]?.GetType())
                     {
-                        OverwriteManager.PushErrorOverwrite($"{path}-[{i}]", $"type:{obj[i].GetType()}", $"type:{other[i].GetType()}");
+                        OverwriteManager.PushErrorOverwrite($"{path}-[{i}]", $"type:{obj[i].GetType()}", $"type:{other[i]?.GetType()}");
                     }
                     else
                     {
@@ -333,9 +333,9 @@ namespace BattleLogic
                 }
                 else
                 {
-                    if (obj[i].GetType() != other[i].GetType())
+                    if (obj[i].GetType() != other[i]?.GetType())
                     {
-                        OverwriteManager.PushErrorOverwrite($"{path}-[{i}]", $"type:{obj[i].GetType()}", $"type:{other[i].GetType()}");
+                        OverwriteManager.PushErrorOverwrite($"{path}-[{i}]", $"type:{obj[i].GetType()}", $"type:{other[i]?.GetType()}");
                     }
                     else
                     {
@@ -372,9 +372,9 @@ namespace BattleLogic
             }
             else
             {
-                if (obj.sAttackPower.GetType() != other.sAttackPower.GetType())
+                if (obj.sAttackPower.GetType() != other.sAttackPower?.GetType())
                 {
-                    OverwriteManager.PushErrorOverwrite($"{path}-obj.sAttackPower", $"type:{obj.sAttackPower.GetType()}", $"type:{other.sAttackPower.GetType()}");
+                    OverwriteManager.PushErrorOverwrite($"{path}-obj.sAttackPower", $"type:{obj.sAttackPower.GetType()}", $"type:{other.sAttackPower?.GetType()}");
                 }
                 else
                 {
@@ -564,9 +564,9 @@ namespace BattleLogic
             }
             else
             {
-                if (obj.twinkleData.GetType() != other.twinkleData.GetType())
+                if (obj.twinkleData.GetType() != other.twinkleData?.GetType())
                 {
-                    OverwriteManager.PushErrorOverwrite($"{path}-obj.twinkleData", $"type:{obj.twinkleData.GetType()}", $"type:{other.twinkleData.GetType()}");
+                    OverwriteManager.PushErrorOverwrite($"{path}-obj.twinkleData", $"type:{obj.twinkleData.GetType()}", $"type:{other.twinkleData?.GetType()}");
                 }
                 else
                 {
@@ -599,9 +599,9 @@ namespace BattleLogic
                     }
                     else
                     {
-                        if (obj[kv.Key].GetType() != other[kv.Key].GetType())
+                        if (obj[kv.Key].GetType() != other[kv.Key]?.GetType())
                         {
-                            OverwriteManager.PushErrorOverwrite($"{path}-Key:{kv.Key}", $"type:{obj[kv.Key].GetType()}", $"type:{other[kv.Key].GetType()}");
+                            OverwriteManager.PushErrorOverwrite($"{path}-Key:{kv.Key}", $"type:{obj[kv.Key].GetType()}", $"type:{other[kv.Key]?.GetType()}");
                         }
                         else
                         {
@@ -638,9 +638,9 @@ namespace BattleLogic
                 }
                 else
                 {
-                    if (obj[i].GetType() != other[i].GetType())
+                    if (obj[i].GetType() != other[i]?.GetType())
                     {
-                        OverwriteManager.PushErrorOverwrite($"{path}-[{i}]", $"type:{obj[i].GetType()}", $"type:{other[i].GetType()}");
+                        OverwriteManager.PushErrorOverwrite($"{path}-[{i}]", $"type:{obj[i].GetType()}", $"type:{other[i]?.GetType()}");
                     }
                     else
                     {
@@ -674,9 +674,9 @@ namespace BattleLogic
                     }
                     else
                     {
-                        if (obj[kv.Key].GetType() != other[kv.Key].GetType())
+                        if (obj[kv.Key].GetType() != other[kv.Key]?.GetType())
                         {
-                            OverwriteManager.PushErrorOverwrite($"{path}-Key:{kv.Key}", $"type:{obj[kv.Key].GetType()}", $"type:{other[kv.Key].GetType()}");
+                            OverwriteManager.PushErrorOverwrite($"{path}-Key:{kv.Key}", $"type:{obj[kv.Key].GetType()}", $"type:{other[kv.Key]?.GetType()}");
                         }
                         else
                         {
@@ -712,9 +712,9 @@ namespace BattleLogic
                 }
                 else
                 {
-                    if (obj[i].GetType() != other[i].GetType())
+                    if (obj[i].GetType() != other[i]?.GetType())
                     {
-                        OverwriteManager.PushErrorOverwrite($"{path}-[{i}]", $"type:{obj[i].GetType()}", $"type:{other[i].GetType()}");
+                        OverwriteManager.PushErrorOverwrite($"{path}-[{i}]", $"type:{obj[i].GetType()}", $"type:{other[i]?.GetType()}");
                     }
                     else
                     {
@@ -810,9 +810,9 @@ namespace BattleLogic
                     }
                     else
                     {
-                        if (obj[kv.Key].GetType() != other[kv.Key].GetType())
+                        if (obj[kv.Key].GetType() != other[kv.Key]?.GetType())
                         {
-                            OverwriteManager.PushErrorOverwrite($"{path}-Key:{kv.Key}", $"type:{obj[kv.Key].GetType()}", $"type:{other[kv.Key].GetType()}");
+                            OverwriteManager.PushErrorOverwrite($"{path}-Key:{kv.Key}", $"type:{obj[kv.Key].GetType()}", $"type:{other[kv.Key]?.GetType()}");
                         }
                         else
                         {
@@ -858,9 +858,9 @@ namespace BattleLogic
             }
             else
             {
-                if (obj.path.GetType() != other.path.GetType())
+                if (obj.path.GetType() != other.path?.GetType())
                 {
-                    OverwriteManager.PushErrorOverwrite($"{path}-obj.path", $"type:{obj.path.GetType()}", $"type:{other.path.GetType()}");
+                    OverwriteManager.PushErrorOverwrite($"{path}-obj.path", $"type:{obj.path.GetType()}", $"type:{other.path?.GetType()}");
                 }
                 else
                 {
@@ -899,9 +899,9 @@ namespace BattleLogic
                 }
                 else
                 {
-                    if (obj[i].GetType() != other[i].GetType())
+                    if (obj[i].GetType() != other[i]?.GetType())
                     {
-                        OverwriteManager.PushErrorOverwrite($"{path}-[{i}]", $"type:{obj[i].GetType()}", $"type:{other[i].GetType()}");
+                        OverwriteManager.PushErrorOverwrite($"{path}-[{i}]", $"type:{obj[i].GetType()}", $"type:{other[i]?.GetType()}");
                     }
                     else
                     {
@@ -932,9 +932,9 @@ namespace BattleLogic
                 }
                 else
                 {
-                    if (obj[i].GetType() != other[i].GetType())
+                    if (obj[i].GetType() != other[i]?.GetType())
                     {
-                        OverwriteManager.PushErrorOverwrite($"{path}-[{i}]", $"type:{obj[i].GetType()}", $"type:{other[i].GetType()}");
+                        OverwriteManager.PushErrorOverwrite($"{path}-[{i}]", $"type:{obj[i].GetType()}", $"type:{other[i]?.GetType()}");
                     }
                     else
                     {
@@ -996,9 +996,9 @@ namespace BattleLogic
                     }
                     else
                     {
-                        if (obj[kv.Key].GetType() != other[kv.Key].GetType())
+                        if (obj[kv.Key].GetType() != other[kv.Key]?.GetType())
                         {
-                            OverwriteManager.PushErrorOverwrite($"{path}-Key:{kv.Key}", $"type:{obj[kv.Key].GetType()}", $"type:{other[kv.Key].GetType()}");
+                            OverwriteManager.PushErrorOverwrite($"{path}-Key:{kv.Key}", $"type:{obj[kv.Key].GetType()}", $"type:{other[kv.Key]?.GetType()}");
                         }
                         else
                         {
@@ -1077,9 +1077,9 @@ namespace BattleLogic
                 }
                 else
                 {
-                    if (obj[i].GetType() != other[i].GetType())
+                    if (obj[i].GetType() != other[i]?.GetType())
                     {
-                        OverwriteManager.PushErrorOverwrite($"{path}-[{i}]", $"type:{obj[i].GetType()}", $"type:{other[i].GetType()}");
+                        OverwriteManager.PushErrorOverwrite($"{path}-[{i}]", $"type:{obj[i].GetType()}", $"type:{other[i]?.GetType()}");
                     }
                     else
                     {
@@ -1112,9 +1112,9 @@ namespace BattleLogic
                     }
                     else
                     {
-                        if (obj[kv.Key].GetType() != other[kv.Key].GetType())
+                        if (obj[kv.Key].GetType() != other[kv.Key]?.GetType())
                         {
-                            OverwriteManager.PushErrorOverwrite($"{path}-Key:{kv.Key}", $"type:{obj[kv.Key].GetType()}", $"type:{other[kv.Key].GetType()}");
+                            OverwriteManager.PushErrorOverwrite($"{path}-Key:{kv.Key}", $"type:{obj[kv.Key].GetType()}", $"type:{other[kv.Key]?.GetType()}");
                         }
                         else
                         {
@@ -1150,9 +1150,9 @@ namespace BattleLogic
                 }
                 else
                 {
-                    if (obj[i].GetType() != other[i].GetType())
+                    if (obj[i].GetType() != other[i]?.GetType())
                     {
-                        OverwriteManager.PushErrorOverwrite($"{path}-[{i}]", $"type:{obj[i].GetType()}", $"type:{other[i].GetType()}");
+                        OverwriteManager.PushErrorOverwrite($"{path}-[{i}]", $"type:{obj[i].GetType()}", $"type:{other[i]?.GetType()}");
                     }
                     else
                     {
@@ -1198,9 +1198,9 @@ namespace BattleLogic
                     }
                     else
                     {
-                        if (obj[kv.Key].GetType() != other[kv.Key].GetType())
+                        if (obj[kv.Key].GetType() != other[kv.Key]?.GetType())
                         {
-                            OverwriteManager.PushErrorOverwrite($"{path}-Key:{kv.Key}", $"type:{obj[kv.Key].GetType()}", $"type:{other[kv.Key].GetType()}");
+                            OverwriteManager.PushErrorOverwrite($"{path}-Key:{kv.Key}", $"type:{obj[kv.Key].GetType()}", $"type:{other[kv.Key]?.GetType()}");
                         }
                         else
                         {
@@ -1251,9 +1251,9 @@ namespace BattleLogic
                 }
                 else
                 {
-                    if (obj[i].GetType() != other[i].GetType())
+                    if (obj[i].GetType() != other[i]?.GetType())
                     {
-                        OverwriteManager.PushErrorOverwrite($"{path}-[{i}]", $"type:{obj[i].GetType()}", $"type:{other[i].GetType()}");
+                        OverwriteManager.PushErrorOverwrite($"{path}-[{i}]", $"type:{obj[i].GetType()}", $"type:{other[i]?.GetType()}");
                     }
                     else
                     {
