@@ -76,14 +76,15 @@ namespace BattleLogic
                     }
                 }
 
-                // Adds one per stored entry with the same skillid but a different skillUid, so two
-                // such earlier entries add 2 for this single hit.
+                // Adds one when any stored entry has the same skillid but a different skillUid,
+                // at most once for this single hit.
                 for (int nIndex = 0; nIndex < _skillList.Count; nIndex++)
                 {
                     //相同技能ID，却是不同实例，是多刀技能，所以跟累积一次，不多刀技能，不会触发
                     if (_skillList[nIndex].skillid == nSkillid && !(_skillList[nIndex].skillUid == nSkillUid))
                     {
                         behitStandTimes = behitStandTimes + 1;
+                        break;
                     }
                 }
 
