@@ -756,8 +756,8 @@ namespace BattleLogic
             return false;
         }
         /// <summary>
-        /// The effect record is cleared on every call, so it only ever holds the latest frame that
-        /// recorded an effect.
+        /// The effect record is cleared when another frame records, so it only ever holds the latest
+        /// frame that recorded an effect.
         /// </summary>
         public void DoRecordEffect(string nEffectID)
         {
@@ -765,8 +765,9 @@ namespace BattleLogic
             {
                 return;
             }
-            dictEffectRecorder.Clear();
             int frame = Parent.EntityWorld.GetFrameIndex();
+            if (!dictEffectRecorder.ContainsKey(frame))
+                dictEffectRecorder.Clear();
             List<string> listEffectID;
             if (!dictEffectRecorder.TryGetValue(frame, out listEffectID))
             {
