@@ -841,6 +841,7 @@ namespace BattleLogic
             _CountInter.Clear();
             arrAll.Add(_CountInter);
             nMaxCount = arrAll.Count;
+            _CountInter.bUse = true;
             return _CountInter;
         }
 
