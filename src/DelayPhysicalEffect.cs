@@ -19,7 +19,7 @@ namespace BattleLogic
         public virtual void VerifyOverwrite(string path, DelayPhysicalEffect other)
         {
             if (this.delayTime != other.delayTime) {OverwriteManager.PushErrorOverwrite($"{path}-delayTime", delayTime.ToString(), other.delayTime.ToString());}
-            if (this.context == null) {if (other.context != null) OverwriteManager.PushErrorOverwrite($"{path}-context", "null", "not null");} else { if(this.context.GetType() != other.context.GetType()) { OverwriteManager.PushErrorOverwrite($"{path}-context", "type:"+this.context.GetType().ToString(), "type:"+other.context.GetType().ToString());} else {context.VerifyOverwrite($"{path}-context", other.context);}}
+            if (this.context == null) {if (other.context != null) OverwriteManager.PushErrorOverwrite($"{path}-context", "null", "not null");} else { if (other.context == null) { OverwriteManager.PushErrorOverwrite($"{path}-context", "not null", "null");} else if(this.context.GetType() != other.context.GetType()) { OverwriteManager.PushErrorOverwrite($"{path}-context", "type:"+this.context.GetType().ToString(), "type:"+other.context.GetType().ToString());} else {context.VerifyOverwrite($"{path}-context", other.context);}}
         }
         #endregion
         
