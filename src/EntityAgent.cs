@@ -589,8 +589,7 @@ namespace BattleLogic
                 long height = 0;
                 bool inGroundPick = curGame.GroundPickManager.PointInBoundH(offsetTarget.x, offsetTarget.z, ref height);
                 // If that point is outside the walkable bounds, the offset falls back to (xMin,
-                // yMin) mirrored. That result is a relative offset, not target plus offset like
-                // the other branches.
+                // yMin) mirrored. That result is target plus offset like the other branches.
                 if (!inGroundPick) //还是太近没办法
                 {
                     tmpX = xMin;
@@ -598,7 +597,7 @@ namespace BattleLogic
                     if (!faceLeft) tmpX = -tmpX;
                     if (!faceDown) tmpZ *= -1;
 
-                    offsetTarget = new LSVector(tmpX, 0, tmpZ);
+                    offsetTarget = new LSVector(tmpX, 0, tmpZ) + oppo;
                 }
             }
 
