@@ -292,10 +292,16 @@ namespace BattleLogic
                     stream.Close();
                 }
 
-                // Every source file is deleted only after the archive is finished, so a failure
-                // keeps the logs.
+                // Every source file except the one still open for logging is deleted only after
+                // the archive is finished, so a failure keeps the logs.
+                var activeStream = this.fs;
+                string activeFile = activeStream != null ? Path.GetFullPath(activeStream.Name) : null;
                 foreach (string file in files)
                 {
+                    if (activeFile != null && Path.GetFullPath(file) == activeFile)
+                    {
+                        continue;
+                    }
                     File.Delete(file);
                 }
                 LogUploader.Instance.DoUpLoadInMainThread(UpLoadZip);
