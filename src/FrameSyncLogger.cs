@@ -35,9 +35,8 @@ namespace BattleLogic
                 // dir must end with a path separator, because it is joined to fileName with no
                 // separator added.
                 filePath = dir + fileName;
-                // OpenOrCreate does not truncate, so an existing file is written over from its
-                // start and any longer old content stays after the new lines.
-                fs = new FileStream(dir + fileName, FileMode.OpenOrCreate);
+                // Create truncates an existing file, so no old content stays after the new lines.
+                fs = new FileStream(dir + fileName, FileMode.Create);
                 sw = new StreamWriter(fs);
             }
         }
@@ -64,14 +63,20 @@ namespace BattleLogic
         public void LogDebug(string log)
         {
             Monitor.Enter(this);
-            if (enable && !shutdown)
+            try
             {
-                sw.WriteLine(log);
-                // Flushing both the writer and the stream sends each line to the file at once.
-                sw.Flush();
-                fs.Flush();
+                if (enable && !shutdown)
+                {
+                    sw.WriteLine(log);
+                    // Flushing both the writer and the stream sends each line to the file at once.
+                    sw.Flush();
+                    fs.Flush();
+                }
             }
-            Monitor.Exit(this);
+            finally
+            {
+                Monitor.Exit(this);
+            }
         }
 
         public void LogDebug(string log, ConsoleColor color)
@@ -82,25 +87,37 @@ namespace BattleLogic
         public void LogWarning(string log)
         {
             Monitor.Enter(this);
-            if (enable && !shutdown)
+            try
             {
-                sw.WriteLine(log);
-                sw.Flush();
-                fs.Flush();
+                if (enable && !shutdown)
+                {
+                    sw.WriteLine(log);
+                    sw.Flush();
+                    fs.Flush();
+                }
             }
-            Monitor.Exit(this);
+            finally
+            {
+                Monitor.Exit(this);
+            }
         }
 
         public void LogError(string log)
         {
             Monitor.Enter(this);
-            if (enable && !shutdown)
+            try
             {
-                sw.WriteLine(log);
-                sw.Flush();
-                fs.Flush();
+                if (enable && !shutdown)
+                {
+                    sw.WriteLine(log);
+                    sw.Flush();
+                    fs.Flush();
+                }
             }
-            Monitor.Exit(this);
+            finally
+            {
+                Monitor.Exit(this);
+            }
         }
         public void LogFormat(string log)
         {
