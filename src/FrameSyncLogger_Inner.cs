@@ -26,7 +26,7 @@ namespace BattleLogic
                 }
 
                 // dir and fileName are joined as is, so dir must end with a separator.
-                fs = new FileStream(dir + fileName, FileMode.OpenOrCreate);
+                fs = new FileStream(dir + fileName, FileMode.Create);
                 sw = new StreamWriter(fs);
                 // Reports the file path through the error channel so it shows up in the player
                 // log.
@@ -57,14 +57,20 @@ namespace BattleLogic
         public void LogDebug(string log)
         {
             Monitor.Enter(this);
-            // The enable check guards the null writer left when the logger was built disabled.
-            if (enable && !shutdown)
+            try
             {
-                sw.WriteLine(log);
-                sw.Flush();
-                fs.Flush();
+                // The enable check guards the null writer left when the logger was built disabled.
+                if (enable && !shutdown)
+                {
+                    sw.WriteLine(log);
+                    sw.Flush();
+                    fs.Flush();
+                }
             }
-            Monitor.Exit(this);
+            finally
+            {
+                Monitor.Exit(this);
+            }
         }
 
         /// <summary>
@@ -78,25 +84,37 @@ namespace BattleLogic
         public void LogWarning(string log)
         {
             Monitor.Enter(this);
-            if (enable && !shutdown)
+            try
             {
-                sw.WriteLine(log);
-                sw.Flush();
-                fs.Flush();
+                if (enable && !shutdown)
+                {
+                    sw.WriteLine(log);
+                    sw.Flush();
+                    fs.Flush();
+                }
             }
-            Monitor.Exit(this);
+            finally
+            {
+                Monitor.Exit(this);
+            }
         }
 
         public void LogError(string log)
         {
             Monitor.Enter(this);
-            if (enable && !shutdown)
+            try
             {
-                sw.WriteLine(log);
-                sw.Flush();
-                fs.Flush();
+                if (enable && !shutdown)
+                {
+                    sw.WriteLine(log);
+                    sw.Flush();
+                    fs.Flush();
+                }
             }
-            Monitor.Exit(this);
+            finally
+            {
+                Monitor.Exit(this);
+            }
         }
     }
 }
