@@ -285,9 +285,8 @@ namespace BattleLogic
             m_nMaxSkillHitCount = 1;
             m_fForceLockTargetTime = 0;
             oldOwnerID = -1;
-            // This runs after the game-type check above, so targetIsGodRunaway ends up false after
-            // ReInit.
-            targetIsGodRunaway = false;
+            // Recomputed from the game type here, so a reused AI matches a freshly initialised one.
+            targetIsGodRunaway = game.BattleSeedData.type == (int)GameType.GodRunaway || game.BattleSeedData.type == (int)GameType.LsEdcWar || game.BattleSeedData.type == (int)GameType.LsRob;
             prime_immediateAction = false;
 
             LockTargetInSight = false;
