@@ -95,11 +95,10 @@ namespace BattleLogic
                     // index passed in is expected not to decrease between calls.
                     for (int i = currentFrameIndex_opt; i < count; ++i)
                     {
-                        if (list[i].frameIndex > frameIndex)
+                        if (list[i].frameIndex > frameIndex || i == count - 1)
                         {
                             // Lands on the last keyframe at or before frameIndex. If no later
-                            // keyframe exists, the index stays put and interpolation uses the last
-                            // pair.
+                            // keyframe exists, the index moves to the last pair.
                             currentFrameIndex_opt = (i - 1) < 0 ? 0 : i - 1;
                             break;
                         }
