@@ -73,8 +73,8 @@ namespace BattleLogic
                     }
                 }
             }
-            // Reads param.auraDataDisc directly, so a launch with null aura data throws here.
-            this.m_attackerEntity = this.Parent.EntityWorld.EntityCollection.GetEntityByBuddyID(param.auraDataDisc.ntriggerNetID, true);
+            // Without aura data there is no trigger ID, so no attacker is looked up.
+            this.m_attackerEntity = param.auraDataDisc != null ? this.Parent.EntityWorld.EntityCollection.GetEntityByBuddyID(param.auraDataDisc.ntriggerNetID, true) : null;
         }
 
         public override void Update()
