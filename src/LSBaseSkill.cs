@@ -992,14 +992,14 @@ namespace BattleLogic
         /// <summary>
         /// Fills up to three placeholders, {0} to {2}, in config order. Each one is filled with the
         /// attribute name plus its value raised by its per-level step times the level, and the
-        /// current-level description attribute is skipped. LeveBaseData is read before the null
-        /// check, so the level data must already be loaded.
+        /// current-level description attribute is skipped. Without level data the result is an
+        /// empty string.
         /// </summary>
         public string GetPassiveSkillDesc(int _level = -1)
         {
             if (_level == -1)
                 _level = GetLevel();
-            string skillDesc = LeveBaseData.configData.m_strLanguageDescription;
+            string skillDesc = LeveBaseData != null ? LeveBaseData.configData.m_strLanguageDescription : "";
             if (LeveBaseData != null)
             {
                 if (LeveBaseData.m_paAttr != null)
