@@ -134,7 +134,7 @@ namespace BattleLogic
                 {
                     RemoveAllBattleConditionDic(data.cells[i].battleConditionsRT[j].conditionParam.conditionEventType,
                         data.cells[i].battleConditionsRT[j].conditionUid);
-                    allBattleConditionActionDataDic.Remove(data.cells[i].battleConditionsRT[j].conditionUid);
+                    allBattleConditionActionDataDic.Remove(data.param.uid);
                     // DoActionEnd runs once per condition of the cell, not once per cell.
                     LSBattleActionEventManager.Instance.DoActionEnd(game, data.cells[i].battleActionBT, Parent);
                 }
