@@ -24,7 +24,11 @@ namespace BattleLogic
                 }
                 else
                 {
-                    if (componentData.GetType() != o.componentData.GetType())
+                    if (o.componentData == null)
+                    {
+                        OverwriteManager.PushErrorOverwrite($"{path}-componentData", "not null", "null");
+                    }
+                    else if (componentData.GetType() != o.componentData.GetType())
                     {
                         OverwriteManager.PushErrorOverwrite($"{path}-componentData", $"type:{componentData.GetType()}", $"type:{o.componentData.GetType()}");
                     }
