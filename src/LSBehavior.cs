@@ -1993,6 +1993,7 @@ namespace BattleLogic
 
             if (null != act)
             {
+                OnSwitchActing(act);
                 BehaviorData.CurActing.ResetData(act, false);
             }
             else
@@ -2003,7 +2004,6 @@ namespace BattleLogic
 
             if (null != BehaviorData.CurActing)
             {
-                OnSwitchActing(act);
                 BehaviorData.CurActing.PlayActing(false);
             }
 
@@ -2021,17 +2021,18 @@ namespace BattleLogic
             {
                 game.DebugLogger.LogDebug(string.Format("LSBehavior PlaySkillAct actIndex:{0} baseSkill:{1}", actIndex, baseSkill != null ? baseSkill.GetSkillID().ToString() : "null"), Parent.EntityWorld, GameLogModule.lockstep);
             }
-            // Both null checks only log. Execution continues, so a null skill or acting list still
-            // throws on the indexing below.
+            // Both null checks log and return false, so a null skill or acting list plays nothing.
             if (null == baseSkill)
             {
                 LSLog.LogErrorFormat("{0} PlaySkillAct baseSkill == null Entity:{1} frame:{2}"
                     , Parent.EntityWorld.Tag, Parent.BuddyID, Parent.EntityWorld.GetFrameIndex());
+                return false;
             }
             if (null == baseSkill.SkillActingList)
             {
                 LSLog.LogErrorFormat("{0} PlaySkillAct baseSkill.SkillActingList == null Entity:{1}"
                     , Parent.EntityWorld.Tag, Parent.BuddyID, Parent.EntityWorld.GetFrameIndex());
+                return false;
             }
             // actIndex is a key into SkillActingList, which must contain it.
             StructActTemplate act = baseSkill.SkillActingList[actIndex];
@@ -2236,7 +2237,7 @@ namespace BattleLogic
             //停止一圈黑线 
             bv.ClearOutline(FresnelAndOutlineLayer.Explore);
 
-            this.Broadcast(DgMsgID.LSBussinessMsg_ExploreDurationChanged, Parent, -1f);
+            this.Broadcast(DgMsgID.LSBussinessMsg_ExploreDurationChanged, Parent, Parent.PlayerGUID, -1f);
 
             //去除探索企划指定的技能buff  2018-05-19
             LSBaseSkill exploreSkill = Parent.LsSkill.ChangeExploreSkill(curSkill);
