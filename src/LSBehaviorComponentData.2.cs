@@ -33,7 +33,7 @@ namespace BattleLogic
         public Dictionary<int, LSState> dictState = new Dictionary<int, LSState>();
 
         /// <summary>
-        /// Cached lookup into dictState, filled lazily by the StateMain getter; it is not cleared
+        /// Cached lookup into dictState, filled lazily by the StateMain getter; it is cleared
         /// when RemoveEntityState takes the entry out of the dictionary.
         /// </summary>
         [IgnoreSnapshot]
@@ -582,6 +582,10 @@ namespace BattleLogic
             inSleeping = false;
             m_bIsInExplore = false;
             CurExploreTime = 0;
+            if (m_curActing == null)
+                m_curActing = new BattleEntityActing(Parent, game);
+            if (m_curBeHitActing == null)
+                m_curBeHitActing = new BeHitEntityActing(Parent, game);
 
             for (int i = 0; i < arr_BehaviorDataBase.Length; i++)
 			{
@@ -640,6 +644,10 @@ namespace BattleLogic
             {
                 LSState rmState = dictState[(int)stateType];
                 dictState.Remove((int)stateType);
+                if (stateMain == rmState) stateMain = null;
+                if (stateHeroSpecial == rmState) stateHeroSpecial = null;
+                if (stateEntrance == rmState) stateEntrance = null;
+                if (stateBossSpecial == rmState) stateBossSpecial = null;
                 Parent.Behavior.PullOutMsgPipe(rmState);
                 return rmState;
             }
@@ -859,7 +867,7 @@ namespace BattleLogic
 				BehaviorDataBase behaviorDataBase = this.arr_BehaviorDataBase[i];
 				if (behaviorDataBase != null)
 				{
-					behaviorDataBase.OverrideData(behaviorDataBase);
+					behaviorDataBase.OverrideData(lsbehaviorComponentData.arr_BehaviorDataBase[i]);
 				}
 			}
 			this.attackTargetBuddyId = lsbehaviorComponentData.attackTargetBuddyId;
