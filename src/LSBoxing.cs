@@ -52,7 +52,7 @@ namespace BattleLogic
 
         bool IsReach()
         {
-            return nAddBoxingNum == nMaxBoxingNum;
+            return nAddBoxingNum >= nMaxBoxingNum;
         }
         public void OnMakeBoxingData(eSkillKind SKind, bool bIsAddBoxingMaxTimes)
         {
