@@ -185,7 +185,10 @@ namespace BattleLogic
         {
             isFinish = true;
             if (effectPushItem != null)
+            {
                 effectPushItem.DestroyImm();
+                effectPushItem = null;
+            }
         }
 
         private void OnBrokenItemPushClose()
@@ -193,7 +196,10 @@ namespace BattleLogic
             isFinish = true;
            
             if (effectPushItem != null)
+            {
                 effectPushItem.DestroyImm();
+                effectPushItem = null;
+            }
         }
 
         /// <summary>
