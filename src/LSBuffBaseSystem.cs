@@ -96,8 +96,8 @@ namespace BattleLogic
         {
             if (m_parent.EntityWorld.EntitySelf == null) return;
 
-            // Here the local buddy ID is compared with nbuffUid instead of the owner's net ID.
-            if (m_parent.EntityWorld.EntitySelf.BuddyID == buffData.nbuffUid)
+            // Here the local buddy ID is compared with the owner's buddy ID.
+            if (m_parent.EntityWorld.EntitySelf.BuddyID == EntityLogic.BuddyID)
             {
                 switch (buffData.buffTempData.ebuffLocation)
                 {
