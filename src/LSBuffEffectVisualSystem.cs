@@ -44,7 +44,8 @@ namespace BattleLogic
             {
                 DoEndEffect(buffData.buffTempData);
             }
-            EntityLogic.Audio.PlayAudioByID(buffData.buffTempData.endSound, true);
+            if (this.EntityLogic != null)
+                EntityLogic.Audio.PlayAudioByID(buffData.buffTempData.endSound, true);
 
         }
 
