@@ -419,7 +419,7 @@ namespace BattleLogic
             }
             else if (mode == eBuffAttachMode.OnlyDie)
             {
-                if (!m_parent.Attribute.IsAlive)
+                if (m_parent.Attribute.IsAlive)
                 {
                     return false;
                 }
