@@ -22,6 +22,10 @@ namespace BattleLogic
 			{
 				LSLog.LogError(string.Format("buffid:{0} AttributeEff字段配置错误", Parent.buffId));
 			}
+			else
+			{
+				strParms = (string[])param.Clone();
+			}
         }
 
 		public override void OnEnter()
@@ -51,7 +55,7 @@ namespace BattleLogic
 				return;
 
 			long finalDamage = 0;
-            // strParms is never assigned in OnInit, so only a snapshot copy can make it non-null.
+            // strParms is assigned in OnInit when the config is valid.
             // Otherwise the final branch is used.
             if (strParms != null)
             {
