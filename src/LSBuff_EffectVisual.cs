@@ -207,14 +207,15 @@ namespace BattleLogic{
         }
 
         /// <summary>
-        /// This casts every tracked player to AbstractVisual.EffectPlayer with no null check. A
-        /// null player or one of another type would throw here.
+        /// This casts every non-null tracked player to AbstractVisual.EffectPlayer. A player of
+        /// another type would throw here.
         /// </summary>
         public void DoScale(int new_scale)
         {
             foreach (var one in m_dictEff)
             {
-                (one.Value.effPlayer as AbstractVisual.EffectPlayer).DoScale(new_scale);
+                if (one.Value.effPlayer != null)
+                    (one.Value.effPlayer as AbstractVisual.EffectPlayer).DoScale(new_scale);
             }
         }
 
