@@ -51,8 +51,8 @@ namespace BattleLogic
                 {
                     if (context.target.BuffSystem != null)
                     {
-                        // The context is filled but never passed to AddBuff, so a hit applies
-                        // nothing.
+                        // The context is filled and passed to AddBuff, so a hit applies
+                        // the buff.
                         SBuffAddContext buffContext = new SBuffAddContext();
                         buffContext.nBuffID = buffid;
                         buffContext.nStartFrame = EntityLogic.EntityWorld.GetFrameIndex();
@@ -66,6 +66,7 @@ namespace BattleLogic
                         buffContext.defaultOverlayCount = 1;
                         buffContext.nFinalDamage = 0;
                         buffContext.bIsAddSelf = false;
+                        context.target.BuffSystem.AddBuff(buffContext);
                     }
                 }
             }
