@@ -77,7 +77,7 @@ namespace BattleLogic
 
                     //发送消息：伤害
                     DamagePerSecondParam condmg = new DamagePerSecondParam();
-                    condmg.target = EntityLogic;
+                    condmg.target = unit;
                     condmg.damageValue = damage;
                     condmg.attackerNetID = Parent.triggerNetID;
                     condmg.isAddBySelf = Parent.bIsAddSelf;
