@@ -109,6 +109,7 @@ namespace BattleLogic
             m_listBuffData.Clear();
             m_listRemove.Clear();
             dictAllBuffAttrs.Clear();
+            m_BuffResistInfoDict.Clear();
             m_listAdd.Clear();
             uidIndex = 0;
         }
