@@ -119,6 +119,11 @@ namespace BattleLogic
                     OnResetSkill();
                     entityLSSkill.GetSkill(data.skillId).StartCoolDown();
                 }
+                else
+                {
+                    GoToIdle();
+                    OnResetSkill();
+                }
             }
             else
             {
@@ -159,6 +164,7 @@ namespace BattleLogic
                     {
                         data.playingBeginActing = false;
                     }
+                    bool wasCharging = data.inCharging;
                     if (data.inCharging && !press)
                         data.inCharging = false;
                     else if (!data.inCharging && press)
@@ -169,7 +175,7 @@ namespace BattleLogic
                     data.isPress = press;
                     // An early release with StillUse casts the skill from the last stage reached,
                     // then applies the failure buffs of the current stage.
-                    if (!data.isStorageMax && !press && skillStorageData.EChargeFailUseSkillType == ChargeFailUseSkillType.StillUse)
+                    if (wasCharging && !data.isStorageMax && !press && skillStorageData.EChargeFailUseSkillType == ChargeFailUseSkillType.StillUse)
                     {
                         GoToIdle();
                         entityLSSkill.RequestUseSkill(data.saveSkillId, true, false, true, false);
@@ -294,6 +300,7 @@ namespace BattleLogic
             // Returns when a bound skill is not charging; with no bound skill (skillId 0 or less)
             // the update carries on.
             if (!data.inCharging && data.skillId > 0) return;
+            if (data.isStorageMax) return;
             if (data.isPress)
             {
                 data.curStorageValue += data.curStorageChangeValue;
