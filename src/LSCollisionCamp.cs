@@ -454,9 +454,9 @@ namespace BattleLogic
                     {
                         if (game.DebugLogger != null)
                         {
-                            // This log reads nHealWeight even when Attribute or sAttackPower was
-                            // the null that caused the skip.
-                            game.DebugLogger.LogDebug(string.Format("CheckSameCampCollide cBox.owner.Attribute.DamageData.sAttackPower.nHealWeight <= 0 owner:{0} nHealWeight:{1}", cBox.owner.BuddyID, cBox.owner.Attribute.DamageData.sAttackPower.nHealWeight), EntityWorld, GameLogModule.lockstep);
+                            // This log prints "null" for nHealWeight when Attribute or sAttackPower
+                            // was the null that caused the skip.
+                            game.DebugLogger.LogDebug(string.Format("CheckSameCampCollide cBox.owner.Attribute.DamageData.sAttackPower.nHealWeight <= 0 owner:{0} nHealWeight:{1}", cBox.owner.BuddyID, (cBox.owner.Attribute == null || cBox.owner.Attribute.DamageData.sAttackPower == null) ? "null" : cBox.owner.Attribute.DamageData.sAttackPower.nHealWeight.ToString()), EntityWorld, GameLogModule.lockstep);
                         }
                     }
                     continue;
