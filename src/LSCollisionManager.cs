@@ -497,7 +497,11 @@ namespace BattleLogic
                 {
                     // Justicers of different runtime types are reported as a mismatch instead of
                     // being compared field by field.
-                    if (damageJusticer.GetType() != otherObj.damageJusticer.GetType())
+                    if (otherObj.damageJusticer == null)
+                    {
+                        OverwriteManager.PushErrorOverwrite($"{path}-damageJusticer", "not null", "null");
+                    }
+                    else if (damageJusticer.GetType() != otherObj.damageJusticer.GetType())
                     {
                         OverwriteManager.PushErrorOverwrite($"{path}-damageJusticer", "type:"+damageJusticer.GetType(), "type:" + otherObj.damageJusticer.GetType());
                     }
