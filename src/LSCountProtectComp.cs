@@ -207,6 +207,7 @@ namespace BattleLogic
             m_nCanBeAttackedByGroundAttackingTimeLeft = 0;
             m_bIsProtect = false;
             m_bIsForceProtect = false;
+            m_bIsBrokeProtect = false;
             m_nPointProtectFrame = 0;
             m_bPointProtectTime = false;
             m_bPointProtectMax = 0;
