@@ -149,8 +149,8 @@ namespace BattleLogic
                     }
                     else if(game.BattleSeedData.levelID == 1)
                     {
-                        fightSuppressMtoH = info.copyTbl.bFightPressHtoMDiffi;
-                        fightSuppressHtoM = info.copyTbl.bFightPressMtoHDiffi;
+                        fightSuppressMtoH = info.copyTbl.bFightPressMtoHDiffi;
+                        fightSuppressHtoM = info.copyTbl.bFightPressHtoMDiffi;
                     }
                     
                 }
@@ -822,9 +822,9 @@ namespace BattleLogic
                 game.ProcessGameMsg(context.attacker.EntityWorld,(int)DgMsgID.DG_COMBO_ADD, context.attackOwner.PlayerGUID, context);
 
                 LSScoreParam param = EntityWorld.MatchFightRecord.GetScoreParamByGuid(context.attackOwner.PlayerGUID);
-                // param is read here before the null check two lines down, so a missing score
-                // record for a player attacker fails at this point.
-                if (bIsPlayer)
+                // The combo number is shown for a player attacker only when a score record
+                // exists for that player.
+                if (bIsPlayer && param != null)
                 {
                     Broadcast((int)DgMsgID.DG_COMBO_STATE_CHANGE, (int)eComboState.COMBO_STATE_SHOW, new object[] { });
                     Broadcast((int)DgMsgID.DG_SEED_SHOW_COMBO_NUM, context.attackOwner, param.nCurNowComboCount);
@@ -1412,7 +1412,7 @@ namespace BattleLogic
                 tempHitContext.attacker = context.target;
                 tempHitContext.attackerGuid = context.target.BuddyID;
                 tempHitContext.target = context.attackOwner;
-                tempHitContext.damage = context.damage;
+                tempHitContext.damage = new LSFinalDamage();
                 tempHitContext.damage.nFinalDamage = context.damage.nReboundDamage;
                 tempHitContext.damage.nReboundDamage = 0;
                 tempHitContext.vecHitPos = context.attackOwner.Avatar.GetChestPos();
@@ -2136,10 +2136,10 @@ namespace BattleLogic
                 }
             }
 
-            // Rebound uses the owner's rebound minus the target's rebound ignore.
+            // Rebound uses the target's rebound minus the owner's rebound ignore.
             base_ratio = attrData.GetAttrRatioBase(AttrID.AT_DAMAGE_REBOUND);
-            blood = context.attackOwner.Attribute.GetAttr(AttrID.AT_DAMAGE_REBOUND);
-            blood -= context.target.Attribute.GetAttr(AttrID.AT_REBOUND_IGNORE);
+            blood = context.target.Attribute.GetAttr(AttrID.AT_DAMAGE_REBOUND);
+            blood -= context.attackOwner.Attribute.GetAttr(AttrID.AT_REBOUND_IGNORE);
             if (blood > 0)
             {
                 context.damage.nReboundDamage = (int)(blood * damage / base_ratio);
@@ -3015,11 +3015,11 @@ namespace BattleLogic
             if (context.damageData.sPhysData.m_oBeHitEffect != null &&
                 (context.target == null || context.target.SteadyShieldComp == null || !context.target.SteadyShieldComp.IsInSteadyShield()))
             {
-                showBeHit = context.target != null && context.target.FiveSteadyComp != null && context.target.FiveSteadyComp.IsInFiveShield();
+                showBeHit = context.target != null && (context.target.FiveSteadyComp == null || !context.target.FiveSteadyComp.IsInFiveShield());
             }
             else
             {
-                showBeHit = true;
+                showBeHit = false;
             }
 
             if (showBeHit)
