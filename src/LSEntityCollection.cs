@@ -415,7 +415,7 @@ namespace BattleLogic
             for (int i = 0; i < missileList.Count; i++)
             {
                 LSEntity entity = missileList[i];
-                EntityWorld.CollisionManager.SetCollisionEnable(entity, pause);
+                EntityWorld.CollisionManager.SetCollisionEnable(entity, !pause);
                 // Each missile's collision hurt list is cleared on every call, whether pausing or
                 // resuming.
                 EntityWorld.CollisionManager.ClearCollisionHurtList(entity);
