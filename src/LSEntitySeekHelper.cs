@@ -88,12 +88,11 @@ namespace BattleLogic
             }
             else if (traceType == eTraceType.HpLowFirst)
             {
-                // The comparer never returns 0, so equal hp sorts as "p1 first". Higher hp comes
-                // first despite the HpLowFirst name.
+                // Lower hp comes first; equal hp compares as equal.
                 LSUtils.Sort(lstEntity, (p1, p2) =>
                 {
                     long pDamage = p1.Attribute.GetHp() - p2.Attribute.GetHp();
-                    return pDamage >= 0 ? -1 : 1;
+                    return pDamage > 0 ? 1 : (pDamage < 0 ? -1 : 0);
                 });
             }
             else if (traceType == eTraceType.Random)
@@ -135,9 +134,8 @@ namespace BattleLogic
                     if (lockType == eTraceLockType.Character && !e.IsCharacter)
                         continue;
 
-                    // Uses the same test as the Character filter, so Monster lock also keeps only
-                    // characters.
-                    if (lockType == eTraceLockType.Monster && !e.IsCharacter)
+                    // Monster lock keeps only monsters.
+                    if (lockType == eTraceLockType.Monster && !e.IsMonster)
                         continue;
 
                     if (lockType == eTraceLockType.Boss && !e.Attribute.IsBoss)
@@ -464,7 +462,9 @@ namespace BattleLogic
             List<LSEntity> EntityList = EntityWorld.EntityCollection.EntityList;
             for (int i = 0; i < EntityList.Count; i++)
             {
-                if (!IsEnemy(EntityList[i], e))
+                LSEntity f = EntityList[i];
+                if (f != e && f.Attribute.IsAlive && f.Attribute.IsCanbeAimed()
+                    && BattleInfoDefine.GetCampRelationShip((eCampKind)e.Camp, (eCampKind)f.Camp) == eCampRelationship.Ally)
                     num++;
             }
             return num;
