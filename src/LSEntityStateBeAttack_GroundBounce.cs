@@ -102,7 +102,7 @@ namespace BattleLogic
             // frames of slow-down.
             data.GroundBounceData.m_nKeepSlowDownTime = (int)(Parent.Attribute.GetAttr(AttrID.Attr_Bounce_Time) * curActing.beHitActingData.m_nBounceSlowDownRatio) / 1000;
             data.GroundBounceData.m_nLastTime = 0;
-            data.GroundBounceData.m_bSlowDown = false;
+            data.GroundBounceData.m_bSlowDown = true;
             if (Parent.Attribute.LayProtect)
             {
                 Parent.CountProtectComp.SetBrokeProtect(false);
