@@ -131,7 +131,7 @@ namespace BattleLogic
             // sliding drag.
             DoActBegin(curHitActing.beHitActingData, lsDamageData);
 				
-            if (curHitActing.beHitActingData.m_oBeHitMaxRangeSlow != null)
+            if (curHitActing.beHitActingData != null && curHitActing.beHitActingData.m_oBeHitMaxRangeSlow != null)
                 Behavior.BehitAccAnim(curHitActing.beHitActingData.m_oBeHitMaxRangeSlow.m_nBeginActingAccAnimTime,
                     curHitActing.beHitActingData.m_oBeHitMaxRangeSlow.m_nBeginActingAccAnimRatio);
         }
