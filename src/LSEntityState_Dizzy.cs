@@ -30,7 +30,7 @@ namespace BattleLogic
             // BeHitEntityActing; a null acting returns to PoseIdle.
             if (parameter.Length >= 1)
             {
-                if (parameter[0].GetType() == typeof(string))
+                if (parameter[0] is string)
                     beHitActing = Behavior.GetCurHitActing();
                 else
                     beHitActing = (BeHitEntityActing)parameter[0];
