@@ -319,7 +319,7 @@ namespace BattleLogic
                             (int)Parent.Attribute.GetAttr(AttrID.JumpInitialGravity)); //进入跳跃时，降低重力系数，进入 持续跳跃阶段,之后加到一个高度再把重力系数调回
 
                         //射击中跳跃 先给一个固定的方向
-                        if(paramObj != null && paramObj.Length >= 3)
+                        if(paramObj != null && paramObj.Length >= 3 && (!bNewBieJump || paramObj[1] is long))
                         {
                             AddDirInput(new LSVector((long)paramObj[0], (long)paramObj[1], (long)paramObj[2]));
                         }
