@@ -89,9 +89,9 @@ namespace BattleLogic
                 int lockPathSpeed = lsPath.LockPathSpeed;
                 if(pathWay == PathWay.PW_Run)
                 {
-                    // Running uses raw RunSpeed components and not the path direction.
-                    curVel.x = speedX;
-                    curVel.z = speedZ;
+                    // Running scales the path direction by the RunSpeed components.
+                    curVel.x = velDir.x * speedX / 10000;
+                    curVel.z = velDir.z * speedZ / 10000;
                 }
                 else
                 {
@@ -169,6 +169,11 @@ namespace BattleLogic
             else
                 result = true;
             Parent.Transform.Vel = LSVector.Zero;
+            var ghostingComp = Parent.GhostingComp;
+            if(ghostingComp != null)
+            {
+                ghostingComp.ChangeNormalRender();
+            }
             Broadcast(DgMsgID.PathEndBroadcast, Parent.BuddyID, (object)type, (object)result);
         }
 
