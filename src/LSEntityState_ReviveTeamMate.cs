@@ -30,6 +30,7 @@ namespace BattleLogic
             // parameter[0] should be the target entity; anything else leaves the target null.
             LSEntity target = parameter[0] as LSEntity;
             m_Target = target;
+            timer = 0;
             // Grants a three-second protect window while channelling.
             Parent.CountProtectComp.SetProtectTime(LSDefine.TimeToFrame(3));
             Parent.Behavior.PlayActiveActing("FuHuoDuiYou", false);          
@@ -50,8 +51,7 @@ namespace BattleLogic
         /// </summary>
         void CheckHelpReviveSuccess()
         {
-            // timer is not reset on state begin, so an interrupted channel keeps its count into
-            // the next attempt.
+            // timer is reset on state begin, so each attempt counts from zero.
             timer++;
             if (timer >= needTime)
             {
