@@ -88,6 +88,7 @@ namespace BattleLogic
         void EnterStartState()
         {
             curState = eReviveState.eStart;
+            timer = 0;
 
             LVector3 pos = LSDataHelper.LSVector2U3DVector(Parent.Transform.Pos) + LVector3.up;
             AbstractVisual.EffectManager.Instance().ActiveEffect("EFF_common_fuhuo_hun_01", Parent, ref pos, false, true);
