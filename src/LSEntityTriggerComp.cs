@@ -54,6 +54,10 @@ namespace BattleLogic
             {
                 OnUpdate_opt();
             }
+            else
+            {
+                OnUpdate();
+            }
 
 		}
 
