@@ -567,10 +567,10 @@ namespace BattleLogic
                         AddEntity(playerHeroEntities[j]);
                     }
                 }
-                else
+                else if (playerHeroEntities.Count > 0)
                 {
-                    // This branch assumes at least one hero entity was created. If every hero was
-                    // skipped in PVP, the list is empty and index 0 throws.
+                    // This branch runs only when at least one hero entity was created. If every hero
+                    // was skipped in PVP, no hero is added for that player.
                     AddEntity(playerHeroEntities[0]);
                     playerHeroEntities[0].IsCurEntityInUse = true;
                     if (playerHeroEntities[0].Preview != null)
