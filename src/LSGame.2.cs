@@ -908,7 +908,7 @@ namespace BattleLogic
         public bool CompareAssistState()
         {
             Dictionary<int, AssistState> dictAssistStates = null;
-            if (Predict_EntityWorld.CommandManager.dictCommandCaches.ContainsKey(GameModel.CurFrameIndex))
+            if (Predict_EntityWorld.CommandManager.dictAssistCaches.ContainsKey(GameModel.CurFrameIndex))
             {
                 dictAssistStates = Predict_EntityWorld.CommandManager.dictAssistCaches[GameModel.CurFrameIndex];
             }
