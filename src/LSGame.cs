@@ -445,6 +445,8 @@ namespace BattleLogic
       // The raw parameters are kept so that the move state receives the exact same pair of
       // entities.
       parameters = parameter;   
+      if (null == brokenItemEntity)
+        return;
       LSVector pos = brokenItemEntity.Transform.Pos;
       // Places the player 300 units along +x from the broken item. Move treats +x input as turning
       // away, so the player pushes toward -x.
@@ -577,6 +579,8 @@ namespace BattleLogic
     {
       base.OnStateBegin(parameter);
 
+      if (null == pushItemEntity)
+        return;
       if (!pushItemEntity.Attribute.IsAlive)
       {
         PlayerPushFinish(false);
