@@ -21,6 +21,7 @@ namespace BattleLogic
             // do not carry over.
             game.GameModel.NEXT_DOORID = 0;
             game.GameModel.LAST_SCENEID = -1;
+            lastSceneID = -1;
             game.GameModel.ENABLE_AI = true;
             game.GameModel.ENABLE_SWOPBUDDY = true;
             game.GameModel.IS_COPYITEM_HUDNAME_ACTIVE = true;
