@@ -278,8 +278,11 @@ namespace BattleLogic
 
             // The loser is marked dead with zero HP here, so the team-wide checks below see it as
             // dead.
-            result.loser.Attribute.DeathORAliveFlag = eDeathORAlive.Dead;
-            result.loser.Attribute.SetCurHp(0);
+            if (null != result.loser)
+            {
+                result.loser.Attribute.DeathORAliveFlag = eDeathORAlive.Dead;
+                result.loser.Attribute.SetCurHp(0);
+            }
 
 
             if (allyWin)
