@@ -63,8 +63,8 @@ namespace BattleLogic
             result.allyWin = allyWin;
             // The winner and loser named are the current fighters of each side, while pooled HP of
             // all teams decides the side.
-            result.winner = allyWin ? data.curAllyTeam.CurEntity : data.curEnemyTeam.CurEntity;
-            result.loser = allyWin ? data.curEnemyTeam.CurEntity : data.curAllyTeam.CurEntity;
+            result.winner = allyWin ? (null != data.curAllyTeam ? data.curAllyTeam.CurEntity : null) : (null != data.curEnemyTeam ? data.curEnemyTeam.CurEntity : null);
+            result.loser = allyWin ? (null != data.curEnemyTeam ? data.curEnemyTeam.CurEntity : null) : (null != data.curAllyTeam ? data.curAllyTeam.CurEntity : null);
             result.allOver = true;
             result.replacer = null;
 
