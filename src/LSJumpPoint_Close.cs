@@ -56,10 +56,9 @@ namespace BattleLogic
 
         protected override void OnStateEnd()
         {
-            // The effect is destroyed when the state ends, so a later Begin finds it gone, since
-            // it is not recreated.
+            // The effect is hidden when the state ends; OnStateDestroy releases it.
             if (effectClose != null)
-                effectClose.DestroyImm();
+                effectClose.SetEnable(false);
             base.OnStateEnd();
         }
 
