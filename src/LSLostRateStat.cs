@@ -92,7 +92,7 @@ namespace BattleLogic
                 strbld.Append("\r\n");
             }
             if (lostRateSegments.Count > 1)
-                acc = acc / (lostRateSegments.Count - 1);
+                acc = acc / lostRateSegments.Count;
             return "Cmd Send:" + ACC_INDEX.ToString() +
                    "\r\nLost Rate Max: " + max.ToString("f4") +
                    "\r\nLost Rate Avg: " + acc.ToString("f4") + "\r\n" +
