@@ -97,6 +97,7 @@ namespace BattleLogic
             OnLaunchMissile = null;
             m_allMissile.Clear();
             m_FlashToMissile.Clear();
+            m_LauncherSaveChildList?.Clear();
             InitPos = LSVector.Zero;
         }
 
