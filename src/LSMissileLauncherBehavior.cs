@@ -38,7 +38,7 @@ namespace BattleLogic
        private int m_nDuration = 0;
        private int CurBeHitTimes = 0;
        /// <summary>
-       /// Starts at 1 and goes down on each qualifying hit. Once it is negative, further hits are
+       /// Starts at 1 and goes down each time the secondary fires. Once it is 0, further hits are
        /// ignored. It is reset to 1 on recycle.
        /// </summary>
        private int CreateLimite = 1;
@@ -75,11 +75,8 @@ namespace BattleLogic
 	        // Only hits from another entity landing on this launcher count.
 	        if(context.attacker != null && context.attacker != Parent && context.target == Parent)
 	        {
-	        // The decrement comes before the config checks, so a hit uses up the allowance even
-	        // without a secondary. With a limit of 1, the first hit goes to 0 and proceeds, and
-	        // the second goes to -1 and returns.
-	        CreateLimite --;
-	        if (CreateLimite < 0)
+	        // Hits are ignored once the allowance has been used up by a secondary launch.
+	        if (CreateLimite <= 0)
 	        {
 		        return;
 	        }
@@ -100,6 +97,7 @@ namespace BattleLogic
 	        if (CurBeHitTimes >= MissileLaunch.m_oSecondary.m_nBeHitTimes)
 	        {
 		        CurBeHitTimes = 0;
+		        CreateLimite --;
 		        // The secondary is launched from this launcher, and the effect plays at its
 		        // position, before the launcher is destroyed.
 		        Parent.Owner.MissileLauncher.LaunchMissileByID(MissileLaunch.m_oSecondary.m_nTriggerMissileID, Parent, null, null, context.damageData.nSkillID);
@@ -157,6 +155,7 @@ namespace BattleLogic
         {
 	        base.ResetOnRecycleByPool();
 	        CreateLimite = 1;
+	        CurBeHitTimes = 0;
             MissileLaunch = null;
             MissileParam = null;
 	        listChildMissile.Clear();
