@@ -216,7 +216,8 @@ namespace BattleLogic
                         {
                             // Without targets, the timer jumps to one frame before stage 2's end,
                             // so stage 3 starts on the next update.
-                            playerEntity.Behavior.StateMain.ProcessMsg(69);
+                            if (playerEntity != null)
+                                playerEntity.Behavior.StateMain.ProcessMsg(69);
                             strethEffect = LSEffectVisual.PlaySceneEffect(mMissileParamData.m_oStretch.m_strBundingEffectID, Parent, Parent.Transform.Pos, isFollow : true);
                             strethEffect.SetEnable(true);
                         }
@@ -305,7 +306,7 @@ namespace BattleLogic
 
         private void StartStage1(GameData.XplMissileLaunch.StructMissileLaunch.MissileParamData.Stretch.Stage1 stageInfo)
         {
-            // The flipped velocity is local only; these methods change the anchor alone.
+            // The velocity is flipped to match the facing, then applied with the anchor.
             LSVector vel = stageInfo.m_vecVel;
             float anchor = 0.5f;
             if (Parent.Transform.FaceRight)
@@ -314,6 +315,7 @@ namespace BattleLogic
                 anchor = -0.5f;
             }
 
+            Parent.Transform.Vel = vel;
             Parent.Visual.SetStretchEffectAnchor(anchor);
         }
 
@@ -328,6 +330,7 @@ namespace BattleLogic
             }
 
 
+            Parent.Transform.Vel = vel;
             Parent.Visual.SetStretchEffectAnchor(anchor);
         }
 
