@@ -173,6 +173,9 @@ namespace BattleLogic
 				Parent.Owner.SwitchBrother.OnSwitchBrother -= OnSwitchBrother;
 				Parent.Owner = brother;
 				Parent.Owner.SwitchBrother.OnSwitchBrother += OnSwitchBrother;
+				lastPos = Parent.Owner.Transform.Pos;
+				if (boundingData != null)
+					boundingBox = Parent.Owner.Model.GetAttackBox(boundingData.m_strBoundingNode);
 			}
 		}
 
