@@ -163,10 +163,8 @@ namespace BattleLogic
 				{
 					LSVector newFrameOffset = flyingCurve.Evaluate(accLiveTime);
 					Parent.Transform.CurveSpeed += (newFrameOffset - lastActFrameOffset);
-					// On the last curve frame the offset is not stored, so the frame after adds
-					// the final delta again.
-					if (accLiveTime != curveFlyingTime)
-						lastActFrameOffset = newFrameOffset;
+					// The offset is stored on every frame, including the last curve frame.
+					lastActFrameOffset = newFrameOffset;
 				}
 			}
 				
@@ -285,7 +283,7 @@ namespace BattleLogic
 
 			if(eventMissileHitLaunch != null)
 			{
-				if(eventMissileHitLaunch.m_nmissileTplId != 0)
+				if(eventMissileHitLaunch.m_nmissileTplId != 0 && Parent.Owner != null)
 				{
 					EntityTempData entityData = DataLayer.Instance.entityTempData;
 					MissileTplData missileTpl = entityData.GetMissileTplData(eventMissileHitLaunch.m_nmissileTplId);
