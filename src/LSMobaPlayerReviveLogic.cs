@@ -13,7 +13,7 @@ namespace BattleLogic
         bool isStopRevive = false;
 
         /// <summary>
-        /// Listens for every death message; this handler assumes the dead entity is a player with a
+        /// Listens for every death message; this handler ignores dead entities without a
         /// revive component.
         /// </summary>
         public LSMobaPlayerReviveLogic(LSGame game) : base(game)
@@ -27,7 +27,7 @@ namespace BattleLogic
         public void OnPlayerEntityDead(LSEntity deadEntity, LSEntity attacker)
         {
             // Once the game has ended no new countdown starts, but the message is still handled.
-            if (!StopRevive)
+            if (!StopRevive && deadEntity.PlayerReviveComp != null)
             {
                 deadEntity.PlayerReviveComp.StartReviveCountdown();
                 //显示UI界面
