@@ -232,7 +232,7 @@ namespace BattleLogic
 
         /// <summary>
         /// Runs for all current players on every player-enter refresh. Players seen before get
-        /// another revive subscription and another LSMobaUpgradeAttr added each time.
+        /// another LSMobaUpgradeAttr added each time.
         /// </summary>
         void RefreshPlayer()
         {
@@ -253,6 +253,7 @@ namespace BattleLogic
 
                 // The revive handler is wired per player, so Active must have created the revive
                 // logic first.
+                e.PlayerReviveComp.OnEntityRevive -= playerReviveLogic.OnBuddyRevive;
                 e.PlayerReviveComp.OnEntityRevive += playerReviveLogic.OnBuddyRevive;
 
                 //增加脚本升级组件
