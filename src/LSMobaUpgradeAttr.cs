@@ -35,6 +35,11 @@ namespace BattleLogic
 
         public override void ResetOnRecycleByPool()
         {
+            exp = 0;
+            level = 0;
+            post = "";
+            lstAbilities = new List<LSAbilityList>();
+            nextUpgrade = null;
         }
 
         public override void AttachToWorld()
