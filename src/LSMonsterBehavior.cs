@@ -248,7 +248,7 @@ namespace BattleLogic
             LSEntity entity2 =entity as LSEntity;
             game.ProcessGameMsg(Parent.EntityWorld, (uint)DgMsgID.LSMonsterDead, Parent, entity2, type);
 
-            if (Parent.Owner != null && Parent.IsSummon == true && !string.IsNullOrEmpty(objInfo.strSummonDeadEvent))
+            if (Parent.Owner != null && Parent.IsSummon == true && objInfo != null && !string.IsNullOrEmpty(objInfo.strSummonDeadEvent))
             {
                 Parent.Owner.SkillLogic.ProcessMsg<string,int>((uint)DgMsgID.OnCommand_ChangeBuffStatus, objInfo.strSummonDeadEvent,
                     objInfo.intSummonDeadRemoveBuff, MsgDispatchDir.Brocast);
