@@ -79,8 +79,8 @@ namespace BattleLogic
             // Only the change since the last event counts. Healing makes this negative, which no
             // hurt rule meets while the stage value is positive.
             var perSpan = reduceHpPer - lastLossHpPer;
-            lastLossHpPer = reduceHpPer;
             CheckDropItem(curHpPer, perSpan);
+            lastLossHpPer = reduceHpPer;
         }
 
         /// <summary>
@@ -104,12 +104,12 @@ namespace BattleLogic
                 switch (pair.Value.stageKey)
                 {
                     case (int)BuddyDropStageType.HurtHp:  //受伤比例达到xx%
-                        if (reduceHpPer >= pair.Value.stageValue)
+                        int count = (lastLossHpPer + reduceHpPer) / pair.Value.stageValue - lastLossHpPer / pair.Value.stageValue;  //每损失xx%hp 产出一次暴出
+                        if (count > 0)
                         {
-                            // With a stage value of 10 and a 25% step, there are 2 drops. The
+                            // With a stage value of 10, going from 0% to 25% lost gives 2 drops. The
                             // count can exceed the times limit because it is checked only before
                             // the step.
-                            int count = reduceHpPer/pair.Value.stageValue;  //每损失xx%hp 产出一次暴出
                             pair.Value.dropedCount += count; //记录已经掉落次数
                             DropItem(pair.Value,count);
                         }
