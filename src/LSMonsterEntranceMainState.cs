@@ -34,6 +34,7 @@ namespace BattleLogic
 
             AddSubState(LSEntityEntranceStateFactory.CreateState(game, LSEntityEntranceStateType.MonsWaitEnter, this));
             AddSubState(LSEntityEntranceStateFactory.CreateState(game, LSEntityEntranceStateType.MonsWaitLeave, this));
+            AddSubState(LSEntityEntranceStateFactory.CreateState(game, LSEntityEntranceStateType.WaitActiveMonLeave, this));
             AddSubState(LSEntityEntranceStateFactory.CreateState(game, LSEntityEntranceStateType.None, this));
 
             base.OnStateInit();
