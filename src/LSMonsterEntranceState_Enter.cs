@@ -169,6 +169,7 @@ namespace BattleLogic
             bActive = false;
             isWaitEnter = false;
             isWaitActive = false;
+            haveCheckCanbeAttack = false;
             if(maxAttackStep > 0)
             {
                 // With an empty list curEntranceParam keeps whatever value it had before.
