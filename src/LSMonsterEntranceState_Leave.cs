@@ -75,10 +75,12 @@ namespace BattleLogic
 
                 if(m_curLeaveParam.actLeave == LeaveAction.goAway || m_curLeaveParam.actLeave == LeaveAction.monsGoIn)
                 {
-                    // vecEndPos is an offset that is turned into a world point here. It changes
-                    // the shared param, so running it again would add the position a second time.
-                    m_curLeaveParam.vecEndPos += Parent.Transform.Pos;
-                    GotoSubState((int)LSEntityEntranceStateType.MoveTo, new object[] { m_curLeaveParam });
+                    // vecEndPos is an offset that is turned into a world point here, on a copy
+                    // so the shared param keeps its offset.
+                    EntranceParam moveParam = new EntranceParam();
+                    moveParam.Overwrite(m_curLeaveParam);
+                    moveParam.vecEndPos += Parent.Transform.Pos;
+                    GotoSubState((int)LSEntityEntranceStateType.MoveTo, new object[] { moveParam });
                 }
                 else if(m_curLeaveParam.actLeave == LeaveAction.JumpLeave)
                 {
