@@ -42,6 +42,8 @@ namespace BattleLogic
             List<LSEntity> players = entityWorld.EntityCollection.Player;
             for (int i = 0; i < players.Count; i++)
             {
+                if (players[i] == null)
+                    continue;
                 players[i].BehaviorData.IsSameDir = true;
             }
         }
