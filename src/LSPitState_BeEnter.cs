@@ -123,8 +123,8 @@ namespace BattleLogic
                     isEnd = true;
                     waitSkill = false;
                     List<int> list = this.Parent.LsSkill.GetSkillList();
-                    // Only a null list is checked. An empty skill list would throw at list[0].
-                    if (list != null)
+                    // A null or empty skill list casts nothing.
+                    if (list != null && list.Count > 0)
                     {
                         
                         // The state switches to fight first so the skill request is handled in
