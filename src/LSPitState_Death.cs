@@ -67,9 +67,8 @@ namespace BattleLogic
 
             if (Parent != null && Parent.GodComp != null)
             {
-                // Invulnerability is reapplied on exit too, so whatever state follows still cannot
-                // be hit.
-                Parent.GodComp.ForceSetGod(true);
+                // Invulnerability is cleared on exit, so whatever state follows can be hit again.
+                Parent.GodComp.ForceSetGod(false);
             }
         }
 
