@@ -35,6 +35,7 @@ namespace BattleLogic {
             // second for refreshing.
             showTime = showTime == 0? LSDefine.LS_FRAME_RATE * 2 : showTime;
             refreshTime = refreshTime == 0 ? LSDefine.LS_FRAME_RATE / 2 : refreshTime;
+            timer = new Counter(0);
             isEnable = true;
         }
 
