@@ -126,9 +126,10 @@ namespace BattleLogic
 				// UpdateLockstep.
 				if (allTrue)
 				{
-					SwitchPortal();
+					if (status != Status.Confirmed)
+						SwitchPortal();
 				}
-				else
+				else if (status != Status.Confirmed)
 				{
 					status = Status.PartlyOnPortal;
 				}
