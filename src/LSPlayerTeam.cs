@@ -683,9 +683,12 @@ namespace BattleLogic
                 }
                 else
                 {
-                    // Here target.m_cTeamAttr is assumed to be non-null whenever this side's value
-                    // is non-null.
-                    if (m_cTeamAttr.GetType() != target.m_cTeamAttr.GetType())
+                    // A null value on the other side counts as different.
+                    if (target.m_cTeamAttr == null)
+                    {
+                        OverwriteManager.PushErrorOverwrite(string.Format("{0}-m_cTeamAttr", path), "not null", "null");
+                    }
+                    else if (m_cTeamAttr.GetType() != target.m_cTeamAttr.GetType())
                     {
                         OverwriteManager.PushErrorOverwrite(string.Format("{0}-m_cTeamAttr", path), "type:" + m_cTeamAttr.GetType(), "type:" + target.m_cTeamAttr.GetType());
                     }
