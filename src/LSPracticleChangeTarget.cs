@@ -30,9 +30,16 @@ namespace BattleLogic
             List<LSEntity> targets = game.Main_EntityWorld.EntityCollection.Monsters;
             for (int j = 0; j < targets.Count; j++)
             {
+                if (targets[j].TemplateID == tempId)
+                {
+                    return;
+                }
+            }
+            for (int j = 0; j < targets.Count; j++)
+            {
                 LSEntity entity = targets[j];
-                // Returning on the first match means requesting the monster that is already
-                // present does nothing, but monsters checked before it have already been removed.
+                // Requesting the monster that is already present does nothing; that case returns
+                // above before any monster is removed.
                 if (entity.TemplateID == tempId)
                 {
                     return;
