@@ -446,11 +446,11 @@ namespace BattleLogic
                     command.type = (int)CommandType.CopyItemSpawn;
                     if (response.pos != null)
                     {
-                        // The cast binds before the multiply, so the server coordinate loses its
-                        // fraction before scaling: x = 2.7 becomes 2 * 10000 = 20000, not 27000.
-                        command.posX = (int)response.pos.x * 10000;
-                        command.posY = (int)response.pos.y * 10000;
-                        command.posZ = (int)response.pos.z * 10000;
+                        // The server coordinate is scaled before the cast, so its fraction is
+                        // kept: x = 2.7 becomes 27000.
+                        command.posX = (int)(response.pos.x * 10000);
+                        command.posY = (int)(response.pos.y * 10000);
+                        command.posZ = (int)(response.pos.z * 10000);
                     }
                     else
                     {
