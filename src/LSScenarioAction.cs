@@ -149,7 +149,7 @@ namespace BattleLogic
             ActorUnit actorUnit = (ActorUnit)args[0];
             LSEntity actor = entityWorld.EntitySeekHelper.GetActorByID(actorUnit.nActorType, actorUnit.nActorID);
             // The actor is looked up again at run time because it may have died or been removed
-            // between queuing and this frame; in that case isFinished stays false.
+            // between queuing and this frame; in that case the step finishes at once.
             if (actor != null && actor.Attribute.IsAlive)
             {
                 actor.SetRender(true);
@@ -159,6 +159,10 @@ namespace BattleLogic
                 // the scripted act.
                 actor.Behavior.StateMain.GotoSubState((int)LSVisualState.VST_POSE);
                 actor.Behavior.DoAction(actorUnit.nShowID, actorUnit.bAutoEnd, OnActEnd);
+            }
+            else
+            {
+                isFinished = true;
             }
         }  
         
@@ -443,11 +447,24 @@ namespace BattleLogic
             long buddyID = (long)args[0];
             ActorUnit actorUnit = (ActorUnit)args[1];
             LSEntity entity = entityWorld.EntityManager.GetEntityByBuddyid(buddyID);
+            if (entity == null)
+            {
+                if (syncEntityDic.ContainsKey(buddyID))
+                {
+                    syncEntityDic[buddyID] = true;
+                    CheckAllFinish();
+                }
+                else
+                {
+                    isFinished = true;
+                }
+                if (isFinished) RemoveListener(DgMsgID.LSBehaviorSys_Walk_PathEnd, OnPathEnd);
+                return;
+            }
             StartEntityScenarioAction(entity, actorUnit);
         }
         /// <summary>
-        /// The entity is not null-checked here; it comes from a BuddyID that was alive when the
-        /// command was queued.
+        /// The caller has already checked that the entity exists.
         /// </summary>
         private void StartEntityScenarioAction(LSEntity entity, ActorUnit actorUnit)
         {
@@ -691,18 +708,23 @@ namespace BattleLogic
             List<LSPlayerTeam> lst = entityWorld.PlayerTeamManager.GetAllyPlayerTeamList();
             if (actorUnit.nActorType == 1 && lst != null && lst.Count > 1)
             {
-                // Only the last ally team's current entity is kept, so in the multi-ally case just
-                // that one entity gets the buff.
+                // Each ally team's current entity gets or loses the buff in turn.
                 for (int i = 0; i < lst.Count; i++)
                 {
                     actor = lst[i].CurEntity;
+                    ApplyBuff(actor, nShowID, bSet);
                 }
             }
             else
             {
                 actor = entityWorld.EntitySeekHelper.GetActorByID(actorUnit.nActorType, actorUnit.nActorID);
+                ApplyBuff(actor, nShowID, bSet);
             }
+            isFinished = true;
+        }
 
+        private void ApplyBuff(LSEntity actor, int nShowID, bool bSet)
+        {
             if (actor != null && actor.Attribute.IsAlive && bSet )
             {
                 if(actor.BuffSystem != null)
@@ -728,7 +750,6 @@ namespace BattleLogic
             {
                 actor.BuffsCompData.OnRemoveBuffByBuffID(nShowID);
             }
-            isFinished = true;
         }
 
         public override bool IsFinished()
@@ -939,6 +960,11 @@ namespace BattleLogic
                 if (actorUnit.nShowSet == 1)
                     actor.Attribute.ModifyTeamCurRage(100);
                 actor.LsSkill.ForceUsePoseSkill(nShowID);
+            }
+            else
+            {
+                isFinished = true;
+                RemoveListener(DgMsgID.LSBehaviorSys_UseSkillEnd, OnSkillEnd);
             }
         }  
 
