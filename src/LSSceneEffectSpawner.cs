@@ -75,6 +75,8 @@ namespace BattleLogic
             private float[] UOffset = new float[] { 0f, 0.25f, 0.5f, 0.75f };
             private string effectId = "EFF_shuzhi_66";
             private LSVector dropItemPos;
+            private bool dropPosChanged;
+            private LSSummonComp summonComp;
 
             /// <summary>
             /// The drop position starts as the first summoned entity's position. It is then kept up
@@ -88,7 +90,7 @@ namespace BattleLogic
                 if (summoner.AISystem != null && summoner.AISystem.Summon != null)
                     MAX_COUNTDOWN_TIME = summoner.AISystem.Summon.GetTimeSummonCheck();
 
-                var summonComp = summoner.SummonComp;
+                summonComp = summoner.SummonComp;
                 if (summonComp != null)
                 {
                     //获取掉落点的位置
@@ -110,9 +112,17 @@ namespace BattleLogic
                 {
                     --elapseTime;
                     // The effect is created lazily, exactly when the countdown crosses into the
-                    // visible window. After that the same effect is re-enabled each cycle.
+                    // visible window. After that the same effect is re-enabled each cycle,
+                    // unless the drop position has changed, in which case it is created again.
                     if (elapseTime == SHOW_COUNTDOWN_TIME)
                     {
+                        if (effect != null && dropPosChanged)
+                        {
+                            effect.DestroyImm();
+                            effect = null;
+                        }
+                        dropPosChanged = false;
+
                         if (effect == null)
                         {
                             effect = AbstractVisual.LSEffectVisual.PlaySceneEffect(effectId, null, dropItemPos, true,
@@ -165,6 +175,7 @@ namespace BattleLogic
             private void OnSummonerAddEntity(LSVector pos)
             {
                 dropItemPos = pos;
+                dropPosChanged = true;
             }
 
             private void ShowEffectUV(int elapseTime)
@@ -201,6 +212,12 @@ namespace BattleLogic
                 if (effect != null)
                 {
                     effect.DestroyImm();
+                    effect = null;
+                }
+                if (summonComp != null)
+                {
+                    summonComp.OnSummonerRemoveEntity -= OnSummonerRemoveEntity;
+                    summonComp.OnSummonerAddEntity -= OnSummonerAddEntity;
                 }
             }
         }
