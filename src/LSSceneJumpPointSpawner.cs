@@ -548,7 +548,7 @@ namespace BattleLogic
             }
             else
             {
-                if(scene.SceneActiveAccTime > passTime)
+                if(scene.ScenePartActiveAccTime > passTime)
                 {
                     doorOpenCondition.failed = true;
                     return false;
@@ -836,13 +836,16 @@ namespace BattleLogic
 
         public void OnEntityGetBuff(LSEntity entity,LSBuffInstanceData buff)
         {
-            if (lstPlayerGetBuff.ContainsKey(buff.buffId))
+            if (entity.IsCharacter)
             {
-                lstPlayerGetBuff[buff.buffId] += 1;
-            }
-            else
-            {
-                lstPlayerGetBuff[buff.buffId] = 1;
+                if (lstPlayerGetBuff.ContainsKey(buff.buffId))
+                {
+                    lstPlayerGetBuff[buff.buffId] += 1;
+                }
+                else
+                {
+                    lstPlayerGetBuff[buff.buffId] = 1;
+                }
             }
 
             // Every listed entry whose pid and buff match is lowered, so two doors watching the
@@ -860,8 +863,8 @@ namespace BattleLogic
         public void OnMonsterBeAttackByFive(LSEntity entity, long damage)
         {
             // The element is read from the entity that was hit, not from the attack. Damage is
-            // added only to entries SpawnJumpPoint already created, and those entries start at the
-            // target value, so the total begins at the target.
+            // added only to entries SpawnJumpPoint already created, and those entries start at
+            // zero.
             int fiveElements = entity.Attribute.curFiveElements;
             if (entity.IsMonster)
             {
@@ -948,7 +951,7 @@ namespace BattleLogic
                             MonsterBeHitFiveDamageParam mbhfcondition = new MonsterBeHitFiveDamageParam();
                             mbhfcondition.pid = monsterPID1;
                             mbhfcondition.fiveElement = hitFive;
-                            mbhfcondition.damage = damage;
+                            mbhfcondition.damage = 0;
                             mbhfcondition.limitTime = passTime1;
                             lstMonsterBeHitFiveDamage.Add(mbhfcondition);
                             break;
