@@ -148,7 +148,7 @@ namespace BattleLogic
                 SkillLevelBaseData skillData = skillLevelTempData.GetSkillLevelBaseData(nID, eMatchType);
                 // The seed's list index becomes the skill's index; an existing skill with the same
                 // ID is returned rather than replaced.
-                LSBaseSkill skill = AddSkill(nID, i, nLevel, skillData);
+                LSBaseSkill skill = AddSkill(nID, i, nLevel, skillData, cd);
                 // A null skill still gets its hotkey and buffs parsed below, so a failed creation
                 // does not skip the key binding.
                 if (skill != null)
