@@ -31,7 +31,9 @@ namespace BattleLogic
                 }
                 else
                 {
-                    if (skillLogicComponent.GetType() != curV.skillLogicComponent.GetType())
+                    if (curV.skillLogicComponent == null)
+                        OverwriteManager.PushErrorOverwrite($"{path}-skillLogicComponent", "not null", "null");
+                    else if (skillLogicComponent.GetType() != curV.skillLogicComponent.GetType())
                     {
                         OverwriteManager.PushErrorOverwrite($"{path}-skillLogicComponent",
                             "type:" + skillLogicComponent.GetType(), "type:" + curV.skillLogicComponent.GetType());
@@ -46,7 +48,9 @@ namespace BattleLogic
                 }
                 else
                 {
-                    if (skillAbilityComponent.GetType() != curV.skillAbilityComponent.GetType())
+                    if (curV.skillAbilityComponent == null)
+                        OverwriteManager.PushErrorOverwrite($"{path}-skillAbilityComponent", "not null", "null");
+                    else if (skillAbilityComponent.GetType() != curV.skillAbilityComponent.GetType())
                     {
                         OverwriteManager.PushErrorOverwrite($"{path}-skillAbilityComponent",
                             "type:" + skillAbilityComponent.GetType(), "type:" + curV.skillAbilityComponent.GetType());
