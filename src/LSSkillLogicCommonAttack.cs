@@ -98,9 +98,9 @@ namespace BattleLogic
 					action.CutAction = false;
 					action.AttackSuc = false;
 					action.IsLongPress = false;
-					// Without wait data, the combo restarts at step 0. The data is reset below, so
+					// Without wait data, the combo continues at NextStep. The data is reset below, so
 					// it is used once.
-					int curAct = 0;
+					int curAct = action.NextStep;
 					if(Parent.GetSkillAbilityData<AbilityData_WaitNextAct>().CurWaitNextActData!=null)
 						curAct = Parent.GetSkillAbilityData<AbilityData_WaitNextAct>().CurWaitNextActData.m_nWaitActingIndex;
 
