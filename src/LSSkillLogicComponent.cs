@@ -377,6 +377,10 @@ namespace BattleLogic
             m_bUnited = false;
             vecDir = LSVector.Zero;
             attackForbidEscape = false;
+            isBeginActingNormalSwitch = false;
+            beAttack = false;
+            m_bIsScreenEffectting = false;
+            m_nScreenEffectDuration = 0;
         }
 
         public override void InitOnGetFromPool(object param)
@@ -387,6 +391,11 @@ namespace BattleLogic
         public override void ResetOnRecycleByPool()
         {
             Reset();
+            m_preSkillInput = default(InputKeyDefine);
+            m_preIsKeyPress = false;
+            m_preSkillInputFrameIndex = 0;
+            skillInfo = null;
+            _baseSkill = null;
         }
         
         /// <summary>
@@ -491,6 +500,10 @@ namespace BattleLogic
             m_preSkillInputFrameIndex = skillLogic.m_preSkillInputFrameIndex;
             vecDir = skillLogic.vecDir;
             attackForbidEscape = skillLogic.attackForbidEscape;
+            isBeginActingNormalSwitch = skillLogic.isBeginActingNormalSwitch;
+            beAttack = skillLogic.beAttack;
+            m_bUnited = skillLogic.m_bUnited;
+            bEditorPlay = skillLogic.bEditorPlay;
         }
 
         public override void Overwrite_Custom(EntityComponentData other)
