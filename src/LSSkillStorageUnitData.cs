@@ -113,6 +113,7 @@ namespace BattleLogic
             lostHpPercent = entityData.lostHpPercent;
             beginChargeLostHpPercent = entityData.beginChargeLostHpPercent;
             playingBeginActing = entityData.playingBeginActing;
+            inBeginActingUnpress = entityData.inBeginActingUnpress;
             isInUse = entityData.isInUse;
         }
 
