@@ -154,9 +154,9 @@ namespace BattleLogic
         {
             if (stateCallback != null)
             {
-                object[] objs = new object[parameter.Length + 1];
+                object[] objs = new object[(parameter == null ? 0 : parameter.Length) + 1];
                 objs[0] = "StateBegin";
-                parameter.CopyTo(objs, 1);
+                if (parameter != null) parameter.CopyTo(objs, 1);
                 stateCallback(objs);
             }
             this.OnStateBegin(parameter);
@@ -640,7 +640,7 @@ namespace BattleLogic
             _curSubState = findstate;
             if (_curSubState != null)
             {
-                _curSubState.OverrideData(findstate);
+                _curSubState.OverrideData(state._curSubState);
             }
 
         }
