@@ -425,7 +425,7 @@ namespace BattleLogic
 				// moved to the end of the member list. For example, [A,B,C,D] with A dead becomes
 				// [B,C,D,A].
 				if (game.BattleSeedData.type == (int)eBattleType.eBattleType_God) {
-					List<LSEntity> teamEntitys = Parent.EntityWorld.PlayerTeamManager.GetMyPlayerTeam ().GetTeamMembers();
+					List<LSEntity> teamEntitys = PlayerTeam.GetTeamMembers();
 					int nAliveNum = 0;
 					for (int i = 0; i < teamEntitys.Count; i++) {
 						if (teamEntitys [i].Attribute.IsAlive) {
