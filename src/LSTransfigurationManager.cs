@@ -50,7 +50,7 @@ namespace BattleLogic
             if (m_nTimeDown > 0)
             {
                 m_nTimeDown--;
-                if (m_nTimeDown < 0)
+                if (m_nTimeDown <= 0)
                 {
                     ResetTransHero();
                 }
