@@ -881,7 +881,8 @@ namespace BattleLogic
             forceCheckOnGround = false;
             SetGravity(LSDefine.GravityDef);
             var tplData = GameData.DataLayer.Instance.entityTempData.GetEntityTempByID(Parent.TemplateID);
-            reversBone = tplData.bReverseBone;
+            if (tplData != null)
+                reversBone = tplData.bReverseBone;
             lock_YHeight = 0;
             enableGroundBlock = true;
             enableAirLock = false;
@@ -1022,6 +1023,11 @@ namespace BattleLogic
             matchFace = data.matchFace;
             dirControl = data.dirControl;
             velXRatio = data.velXRatio;
+            velXFactors.Clear();
+            foreach (var pair in data.velXFactors)
+            {
+                velXFactors.Add(pair.Key, pair.Value);
+            }
             velZRatio = data.velZRatio;
             velYRatio = data.velYRatio;
             jumpRadio = data.jumpRadio;
