@@ -74,8 +74,7 @@ namespace BattleLogic
 				}
 
 				if (!canGoX) {
-					// A blocked axis flips its velocity for the next position only. The stored
-					// velocity was already set without the flip.
+					// A blocked axis flips its velocity, for the next position and the stored one.
 					nextVel.x = -nextVel.x;
 				}
 				if (!canGoZ) {
@@ -84,6 +83,8 @@ namespace BattleLogic
 
 				if ((!canGoX) || (!canGoZ)) {
 					lsTransformData.VecNextPos = Pos + nextVel;
+					VecNextPos = lsTransformData.VecNextPos;
+					lsTransformData.SetVelOnPredict (nextVel);
 				}
 
 				// Ground height is read at the current position, before the move, so landing
@@ -102,6 +103,7 @@ namespace BattleLogic
 				} else {
 					VecNextPos.y = GroundHeight;
 					nextVel.y = 0;
+					lsTransformData.SetVelOnPredict (nextVel);
 		        }
 
 				lsTransformData.VecNextPos = VecNextPos;
