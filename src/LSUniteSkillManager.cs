@@ -160,7 +160,7 @@ namespace BattleLogic
                 if (skill != null)
                     skill.StartCoolDown();
 
-                skill = m_SubPlayer.LsSkill.GetSkill(data.MainSkillId);
+                skill = m_SubPlayer.LsSkill.GetSkill(data.SubSkillId);
 
                 if (skill != null)
                     skill.StartCoolDown();
