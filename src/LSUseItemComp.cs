@@ -182,7 +182,7 @@ namespace BattleLogic
         public void PickUpSucces(long nPlayerID, LSEntity lsentity)
         {
             // pid is not used; the dropped item is found by the caller through BuddyID.
-            int pid = (int)lsentity.BuddyID;
+            int pid = null != lsentity ? (int)lsentity.BuddyID : 0;
             LSEntity entity = lsentity;
             if (null != entity)
             {
