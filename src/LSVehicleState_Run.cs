@@ -50,6 +50,7 @@ namespace BattleLogic
         protected override void OnStateBegin(object[] parameter)
         {
             base.OnStateBegin(parameter);
+            isWaitGoLeave = false;
             if (parameter != null && parameter.Length >= 1)
             {
                 m_param = parameter[0] as VehicleRunParam;
