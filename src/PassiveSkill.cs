@@ -80,7 +80,7 @@ namespace BattleLogic
 			_pConditionGroup.Update();
 			// The effect group's own Update runs every frame even when nothing fires, so effects
 			// that are already active keep advancing.
-			if (_pConditionGroup.Evaluate()) _pEffectGroup.Apply();
+			if (_pConditionGroup.Evaluate()) DoImmeditely();
 
 			if (_pEffectGroup != null) _pEffectGroup.Update();
 			// The cooldown ticks down only when a cooldown is configured. With a countdown of
