@@ -28,11 +28,14 @@ namespace BattleLogic
             _pSkill = pSkill;
 
             _owner = entity;
-            // The factory returns null for unknown types. That null is still added and piped, and
-            // the loops below would then throw on it.
+            // The factory returns null for unknown types. That null is neither added nor piped, so
+            // the loops below never meet it.
             IPCondition pdition = PassiveSkillConditionFactory.CreateTriggerCondition(this, conditionType, condition, entity);
-            _triggers.Add(pdition);
-            PlugInMsgPipe(pdition);
+            if (pdition != null)
+            {
+                _triggers.Add(pdition);
+                PlugInMsgPipe(pdition);
+            }
         }
         #endregion
         #region Function
