@@ -146,9 +146,10 @@ namespace BattleLogic
             {
                 bCompareSame = false;
             }
-            // Indexes main.attackBox with the predict count, so main must hold at least as many
-            // boxes as predict.
-            for (int i = 0; i < predict.attackBox.Count; i++)
+            // A differing attack box count is a mismatch; boxes are compared up to the shorter list.
+            if (predict.attackBox.Count != main.attackBox.Count)
+                bCompareSame = false;
+            for (int i = 0; i < Math.Min(predict.attackBox.Count, main.attackBox.Count); i++)
             {
                 if (predict.attackBox[i] != main.attackBox[i])
                 {
@@ -169,7 +170,7 @@ namespace BattleLogic
             }
             strB.Append("[[[Model Main FinalAnimSpeed:" + main.FinalAnimSpeed.ToString() + " Predict FinalAnimSpeed:" + predict.FinalAnimSpeed.ToString());
             strB.Append("Main behitBox:" + main.behitBox.ToString() + " Predict behitBox:" + predict.behitBox.ToString());
-            for (int i = 0; i < predict.attackBox.Count; i++)
+            for (int i = 0; i < Math.Min(predict.attackBox.Count, main.attackBox.Count); i++)
             {
                 strB.Append("Main attackBox:" + main.attackBox[i].ToString() + " Predict attackBox:" + predict.attackBox[i].ToString());
             }
