@@ -100,7 +100,7 @@ namespace BattleLogic
                     ReadData.transformData.SetPosByPredict(ReadData.transformData.Pos + offset);
                     LSLog.Log(LSLogTag.LogDefault, "fix buffer " + ReadData.frameIndex.ToString());
                     ReadNext();
-                } while (fromIndex > ReadData.frameIndex);
+                } while (ReadData != WriteData && ReadData.frameIndex > fromIndex);
             }
         }
 
@@ -144,15 +144,15 @@ namespace BattleLogic
             commandList.Clear();
             ReadData = WriteData;
             int whileLoop = 0;
-            while (ReadData.frameIndex != frameIndex && ReadData.frameIndex < frameIndex)
+            while (ReadData.frameIndex <= frameIndex)
             {
                 whileLoop += 1;
-                ReadNext();
                 if(ReadData.frameIndex == frameIndex)
                 {
                     commandList.Add(ReadData);
                 }
-                if (whileLoop > RingBufferList.Count)
+                ReadNext();
+                if (whileLoop >= RingBufferList.Count)
                 {
                     break;
                 }
