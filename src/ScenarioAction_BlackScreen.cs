@@ -29,8 +29,8 @@ namespace BattleLogic
         }
 
         /// <summary>
-        /// The action finishes only when the counter lands exactly on zero. A start total of zero
-        /// or less therefore never reaches zero here.
+        /// The action finishes once the counter reaches zero or less. A start total of zero
+        /// or less therefore finishes on the first update.
         /// </summary>
         protected override void OnUpdate()
         {
@@ -38,7 +38,7 @@ namespace BattleLogic
             if (isFinished)
                 return;
             showUiTime--;
-            if (showUiTime == 0)
+            if (showUiTime <= 0)
             {
                 isFinished = true;
             }
