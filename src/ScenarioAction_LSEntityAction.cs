@@ -14,8 +14,8 @@ namespace BattleLogic
 
         /// <summary>
         /// Notifies the host that the action was created, then waits for a finished callback that
-        /// matches this scenario, step, action and type. The subscription assumes GameDelegate is
-        /// non-null even though the check above allows null.
+        /// matches this scenario, step, action and type. The subscription is made only when
+        /// GameDelegate is non-null.
         /// </summary>
         protected override void OnStart(ActorUnit actorUnit)
         {
@@ -23,7 +23,10 @@ namespace BattleLogic
             {
                 game.GameDelegate.OnScenarioActionCreate(scenarioID, stepIndex, actionIndex, (byte)type);
             }
-            game.GameDelegate.OnScenarioActionFinished += OnScenarioActionFinished;
+            if (game.GameDelegate != null)
+            {
+                game.GameDelegate.OnScenarioActionFinished += OnScenarioActionFinished;
+            }
             isFinished = false;
             InputCmd();
         }
