@@ -247,6 +247,7 @@ namespace BattleLogic
                         tEndPos.x = Parent.Transform.FaceRight ? -tEndPos.x : tEndPos.x;
                         tEndPos += StartPos;
                     }
+                    tEndPos.y = paramFlash.m_vecRelatPos.y;
                 }
                 if (paramFlash.m_bChangFace)
                 {
