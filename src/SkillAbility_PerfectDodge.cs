@@ -62,7 +62,8 @@ namespace BattleLogic
                 Parent.Behavior.ActiveSkillEffect(data.PerfectDodgeData.m_oBeAttackEffect);
                 // Both sides are slowed, each with its own duration and multiplier, and the team's
                 // fast-move skills get their cooldowns reduced.
-                attacker.Behavior.SlowDown(data.PerfectDodgeData.m_nAttackerSlowDownTime, data.PerfectDodgeData.m_nAttackerSlowDownMut);
+                if (attacker != null)
+                    attacker.Behavior.SlowDown(data.PerfectDodgeData.m_nAttackerSlowDownTime, data.PerfectDodgeData.m_nAttackerSlowDownMut);
 
                 Parent.Behavior.SlowDown(data.PerfectDodgeData.m_nDefenderSlowDownTime, data.PerfectDodgeData.m_nDefenderSlowDownMut);
 
