@@ -86,7 +86,10 @@ namespace BattleLogic
                 }
             }
             else
+            {
+                data.Target_KeepSprint = tarEntity;
                 MoveToSprintTarget();
+            }
         }
 
         /// <summary>
