@@ -119,10 +119,9 @@ namespace BattleLogic
                 this.OnAccCounts();
             }
 
-            // Unlocks only on an exact match, so a total that jumps past the threshold never
-            // unlocks; after unlocking, a repeat match calls UnLock again with the callbacks
-            // already cleared.
-            if (acc_kill_count == count)
+            // Unlocks once the total reaches or passes the threshold; after unlocking, a later
+            // call runs UnLock again with the callbacks already cleared.
+            if (count >= acc_kill_count)
             {
                 UnLock();
             }
