@@ -64,5 +64,22 @@ namespace BattleLogic.Tests
             Command got = Assert.Single(framework.game.Main_EntityWorld.CommandManager.dictCommandCaches[6][0]);
             Assert.Equal(6, got.ExecuteFrameIndex);
         }
+
+        /// <summary>The seed's gate items fill their slots, listed in any order; the one whose status is its slot is equipped.</summary>
+        [Fact]
+        public void SeedGateItemEquippedInItsSlot()
+        {
+            protocol.BattleSeedData seed = Battle.ServerSeed();
+            List<protocol.GateItemInfo> gate = seed.players[0].gate;
+            gate.Add(new protocol.GateItemInfo { item_id = 41701, level = 1, pos_index = 2, status = -1 });
+            gate.Add(new protocol.GateItemInfo { item_id = 40001, level = 1, pos_index = 0, status = 0 });
+            LSLocalFramework framework = Battle.Start(serverSeed: seed);
+            LSGame game = framework.game;
+            Battle.RunTo(framework, 1);
+
+            BattleCopyItem equipped = game.battleDataLayer.mCopyItemDynaData.GetCopyMagicEquipItemData(Battle.Entity(game, 10001).PlayerGUID);
+            Assert.NotNull(equipped);
+            Assert.Equal(40001, equipped.m_nItemID);
+        }
     }
 }
