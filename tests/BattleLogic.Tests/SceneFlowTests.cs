@@ -204,6 +204,41 @@ namespace BattleLogic.Tests
         }
 
         /// <summary>
+        /// A door whose passage has two nodes (enterDoorAnimProto "a|b") takes the hero through as a
+        /// door of one node does.
+        /// </summary>
+        [Fact]
+        public void DoorOfTwoPassageNodesTakesTheHeroToTheNextStage()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "sceneflow-" + Guid.NewGuid().ToString("N"));
+            CopyDirectory(Battle.DataDir, dir);
+            string doors = Path.Combine(dir, "Table", "DoorData.xml");
+            File.WriteAllText(doors, File.ReadAllText(doors).Replace("nDestStageId=\"23012\" enterDoorAnimProto=\"2;1;0;2;0\"", "nDestStageId=\"23012\" enterDoorAnimProto=\"2;1;0;2;0|2;1;0;2;0\""));
+            try
+            {
+                LSLocalFramework framework = Start(dataDir: dir);
+                LSGame game = framework.game;
+                RunToEntered(framework);
+                Kill(game, 230111);
+                Run(framework, 2);
+                Kill(game, 230112);
+                Run(framework, 2);
+                Hero(game).Transform.SetPos(new LSVector(5000, 0, 0), false);
+                Run(framework, 2);
+                Kill(game, 230113);
+                Run(framework, 2);
+                Hero(game).Transform.SetPos(new LSVector(57000, 0, -6000), false);
+                for (int i = 0; i < 300 && game.CurScene.SceneID == 23011; i++)
+                    Run(framework, 1);
+                Assert.Equal(23012, game.CurScene.SceneID);
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        /// <summary>
         /// The entrances copy (2302, data/seeds/scene_entrances.xml): the soldier-matrix captain's commander
         /// entrance starts on the activation a placed monster gets, drops it and, done, takes it off the field;
         /// the sleeper sleeps until the hero comes within its sight, and its entrance is done when its wake-up
