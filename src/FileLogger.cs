@@ -53,9 +53,7 @@ namespace BattleLogic
                     }
                 }
 
-                // OpenOrCreate does not truncate: a shorter new run leaves old bytes after its
-                // own.
-                fs = new FileStream(filePath, FileMode.OpenOrCreate);
+                fs = new FileStream(filePath, FileMode.Create);
                 sw = new StreamWriter(fs);
             }
         }
@@ -67,16 +65,21 @@ namespace BattleLogic
         {
             if (CheckLogCondition(LogType.Log))
             {
-                // The lock pairs with Shutdown so no line is written to a closed writer; an
-                // exception in WriteLine would leave the lock held since there is no finally.
+                // The lock pairs with Shutdown so no line is written to a closed writer.
                 Monitor.Enter(this);
-                if (!shutdown)
+                try
                 {
-                    sw.WriteLine(log);
-                    sw.Flush();
-                    fs.Flush();
+                    if (!shutdown)
+                    {
+                        sw.WriteLine(log);
+                        sw.Flush();
+                        fs.Flush();
+                    }
                 }
-                Monitor.Exit(this);
+                finally
+                {
+                    Monitor.Exit(this);
+                }
             }
         }
 
@@ -88,13 +91,19 @@ namespace BattleLogic
             if (CheckLogCondition(LogType.Warning))
             {
                 Monitor.Enter(this);
-                if (!shutdown)
+                try
                 {
-                    sw.WriteLine(log);
-                    sw.Flush();
-                    fs.Flush();
+                    if (!shutdown)
+                    {
+                        sw.WriteLine(log);
+                        sw.Flush();
+                        fs.Flush();
+                    }
                 }
-                Monitor.Exit(this);
+                finally
+                {
+                    Monitor.Exit(this);
+                }
             }
         }
 
@@ -106,13 +115,19 @@ namespace BattleLogic
             if (CheckLogCondition(LogType.Error))
             {
                 Monitor.Enter(this);
-                if (!shutdown)
+                try
                 {
-                    sw.WriteLine(log);
-                    sw.Flush();
-                    fs.Flush();
+                    if (!shutdown)
+                    {
+                        sw.WriteLine(log);
+                        sw.Flush();
+                        fs.Flush();
+                    }
                 }
-                Monitor.Exit(this);
+                finally
+                {
+                    Monitor.Exit(this);
+                }
             }
         }
 
@@ -126,13 +141,19 @@ namespace BattleLogic
             if (CheckLogCondition(LogType.Exception))
             {
                 Monitor.Enter(this);
-                if (!shutdown)
+                try
                 {
-                    sw.WriteLine(exception);
-                    sw.Flush();
-                    fs.Flush();
+                    if (!shutdown)
+                    {
+                        sw.WriteLine(exception);
+                        sw.Flush();
+                        fs.Flush();
+                    }
                 }
-                Monitor.Exit(this);
+                finally
+                {
+                    Monitor.Exit(this);
+                }
             }
         }
 
