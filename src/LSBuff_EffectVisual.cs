@@ -96,8 +96,7 @@ namespace BattleLogic{
             // 移除所有附带技能vfx
             RemoveAllAttachEffect();
             // The end effect is played only on a living entity, but attach effects are cleared and
-            // the end sound is played either way. EntityLogic is used below without the null check
-            // made here.
+            // the end sound is played either way.
             if (EntityLogic != null && EntityLogic.Attribute.IsAlive)
             {
                 // 执行结束技能vfx
@@ -105,7 +104,8 @@ namespace BattleLogic{
             }
             // 播放输出音效
             
-            EntityLogic.Audio.PlayAudioByID(Parent.buffTempData.endSound, true);
+            if (EntityLogic != null)
+                EntityLogic.Audio.PlayAudioByID(Parent.buffTempData.endSound, true);
         }
         
         /// <summary>
