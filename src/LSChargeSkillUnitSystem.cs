@@ -190,7 +190,7 @@ namespace BattleLogic
                         OnResetSkill();
                         entityLSSkill.GetSkill(data.skillId).StartCoolDown();
                     }
-                    else if (!data.isStorageMax && !press && skillStorageData.EChargeFailUseSkillType == ChargeFailUseSkillType.BreakOff)
+                    else if (wasCharging && !data.isStorageMax && !press && skillStorageData.EChargeFailUseSkillType == ChargeFailUseSkillType.BreakOff)
                     {
                         OnStageFail();
                         OnResetSkill();
