@@ -41,5 +41,29 @@ namespace BattleLogic.Tests
             Assert.Null(Battle.Entity(framework.game, 30001));
             Assert.True(monster.Attribute.GetHp() < monster.Attribute.GetMaxHP(), "the missile did not hurt the monster");
         }
+
+        /// <summary>A cutscene pauses all AI while the missile flies and resumes it; the missile still hurts the monster.</summary>
+        [Fact]
+        public void MissileHurtsMonsterAfterAIPauseAndResume()
+        {
+            LSLocalFramework framework = Battle.Start();
+            Battle.RunTo(framework, 1);
+            LSEntity monster = Battle.Entity(framework.game, 20001);
+            framework.InputCommand(Battle.Joystick(180, 10));
+            framework.InputCommand(Battle.Joystick(-1, 14));
+            framework.InputCommand(Battle.Press(InputKeyDefine.W, 21));
+            int frame = 22;
+            for (; frame <= 50 && Battle.Entity(framework.game, 30001) == null; frame++)
+                Battle.RunTo(framework, frame);
+            Assert.NotNull(Battle.Entity(framework.game, 30001));
+
+            LSEntityCollection entities = framework.game.Main_EntityWorld.EntityCollection;
+            entities.SetAllEntityAIPause(true);
+            entities.SetAllEntityAIPause(false);
+            for (int end = frame + 40; frame <= end && Battle.Entity(framework.game, 30001) != null; frame++)
+                Battle.RunTo(framework, frame);
+
+            Assert.True(monster.Attribute.GetHp() < monster.Attribute.GetMaxHP(), "the missile did not hurt the monster");
+        }
     }
 }
