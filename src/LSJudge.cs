@@ -628,8 +628,8 @@ namespace BattleLogic
             bool allyWin = LSJudge.JudgeWinBetweenEntityList(data.allyTeamList, data.enemyTeamList);
 
             result.allyWin = allyWin;
-            result.winner = allyWin ? data.curAllyTeam.CurEntity : data.curEnemyTeam.CurEntity;
-            result.loser = allyWin ? data.curEnemyTeam.CurEntity : data.curAllyTeam.CurEntity;
+            result.winner = allyWin ? (null != data.curAllyTeam ? data.curAllyTeam.CurEntity : null) : (null != data.curEnemyTeam ? data.curEnemyTeam.CurEntity : null);
+            result.loser = allyWin ? (null != data.curEnemyTeam ? data.curEnemyTeam.CurEntity : null) : (null != data.curAllyTeam ? data.curAllyTeam.CurEntity : null);
             result.allOver = true;
             result.replacer = null;
 
