@@ -134,7 +134,8 @@ namespace BattleLogic
 			{
 				if (Parent.BehaviorData.TargetList.Count > 0)
 				{
-					playerEntity.GetEntityComponentData<LSSkillLogicComponent>(ComponentDataType.LSSkillLogicComponent).SetMissileHit();
+					if (playerEntity != null)
+						playerEntity.GetEntityComponentData<LSSkillLogicComponent>(ComponentDataType.LSSkillLogicComponent).SetMissileHit();
 					strethEffect = LSEffectVisual.PlaySceneEffect(mMissileParamData.m_oStretch.m_strBundingEffectID, Parent, Parent.BehaviorData.TargetList[0].Transform.Pos, false, true);
 					strethEffect.SetEnable(true);
 				}
