@@ -76,6 +76,31 @@ namespace BattleLogic.Tests
         }
 
         /// <summary>
+        /// The two combo steps of data/commands/hero_control.txt each take about 5% of the monster's HP: the herb it
+        /// drops once it has lost 10% lies on the ground after the second step, before Q hits.
+        /// </summary>
+        [Fact]
+        public void SmallHitsThatAddUpToTheHurtStageDropTheHerb()
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "hero_control");
+            LSGame game = framework.game;
+            Battle.RunTo(framework, 1);
+            Battle.Stick(framework, 180, 20);
+            Battle.Stick(framework, -1, 30);
+            framework.InputCommand(Battle.Press(InputKeyDefine.Dodge, 40));
+            framework.InputCommand(Battle.Press(InputKeyDefine.E, 70));
+            Battle.Stick(framework, 180, 115);
+            Battle.Stick(framework, -1, 120);
+            framework.InputCommand(Battle.Press(InputKeyDefine.Attack, 130));
+            framework.InputCommand(Battle.Press(InputKeyDefine.Attack, 150));
+
+            Battle.RunTo(framework, 170);
+            Assert.Equal(4486, Battle.Entity(game, 51702).Attribute.GetHp());
+            LSEntity herb = Assert.Single(game.Main_EntityWorld.EntityCollection.DropedItems);
+            Assert.Equal(41701, herb.TemplateID);
+        }
+
+        /// <summary>
         /// A hero running with the stick held (Move, which the first commit also names Run, LSES_MOVE_RUN, STATE_RUN and
         /// EST_Run) takes the keys: Attack uses the normal attack (its template lets it run, m_bRunningUse), Dodge rolls
         /// and Q uses its skill; after each the held stick runs it again. Switching auto fight off while the AI walks
