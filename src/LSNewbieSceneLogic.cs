@@ -209,7 +209,7 @@ namespace BattleLogic
         {
             // For the local player only: a neutral joystick command is sent so the hero stops
             // moving, then input is locked.
-            if (game.Main_EntityWorld.EntitySelf.SeatIndex == seatIndex)
+            if (game.Main_EntityWorld.EntitySelf != null && game.Main_EntityWorld.EntitySelf.SeatIndex == seatIndex)
             {
                 LSGameInput.LSCommand_Joystick.type = (int)LSInputCommand.IC_JoyStick;
                 LSGameInput.LSCommand_Joystick.input = 0;
