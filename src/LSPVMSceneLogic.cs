@@ -289,7 +289,7 @@ namespace BattleLogic
         private void OnSomeOneOnProtal(int seatIndex)
         {
             //本地玩家进传送门，停止任务相关的摇杆输入
-            if (game.Main_EntityWorld.EntitySelf.SeatIndex == seatIndex)
+            if (game.Main_EntityWorld.EntitySelf != null && game.Main_EntityWorld.EntitySelf.SeatIndex == seatIndex)
             {
                 // Sends a zero move (angle -1) so the local player stops walking toward the
                 // portal.
