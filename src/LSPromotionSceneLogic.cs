@@ -118,7 +118,7 @@ namespace BattleLogic
 		/// </summary>
 		private void OnSomeOneOnProtal(int seatIndex)
 		{
-			if(game.Main_EntityWorld.EntitySelf.SeatIndex == seatIndex)
+			if(game.Main_EntityWorld.EntitySelf != null && game.Main_EntityWorld.EntitySelf.SeatIndex == seatIndex)
 			{
 				LSGameInput.LSCommand_Joystick.type = LSGameInputDefine.INPUT_TYPE_JOYSTICK;
 				LSGameInput.LSCommand_Joystick.input = LSGameInputDefine.JOYSTICK_STATE_DOWN;
