@@ -313,7 +313,7 @@ namespace BattleLogic
         private void OnSomeOneOnProtal(int seatIndex)
         {
             //【关闭摇杆】还是发送个指令吧
-            if (game.Main_EntityWorld.EntitySelf.SeatIndex == seatIndex)
+            if (game.Main_EntityWorld.EntitySelf != null && game.Main_EntityWorld.EntitySelf.SeatIndex == seatIndex)
             {
                 //关闭我自己的操作输入
                 LSGameInput.LSCommand_Joystick.type = (int)LSGameInput.COMMAND_TYPE.CMDTYPE_DIR;
