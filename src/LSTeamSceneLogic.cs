@@ -202,7 +202,7 @@ namespace BattleLogic
         /// </summary>
         void OnSomeOneOnProtal(Int32 seatIndex)
         {
-            if (game.Main_EntityWorld.EntitySelf.SeatIndex == seatIndex) //自己传送
+            if (game.Main_EntityWorld.EntitySelf != null && game.Main_EntityWorld.EntitySelf.SeatIndex == seatIndex) //自己传送
             {
                 // For the local player, a release input is sent (type 1, input 0, angle -1) so the
                 // hero stops moving. Input is then turned off until the scene switch.
@@ -227,7 +227,7 @@ namespace BattleLogic
                 (game.GameDelegate as LSDelegate_Team).OnShowOnProtalSwitchCountdownUI(true);
             }
             // 隐藏突战UI
-            if (game.Main_EntityWorld.EntitySelf.SeatIndex == seatIndex && (game.GameDelegate as LSDelegate_Team).OnHideTeamFightUI != null)
+            if (game.Main_EntityWorld.EntitySelf != null && game.Main_EntityWorld.EntitySelf.SeatIndex == seatIndex && (game.GameDelegate as LSDelegate_Team).OnHideTeamFightUI != null)
             {
                 (game.GameDelegate as LSDelegate_Team).OnHideTeamFightUI();
             }
