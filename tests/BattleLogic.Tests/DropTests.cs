@@ -42,5 +42,21 @@ namespace BattleLogic.Tests
             Assert.Equal(40001, item.m_nItemID);
             Assert.Equal(1, item.pCount);
         }
+
+        /// <summary>
+        /// A pickup of an item that is not on the ground (picked up already, or never dropped)
+        /// finds no dropped item and gives the hero nothing.
+        /// </summary>
+        [Fact]
+        public void PickupOfAnItemNotOnTheGroundGivesNothing()
+        {
+            LSLocalFramework framework = Battle.Start();
+            Battle.RunTo(framework, 1);
+            LSEntity hero = Battle.Entity(framework.game, 10001);
+
+            hero.UseItemComp.OnPickupItem(new BattleCopyItem { pid = 40001 });
+
+            Assert.Null(framework.game.battleDataLayer.mCopyItemDynaData.GetCopyMagicEquipItemData(hero.PlayerGUID));
+        }
     }
 }
