@@ -159,6 +159,22 @@ namespace BattleLogic.Tests
         }
 
         /// <summary>
+        /// The sprint (T) with a target already held (a caught foe sits in the hero's target list):
+        /// its tracking step keeps that target and runs the hero after it, and the strike hits it.
+        /// </summary>
+        [Fact]
+        public void SprintTracksTheHeldTarget()
+        {
+            LSLocalFramework framework = StartYard();
+            LSEntity hero = Battle.Entity(framework.game, HERO);
+            LSEntity dummy = Battle.Entity(framework.game, DUMMY);
+            hero.BehaviorData.TargetList.Add(dummy);
+            framework.InputCommand(Battle.Press(InputKeyDefine.KEY_T, 10));
+            Battle.RunTo(framework, 50);
+            Assert.True(dummy.Attribute.GetHp() < dummy.Attribute.GetMaxHP(), "the sprint did not hit the held target");
+        }
+
+        /// <summary>
         /// The camp unite of two players (data/seeds/skills_camp_unite.xml): seat 0 invites and seat 1 joins, then
         /// the other way round. The inviter casts the main skill; both skills end in Idle, the main skill's end
         /// finding its partner in the camp's manager, and their ends free the manager for the next pair.
