@@ -72,7 +72,8 @@ namespace BattleLogic
 
             // This is unsubscribed in OnScenarioActionCmdRecv once this seat's own command has
             // come back.
-            game.GameDelegate.OnScenarioActionCmdRecv += OnScenarioActionCmdRecv;
+            if (game.GameDelegate != null)
+                game.GameDelegate.OnScenarioActionCmdRecv += OnScenarioActionCmdRecv;
         }
 
         public virtual void DoEnd()
