@@ -54,7 +54,7 @@ namespace BattleLogic
         /// </summary>
         LS_MonsterBirthed = 166,
         /// <summary>
-        /// The fight is over, registered by LSMatchFightRecord: LSGame.2.cs:1916 sends it as
+        /// The fight is over, registered by LSMatchFightRecord: LSGame.GameOver sends it as
         /// DgMsgID.FIGHT_END (with the scene id, which the record's handler does not take).
         /// </summary>
         LS_OnFightOver = (int)DgMsgID.FIGHT_END,
