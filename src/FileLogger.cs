@@ -66,8 +66,7 @@ namespace BattleLogic
             if (CheckLogCondition(LogType.Log))
             {
                 // The lock pairs with Shutdown so no line is written to a closed writer.
-                Monitor.Enter(this);
-                try
+                lock (this)
                 {
                     if (!shutdown)
                     {
@@ -75,10 +74,6 @@ namespace BattleLogic
                         sw.Flush();
                         fs.Flush();
                     }
-                }
-                finally
-                {
-                    Monitor.Exit(this);
                 }
             }
         }
@@ -90,8 +85,7 @@ namespace BattleLogic
         {
             if (CheckLogCondition(LogType.Warning))
             {
-                Monitor.Enter(this);
-                try
+                lock (this)
                 {
                     if (!shutdown)
                     {
@@ -99,10 +93,6 @@ namespace BattleLogic
                         sw.Flush();
                         fs.Flush();
                     }
-                }
-                finally
-                {
-                    Monitor.Exit(this);
                 }
             }
         }
@@ -114,8 +104,7 @@ namespace BattleLogic
         {
             if (CheckLogCondition(LogType.Error))
             {
-                Monitor.Enter(this);
-                try
+                lock (this)
                 {
                     if (!shutdown)
                     {
@@ -123,10 +112,6 @@ namespace BattleLogic
                         sw.Flush();
                         fs.Flush();
                     }
-                }
-                finally
-                {
-                    Monitor.Exit(this);
                 }
             }
         }
@@ -140,8 +125,7 @@ namespace BattleLogic
             // applies.
             if (CheckLogCondition(LogType.Exception))
             {
-                Monitor.Enter(this);
-                try
+                lock (this)
                 {
                     if (!shutdown)
                     {
@@ -149,10 +133,6 @@ namespace BattleLogic
                         sw.Flush();
                         fs.Flush();
                     }
-                }
-                finally
-                {
-                    Monitor.Exit(this);
                 }
             }
         }

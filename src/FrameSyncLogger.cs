@@ -62,8 +62,7 @@ namespace BattleLogic
 
         public void LogDebug(string log)
         {
-            Monitor.Enter(this);
-            try
+            lock (this)
             {
                 if (enable && !shutdown)
                 {
@@ -72,10 +71,6 @@ namespace BattleLogic
                     sw.Flush();
                     fs.Flush();
                 }
-            }
-            finally
-            {
-                Monitor.Exit(this);
             }
         }
 
@@ -86,8 +81,7 @@ namespace BattleLogic
 
         public void LogWarning(string log)
         {
-            Monitor.Enter(this);
-            try
+            lock (this)
             {
                 if (enable && !shutdown)
                 {
@@ -95,17 +89,12 @@ namespace BattleLogic
                     sw.Flush();
                     fs.Flush();
                 }
-            }
-            finally
-            {
-                Monitor.Exit(this);
             }
         }
 
         public void LogError(string log)
         {
-            Monitor.Enter(this);
-            try
+            lock (this)
             {
                 if (enable && !shutdown)
                 {
@@ -113,10 +102,6 @@ namespace BattleLogic
                     sw.Flush();
                     fs.Flush();
                 }
-            }
-            finally
-            {
-                Monitor.Exit(this);
             }
         }
         public void LogFormat(string log)

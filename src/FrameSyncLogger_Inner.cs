@@ -56,8 +56,7 @@ namespace BattleLogic
 
         public void LogDebug(string log)
         {
-            Monitor.Enter(this);
-            try
+            lock (this)
             {
                 // The enable check guards the null writer left when the logger was built disabled.
                 if (enable && !shutdown)
@@ -66,10 +65,6 @@ namespace BattleLogic
                     sw.Flush();
                     fs.Flush();
                 }
-            }
-            finally
-            {
-                Monitor.Exit(this);
             }
         }
 
@@ -83,8 +78,7 @@ namespace BattleLogic
 
         public void LogWarning(string log)
         {
-            Monitor.Enter(this);
-            try
+            lock (this)
             {
                 if (enable && !shutdown)
                 {
@@ -92,17 +86,12 @@ namespace BattleLogic
                     sw.Flush();
                     fs.Flush();
                 }
-            }
-            finally
-            {
-                Monitor.Exit(this);
             }
         }
 
         public void LogError(string log)
         {
-            Monitor.Enter(this);
-            try
+            lock (this)
             {
                 if (enable && !shutdown)
                 {
@@ -110,10 +99,6 @@ namespace BattleLogic
                     sw.Flush();
                     fs.Flush();
                 }
-            }
-            finally
-            {
-                Monitor.Exit(this);
             }
         }
     }
