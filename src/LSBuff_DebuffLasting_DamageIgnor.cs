@@ -60,11 +60,13 @@ namespace BattleLogic
         }
 
         /// <summary>
-        /// This rebuilds the attribute dictionary from scratch, and a later cube with the same ID
-        /// replaces an earlier one.
+        /// This takes the old attributes off and rebuilds the attribute dictionary from scratch,
+        /// and a later cube with the same ID replaces an earlier one.
         /// </summary>
         private void ParseBuffAttr()
         {
+            // The old attributes go before the dictionary they share with the reason is refilled.
+            Parent.RemoveAttr(buffAttrID);
             attr.Clear();
             AttrCube attrCube;
             for (int i = 0; i < lstAttrCubes.Count; i++)
@@ -72,10 +74,7 @@ namespace BattleLogic
                 attrCube = lstAttrCubes[i];
                 attr.OverwriteAttr(attrCube.nAttrID, attrCube.nAttrValue);
             }
-            // The attributes are added and then removed right away under the same key, so after
-            // this call no attribute stays registered for buffAttrID.
             Parent.AddAttrReason(buffAttrID, attr);
-            Parent.RemoveAttr(buffAttrID);
         }
 
         // 因为目标的组件是随着BUFF的进入和退出时被添加和移除的,因此这个BUFF不能直接监听目标身上的BUFF事件

@@ -83,6 +83,26 @@ namespace BattleLogic.Tests
             Assert.Equal(attack, monster.Attribute.GetAttr(AttrID.role_normal_attack));
         }
 
+        /// <summary>
+        /// The attributes of a damage reduction buff (319011, effect 44: normal attack +100) hold while it lasts
+        /// (90 frames) and go with its end.
+        /// </summary>
+        [Fact]
+        public void DamageIgnoreBuffAttributesHoldWhileItLasts()
+        {
+            LSLocalFramework framework = Battle.Start();
+            Battle.RunTo(framework, 1);
+            LSEntity monster = Battle.Entity(framework.game, 20001);
+            long attack = monster.Attribute.GetAttr(AttrID.role_normal_attack);
+            monster.BuffSystem.AddBuffSelf(319011);
+            Battle.RunTo(framework, 10);
+            Assert.Equal(attack + 100, monster.Attribute.GetAttr(AttrID.role_normal_attack));
+
+            Battle.RunTo(framework, 96);
+            Assert.Empty(monster.BuffsCompData.GetBuffByBuffId(319011));
+            Assert.Equal(attack, monster.Attribute.GetAttr(AttrID.role_normal_attack));
+        }
+
         /// <summary>An interval condition acts each 1000 ms while its buff lasts (100 frames: 3 ticks), then no more.</summary>
         [Fact]
         public void IntervalConditionTicksWhileItsBuffLasts()
