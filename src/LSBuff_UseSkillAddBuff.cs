@@ -6,7 +6,7 @@ using System.Collections.Generic;
 namespace BattleLogic
 {
     /// <summary>
-    /// Using a listed skill slot is meant to add another buff; params are the buff id, then the
+    /// Using a listed skill slot adds another buff to the owner; params are the buff id, then the
     /// slot numbers.
     /// </summary>
     [Snapshot]
@@ -64,8 +64,6 @@ namespace BattleLogic
                         // 附加 技能&&Buff 的效果
                         if (EntityLogic.BuffSystem != null)
                         {
-                            // This context is filled in here but is not passed to any call in this
-                            // method.
                             SBuffAddContext addContext = new SBuffAddContext();
                             addContext.nBuffID = buffId;
                             addContext.nStartFrame = EntityLogic.EntityWorld.GetFrameIndex();
@@ -78,6 +76,7 @@ namespace BattleLogic
                             addContext.defaultOverlayCount = 0;
                             addContext.nFinalDamage = 0;
                             addContext.bIsAddSelf = false;
+                            EntityLogic.BuffSystem.AddBuff(addContext);
                         }
                         // Stops at the first match so a slot listed twice counts once.
                         break;

@@ -5,7 +5,7 @@ using Xunit;
 namespace BattleLogic.Tests
 {
     /// <summary>
-    /// Buffs of each family (data/Table/BuffTemplateData.xml 319001..319010) and the battle conditions
+    /// Buffs of each family (data/Table/BuffTemplateData.xml 319001..319012) and the battle conditions
     /// that drive them.
     /// </summary>
     public class BuffTests
@@ -101,6 +101,25 @@ namespace BattleLogic.Tests
             Battle.RunTo(framework, 96);
             Assert.Empty(monster.BuffsCompData.GetBuffByBuffId(319011));
             Assert.Equal(attack, monster.Attribute.GetAttr(AttrID.role_normal_attack));
+        }
+
+        /// <summary>
+        /// A buff that adds a buff on a skill use (319012, effect 32: 319001 on a skill of slot 1) gives its owner
+        /// that buff when the owner uses Q (119001, slot 1), as the buff hears of the use.
+        /// </summary>
+        [Fact]
+        public void UseSkillAddBuffGivesItsBuffOnAListedSlot()
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "buffs");
+            Battle.RunTo(framework, 1);
+            LSEntity hero = Battle.Entity(framework.game, 10001);
+            long attack = hero.Attribute.GetAttr(AttrID.role_normal_attack);
+            hero.BuffSystem.AddBuffSelf(319012);
+            Battle.RunTo(framework, 3);
+            hero.BuffsCompData.GetBuffByBuffId(319012)[0].effectBuff.UseSkill(119001);
+            Battle.RunTo(framework, 5);
+            Assert.Single(hero.BuffsCompData.GetBuffByBuffId(319001));
+            Assert.Equal(attack + 100, hero.Attribute.GetAttr(AttrID.role_normal_attack));
         }
 
         /// <summary>An interval condition acts each 1000 ms while its buff lasts (100 frames: 3 ticks), then no more.</summary>
