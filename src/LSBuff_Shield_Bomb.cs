@@ -100,6 +100,7 @@ namespace BattleLogic
                         addContext.defaultOverlayCount = 0;
                         addContext.nFinalDamage = 0;
                         addContext.bIsAddSelf = false;
+                        unit.BuffSystem.AddBuff(addContext);
                     }
                 }
             }
