@@ -471,16 +471,14 @@ namespace GameData
         {
             if (entity.Behavior != null)
             {
-                for (int i = 0; i < entity.BuffsCompData.m_listBuffData.Count; i++)
-                {
-                    if (entity.BuffsCompData.m_listBuffData[i].buffTempData.nBuffType == param.actionParam.intParam1)
-                        entity.BuffsCompData.m_listBuffData[i].destorying = true;
-                }
-                
+                // The entity is its own source (LSBehavior.OnSufferedForbidEscape), so DoActionEnd
+                // releases this action's forbid alone.
+                entity.ProcessMsg((int)BattleLogic.DGBehaviorEvent.OB_ForbidEscape, entity, 0);
             }
         }
         public override void DoActionEnd(BattleLogic.LSGame game, BattleLogic.RunTimeBattleAction param, BattleLogic.LSEntity entity)
         {
+            entity.ProcessMsg((int)BattleLogic.DGBehaviorEvent.OB_FinishForbidEscape, entity);
             if (entity.EntityWorld.EntitySelf.BuddyID == entity.BuddyID)
             {
             }

@@ -256,6 +256,35 @@ namespace BattleLogic.Tests
             Assert.Equal(defence, hero.Attribute.GetAttr(AttrID.role_normal_defence));
         }
 
+        /// <summary>
+        /// The forbid-escape action (ForbidEscape) forbids its entity's escape skills while its condition holds and
+        /// leaves the entity's buffs alone, even one of the type in its first parameter; removing its container
+        /// releases the forbid.
+        /// </summary>
+        [Fact]
+        public void ForbidEscapeActionForbidsEscapeUntilItsEnd()
+        {
+            LSLocalFramework framework = Battle.Start();
+            Battle.RunTo(framework, 1);
+            LSEntity hero = Battle.Entity(framework.game, 10001);
+            hero.BuffSystem.AddBuffSelf(319001);
+            RunTimeConditionActionCell cell = new RunTimeConditionActionCell();
+            cell.battleConditionsRT = new List<RunTimeBattleCondition> { new RunTimeBattleCondition() };
+            cell.battleConditionsRT[0].conditionParam = new BattleConditionParam { conditionEventType = LSBattleConditionDefine.Always };
+            cell.battleActionBT = new RunTimeBattleAction();
+            cell.battleActionBT.actionParam = new BattleActionParam { actionType = LSBattleActionDefine.ForbidEscape, intParam1 = 1901 };
+            RunTimeConditionActionContainer container = new RunTimeConditionActionContainer();
+            container.cells = new List<RunTimeConditionActionCell> { cell };
+            LSBattleConditionComponentData conditions = hero.GetEntityComponentData<LSBattleConditionComponentData>(ComponentDataType.LSConditionActionComponent);
+            conditions.AddBattleConditionActionData(container);
+
+            Battle.RunTo(framework, 5);
+            Assert.True(hero.Behavior.BehaviorData.ForbidEscape);
+            Assert.Single(hero.BuffsCompData.GetBuffByBuffId(319001));
+            conditions.RemoveBattleConditionActionData(container);
+            Assert.False(hero.Behavior.BehaviorData.ForbidEscape);
+        }
+
         /// <summary>A resist takes one buff of its type and then ends; an unknown buff id is skipped.</summary>
         [Fact]
         public void ResistTakesOneBuffOfItsTypeThenEnds()
