@@ -28,8 +28,9 @@ namespace BattleLogic
             data.nOrgAllDamage = context.nOrgAllDamage;
             data.bNoticeWaring = false;
             data.iconBeReplace = buffTemp.bIconBeReplace;
-            // nMaxFrame is not set in this method, so it holds its default here: this makes the
-            // buff untimed and permanent. The tick interval is the template's (0 leaves it off).
+            // The duration and the tick interval are the template's; a duration of 0 makes the buff
+            // untimed and permanent, an interval of 0 leaves the ticks off.
+            data.nMaxFrame = buffTemp.rvDuration.nValue.Value;
             data.nIntervalFrame = buffTemp.nIntervalFrame;
             if (data.nMaxFrame == 0)
             {
@@ -228,8 +229,7 @@ namespace BattleLogic
         }
         
         /// <summary>
-        /// Builds the data-driven instance type. Unlike CreateBuff, this sets nMaxFrame from the
-        /// table and calls Init at the end.
+        /// Builds the data-driven instance type. Unlike CreateBuff, this calls Init at the end.
         /// </summary>
         public static LSBuffInstanceData CreateBuffInstance(LSGame game, BuffTemplate buffTemp,
             SBuffAddContext context, LSEntity e)

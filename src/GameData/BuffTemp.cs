@@ -73,7 +73,8 @@ namespace GameData
             temp.nBuffID = template.nBuffID;
             temp.ebuffKind = template.ebuffKind;
             temp.rvDuration = new DurationValue();
-            temp.rvDuration.nValue = new FrameCast(template.DurationTime * LSDefine.LS_THOUSAND_RATE / LSDefine.LS_FRAME_RATE);
+            // The milliseconds are rounded up, so the frames cast back from them are the template's.
+            temp.rvDuration.nValue = new FrameCast((template.DurationTime * LSDefine.LS_THOUSAND_RATE + LSDefine.LS_FRAME_RATE - 1) / LSDefine.LS_FRAME_RATE);
             temp.nIntervalFrame = template.IntervalTime;
             temp.nDefaultAdd = template.nDefaultAdd;
             temp.nMaxAdd = template.nMaxAdd;

@@ -174,6 +174,35 @@ namespace BattleLogic.Tests
         }
 
         /// <summary>
+        /// A share of a total damage (319013, effect 29, 50 percent of 600) is split over the ticks its buff's
+        /// time holds (100 frames at an interval of 30: 3), each hit on entry and on each tick while it lasts.
+        /// </summary>
+        [Fact]
+        public void DamageShareIsSplitOverTheBuffsTicks()
+        {
+            LSLocalFramework framework = Battle.Start();
+            Battle.RunTo(framework, 1);
+            LSEntity monster = Battle.Entity(framework.game, 20001);
+            SBuffAddContext context = SBuffAddContext.New();
+            context.nBuffID = 319013;
+            context.nStartFrame = 1;
+            context.nOrgAllDamage = 600;
+            context.triggerNetID = Battle.Entity(framework.game, 10001).BuddyID;
+            monster.BuffSystem.AddBuff(context);
+            List<(int, long)> hits = new List<(int, long)>();
+            long hp = monster.Attribute.GetHp();
+            for (int frame = 2; frame <= 150; frame++)
+            {
+                Battle.RunTo(framework, frame);
+                if (monster.Attribute.GetHp() < hp)
+                    hits.Add((frame, hp - monster.Attribute.GetHp()));
+                hp = monster.Attribute.GetHp();
+            }
+            // Each share (100) goes through the damage formula as 319010's power does: 66 on the Forest monster.
+            Assert.Equal(new[] { (2, 66L), (31, 66L), (61, 66L), (91, 66L) }, hits);
+        }
+
+        /// <summary>
         /// A damage per second whose entry tick kills the monster (at 11 HP): its death takes the buffs off while
         /// the buff system enters them, and the battle goes on to the kill's win.
         /// </summary>
