@@ -249,10 +249,11 @@ namespace BattleLogic
                 data.bPermanent = true;
             }
 
-            // At an hour or more, nMaxFrame becomes 0, but bPermanent is not set here.
+            // An hour or more, as in CreateBuff, is treated as having no time limit.
             if (data.nMaxFrame >= (3600 * LSDefine.LS_FRAME_RATE))
             {
                 data.nMaxFrame = 0;
+                data.bPermanent = true;
             }
 
             // The interval is also taken from DurationTime, so any timed buff here also ticks

@@ -5,7 +5,7 @@ using Xunit;
 namespace BattleLogic.Tests
 {
     /// <summary>
-    /// Buffs of each family (data/Table/BuffTemplateData.xml 319001..319012) and the battle conditions
+    /// Buffs of each family (data/Table/BuffTemplateData.xml 319001..319014) and the battle conditions
     /// that drive them.
     /// </summary>
     public class BuffTests
@@ -120,6 +120,20 @@ namespace BattleLogic.Tests
             Battle.RunTo(framework, 5);
             Assert.Single(hero.BuffsCompData.GetBuffByBuffId(319001));
             Assert.Equal(attack + 100, hero.Attribute.GetAttr(AttrID.role_normal_attack));
+        }
+
+        /// <summary>A buff of an hour or more (319014) has no time limit: it stays and keeps its attribute.</summary>
+        [Fact]
+        public void BuffOfAnHourHasNoTimeLimit()
+        {
+            LSLocalFramework framework = Battle.Start();
+            Battle.RunTo(framework, 1);
+            LSEntity monster = Battle.Entity(framework.game, 20001);
+            long attack = monster.Attribute.GetAttr(AttrID.role_normal_attack);
+            monster.BuffSystem.AddBuffSelf(319014);
+            Battle.RunTo(framework, 200);
+            Assert.Single(monster.BuffsCompData.GetBuffByBuffId(319014));
+            Assert.Equal(attack + 100, monster.Attribute.GetAttr(AttrID.role_normal_attack));
         }
 
         /// <summary>An interval condition acts each 1000 ms while its buff lasts (100 frames: 3 ticks), then no more.</summary>
