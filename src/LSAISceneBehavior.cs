@@ -100,15 +100,9 @@ namespace BattleLogic
         {
             if (g_Agent != null)
             {
-                behaviac.EBTStatus status = behaviac.EBTStatus.BT_RUNNING;
-
-                // The tree is executed repeatedly within one lockstep tick until it leaves
-                // BT_RUNNING; the runtime steps a running tree once a frame, so the loop ends.
-                while (status == behaviac.EBTStatus.BT_RUNNING)
-                {
-                    behaviac.Workspace.Instance.FrameSinceStartup++;
-                    status = g_Agent.btexec();
-                }
+                // One tree tick per lockstep tick, as the entities' trees: a tree that stays
+                // running (a wait, a wait on a game event) goes on in the next tick.
+                g_Agent.btexec();
             }
         }
 
