@@ -372,11 +372,11 @@ namespace BattleLogic
         /// <returns></returns>
         public bool GetRandom(out long random, int min = 0, int max = 100, int pid = -1)
         {
-            // The min argument is ignored. The value is always drawn from Range(0, max, pid).
+            // The value is drawn from Range(min, max, pid).
             // Returns false with a value of 0 when ResetRandom has not run yet.
             if (GameRandom != null)
             {
-                random = GameRandom.Range(0, max, pid);
+                random = GameRandom.Range(min, max, pid);
                 return true;
             }
             else

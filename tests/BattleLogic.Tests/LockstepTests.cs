@@ -85,5 +85,18 @@ namespace BattleLogic.Tests
             world.RestoreSnapshot(captured, ref read);
             Assert.Equal(captured, Capture(world));
         }
+
+        /// <summary>The world's random asked for a value from a non-zero minimum gives one from that minimum up to the maximum.</summary>
+        [Fact]
+        public void WorldRandomKeepsToTheAskedMinimum()
+        {
+            LSEntityWorld world = Play(false, 20).game.Main_EntityWorld;
+            for (int i = 0; i < 50; i++)
+            {
+                long value;
+                Assert.True(world.GetRandom(out value, 90, 100));
+                Assert.InRange(value, 90, 99);
+            }
+        }
     }
 }
