@@ -68,8 +68,8 @@ namespace BattleLogic
         }
 
         /// <summary>
-        /// These targets are ONLINEPK state IDs, while the sub-states added in init use OFFLINEPK
-        /// IDs.
+        /// The ONLINEPK names of these targets carry the ids of the OFFLINEPK sub-states added in
+        /// init (LSStateID), so they reach the end show and the score.
         /// </summary>
         public void OnSlowCameraEnd()
         {
