@@ -245,13 +245,13 @@ namespace BattleLogic
 
         /// <summary>
         /// Mirror of GetWalkBoundLeft for a leftward cut: it trails the rightmost player (the
-        /// smallest x), subtracts half a camera width and adds the right offset.
+        /// smallest x), subtracts half a camera width and adds the right offset and the model width.
         /// </summary>
         private int GetWalkBoundRight()
         {
             long nPlayerRight = GetPlayerPositionClosestRight();
             //允许向左移走的最大位置时的右边界
-            int nRight = (int)nPlayerRight - 10000 * LSDefine.CAMERA_WIDTH_HALF + m_cameraOffsetRight - m_modelWidth;
+            int nRight = (int)nPlayerRight - 10000 * LSDefine.CAMERA_WIDTH_HALF + m_cameraOffsetRight + m_modelWidth;
             return nRight;
         }
 

@@ -145,6 +145,21 @@ namespace BattleLogic.Tests
         }
 
         /// <summary>
+        /// Part 2 lies at the larger x, so the right walk bound follows the rearmost hero as the left
+        /// one does in a cut the other way, half a camera width less a model width (5000) behind it:
+        /// a hero 5000 into part 2 has brought it to part 2's right edge (x 0), and part 1 is closed.
+        /// </summary>
+        [Fact]
+        public void PartTransitionClosesPartOneOnceTheHeroIsHalfACameraIntoPartTwo()
+        {
+            LSLocalFramework framework = StartInPartTwo();
+            LSGame game = framework.game;
+            Assert.Equal(2, game.CurScene.CurPartID);
+            Assert.True(game.GroundPickManager.PointInBoundLR(0), "part 2's edge is out of the walk bound");
+            Assert.False(game.GroundPickManager.PointInBoundLR(-1), "part 1 is still open behind the hero");
+        }
+
+        /// <summary>
         /// A part passed when its second wave is born (PassConditions CurMonsterBatch = 2): the part
         /// changes as the wave comes, before it is killed (the spawner tells each wave's birth).
         /// </summary>
