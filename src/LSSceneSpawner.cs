@@ -107,7 +107,7 @@ namespace BattleLogic
                     return;
             }
 
-            // The stage's scenario triggers hear the wave finish (ONSTAGEWAVE).
+            // The stage's scenario triggers hear the wave finish (ONSTAGELEAVE).
             Broadcast<object, object, DgMsgID>(DgMsgID.BATTLEWAVE_FINISH, curPartID, curBatchID, DgMsgID.BATTLEWAVE_FINISH);
             int nextBatch = GetNextBatchID();
             if (nextBatch >= 0)

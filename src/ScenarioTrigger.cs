@@ -74,7 +74,7 @@ namespace BattleLogic
 
             DgMsgID[] dgMsg = new DgMsgID[]
             {
-                DgMsgID.BATTLEWAVE_ENTER, DgMsgID.BATTLEWAVE_STARTWAVE, DgMsgID.BATTLEWAVE_FINISH,
+                DgMsgID.BATTLEWAVE_ENTER, DgMsgID.BATTLEWAVE_FINISH,    DgMsgID.BATTLEWAVE_STARTWAVE,
                 DgMsgID.ACTOR_BORN,       DgMsgID.ACTOR_DEAD,
                 DgMsgID.ACTOR_HP_CHANGE,  DgMsgID.ACTOR_HPLOOP_CHANGE,  DgMsgID.ACTOR_HEALTH,
                 DgMsgID.ACTOR_HEALTHBEHAVIOR,DgMsgID.ACTOR_BTSTATE,     DgMsgID.BATTLE_NEWROUND,

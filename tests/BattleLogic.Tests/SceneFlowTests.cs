@@ -189,6 +189,35 @@ namespace BattleLogic.Tests
         }
 
         /// <summary>
+        /// A stage-leave trigger unit (ScenarioTriggerType.ONSTAGELEAVE, type 2) of stage 23011 starts
+        /// its scenario when part 1's first wave is cleared (the spawner tells BATTLEWAVE_FINISH).
+        /// </summary>
+        [Fact]
+        public void StageLeaveTriggerStartsItsScenarioWhenTheWaveIsCleared()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "sceneflow-" + Guid.NewGuid().ToString("N"));
+            CopyDirectory(Battle.DataDir, dir);
+            string scenarios = Path.Combine(dir, "Table", "ScenarioData.xml");
+            File.WriteAllText(scenarios, File.ReadAllText(scenarios)
+                .Replace("</m_stageTrigger>", "<Stage_TriggerUnit id=\"2\" nType=\"2\" trigger=\"2\" nScenarioID=\"23002\" nActorType=\"0\" nDelayTime=\"0\" /></m_stageTrigger>")
+                .Replace("</dictScenario>", "<ScenarioUnit key=\"23002\" nScenarioID=\"23002\"><listStep><StepUnit><listActorUnit><ActorUnit nActorType=\"0\" nActorID=\"0\" nShowType=\"0\" nShowID=\"23001\" /></listActorUnit></StepUnit></listStep></ScenarioUnit></dictScenario>"));
+            try
+            {
+                LSLocalFramework framework = Start(dataDir: dir);
+                LSGame game = framework.game;
+                RunToEntered(framework);
+                Assert.Equal(23001, game.scenarioManager.CurScenario.nScenarioID);
+                Kill(game, 230111);
+                Run(framework, 2);
+                Assert.Equal(23002, game.scenarioManager.CurScenario.nScenarioID);
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        /// <summary>
         /// The doors open only when every must-kill monster of the stage is dead (the deaths reach
         /// them as 165); a hero on a closed door stays, on the open door 2 it sinks into the ground
         /// (its exit) and goes through (183) into the door's stage.
