@@ -94,7 +94,9 @@ namespace BattleLogic
       bool isEnd = base.End(endNode);
       if (isEnd)
       {
-        OnEntranceDone(endNode);
+        // Every team's passage has ended by now, not only the one of the node that ended last.
+        foreach (AnimProcessNode node in animNodeList.Values)
+          OnEntranceDone(node);
       }
 
       return isEnd;

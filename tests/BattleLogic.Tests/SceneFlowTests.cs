@@ -248,6 +248,46 @@ namespace BattleLogic.Tests
         }
 
         /// <summary>
+        /// Two heroes, each of its own team, step on door 2 a few frames apart: their passages end at
+        /// different times in the door's one manager, and both seats are through as the later one ends,
+        /// so the stage changes at once, not after the door's wait for a missing seat (10 s).
+        /// </summary>
+        [Fact]
+        public void TwoTeamsThroughOneDoorAtDifferentTimesChangeTheStageTogether()
+        {
+            protocol.BattleSeedData seed = Battle.ServerSeed("scene_flow");
+            protocol.PlayerSeedData second = Battle.ServerSeed("scene_flow").players[0];
+            second.player_guid = 10002;
+            second.seat_index = 1;
+            second.is_robot = 1;
+            second.buddys[0].buddy_guid = 2;
+            seed.players.Add(second);
+            LSLocalFramework framework = Start(seed);
+            LSGame game = framework.game;
+            RunToEntered(framework);
+            LSEntity other = game.Main_EntityWorld.EntityCollection.Player[1];
+            Kill(game, 230111);
+            Run(framework, 2);
+            Kill(game, 230112);
+            Run(framework, 2);
+            Hero(game).Transform.SetPos(new LSVector(5000, 0, 0), false);
+            other.Transform.SetPos(new LSVector(5000, 0, 0), false);
+            Run(framework, 2);
+            Kill(game, 230113);
+            Run(framework, 2);
+            Assert.True(Door(game, 2).IsOpen, "door 2 did not open on the last kill");
+
+            Hero(game).Transform.SetPos(new LSVector(57000, 0, -6000), false);
+            Run(framework, 5);
+            other.Transform.SetPos(new LSVector(57000, 0, -6000), false);
+            int frames = 0;
+            for (; frames < 600 && game.CurScene.SceneID == 23011; frames++)
+                Run(framework, 1);
+            Assert.Equal(23012, game.CurScene.SceneID);
+            Assert.True(frames < 10 * libLockstep.Config.FRAME_RATE, "the stage changed only after the wait for a seat, at frame " + frames);
+        }
+
+        /// <summary>
         /// A door whose passage has two nodes (enterDoorAnimProto "a|b") takes the hero through as a
         /// door of one node does.
         /// </summary>
