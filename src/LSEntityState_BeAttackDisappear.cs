@@ -5,7 +5,7 @@ using static GameData.XplCommon;
 namespace BattleLogic
 {
     /// <summary>
-    /// Vanishing reaction: it only counts frames and sends the character back to Wait when it ends.
+    /// Vanishing reaction: it only counts frames and sends the character back to Wait when its acting ends.
     /// </summary>
     [Snapshot]
     public class LSEntityState_BeAttackDisappear : LSEntityState
@@ -49,8 +49,11 @@ namespace BattleLogic
 
             if (Parent.Model != null)
                 Parent.Model.ClearAnimSpeed((int)Define.AnimSpeedTag.Tag_TimeSacle);
+        }
 
-            // The state moves to Wait from its own end handler.
+        public override void OnActingNormalEnd(string ActingName)
+        {
+            base.OnActingNormalEnd(ActingName);
             GotoBrotherState((int)EntityStateDefine.Wait);
         }
 

@@ -122,6 +122,44 @@ namespace BattleLogic.Tests
             Assert.Equal(5 * LSDefine.LS_FRAME_RATE, hero.LsSkill.GetSkill(118007).GetCurrCoolDownTime());
         }
 
+        /// <summary>
+        /// The hero's vanish reaction (sub-state BeAttack), taken as the monster's Lay hits it (frame 561), ends with
+        /// the hit acting (12 frames) and stands the hero in Idle; taken again in Idle, the monster's next hit
+        /// (SmashDown at 640) leaves it for the hit's own state.
+        /// </summary>
+        [Fact]
+        public void VanishReactionEndsWithItsActingAndLeavesForANewHit()
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "reactions");
+            Battle.RunTo(framework, 1);
+            LSEntity hero = framework.game.Main_EntityWorld.EntitySelf;
+            Battle.Stick(framework, 180, 10);
+            Battle.Stick(framework, -1, 11);
+            framework.InputCommand(Battle.Press(InputKeyDefine.Attack, 20));
+            Battle.Stick(framework, 180, 100);
+            Battle.Stick(framework, -1, 134);
+            framework.InputCommand(Battle.Press(InputKeyDefine.Q, 140));
+            framework.InputCommand(Battle.Press(InputKeyDefine.W, 180));
+            Battle.Stick(framework, 180, 232);
+            Battle.Stick(framework, -1, 246);
+            framework.InputCommand(Battle.Press(InputKeyDefine.E, 250));
+            framework.InputCommand(Battle.Press(InputKeyDefine.R, 330));
+            Battle.Stick(framework, 180, 530);
+            Battle.Stick(framework, -1, 566);
+
+            Battle.RunTo(framework, 561);
+            Assert.IsType<LSEntityStateBeAttack_Lay>(hero.Behavior.StateMain.CurSubState);
+            hero.Behavior.GotoSubState(LSEntityStateType.BeAttack);
+            Assert.IsType<LSEntityState_BeAttackDisappear>(hero.Behavior.StateMain.CurSubState);
+            Battle.RunTo(framework, 600);
+            Assert.IsType<LSEntityState_Idle>(hero.Behavior.StateMain.CurSubState);
+
+            Battle.RunTo(framework, 630);
+            hero.Behavior.GotoSubState(LSEntityStateType.BeAttack);
+            Battle.RunTo(framework, 641);
+            Assert.IsType<LSEntityStateBeAttack_SmashDown>(hero.Behavior.StateMain.CurSubState);
+        }
+
         /// <summary>Records the entity's reaction states and Idle, each once while it lasts (other states are left out).</summary>
         private static void Record(List<string> seen, LSEntity entity)
         {
