@@ -58,8 +58,8 @@ namespace BattleLogic
         }
 
         /// <summary>
-        /// Clears lstFind, reorders the shared entity list by traceType, then collects up to
-        /// findCount matches. Returns true if at least one entity was added.
+        /// Clears lstFind, reorders the shared entity list (the pit list for Pit lock) by traceType,
+        /// then collects up to findCount matches. Returns true if at least one entity was added.
         /// </summary>
         public bool TraceEntity(LSEntity sponsor, List<LSEntity> lstFind, eTraceType traceType = eTraceType.NoTrace, eTraceLockType lockType = eTraceLockType.None, int radius = 0, int findCount = 1)
         {
@@ -69,7 +69,8 @@ namespace BattleLogic
                 return false;
 
             LSVector pos = sponsor.Transform.Pos;
-            List<LSEntity> lstEntity = EntityWorld.EntityCollection.EntityList;
+            // Pits are kept in their own list, not in the entity list of characters and monsters.
+            List<LSEntity> lstEntity = lockType == eTraceLockType.Pit ? EntityWorld.EntityCollection.Pits : EntityWorld.EntityCollection.EntityList;
             if (traceType == eTraceType.NearFirst)
             {
                 // The comparer truncates the distance difference to int, so entities less than one
@@ -144,9 +145,8 @@ namespace BattleLogic
                     if (lockType == eTraceLockType.LittleBoss && !e.Attribute.IsLittltBoss)
                         continue;
 
-                    // Skips only entities that are both boss and little boss; every other entity
-                    // passes this filter.
-                    if (lockType == eTraceLockType.Pit && e.Attribute.IsBoss && e.Attribute.IsLittltBoss)
+                    // Pit lock keeps only pits.
+                    if (lockType == eTraceLockType.Pit && !e.IsPit)
                         continue;
 
                     if (JusticeEntityToUse(sponsor, e, eTargetType.MeEnemy, radius))

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using GameData;
 using Xunit;
@@ -133,6 +134,22 @@ namespace BattleLogic.Tests
             LSEntity crate = framework.game.Main_EntityWorld.EntityManager.GetEntity(260413, LSEntityKind.BrokenItem);
             Assert.InRange(crate.Transform.Pos.x, -20500, -20000);
             Assert.False(events.CheckEventFailure(2601) || events.CheckEventFailure(2602));
+        }
+
+        /// <summary>
+        /// A trace that locks on pits (a missile's m_emTraceLockType Pit) finds, of the events stage's monster, pit
+        /// and crate, the pit alone.
+        /// </summary>
+        [Fact]
+        public void PitTraceFindsThePitAlone()
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "events_stage");
+            Battle.RunTo(framework, 2);
+            LSEntityWorld world = framework.game.Main_EntityWorld;
+            List<LSEntity> found = new List<LSEntity>();
+
+            Assert.True(world.EntitySeekHelper.TraceEntity(world.EntitySelf, found, eTraceType.NearFirst, eTraceLockType.Pit, 0, 3));
+            Assert.Equal(new long[] { 260412 }, found.ConvertAll(e => e.BuddyID));
         }
 
         /// <summary>
