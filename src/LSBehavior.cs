@@ -915,8 +915,7 @@ namespace BattleLogic
                 effectPlay.bNeedFaceRight = eff.m_bNeedFaceRight;
                 effectPlay.m_cameraSwirl.nCameraSwirlType = eff.m_nCameraSwirlType;
                 effectPlay.m_cameraSwirl.fCameraSwirlRadius = eff.m_fCameraSwirlRadius;
-                // The swirl time is taken from the swirl type field.
-                effectPlay.m_cameraSwirl.fCameraSwirlTime = eff.m_nCameraSwirlType;
+                effectPlay.m_cameraSwirl.fCameraSwirlTime = eff.m_fCameraSwirlTime;
                 effectPlay.m_cameraSwirl.vec3CameraSwirlPos = LSDataHelper.LSVector2U3DVector(eff.m_vecCameraSwirlPos);
             }
             return effectPlay;

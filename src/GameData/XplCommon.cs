@@ -192,6 +192,7 @@ namespace GameData
             public bool m_bNeedFaceRight;
             public int m_nCameraSwirlType;
             public float m_fCameraSwirlRadius;
+            public float m_fCameraSwirlTime;
             public LSVector m_vecCameraSwirlPos;
         }
 
