@@ -318,11 +318,17 @@ namespace BattleLogic
         }
 
         /// <summary>
-        /// Slots are paired by index up to other's length. A null in obj matching a null in other
-        /// is silent.
+        /// A length mismatch produces one report and skips all slot checks, as in the list forms.
+        /// Slots are paired by index. A null in obj matching a null in other is silent.
         /// </summary>
         public static void VerifyOverwrite(this EntityComponentData[] obj, string path, EntityComponentData[] other)
         {
+            if (obj.Length != other.Length)
+            {
+                OverwriteManager.PushErrorOverwrite($"{path}", $"length:{obj.Length}", $"length:{other.Length}");
+                return;
+            }
+
             for (int i = 0; i < other.Length; i++)
             {
                 var typeNull = obj[i];

@@ -98,5 +98,22 @@ namespace BattleLogic.Tests
                 Assert.InRange(value, 90, 99);
             }
         }
+
+        /// <summary>A hero's component array checked against one slot shorter, either way round, is reported once by its lengths.</summary>
+        [Fact]
+        public void ComponentArraysOfDifferentLengthsAreReportedByLength()
+        {
+            LSEntity hero = Battle.Entity(Play(false, 20).game, 10001);
+            EntityComponentData[] full = hero.EntityComponentDataArr;
+            EntityComponentData[] shorter = full.AsSpan(0, full.Length - 1).ToArray();
+
+            OverwriteManager.dictVerifyCache.Clear();
+            shorter.VerifyOverwrite("hero", full);
+            Assert.Equal($"length:{full.Length - 1}", Assert.Single(OverwriteManager.dictVerifyCache).Value.Key);
+
+            OverwriteManager.dictVerifyCache.Clear();
+            full.VerifyOverwrite("hero", shorter);
+            Assert.Equal($"length:{full.Length}", Assert.Single(OverwriteManager.dictVerifyCache).Value.Key);
+        }
     }
 }
