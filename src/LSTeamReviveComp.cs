@@ -292,9 +292,9 @@ namespace BattleLogic
         {
             if (bGameOver)
                 return;
-            // A rescue that is already waiting or under way ignores a repeated start command.
-            if (compState == State.eHelpReviveStart ||
-                compState == State.eHelpReviveDoing)
+            // A rescuer that itself lies waiting for help starts no rescue. The path command's
+            // eHelpReviveDoing (on the way to the fallen mate) comes before this start, so it goes on.
+            if (compState == State.eHelpReviveStart)
                 return;
             compState = State.eHelpReviveDoing;
             LSPlayerTeam team = Parent.EntityWorld.PlayerTeamManager.GetTeamBySeatInAllyTeams((ushort)cmd.input);

@@ -236,6 +236,35 @@ namespace BattleLogic.Tests
         }
 
         /// <summary>
+        /// The rescuer's path command runs the hero to the team mate's soul, and its F6 there (the start command
+        /// that follows the path) revives the mate.
+        /// </summary>
+        [Fact]
+        public void TeamMateIsRevivedByF6AfterThePathToIt()
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "team_revive");
+            LSGame game = framework.game;
+            Battle.RunTo(framework, 240);
+            LSEntity hero = game.Main_EntityWorld.EntitySelf;
+            LSEntity mate = game.Main_EntityWorld.PlayerTeamManager.GetTeamBySeatInAllyTeams(1).CurEntity;
+            hero.TeamReviveComp.OnSendReviveFindPath(mate);
+            Command f6 = new Command();
+            f6.type = (uint)EntityActorCommandType.KEYBOARD_EVENT;
+            f6.input = (ushort)InputKeyDefine.F6;
+            f6.isKeyPress = true;
+            f6.ExecuteFrameIndex = 275;
+            framework.InputCommand(f6);
+
+            Battle.RunTo(framework, 274);
+            Assert.Equal(mate.Transform.Pos.x, hero.Transform.Pos.x);
+            Battle.RunTo(framework, 300);
+            Assert.IsType<LSEntityState_ReviveTeamMate>(hero.Behavior.StateMain.CurSubState);
+            Battle.RunTo(framework, 400);
+            Assert.True(mate.Attribute.IsAlive);
+            Assert.Equal(mate.Attribute.GetMaxHP() * 30 / 100, mate.Attribute.GetHp());
+        }
+
+        /// <summary>
         /// The revive panel's buttons pressed before the panel shows (the fallen own hero's soul waits for its team mate's
         /// help) do nothing: the hero stays down and the paid revive counts down when its time comes.
         /// </summary>
