@@ -505,8 +505,9 @@ namespace BattleLogic
                 {
                     case (int)CopyItemSubType.Relic:
                         {
-                            // Each use toggles the relic on or off, but the weapon and skills
-                            // below are added on every use, not removed when it is switched off.
+                            // Each use toggles the relic on or off: switched on, it puts on the
+                            // god weapon and gives its skills; switched off, its skills are locked
+                            // and EquipRelic false tells the client to take the weapon off.
                             itemData.bIsRelicUsing = !itemData.bIsRelicUsing;
 
                             Tableload.StrucCTblArtifactBuddy artifactBuddyData = null;
@@ -524,7 +525,8 @@ namespace BattleLogic
                             }
                             if (null != artifactBuddyData)
                             {
-                                Parent.Avatar.ChangeSetGodWeapon(artifactBuddyData);
+                                if (itemData.bIsRelicUsing)
+                                    Parent.Avatar.ChangeSetGodWeapon(artifactBuddyData);
                             
                                 int relicSkillId = artifactBuddyData.m_nSkillId;
                                 int sprintSkillId= artifactBuddyData.m_nSprintSkillId;
@@ -537,7 +539,10 @@ namespace BattleLogic
                                 SkillLevelBaseData data = skillLvData.GetSkillLevelBaseData(relicSkillId, matchType);
                                 LSBaseSkill skill = Parent.LsSkill.AddSkill(relicSkillId, 0, relicSkillLevel, data);
                                 if (skill != null)
+                                {
                                     skill.StartCoolDownByParam(relicSkillCD);
+                                    skill.IsLocked = !itemData.bIsRelicUsing;
+                                }
 
 
                                 Parent.LsSkill.PutHotkey(relicSkillId, data);
@@ -547,13 +552,16 @@ namespace BattleLogic
                                 SkillLevelBaseData dataSprint = skillLvData.GetSkillLevelBaseData(sprintSkillId, matchType);
                                 LSBaseSkill skillSprint = Parent.LsSkill.AddSkill(sprintSkillId, 0, relicSkillLevel, dataSprint);
                                 if (skillSprint != null)
+                                {
                                     skillSprint.StartCoolDownByParam(relicSkillCD);
+                                    skillSprint.IsLocked = !itemData.bIsRelicUsing;
+                                }
 
                                 Parent.LsSkill.PutHotkey(sprintSkillId, dataSprint);
 
                                 Parent.LsSkill.ParsePassiveAndGiftBuff(dataSprint);
 
-                                game.ProcessGameMsg<bool, object>(Parent.EntityWorld, DgMsgID.EquipRelic, true, Parent);
+                                game.ProcessGameMsg<bool, object>(Parent.EntityWorld, DgMsgID.EquipRelic, itemData.bIsRelicUsing, Parent);
                             }
                         }
                         break;

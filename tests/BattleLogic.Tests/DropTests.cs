@@ -58,5 +58,31 @@ namespace BattleLogic.Tests
 
             Assert.Null(framework.game.battleDataLayer.mCopyItemDynaData.GetCopyMagicEquipItemData(hero.PlayerGUID));
         }
+
+        /// <summary>
+        /// A relic (data/Tableload/ArtifactBuddy.xml: relic 5001 of hero 10001) used once switches on and gives the hero
+        /// its skill on E; used again it switches off, and its skills are no longer usable until a third use switches it on.
+        /// </summary>
+        [Fact]
+        public void RelicUsedAgainIsSwitchedOff()
+        {
+            LSLocalFramework framework = Battle.Start();
+            Battle.RunTo(framework, 1);
+            LSEntity hero = Battle.Entity(framework.game, 10001);
+            BattleCopyItem relic = new BattleCopyItem { m_nUseType = (int)CopyItemUseType.CALL_COMMON_BUDDY, m_nUseValue = 5001, pCount = 3 };
+
+            Assert.True(hero.UseItemComp.AutoUseItemByPickUp(relic));
+            Assert.True(relic.bIsRelicUsing);
+            Assert.Equal(117002, hero.LsSkill.GetSkillIDByHotKey((int)InputKeyDefine.E));
+            Assert.True(hero.LsSkill.CheckUsable(117002));
+
+            Assert.True(hero.UseItemComp.AutoUseItemByPickUp(relic));
+            Assert.False(relic.bIsRelicUsing);
+            Assert.False(hero.LsSkill.CheckUsable(117002));
+            Assert.False(hero.LsSkill.CheckUsable(121001));
+
+            Assert.True(hero.UseItemComp.AutoUseItemByPickUp(relic));
+            Assert.True(hero.LsSkill.CheckUsable(117002));
+        }
     }
 }
