@@ -7,9 +7,9 @@ namespace BattleLogic
     internal class LSBuffFactory
     {
         /// <summary>
-        /// Builds a buff from table data and the add context, then attaches components. Note that
-        /// the table's buffTemp instance is itself given the context's eTypeUse, so this write is
-        /// shared.
+        /// Builds a buff from table data and the add context, then attaches components. The buffTemp
+        /// given is the buff's own copy of the table's template (BuffTemp.FromTemplate), so the
+        /// context's eTypeUse written into it stays with this buff.
         /// </summary>
         public static BuffInstance CreateBuff(LSEntityWorld entityWorld, BuffTemp buffTemp,
             ref SBuffAddContext context, LSEntity e)
