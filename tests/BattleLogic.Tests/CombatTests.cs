@@ -24,19 +24,7 @@ namespace BattleLogic.Tests
             Battle.RunTo(framework, 1);
             LSEntity hero = game.Main_EntityWorld.EntitySelf;
             LSEntity monster = Battle.Entity(game, 51802);
-            Battle.Stick(framework, 180, 10);
-            Battle.Stick(framework, -1, 11);
-            framework.InputCommand(Battle.Press(InputKeyDefine.Attack, 20));
-            Battle.Stick(framework, 180, 100);
-            Battle.Stick(framework, -1, 134);
-            framework.InputCommand(Battle.Press(InputKeyDefine.Q, 140));
-            framework.InputCommand(Battle.Press(InputKeyDefine.W, 180));
-            Battle.Stick(framework, 180, 232);
-            Battle.Stick(framework, -1, 246);
-            framework.InputCommand(Battle.Press(InputKeyDefine.E, 250));
-            framework.InputCommand(Battle.Press(InputKeyDefine.R, 330));
-            Battle.Stick(framework, 180, 530);
-            Battle.Stick(framework, -1, 566);
+            PressReactionsScript(framework);
             Battle.Stick(framework, 180, 690);
             Battle.Stick(framework, -1, 706);
 
@@ -133,6 +121,35 @@ namespace BattleLogic.Tests
             LSLocalFramework framework = Battle.Start(seedName: "reactions");
             Battle.RunTo(framework, 1);
             LSEntity hero = framework.game.Main_EntityWorld.EntitySelf;
+            PressReactionsScript(framework);
+
+            Battle.RunTo(framework, 561);
+            Assert.IsType<LSEntityStateBeAttack_Lay>(hero.Behavior.StateMain.CurSubState);
+            hero.Behavior.GotoSubState(LSEntityStateType.BeAttack);
+            Assert.IsType<LSEntityState_BeAttackDisappear>(hero.Behavior.StateMain.CurSubState);
+            Battle.RunTo(framework, 600);
+            Assert.IsType<LSEntityState_Idle>(hero.Behavior.StateMain.CurSubState);
+
+            Battle.RunTo(framework, 630);
+            hero.Behavior.GotoSubState(LSEntityStateType.BeAttack);
+            Battle.RunTo(framework, 641);
+            Assert.IsType<LSEntityStateBeAttack_SmashDown>(hero.Behavior.StateMain.CurSubState);
+        }
+
+        /// <summary>The F6 key (revive a team mate) pressed on the keyboard at the frame.</summary>
+        private static Command KeyboardF6(int frame)
+        {
+            Command f6 = new Command();
+            f6.type = (uint)EntityActorCommandType.KEYBOARD_EVENT;
+            f6.input = (ushort)InputKeyDefine.F6;
+            f6.isKeyPress = true;
+            f6.ExecuteFrameIndex = frame;
+            return f6;
+        }
+
+        /// <summary>The hero's keys of data/commands/reactions.txt up to frame 566.</summary>
+        private static void PressReactionsScript(LSLocalFramework framework)
+        {
             Battle.Stick(framework, 180, 10);
             Battle.Stick(framework, -1, 11);
             framework.InputCommand(Battle.Press(InputKeyDefine.Attack, 20));
@@ -146,18 +163,6 @@ namespace BattleLogic.Tests
             framework.InputCommand(Battle.Press(InputKeyDefine.R, 330));
             Battle.Stick(framework, 180, 530);
             Battle.Stick(framework, -1, 566);
-
-            Battle.RunTo(framework, 561);
-            Assert.IsType<LSEntityStateBeAttack_Lay>(hero.Behavior.StateMain.CurSubState);
-            hero.Behavior.GotoSubState(LSEntityStateType.BeAttack);
-            Assert.IsType<LSEntityState_BeAttackDisappear>(hero.Behavior.StateMain.CurSubState);
-            Battle.RunTo(framework, 600);
-            Assert.IsType<LSEntityState_Idle>(hero.Behavior.StateMain.CurSubState);
-
-            Battle.RunTo(framework, 630);
-            hero.Behavior.GotoSubState(LSEntityStateType.BeAttack);
-            Battle.RunTo(framework, 641);
-            Assert.IsType<LSEntityStateBeAttack_SmashDown>(hero.Behavior.StateMain.CurSubState);
         }
 
         /// <summary>Records the entity's reaction states and Idle, each once while it lasts (other states are left out).</summary>
@@ -187,12 +192,7 @@ namespace BattleLogic.Tests
             LSEntity mate = game.Main_EntityWorld.PlayerTeamManager.GetTeamBySeatInAllyTeams(1).CurEntity;
             Battle.Stick(framework, 180, 240);
             Battle.Stick(framework, -1, 268);
-            Command f6 = new Command();
-            f6.type = (uint)EntityActorCommandType.KEYBOARD_EVENT;
-            f6.input = (ushort)InputKeyDefine.F6;
-            f6.isKeyPress = true;
-            f6.ExecuteFrameIndex = 275;
-            framework.InputCommand(f6);
+            framework.InputCommand(KeyboardF6(275));
 
             Battle.RunTo(framework, 270);
             Assert.IsType<LSEntityState_WaitRevive>(mate.Behavior.StateMain.CurSubState);
@@ -248,12 +248,7 @@ namespace BattleLogic.Tests
             LSEntity hero = game.Main_EntityWorld.EntitySelf;
             LSEntity mate = game.Main_EntityWorld.PlayerTeamManager.GetTeamBySeatInAllyTeams(1).CurEntity;
             hero.TeamReviveComp.OnSendReviveFindPath(mate);
-            Command f6 = new Command();
-            f6.type = (uint)EntityActorCommandType.KEYBOARD_EVENT;
-            f6.input = (ushort)InputKeyDefine.F6;
-            f6.isKeyPress = true;
-            f6.ExecuteFrameIndex = 275;
-            framework.InputCommand(f6);
+            framework.InputCommand(KeyboardF6(275));
 
             Battle.RunTo(framework, 274);
             Assert.Equal(mate.Transform.Pos.x, hero.Transform.Pos.x);

@@ -64,6 +64,19 @@ namespace BattleLogic.Tests
             return framework;
         }
 
+        /// <summary>The scene flow copy with a second hero (seat 1, a robot) beside the seed's.</summary>
+        private static LSLocalFramework StartWithARobotSecondHero()
+        {
+            protocol.BattleSeedData seed = Battle.ServerSeed("scene_flow");
+            protocol.PlayerSeedData second = Battle.ServerSeed("scene_flow").players[0];
+            second.player_guid = 10002;
+            second.seat_index = 1;
+            second.is_robot = 1;
+            second.buddys[0].buddy_guid = 2;
+            seed.players.Add(second);
+            return Start(seed);
+        }
+
         private static LSEntity Hero(LSGame game)
         {
             return game.Main_EntityWorld.EntityCollection.Player[0];
@@ -115,14 +128,7 @@ namespace BattleLogic.Tests
         [Fact]
         public void PartTransitionOpensTheNextPartAndKeepsTheRearmostHeroInBounds()
         {
-            protocol.BattleSeedData seed = Battle.ServerSeed("scene_flow");
-            protocol.PlayerSeedData second = Battle.ServerSeed("scene_flow").players[0];
-            second.player_guid = 10002;
-            second.seat_index = 1;
-            second.is_robot = 1;
-            second.buddys[0].buddy_guid = 2;
-            seed.players.Add(second);
-            LSLocalFramework framework = Start(seed);
+            LSLocalFramework framework = StartWithARobotSecondHero();
             LSGame game = framework.game;
             RunToEntered(framework);
             LSEntity behind = game.Main_EntityWorld.EntityCollection.Player[1];
@@ -255,14 +261,7 @@ namespace BattleLogic.Tests
         [Fact]
         public void TwoTeamsThroughOneDoorAtDifferentTimesChangeTheStageTogether()
         {
-            protocol.BattleSeedData seed = Battle.ServerSeed("scene_flow");
-            protocol.PlayerSeedData second = Battle.ServerSeed("scene_flow").players[0];
-            second.player_guid = 10002;
-            second.seat_index = 1;
-            second.is_robot = 1;
-            second.buddys[0].buddy_guid = 2;
-            seed.players.Add(second);
-            LSLocalFramework framework = Start(seed);
+            LSLocalFramework framework = StartWithARobotSecondHero();
             LSGame game = framework.game;
             RunToEntered(framework);
             LSEntity other = game.Main_EntityWorld.EntityCollection.Player[1];
