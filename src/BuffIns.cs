@@ -7,9 +7,9 @@ namespace BattleLogic
     internal class LSBuffFactory
     {
         /// <summary>
-        /// Builds a buff from table data and the add context, then attaches components. Note that
-        /// the table's buffTemp instance is itself given the context's eTypeUse, so this write is
-        /// shared.
+        /// Builds a buff from table data and the add context, then attaches components. The buffTemp
+        /// given is the buff's own copy of the table's template (BuffTemp.FromTemplate), so the
+        /// context's eTypeUse written into it stays with this buff.
         /// </summary>
         public static BuffInstance CreateBuff(LSEntityWorld entityWorld, BuffTemp buffTemp,
             ref SBuffAddContext context, LSEntity e)
@@ -28,8 +28,9 @@ namespace BattleLogic
             data.nOrgAllDamage = context.nOrgAllDamage;
             data.bNoticeWaring = false;
             data.iconBeReplace = buffTemp.bIconBeReplace;
-            // nMaxFrame is not set in this method, so it holds its default here: this makes the
-            // buff untimed and permanent. The tick interval is the template's (0 leaves it off).
+            // The duration and the tick interval are the template's; a duration of 0 makes the buff
+            // untimed and permanent, an interval of 0 leaves the ticks off.
+            data.nMaxFrame = buffTemp.rvDuration.nValue.Value;
             data.nIntervalFrame = buffTemp.nIntervalFrame;
             if (data.nMaxFrame == 0)
             {
@@ -228,8 +229,7 @@ namespace BattleLogic
         }
         
         /// <summary>
-        /// Builds the data-driven instance type. Unlike CreateBuff, this sets nMaxFrame from the
-        /// table and calls Init at the end.
+        /// Builds the data-driven instance type. Unlike CreateBuff, this calls Init at the end.
         /// </summary>
         public static LSBuffInstanceData CreateBuffInstance(LSGame game, BuffTemplate buffTemp,
             SBuffAddContext context, LSEntity e)
@@ -249,10 +249,11 @@ namespace BattleLogic
                 data.bPermanent = true;
             }
 
-            // At an hour or more, nMaxFrame becomes 0, but bPermanent is not set here.
+            // An hour or more, as in CreateBuff, is treated as having no time limit.
             if (data.nMaxFrame >= (3600 * LSDefine.LS_FRAME_RATE))
             {
                 data.nMaxFrame = 0;
+                data.bPermanent = true;
             }
 
             // The interval is also taken from DurationTime, so any timed buff here also ticks

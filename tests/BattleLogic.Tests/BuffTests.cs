@@ -5,7 +5,7 @@ using Xunit;
 namespace BattleLogic.Tests
 {
     /// <summary>
-    /// Buffs of each family (data/Table/BuffTemplateData.xml 319001..319010) and the battle conditions
+    /// Buffs of each family (data/Table/BuffTemplateData.xml 319001..319014) and the battle conditions
     /// that drive them.
     /// </summary>
     public class BuffTests
@@ -83,6 +83,59 @@ namespace BattleLogic.Tests
             Assert.Equal(attack, monster.Attribute.GetAttr(AttrID.role_normal_attack));
         }
 
+        /// <summary>
+        /// The attributes of a damage reduction buff (319011, effect 44: normal attack +100) hold while it lasts
+        /// (90 frames) and go with its end.
+        /// </summary>
+        [Fact]
+        public void DamageIgnoreBuffAttributesHoldWhileItLasts()
+        {
+            LSLocalFramework framework = Battle.Start();
+            Battle.RunTo(framework, 1);
+            LSEntity monster = Battle.Entity(framework.game, 20001);
+            long attack = monster.Attribute.GetAttr(AttrID.role_normal_attack);
+            monster.BuffSystem.AddBuffSelf(319011);
+            Battle.RunTo(framework, 10);
+            Assert.Equal(attack + 100, monster.Attribute.GetAttr(AttrID.role_normal_attack));
+
+            Battle.RunTo(framework, 96);
+            Assert.Empty(monster.BuffsCompData.GetBuffByBuffId(319011));
+            Assert.Equal(attack, monster.Attribute.GetAttr(AttrID.role_normal_attack));
+        }
+
+        /// <summary>
+        /// A buff that adds a buff on a skill use (319012, effect 32: 319001 on a skill of slot 1) gives its owner
+        /// that buff when the owner uses Q (119001, slot 1), as the buff hears of the use.
+        /// </summary>
+        [Fact]
+        public void UseSkillAddBuffGivesItsBuffOnAListedSlot()
+        {
+            LSLocalFramework framework = Battle.Start(seedName: "buffs");
+            Battle.RunTo(framework, 1);
+            LSEntity hero = Battle.Entity(framework.game, 10001);
+            long attack = hero.Attribute.GetAttr(AttrID.role_normal_attack);
+            hero.BuffSystem.AddBuffSelf(319012);
+            Battle.RunTo(framework, 3);
+            hero.BuffsCompData.GetBuffByBuffId(319012)[0].effectBuff.UseSkill(119001);
+            Battle.RunTo(framework, 5);
+            Assert.Single(hero.BuffsCompData.GetBuffByBuffId(319001));
+            Assert.Equal(attack + 100, hero.Attribute.GetAttr(AttrID.role_normal_attack));
+        }
+
+        /// <summary>A buff of an hour or more (319014) has no time limit: it stays and keeps its attribute.</summary>
+        [Fact]
+        public void BuffOfAnHourHasNoTimeLimit()
+        {
+            LSLocalFramework framework = Battle.Start();
+            Battle.RunTo(framework, 1);
+            LSEntity monster = Battle.Entity(framework.game, 20001);
+            long attack = monster.Attribute.GetAttr(AttrID.role_normal_attack);
+            monster.BuffSystem.AddBuffSelf(319014);
+            Battle.RunTo(framework, 200);
+            Assert.Single(monster.BuffsCompData.GetBuffByBuffId(319014));
+            Assert.Equal(attack + 100, monster.Attribute.GetAttr(AttrID.role_normal_attack));
+        }
+
         /// <summary>An interval condition acts each 1000 ms while its buff lasts (100 frames: 3 ticks), then no more.</summary>
         [Fact]
         public void IntervalConditionTicksWhileItsBuffLasts()
@@ -132,6 +185,35 @@ namespace BattleLogic.Tests
         {
             // The formula on power 100 against the Forest monster gives 66, each tick alike.
             Assert.Equal(new[] { (2, 66L), (31, 66L), (61, 66L), (91, 66L) }, HeroBuffHpLosses(319010));
+        }
+
+        /// <summary>
+        /// A share of a total damage (319013, effect 29, 50 percent of 600) is split over the ticks its buff's
+        /// time holds (100 frames at an interval of 30: 3), each hit on entry and on each tick while it lasts.
+        /// </summary>
+        [Fact]
+        public void DamageShareIsSplitOverTheBuffsTicks()
+        {
+            LSLocalFramework framework = Battle.Start();
+            Battle.RunTo(framework, 1);
+            LSEntity monster = Battle.Entity(framework.game, 20001);
+            SBuffAddContext context = SBuffAddContext.New();
+            context.nBuffID = 319013;
+            context.nStartFrame = 1;
+            context.nOrgAllDamage = 600;
+            context.triggerNetID = Battle.Entity(framework.game, 10001).BuddyID;
+            monster.BuffSystem.AddBuff(context);
+            List<(int, long)> hits = new List<(int, long)>();
+            long hp = monster.Attribute.GetHp();
+            for (int frame = 2; frame <= 150; frame++)
+            {
+                Battle.RunTo(framework, frame);
+                if (monster.Attribute.GetHp() < hp)
+                    hits.Add((frame, hp - monster.Attribute.GetHp()));
+                hp = monster.Attribute.GetHp();
+            }
+            // Each share (100) goes through the damage formula as 319010's power does: 66 on the Forest monster.
+            Assert.Equal(new[] { (2, 66L), (31, 66L), (61, 66L), (91, 66L) }, hits);
         }
 
         /// <summary>
@@ -215,6 +297,35 @@ namespace BattleLogic.Tests
             Assert.Equal(holds ? defence + 7 : defence, hero.Attribute.GetAttr(AttrID.role_normal_defence));
             conditions.RemoveBattleConditionActionData(container);
             Assert.Equal(defence, hero.Attribute.GetAttr(AttrID.role_normal_defence));
+        }
+
+        /// <summary>
+        /// The forbid-escape action (ForbidEscape) forbids its entity's escape skills while its condition holds and
+        /// leaves the entity's buffs alone, even one of the type in its first parameter; removing its container
+        /// releases the forbid.
+        /// </summary>
+        [Fact]
+        public void ForbidEscapeActionForbidsEscapeUntilItsEnd()
+        {
+            LSLocalFramework framework = Battle.Start();
+            Battle.RunTo(framework, 1);
+            LSEntity hero = Battle.Entity(framework.game, 10001);
+            hero.BuffSystem.AddBuffSelf(319001);
+            RunTimeConditionActionCell cell = new RunTimeConditionActionCell();
+            cell.battleConditionsRT = new List<RunTimeBattleCondition> { new RunTimeBattleCondition() };
+            cell.battleConditionsRT[0].conditionParam = new BattleConditionParam { conditionEventType = LSBattleConditionDefine.Always };
+            cell.battleActionBT = new RunTimeBattleAction();
+            cell.battleActionBT.actionParam = new BattleActionParam { actionType = LSBattleActionDefine.ForbidEscape, intParam1 = 1901 };
+            RunTimeConditionActionContainer container = new RunTimeConditionActionContainer();
+            container.cells = new List<RunTimeConditionActionCell> { cell };
+            LSBattleConditionComponentData conditions = hero.GetEntityComponentData<LSBattleConditionComponentData>(ComponentDataType.LSConditionActionComponent);
+            conditions.AddBattleConditionActionData(container);
+
+            Battle.RunTo(framework, 5);
+            Assert.True(hero.Behavior.BehaviorData.ForbidEscape);
+            Assert.Single(hero.BuffsCompData.GetBuffByBuffId(319001));
+            conditions.RemoveBattleConditionActionData(container);
+            Assert.False(hero.Behavior.BehaviorData.ForbidEscape);
         }
 
         /// <summary>A resist takes one buff of its type and then ends; an unknown buff id is skipped.</summary>

@@ -85,5 +85,35 @@ namespace BattleLogic.Tests
             world.RestoreSnapshot(captured, ref read);
             Assert.Equal(captured, Capture(world));
         }
+
+        /// <summary>The world's random asked for a value from a non-zero minimum gives one from that minimum up to the maximum.</summary>
+        [Fact]
+        public void WorldRandomKeepsToTheAskedMinimum()
+        {
+            LSEntityWorld world = Play(false, 20).game.Main_EntityWorld;
+            for (int i = 0; i < 50; i++)
+            {
+                long value;
+                Assert.True(world.GetRandom(out value, 90, 100));
+                Assert.InRange(value, 90, 99);
+            }
+        }
+
+        /// <summary>A hero's component array checked against one slot shorter, either way round, is reported once by its lengths.</summary>
+        [Fact]
+        public void ComponentArraysOfDifferentLengthsAreReportedByLength()
+        {
+            LSEntity hero = Battle.Entity(Play(false, 20).game, 10001);
+            EntityComponentData[] full = hero.EntityComponentDataArr;
+            EntityComponentData[] shorter = full.AsSpan(0, full.Length - 1).ToArray();
+
+            OverwriteManager.dictVerifyCache.Clear();
+            shorter.VerifyOverwrite("hero", full);
+            Assert.Equal($"length:{full.Length - 1}", Assert.Single(OverwriteManager.dictVerifyCache).Value.Key);
+
+            OverwriteManager.dictVerifyCache.Clear();
+            full.VerifyOverwrite("hero", shorter);
+            Assert.Equal($"length:{full.Length}", Assert.Single(OverwriteManager.dictVerifyCache).Value.Key);
+        }
     }
 }

@@ -64,6 +64,19 @@ namespace BattleLogic.Tests
             return framework;
         }
 
+        /// <summary>The scene flow copy with a second hero (seat 1, a robot) beside the seed's.</summary>
+        private static LSLocalFramework StartWithARobotSecondHero()
+        {
+            protocol.BattleSeedData seed = Battle.ServerSeed("scene_flow");
+            protocol.PlayerSeedData second = Battle.ServerSeed("scene_flow").players[0];
+            second.player_guid = 10002;
+            second.seat_index = 1;
+            second.is_robot = 1;
+            second.buddys[0].buddy_guid = 2;
+            seed.players.Add(second);
+            return Start(seed);
+        }
+
         private static LSEntity Hero(LSGame game)
         {
             return game.Main_EntityWorld.EntityCollection.Player[0];
@@ -115,14 +128,7 @@ namespace BattleLogic.Tests
         [Fact]
         public void PartTransitionOpensTheNextPartAndKeepsTheRearmostHeroInBounds()
         {
-            protocol.BattleSeedData seed = Battle.ServerSeed("scene_flow");
-            protocol.PlayerSeedData second = Battle.ServerSeed("scene_flow").players[0];
-            second.player_guid = 10002;
-            second.seat_index = 1;
-            second.is_robot = 1;
-            second.buddys[0].buddy_guid = 2;
-            seed.players.Add(second);
-            LSLocalFramework framework = Start(seed);
+            LSLocalFramework framework = StartWithARobotSecondHero();
             LSGame game = framework.game;
             RunToEntered(framework);
             LSEntity behind = game.Main_EntityWorld.EntityCollection.Player[1];
@@ -142,6 +148,21 @@ namespace BattleLogic.Tests
             Run(framework, 2);
             Assert.NotNull(game.Main_EntityWorld.EntityManager.GetEntity(230113, LSEntityKind.Monster));
             Assert.True(game.GroundPickManager.PointInBoundLR(behind.Transform.Pos.x), "the hero left behind is out of the walk bound");
+        }
+
+        /// <summary>
+        /// Part 2 lies at the larger x, so the right walk bound follows the rearmost hero as the left
+        /// one does in a cut the other way, half a camera width less a model width (5000) behind it:
+        /// a hero 5000 into part 2 has brought it to part 2's right edge (x 0), and part 1 is closed.
+        /// </summary>
+        [Fact]
+        public void PartTransitionClosesPartOneOnceTheHeroIsHalfACameraIntoPartTwo()
+        {
+            LSLocalFramework framework = StartInPartTwo();
+            LSGame game = framework.game;
+            Assert.Equal(2, game.CurScene.CurPartID);
+            Assert.True(game.GroundPickManager.PointInBoundLR(0), "part 2's edge is out of the walk bound");
+            Assert.False(game.GroundPickManager.PointInBoundLR(-1), "part 1 is still open behind the hero");
         }
 
         /// <summary>
@@ -166,6 +187,35 @@ namespace BattleLogic.Tests
                 LSEntity wave2 = game.Main_EntityWorld.EntityManager.GetEntity(230112, LSEntityKind.Monster);
                 Assert.True(wave2 != null && wave2.Attribute.IsAlive, "wave 2 did not come");
                 Assert.Equal(2, game.CurScene.CurPartID);
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        /// <summary>
+        /// A stage-leave trigger unit (ScenarioTriggerType.ONSTAGELEAVE, type 2) of stage 23011 starts
+        /// its scenario when part 1's first wave is cleared (the spawner tells BATTLEWAVE_FINISH).
+        /// </summary>
+        [Fact]
+        public void StageLeaveTriggerStartsItsScenarioWhenTheWaveIsCleared()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "sceneflow-" + Guid.NewGuid().ToString("N"));
+            CopyDirectory(Battle.DataDir, dir);
+            string scenarios = Path.Combine(dir, "Table", "ScenarioData.xml");
+            File.WriteAllText(scenarios, File.ReadAllText(scenarios)
+                .Replace("</m_stageTrigger>", "<Stage_TriggerUnit id=\"2\" nType=\"2\" trigger=\"2\" nScenarioID=\"23002\" nActorType=\"0\" nDelayTime=\"0\" /></m_stageTrigger>")
+                .Replace("</dictScenario>", "<ScenarioUnit key=\"23002\" nScenarioID=\"23002\"><listStep><StepUnit><listActorUnit><ActorUnit nActorType=\"0\" nActorID=\"0\" nShowType=\"0\" nShowID=\"23001\" /></listActorUnit></StepUnit></listStep></ScenarioUnit></dictScenario>"));
+            try
+            {
+                LSLocalFramework framework = Start(dataDir: dir);
+                LSGame game = framework.game;
+                RunToEntered(framework);
+                Assert.Equal(23001, game.scenarioManager.CurScenario.nScenarioID);
+                Kill(game, 230111);
+                Run(framework, 2);
+                Assert.Equal(23002, game.scenarioManager.CurScenario.nScenarioID);
             }
             finally
             {
@@ -201,6 +251,39 @@ namespace BattleLogic.Tests
             }
             Assert.True(deepest < -2000, "the hero did not sink through door 2");
             Assert.Equal(23012, game.CurScene.SceneID);
+        }
+
+        /// <summary>
+        /// Two heroes, each of its own team, step on door 2 a few frames apart: their passages end at
+        /// different times in the door's one manager, and both seats are through as the later one ends,
+        /// so the stage changes at once, not after the door's wait for a missing seat (10 s).
+        /// </summary>
+        [Fact]
+        public void TwoTeamsThroughOneDoorAtDifferentTimesChangeTheStageTogether()
+        {
+            LSLocalFramework framework = StartWithARobotSecondHero();
+            LSGame game = framework.game;
+            RunToEntered(framework);
+            LSEntity other = game.Main_EntityWorld.EntityCollection.Player[1];
+            Kill(game, 230111);
+            Run(framework, 2);
+            Kill(game, 230112);
+            Run(framework, 2);
+            Hero(game).Transform.SetPos(new LSVector(5000, 0, 0), false);
+            other.Transform.SetPos(new LSVector(5000, 0, 0), false);
+            Run(framework, 2);
+            Kill(game, 230113);
+            Run(framework, 2);
+            Assert.True(Door(game, 2).IsOpen, "door 2 did not open on the last kill");
+
+            Hero(game).Transform.SetPos(new LSVector(57000, 0, -6000), false);
+            Run(framework, 5);
+            other.Transform.SetPos(new LSVector(57000, 0, -6000), false);
+            int frames = 0;
+            for (; frames < 600 && game.CurScene.SceneID == 23011; frames++)
+                Run(framework, 1);
+            Assert.Equal(23012, game.CurScene.SceneID);
+            Assert.True(frames < 10 * libLockstep.Config.FRAME_RATE, "the stage changed only after the wait for a seat, at frame " + frames);
         }
 
         /// <summary>
