@@ -145,13 +145,13 @@ namespace BattleLogic.Tests
 
         /// <summary>
         /// Puts the hero's buff on the Forest monster as the hero's hit adds it, and gives each frame up to 150 on
-        /// which the monster lost HP, with the HP lost.
+        /// which the monster lost HP, with the HP lost; orgAllDamage is the damage of the hit that adds it.
         /// </summary>
-        private static List<(int, long)> HeroBuffHpLosses(int buffID)
+        private static List<(int, long)> HeroBuffHpLosses(int buffID, int orgAllDamage = 0)
         {
             LSLocalFramework framework = Battle.Start();
             Battle.RunTo(framework, 1);
-            LSEntity monster = PutHeroBuff(framework, buffID);
+            LSEntity monster = PutHeroBuff(framework, buffID, orgAllDamage);
             List<(int, long)> ticks = new List<(int, long)>();
             long hp = monster.Attribute.GetHp();
             for (int frame = 2; frame <= 150; frame++)
@@ -165,12 +165,13 @@ namespace BattleLogic.Tests
         }
 
         /// <summary>Puts the hero's buff on the Forest monster as the hero's hit adds it, on frame 1; the monster.</summary>
-        private static LSEntity PutHeroBuff(LSLocalFramework framework, int buffID)
+        private static LSEntity PutHeroBuff(LSLocalFramework framework, int buffID, int orgAllDamage = 0)
         {
             LSEntity monster = Battle.Entity(framework.game, 20001);
             SBuffAddContext context = SBuffAddContext.New();
             context.nBuffID = buffID;
             context.nStartFrame = 1;
+            context.nOrgAllDamage = orgAllDamage;
             context.triggerNetID = Battle.Entity(framework.game, 10001).BuddyID;
             monster.BuffSystem.AddBuff(context);
             return monster;
@@ -194,26 +195,8 @@ namespace BattleLogic.Tests
         [Fact]
         public void DamageShareIsSplitOverTheBuffsTicks()
         {
-            LSLocalFramework framework = Battle.Start();
-            Battle.RunTo(framework, 1);
-            LSEntity monster = Battle.Entity(framework.game, 20001);
-            SBuffAddContext context = SBuffAddContext.New();
-            context.nBuffID = 319013;
-            context.nStartFrame = 1;
-            context.nOrgAllDamage = 600;
-            context.triggerNetID = Battle.Entity(framework.game, 10001).BuddyID;
-            monster.BuffSystem.AddBuff(context);
-            List<(int, long)> hits = new List<(int, long)>();
-            long hp = monster.Attribute.GetHp();
-            for (int frame = 2; frame <= 150; frame++)
-            {
-                Battle.RunTo(framework, frame);
-                if (monster.Attribute.GetHp() < hp)
-                    hits.Add((frame, hp - monster.Attribute.GetHp()));
-                hp = monster.Attribute.GetHp();
-            }
             // Each share (100) goes through the damage formula as 319010's power does: 66 on the Forest monster.
-            Assert.Equal(new[] { (2, 66L), (31, 66L), (61, 66L), (91, 66L) }, hits);
+            Assert.Equal(new[] { (2, 66L), (31, 66L), (61, 66L), (91, 66L) }, HeroBuffHpLosses(319013, 600));
         }
 
         /// <summary>

@@ -49,17 +49,21 @@ namespace BattleLogic.Tests
             Assert.Equal(new LSVector(-50000, 0, 0), Hero(game).Transform.Pos);
         }
 
-        /// <summary>Starts stage 23011, kills part 1's waves and puts the hero into part 2, whose wave comes.</summary>
-        private LSLocalFramework StartInPartTwo()
+        /// <summary>
+        /// Starts stage 23011 (in the framework given, else the seed's), kills part 1's waves and puts the
+        /// heroes into part 2, whose wave comes.
+        /// </summary>
+        private LSLocalFramework StartInPartTwo(LSLocalFramework framework = null)
         {
-            LSLocalFramework framework = Start();
+            framework = framework ?? Start();
             LSGame game = framework.game;
             RunToEntered(framework);
             Kill(game, 230111);
             Run(framework, 2);
             Kill(game, 230112);
             Run(framework, 2);
-            Hero(game).Transform.SetPos(new LSVector(5000, 0, 0), false);
+            foreach (LSEntity hero in game.Main_EntityWorld.EntityCollection.Player)
+                hero.Transform.SetPos(new LSVector(5000, 0, 0), false);
             Run(framework, 2);
             return framework;
         }
@@ -172,11 +176,7 @@ namespace BattleLogic.Tests
         [Fact]
         public void PartPassedWhenItsSecondWaveIsBorn()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "sceneflow-" + Guid.NewGuid().ToString("N"));
-            CopyDirectory(Battle.DataDir, dir);
-            string part = Path.Combine(dir, "Map", "SceneFlow", "SceneFlow_23011_1.xml");
-            File.WriteAllText(part, File.ReadAllText(part).Replace("<dictStageBatch>", "<PassConditions><i key=\"2\" value=\"2\" /></PassConditions><dictStageBatch>"));
-            try
+            WithEditedData(Path.Combine("Map", "SceneFlow", "SceneFlow_23011_1.xml"), text => text.Replace("<dictStageBatch>", "<PassConditions><i key=\"2\" value=\"2\" /></PassConditions><dictStageBatch>"), dir =>
             {
                 LSLocalFramework framework = Start(dataDir: dir);
                 LSGame game = framework.game;
@@ -187,11 +187,7 @@ namespace BattleLogic.Tests
                 LSEntity wave2 = game.Main_EntityWorld.EntityManager.GetEntity(230112, LSEntityKind.Monster);
                 Assert.True(wave2 != null && wave2.Attribute.IsAlive, "wave 2 did not come");
                 Assert.Equal(2, game.CurScene.CurPartID);
-            }
-            finally
-            {
-                Directory.Delete(dir, true);
-            }
+            });
         }
 
         /// <summary>
@@ -201,13 +197,9 @@ namespace BattleLogic.Tests
         [Fact]
         public void StageLeaveTriggerStartsItsScenarioWhenTheWaveIsCleared()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "sceneflow-" + Guid.NewGuid().ToString("N"));
-            CopyDirectory(Battle.DataDir, dir);
-            string scenarios = Path.Combine(dir, "Table", "ScenarioData.xml");
-            File.WriteAllText(scenarios, File.ReadAllText(scenarios)
+            WithEditedData(Path.Combine("Table", "ScenarioData.xml"), text => text
                 .Replace("</m_stageTrigger>", "<Stage_TriggerUnit id=\"2\" nType=\"2\" trigger=\"2\" nScenarioID=\"23002\" nActorType=\"0\" nDelayTime=\"0\" /></m_stageTrigger>")
-                .Replace("</dictScenario>", "<ScenarioUnit key=\"23002\" nScenarioID=\"23002\"><listStep><StepUnit><listActorUnit><ActorUnit nActorType=\"0\" nActorID=\"0\" nShowType=\"0\" nShowID=\"23001\" /></listActorUnit></StepUnit></listStep></ScenarioUnit></dictScenario>"));
-            try
+                .Replace("</dictScenario>", "<ScenarioUnit key=\"23002\" nScenarioID=\"23002\"><listStep><StepUnit><listActorUnit><ActorUnit nActorType=\"0\" nActorID=\"0\" nShowType=\"0\" nShowID=\"23001\" /></listActorUnit></StepUnit></listStep></ScenarioUnit></dictScenario>"), dir =>
             {
                 LSLocalFramework framework = Start(dataDir: dir);
                 LSGame game = framework.game;
@@ -216,11 +208,7 @@ namespace BattleLogic.Tests
                 Kill(game, 230111);
                 Run(framework, 2);
                 Assert.Equal(23002, game.scenarioManager.CurScenario.nScenarioID);
-            }
-            finally
-            {
-                Directory.Delete(dir, true);
-            }
+            });
         }
 
         /// <summary>
@@ -261,17 +249,9 @@ namespace BattleLogic.Tests
         [Fact]
         public void TwoTeamsThroughOneDoorAtDifferentTimesChangeTheStageTogether()
         {
-            LSLocalFramework framework = StartWithARobotSecondHero();
+            LSLocalFramework framework = StartInPartTwo(StartWithARobotSecondHero());
             LSGame game = framework.game;
-            RunToEntered(framework);
             LSEntity other = game.Main_EntityWorld.EntityCollection.Player[1];
-            Kill(game, 230111);
-            Run(framework, 2);
-            Kill(game, 230112);
-            Run(framework, 2);
-            Hero(game).Transform.SetPos(new LSVector(5000, 0, 0), false);
-            other.Transform.SetPos(new LSVector(5000, 0, 0), false);
-            Run(framework, 2);
             Kill(game, 230113);
             Run(framework, 2);
             Assert.True(Door(game, 2).IsOpen, "door 2 did not open on the last kill");
@@ -293,32 +273,17 @@ namespace BattleLogic.Tests
         [Fact]
         public void DoorOfTwoPassageNodesTakesTheHeroToTheNextStage()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "sceneflow-" + Guid.NewGuid().ToString("N"));
-            CopyDirectory(Battle.DataDir, dir);
-            string doors = Path.Combine(dir, "Table", "DoorData.xml");
-            File.WriteAllText(doors, File.ReadAllText(doors).Replace("nDestStageId=\"23012\" enterDoorAnimProto=\"2;1;0;2;0\"", "nDestStageId=\"23012\" enterDoorAnimProto=\"2;1;0;2;0|2;1;0;2;0\""));
-            try
+            WithEditedData(Path.Combine("Table", "DoorData.xml"), text => text.Replace("nDestStageId=\"23012\" enterDoorAnimProto=\"2;1;0;2;0\"", "nDestStageId=\"23012\" enterDoorAnimProto=\"2;1;0;2;0|2;1;0;2;0\""), dir =>
             {
-                LSLocalFramework framework = Start(dataDir: dir);
+                LSLocalFramework framework = StartInPartTwo(Start(dataDir: dir));
                 LSGame game = framework.game;
-                RunToEntered(framework);
-                Kill(game, 230111);
-                Run(framework, 2);
-                Kill(game, 230112);
-                Run(framework, 2);
-                Hero(game).Transform.SetPos(new LSVector(5000, 0, 0), false);
-                Run(framework, 2);
                 Kill(game, 230113);
                 Run(framework, 2);
                 Hero(game).Transform.SetPos(new LSVector(57000, 0, -6000), false);
                 for (int i = 0; i < 300 && game.CurScene.SceneID == 23011; i++)
                     Run(framework, 1);
                 Assert.Equal(23012, game.CurScene.SceneID);
-            }
-            finally
-            {
-                Directory.Delete(dir, true);
-            }
+            });
         }
 
         /// <summary>
@@ -349,6 +314,26 @@ namespace BattleLogic.Tests
             Assert.Equal(LSEntityEntranceStateType.Sleep, enter.GetCurrentChildStateID());
             Run(framework, 10);
             Assert.Equal(LSEntityEntranceStateType.MonsWaitEnter, sleeper.Behavior.StateEntrance.GetCurrentChildStateID());
+        }
+
+        /// <summary>
+        /// Runs the test on a copy of data/ in which edit has rewritten the file (a path under data/);
+        /// the copy is deleted after.
+        /// </summary>
+        private static void WithEditedData(string file, Func<string, string> edit, Action<string> test)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "sceneflow-" + Guid.NewGuid().ToString("N"));
+            CopyDirectory(Battle.DataDir, dir);
+            string path = Path.Combine(dir, file);
+            File.WriteAllText(path, edit(File.ReadAllText(path)));
+            try
+            {
+                test(dir);
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
         }
 
         private static void CopyDirectory(string from, string to)
